@@ -1,0 +1,50 @@
+using System;
+
+namespace Galletor.Hunter.Model.Upgrade.Utils
+{
+	public class VersionCompareUtil
+	{
+		public VersionCompareUtil(){
+		}
+
+		/// <summary>
+		/// Returns true when the first version is equal to or newer than the second. A null or
+		/// empty string counts as version 0.
+		/// </summary>
+		public static bool compare(string compared,string comparer){
+			bool AisBbB=true;
+			int comparedValue=getIntFromVerison(compared);
+			int comparerValue = getIntFromVerison(comparer);
+			if (comparedValue<comparerValue) AisBbB=false;
+
+			return AisBbB;
+
+		}
+		/// <summary>
+		/// Packs up to four dot-separated parts into one int. For example, "1.2.3" gives 1*1000000
+		/// + 2*10000 + 3*100 = 1020300. Any part after the fourth gets weight 0 and is ignored. A
+		/// part that is not a number makes Convert.ToInt32 throw.
+		/// </summary>
+		public static int getIntFromVerison(string value){
+			if (string.IsNullOrEmpty(value))
+				return 0;
+			int result=0;
+			string[] ss=value.Split('.');
+			for (int i = 0, count = ss.Length; i < count; i++) {
+
+				int weight=0;
+				if(i==0){
+					weight=1000000;
+				}else if(i==1){
+					weight=10000;
+				}else if(i==2){
+					weight=100;
+				}else if(i==3){
+					weight=1;
+				}
+				result+= Convert.ToInt32(ss[i]) * weight;
+			}
+			return result;
+		}
+	}
+}

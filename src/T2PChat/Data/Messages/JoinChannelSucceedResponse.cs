@@ -1,0 +1,22 @@
+using T2PChat;
+using T2PChat.Data.Protocols;
+
+namespace T2PChat.Data.Messages
+{
+  [Protocol(108)]
+  public class JoinChannelSucceedResponse : Message {
+    #region Public Properties
+    
+    public string ChannelName { get; set; }
+    #endregion
+    #region Protected Methods
+    
+    /// <summary>
+    /// This carries only the name of the channel that was joined.
+    /// </summary>
+    protected override void OnDeserialize(IO.MessageReader reader) {
+      this.ChannelName = reader.ReadString();
+    }
+    #endregion
+  }
+}
