@@ -1,6 +1,5 @@
 using DG.Tweening;
 using UnityEngine;
-using UnityEngine.Playables;
 using UnityEngine.UI;
 using Galletor.Hunter.Framework;
 using Galletor.Hunter.Framework.Common;
