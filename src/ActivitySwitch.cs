@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Galletor.Hunter.Config;
-using Galletor.Hunter.Controller.Upgrade;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Model.GiftPackage;
 using Galletor.Hunter.Model.Upgrade;

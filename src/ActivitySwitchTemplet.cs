@@ -1,6 +1,5 @@
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Util;
-using Galletor.Hunter.Controller.Upgrade;
 using Galletor.Hunter.Config;
 using Galletor.Hunter.Model.Upgrade;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using IRunWithUnity.UnitySDKBasic;
+using Galletor.Hunter.Model.VO.Common;
 
 using Galletor.Hunter.Config;
 using Galletor.Hunter.Controller.CombatUI;

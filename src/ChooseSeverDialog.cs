@@ -2,8 +2,6 @@ using Galletor.Hunter.Framework.Audio;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Framework.Language;
-using Galletor.Hunter.Framework.Scene;
-using Galletor.Hunter.Manager.Http;
 using Galletor.Hunter.Util;
 using Galletor.Hunter.View.Common;
 

@@ -1,6 +1,5 @@
 using Galletor.Hunter.Framework;
 using Galletor.Hunter.Framework.Language;
-using Galletor.Hunter.Framework.MonoView;
 using UnityEngine;
 using UnityEngine.UI;
 using Galletor.Hunter.Controller.Attribute;

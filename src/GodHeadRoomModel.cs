@@ -1,4 +1,3 @@
-using Connector;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -529,7 +528,7 @@ public class GodHeadRoomModel
         {
             if (mGodHeadList[i] != null)
             {
-                Map.Instance.RemoveUnit(mGodHeadList[i]);
+                Map.Instance.RemoveUnit(mGodHeadList[i], 0f);
             }
         }
         mGodHeadList.Clear();

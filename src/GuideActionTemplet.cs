@@ -1,5 +1,4 @@
 using Galletor.Hunter.Combat.Huds;
-using Galletor.Hunter.Model.Action;
 using Galletor.Hunter.Util;
 using UnityEngine;
 

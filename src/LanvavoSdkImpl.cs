@@ -3,25 +3,17 @@ using UnityEngine;
 using System;
 using com.analysdk.unity3d;
 using Galletor.Hunter.Framework.Common;
-using Galletor.Hunter.Controller.Confirm;
 using Galletor.Hunter.Controller.HUD;
-using Galletor.Hunter.Controller.Limit;
 using Galletor.Hunter.Controller.Login;
 using Galletor.Hunter.Controller.Recharge;
 using Galletor.Hunter.Controller.Spp;
 using Galletor.Hunter.Controller.TopMsg;
-using Galletor.Hunter.Controller.Uganda;
-using Galletor.Hunter.Controller.RewardInfo;
 using Galletor.Hunter.Model.GiftPackage;
 using Galletor.Hunter.Model.Login;
 using Galletor.Hunter.Model.Recharging;
 using Galletor.Hunter.Model.User;
 using Galletor.Hunter.Model.VO.Common;
-using Galletor.Hunter.Model.VO.Interface;
-using Galletor.Hunter.Model.VO.Item;
 using Galletor.Hunter.Util;
-using Galletor.Hunter.Controller.DailyLevel;
-using Galletor.Hunter.Controller.LuckyTurnover;
 
 /// <summary>
 /// Base for each store-channel SDK. It registers event handlers on Init and talks to the Android

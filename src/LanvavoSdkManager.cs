@@ -1,5 +1,5 @@
 using System;
-using GameData;
+using LanvavoSDK;
 using UnityEngine;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Util;

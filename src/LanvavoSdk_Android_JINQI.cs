@@ -11,8 +11,6 @@ using Galletor.Hunter.Model.Login;
 using Galletor.Hunter.Model.Recharging;
 using Galletor.Hunter.Model.User;
 using Galletor.Hunter.Model.VO.Common;
-using Galletor.Hunter.Model.VO.Interface;
-using Galletor.Hunter.Model.VO.Item;
 
 /// <summary>
 /// Android 渠道 SDK

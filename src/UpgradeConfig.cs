@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Galletor.Hunter.Framework.Helper;
 using Galletor.Hunter.Framework.Resource;
 using Galletor.Hunter.Framework.Language;
 using Galletor.Hunter.Framework.Common;

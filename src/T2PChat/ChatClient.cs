@@ -8,9 +8,6 @@ using Galletor.Hunter.Util;
 using T2PChat.Data;
 using T2PChat.Data.Configs;
 using T2PChat.Data.Messages;
-using Galletor.Hunter.Controller.ChatMsg;
-using Galletor.Hunter.Controller.LogMsg;
-using Galletor.Hunter.Util.Log;
 
 namespace T2PChat {
   /// <summary>

@@ -9,7 +9,6 @@ using Galletor.Hunter.Manager;
 using Galletor.Hunter.Model.Attribute;
 using Galletor.Hunter.Model.GiftPackage;
 using Galletor.Hunter.Model.VO.Common;
-using Galletor.Hunter.Network;
 using Galletor.Hunter.Util;
 
 namespace Galletor.Hunter.Util

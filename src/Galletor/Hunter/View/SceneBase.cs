@@ -3,21 +3,17 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Galletor.Hunter.Controller.Avatar;
 using Galletor.Hunter.Controller.CombatUI;
 using Galletor.Hunter.Framework;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.Config;
 using Galletor.Hunter.Framework.Dialog;
-using Galletor.Hunter.Framework.Fight;
 using Galletor.Hunter.Framework.Language;
 using Galletor.Hunter.Framework.Net;
 using Galletor.Hunter.Framework.UI;
 using Galletor.Hunter.Model.Package;
-using Galletor.Hunter.Model.Team;
 using Galletor.Hunter.Model.User;
 using Galletor.Hunter.View.Dialog;
-using Galletor.Hunter.Framework.Asset;
 using Galletor.Hunter.Util;
 
 namespace Galletor.Hunter.View
@@ -146,7 +142,7 @@ namespace Galletor.Hunter.View
 
 				if(isHideCombat)
 				{
-					Controller.CombatUI.CombatUIController.Instance.hideCombat();
+					Galletor.Hunter.Controller.CombatUI.CombatUIController.Instance.hideCombat();
 				}
             });
         }

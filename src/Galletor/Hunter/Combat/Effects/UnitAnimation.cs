@@ -7,7 +7,6 @@ using Galletor.Hunter.Combat.Data.AnimationEvents;
 using Galletor.Hunter.Combat.Entities;
 using Galletor.Hunter.Combat.Huds;
 using Galletor.Hunter.Framework.Common;
-using Galletor.Hunter.Framework.Logger;
 
 using UnityEngine;
 

@@ -53,7 +53,7 @@ namespace Galletor.Hunter.Combat.Huds
 			}
 			// The prefab is set before SetValue so the digits are built from it.
 			transform.Find("Scale/Num").GetComponent<ImgStrView>().unitPrefab = NumPrefab;
-			transform.Find("Scale/Num").GetComponent<ImgStrView>().SetValue(value, pivot_type: ImgStrView.PivotType.Left);
+			transform.Find("Scale/Num").GetComponent<ImgStrView>().SetValue(value, type: ImgStrView.PivotType.Left);
 		}
 		/// <summary>
 		/// 蓝量飘字
@@ -65,7 +65,7 @@ namespace Galletor.Hunter.Combat.Huds
 			NumPrefab = ResourcesUtil.Load("GUI/Common/Num/Num10") as GameObject;
 			transform.Find("Scale/Reduce/mana").gameObject.SetActive(true);
 			transform.Find("Scale/Num").GetComponent<ImgStrView>().unitPrefab = NumPrefab;
-			transform.Find("Scale/Num").GetComponent<ImgStrView>().SetValue(value, pivot_type: ImgStrView.PivotType.Left);
+			transform.Find("Scale/Num").GetComponent<ImgStrView>().SetValue(value, type: ImgStrView.PivotType.Left);
 		}
 
 		/// <summary>

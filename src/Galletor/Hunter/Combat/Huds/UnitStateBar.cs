@@ -122,6 +122,16 @@ namespace Galletor.Hunter.Combat.Huds
 			}
 		}
 
+		/// <summary>
+		/// A floating bar goes with its unit; the HUD's own boss bar only lets go of it.
+		/// </summary>
+		public void destoryUnit()
+		{
+			_unit = null;
+			if (name != "BossHpBar")
+				Destroy(gameObject);
+		}
+
 		public void SetValueText(string content)
 		{
 			mValueText.text = content;

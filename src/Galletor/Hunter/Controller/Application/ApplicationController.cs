@@ -34,9 +34,9 @@ namespace Galletor.Hunter.Controller.Application
         {
             T2PChat.Data.Configs.ChatConfig chatConfig = new T2PChat.Data.Configs.ChatConfig();
             chatConfig.HeartbeatInterval = 5f;
-            chatConfig.Host = Config.CHATHOST;
+            chatConfig.Host = Framework.Config.Config.CHATHOST;
             chatConfig.Nickname = Singleton<UserModel>.Instance.UserName;
-            chatConfig.Port = Config.CHATPORT;
+            chatConfig.Port = Framework.Config.Config.CHATPORT;
             chatConfig.ServerKey = "serverkey";
             chatConfig.UserId = Singleton<UserModel>.Instance.Uid;
 

@@ -441,19 +441,19 @@ namespace Galletor.Hunter.Controller.Attribute
                 || Godhead;
         }
 
-        public bool ValidateShowMount(JsonData jd)
+        public bool ValidateShowMount(JsonData jd = null)
         {
             int id = UserModel.Instance.Mount;
             return ValidateShow(id, ModuleEnum.Mount);
         }
 
-        public bool ValidateShowLikewise(JsonData jd)
+        public bool ValidateShowLikewise(JsonData jd = null)
         {
             int id = UserModel.Instance.Likewise;
             return ValidateShow(id, ModuleEnum.Likewise);
         }
 
-        public bool ValidateShowEternal(JsonData jd)
+        public bool ValidateShowEternal(JsonData jd = null)
         {
             int id = UserModel.Instance.Eternal;
             return ValidateShow(id, ModuleEnum.Understand);

@@ -2,18 +2,15 @@ using System;
 using LitJson;
 using UnityEngine;
 using Galletor.Hunter.Controller.HUD;
-using Galletor.Hunter.Controller.Player;
-using Galletor.Hunter.Framework.Action;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Framework.Language;
 using Galletor.Hunter.Framework.Net;
-using Galletor.Hunter.Framework.UI.View;
 using Galletor.Hunter.Model.Attribute;
-using Galletor.Hunter.Model.Player;
 using Galletor.Hunter.Model.User;
 using Galletor.Hunter.Model.VO.Common;
 using Galletor.Hunter.Model.VO.User;
+using Galletor.Hunter.Util;
 using Galletor.Hunter.View.Attribute;
 
 namespace Galletor.Hunter.Controller.Attribute

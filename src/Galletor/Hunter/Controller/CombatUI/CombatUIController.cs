@@ -9,7 +9,6 @@ using Galletor.Hunter.Framework.Config;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Framework.Language;
 using Galletor.Hunter.Framework.Net;
-using Galletor.Hunter.Framework.Sound;
 using Galletor.Hunter.Model.Adventure;
 using Galletor.Hunter.Model.Adventure.SenceCopy;
 using Galletor.Hunter.Model.Package;
@@ -33,7 +32,6 @@ using Galletor.Hunter.Controller.Mail;
 using Galletor.Hunter.Controller.Social;
 using Galletor.Hunter.Controller.TopMsg;
 using Galletor.Hunter.Controller.Common;
-using ConnectorPlugin;
 namespace Galletor.Hunter.Controller.CombatUI
 {
     public partial class CombatUIController : BasicSceneController<CombatUIView>

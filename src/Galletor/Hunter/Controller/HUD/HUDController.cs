@@ -17,7 +17,6 @@ using Galletor.Hunter.Controller.Attribute;
 using Galletor.Hunter.Controller.Activity;
 using Galletor.Hunter.Controller.Bazaar;
 using Galletor.Hunter.Controller.Forge;
-using Galletor.Hunter.Controller.Meridian;
 using Galletor.Hunter.Controller.Martial;
 using Galletor.Hunter.Controller.Package;
 using Galletor.Hunter.Controller.Props;
@@ -38,15 +37,7 @@ using Galletor.Hunter.Model.Package;
 using Galletor.Hunter.Model.User;
 using Galletor.Hunter.Model.VO.Common;
 using Galletor.Hunter.View.HUD;
-using Galletor.Hunter.Framework.Loading;
-using Galletor.Hunter.Framework.Pool;
-using Galletor.Hunter.Game.Entitas;
 using Galletor.Framework;
-using Galletor.NetWork;
-using Galletor.NetWork.Protocol;
-using M6.Battle;
-using M6.Util;
-using Launch;
 using LitJson;
 
 namespace Galletor.Hunter.Controller.HUD

@@ -1,4 +1,3 @@
-using UYAnalySdkManager = Galletor.Hunter.AnalySDKMgr.AnalySDKManager;
 using LitJson;
 using System.Collections.Generic;
 using Galletor.Hunter.Framework.Common;

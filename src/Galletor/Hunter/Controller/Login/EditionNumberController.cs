@@ -1,4 +1,3 @@
-using UYAnalySdkManager = Galletor.Hunter.AnalySDKMgr.AnalySDKManager;
 using Galletor.Hunter.View.Login;
 
 namespace Galletor.Hunter.Controller.Login

@@ -3,7 +3,6 @@ using System.Linq;
 using UnityEngine;
 using LitJson;
 using Galletor.Hunter.Controller.Application;
-using Galletor.Hunter.Controller.Chat.ChatImpl;
 using Galletor.Hunter.Framework.Config;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.Language;
@@ -23,13 +22,10 @@ using Galletor.Hunter.Framework.GameTime;
 using UnityEngine.Events;
 using Galletor.Hunter.Controller.TopMsg;
 using Galletor.Framework.Log;
-using Galletor.Hunter.Controller.Demo;
 using Galletor.Hunter.Framework.Event;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Platform;
 using Galletor.Hunter.Platform.VO;
-using Galletor.Hunter.Platform.Algorithm;
-using Galletor.Hunter.Platform.Assist;
 namespace Galletor.Hunter.Controller.Login {
     public partial class LoginController : BasicSceneController<LoginView>{
         public LoginController() : base() {
@@ -364,8 +360,8 @@ namespace Galletor.Hunter.Controller.Login {
             {
                 int chatport = data["serverInfo"]["chatPort"].GetType<int>();
                 string chathost = data["serverInfo"]["chatServer"].GetType<string>();
-                Config.CHATPORT = chatport;
-                Config.CHATHOST = chathost;
+                Framework.Config.Config.CHATPORT = chatport;
+                Framework.Config.Config.CHATHOST = chathost;
 
             }
         }

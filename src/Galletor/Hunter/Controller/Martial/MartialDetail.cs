@@ -9,16 +9,13 @@ using Galletor.Hunter.Controller.TopMsg;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Manager;
 using Galletor.Hunter.Model.Package;
-using Galletor.Hunter.Framework.MVC;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Util;
 using Galletor.Hunter.Framework.Net;
 using Galletor.Hunter.Model.User;
 using Galletor.Hunter.Model.VO.Common;
 using Galletor.Hunter.Framework.Language;
-using PathologicalGames;
 using Galletor.Hunter.Controller.Bazaar;
-using Galletor.Hunter.Framework.Tip;
 
 namespace Galletor.Hunter.Controller.Martial
 {

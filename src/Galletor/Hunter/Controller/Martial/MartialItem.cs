@@ -1,16 +1,12 @@
-using Assets.Scripts.Controller;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using Galletor.Hunter.Controller.ImagePreview;
 using Galletor.Hunter.Framework;
 using Galletor.Hunter.Framework.Common;
-using Galletor.Hunter.Framework.Dispatcher;
 using Galletor.Hunter.Model.Package;
 using Galletor.Hunter.Model.User;
 using Galletor.Hunter.Model.VO.Common;
 using Galletor.Hunter.Util;
-using Galletor.Hunter.Widget.NumberPicker;
 
 
 namespace Galletor.Hunter.Controller.Martial
@@ -204,7 +200,7 @@ namespace Galletor.Hunter.Controller.Martial
                 string[] tempItemValues = SkillInfo.item_num.Split('_');
                 long tempItemNum;
 
-                BaseItem tempItem = PackageModel.Instance.GetItemByItemId(int.Parse(tempItemValues[0]));
+                PackageInfoVO tempItem = PackageModel.Instance.GetItemByItemId(int.Parse(tempItemValues[0]));
                    
                     if( tempItem != null )
                     {

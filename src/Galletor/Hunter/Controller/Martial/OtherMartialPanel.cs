@@ -4,7 +4,6 @@ using System.Linq;
 using Galletor.Hunter.Framework;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.Language;
-using Galletor.Hunter.Model.Common;
 using Galletor.Hunter.Model.User;
 using Galletor.Hunter.Model.VO.Common;
 using Galletor.Hunter.Util;

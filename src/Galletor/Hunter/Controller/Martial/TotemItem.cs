@@ -1,9 +1,7 @@
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using Galletor.Hunter.Controller.ImagePreview;
 using Galletor.Hunter.Framework.Common;
-using Galletor.Hunter.Framework.Dispatcher;
 using Galletor.Hunter.Model.Package;
 using Galletor.Hunter.Model.User;
 using Galletor.Hunter.Model.VO.Common;

@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using System;
 using DG.Tweening;
 using Galletor.Hunter.Controller.TopMsg;
-using Galletor.Hunter.Controller.Bag;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Framework.Language;

@@ -1,41 +1,30 @@
 using UnityEngine;
 using Galletor.Framework.Log;
-using Galletor.Hunter.Controller.AdventureUI.AdventureMain;
 using Galletor.Hunter.Controller.Attribute;
 using Galletor.Hunter.Controller.Common;
 using Galletor.Hunter.Controller.CombatUI;
 using Galletor.Hunter.Controller.HUD;
 using Galletor.Hunter.Controller.Login;
-using Galletor.Hunter.Controller.MainUI;
 using Galletor.Hunter.Controller.Shop;
-using Galletor.Hunter.Controller.Society.Rank;
-using Galletor.Hunter.Controller.StrengthenUI;
 using Galletor.Hunter.Controller.TopMsg;
 using Galletor.Hunter.Controller.Society;
 using Galletor.Hunter.Framework.Audio;
 using Galletor.Hunter.Framework.Config;
 using Galletor.Hunter.Framework.Dialog;
-using Galletor.Hunter.Framework.UISystem;
 using Galletor.Hunter.Managers;
-using Galletor.Hunter.Model.Adventure.Animations;
-using Galletor.Hunter.Model.Adventure.GameSence;
 using Galletor.Hunter.Model.Adventure.SenceCopy;
-using Galletor.Hunter.Model.CombatModel;
-using Galletor.Hunter.Model.Common;
 using Galletor.Hunter.Model.Login;
 using Galletor.Hunter.Model.Spp;
 using Galletor.Hunter.Model.Upgrade;
 using Galletor.Hunter.Model.User;
 using Galletor.Hunter.Model.VO;
 using Galletor.Hunter.Util;
-using EventManager = Galletor.Hunter.Framework.UISystem.EventManager;
 using Galletor.Hunter.Framework.Net;
 using Galletor.Hunter.Controller.Application;
 using Galletor.Hunter.Model.Leaderboard;
 using Galletor.Hunter.Framework.Common;
 using System;
 using Galletor.Hunter.Model.Society;
-using Galletor.Hunter.Controller.OnlineReward;
 
 namespace Galletor.Hunter.Controller.Spp
 {
@@ -238,8 +227,8 @@ namespace Galletor.Hunter.Controller.Spp
 
             // HTTPROOT must be switched before the request below, so that Index.main goes to the
             // chosen server.
-            Config.HTTPROOT = mLoginModel.CurrentServer.serverUrl; ;
-            Debug.Log("Config.HTTPROOT = " + Config.HTTPROOT);
+            Framework.Config.Config.HTTPROOT = mLoginModel.CurrentServer.serverUrl; ;
+            Debug.Log("Config.HTTPROOT = " + Framework.Config.Config.HTTPROOT);
             // The menu music starts as soon as the request is sent, whatever its result.
             AudioClip m = ResourcesUtil.Load("Sounds/BGM/main") as AudioClip;
             AudioSystem.Instance.PlayBGM(m);

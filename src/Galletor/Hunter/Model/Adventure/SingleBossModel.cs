@@ -158,7 +158,7 @@ namespace Galletor.Hunter.Model.Adventure
                 //世界BOSS时间
                 string MyTime = string.Format("{0:D2}", timeNow.Hour) + ":" + string.Format("{0:D2}", timeNow.Minute) + ":" + string.Format("{0:D2}", timeNow.Second);
                 var worldBossVOs = Singleton<StaticHttpData>.Instance.GetAllWorldBoss();
-                foreach (WorldBossVO vo in worldBossVOs)
+                foreach (VO.Common.WorldBossVO vo in worldBossVOs)
                 {
                     // The variable names are swapped: startTime holds end_time and endTime holds
                     // start_time, so the check reads as start < now < end with both ends excluded.

@@ -1,4 +1,3 @@
-using Galletor.Hunter.Const;
 using Galletor.Hunter.Model.Equipment;
 using Galletor.Hunter.Util;
 

@@ -11,9 +11,7 @@ using Galletor.Hunter.Framework.Language;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Model.User;
 using Galletor.Hunter.Controller.HUD;
-using Galletor.Hunter.RootSDK;
 using Galletor.Framework.Log;
-using Galletor.SDK;
 using Galletor.Framework;
 
 namespace Galletor.Hunter.Model.Recharging

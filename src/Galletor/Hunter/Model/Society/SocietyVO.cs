@@ -2,7 +2,6 @@ using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Model.VO.Common;
 using Galletor.Hunter.Framework.Net;
 using Galletor.Hunter.Util;
-using Galletor.Hunter.View.Society.socirtyManorPanel;
 
 namespace Galletor.Hunter.Model.Society
 {

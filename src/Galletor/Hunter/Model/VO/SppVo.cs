@@ -1,6 +1,5 @@
 using System;
 using Galletor.Hunter.Framework.Common;
-using Galletor.Hunter.Net;
 using Galletor.Hunter.Util;
 
 namespace Galletor.Hunter.Model.VO

@@ -7,8 +7,6 @@ using Galletor.Hunter.Model.Login;
 using Galletor.Hunter.Model.User;
 using Galletor.Hunter.Model.VO.Common;
 using Galletor.Hunter.Platform.VO;
-using Galletor.Hunter.UI.View;
-using Galletor.Hunter.UI.View.Common;
 using LitJson;
 using UnityEngine;
 

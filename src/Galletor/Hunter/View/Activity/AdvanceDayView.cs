@@ -6,14 +6,11 @@ using System.Collections.Generic;
 using LitJson;
 using Galletor.Hunter.Framework.Net;
 using Galletor.Hunter.Controller.Activity;
-using Galletor.Hunter.Model.Activity;
 using Galletor.Hunter.Model.VO.Common;
 using Galletor.Hunter.Util;
 using Galletor.Hunter.Manager;
 using Galletor.Hunter.Framework.Common;
-using Galletor.Hunter.Framework.Log;
 using Galletor.Hunter.Framework.GameTime;
-using Galletor.Hunter.Framework.Timer;
 using Galletor.Hunter.Framework.Language;
 
 namespace Galletor.Hunter.View.Activity

@@ -4,10 +4,6 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 using Galletor.Hunter.Manager;
 using Galletor.Hunter.Framework.Language;
-using Galletor.Hunter.Model.Equip;
-using Galletor.Hunter.Controller.CharacterAttribute;
-using Galletor.Hunter.Model.Configure;
-using Galletor.Hunter.Framework.Log;
 using Galletor.Hunter.Controller.Login;
 using Galletor.Hunter.Framework.Net;
 using Galletor.Hunter.Framework.Common;
@@ -15,6 +11,7 @@ using Galletor.Hunter.Model.VO.Common;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Model.Package;
 using Galletor.Hunter.Controller.TopMsg;
+using Galletor.Hunter.Util;
 
 namespace Galletor.Hunter.View.Activity
 {

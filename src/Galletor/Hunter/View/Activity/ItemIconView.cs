@@ -32,7 +32,7 @@ namespace Galletor.Hunter.View.Activity
         /// Resets the icon to its filled state, then applies the item info. The click handler is
         /// replaced each time, so a reused icon never fires an old callback.
         /// </summary>
-        public void Init(PackageInfoVO info, Action<PackageInfoVO, object> click, bool IsScene = false, int type = 0)
+        public void Init(PackageInfoVO info, Action<PackageInfoVO, object> click = null, bool IsScene = false, int type = 0)
         {
             _type = type;
             _info = info;

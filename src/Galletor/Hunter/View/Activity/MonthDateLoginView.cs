@@ -10,10 +10,8 @@ using Galletor.Hunter.Framework.Net;
 using Galletor.Hunter.Framework.Language;
 using Galletor.Hunter.Framework.Event;
 using Galletor.Hunter.Framework.Dialog;
-using Galletor.Hunter.Framework.Plurk;
 using Galletor.Hunter.Model.VO.Common;
 using Galletor.Hunter.Model.Package;
-using Galletor.Hunter.View.TopMsg;
 using Galletor.Hunter.View.Activity;
 using Galletor.Hunter.Controller.Activity;
 using Galletor.Hunter.Controller.TopMsg;
@@ -48,7 +46,7 @@ namespace Galletor.Hunter.View.Activity
             DateNow = 1;
             WWWForm getForm = new WWWForm();
             getForm.AddField("type", 2);
-            HTTP.json(Config.HTTPROOT + "?act=User.showGift",
+            HTTP.json(Framework.Config.Config.HTTPROOT + "?act=User.showGift",
             getForm,
             ret =>
             {
@@ -203,7 +201,7 @@ namespace Galletor.Hunter.View.Activity
             WWWForm getForm = new WWWForm();
             getForm.AddField("type", 2);
             getForm.AddField("date", DateNow);
-            HTTP.json(Config.HTTPROOT + "?act=User.getGiftAward",
+            HTTP.json(Framework.Config.Config.HTTPROOT + "?act=User.getGiftAward",
             getForm,
             ret =>
             {
@@ -246,7 +244,7 @@ namespace Galletor.Hunter.View.Activity
                 WWWForm getForm = new WWWForm();
                 getForm.AddField("type", 2);
                 getForm.AddField("date", ClickDate);
-                HTTP.json(Config.HTTPROOT + "?act=User.getGiftAward",
+                HTTP.json(Framework.Config.Config.HTTPROOT + "?act=User.getGiftAward",
                 getForm,
                 ret =>
                 {

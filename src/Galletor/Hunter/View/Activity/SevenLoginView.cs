@@ -51,7 +51,7 @@ namespace Galletor.Hunter.View.Activity
 			this.DateNow = 1;
 			WWWForm postForm = new WWWForm();
 			postForm.AddField("type", 1);
-			HTTP.json(Config.HTTPROOT + "?act=User.showGift", postForm, delegate(GameResponse ret)
+			HTTP.json(Framework.Config.Config.HTTPROOT + "?act=User.showGift", postForm, delegate(GameResponse ret)
 			{
 				if (ret.code != 0)
 				{
@@ -229,15 +229,15 @@ namespace Galletor.Hunter.View.Activity
 				break;
 			case 3:
 				this.ItemIcon.GetComponent<Image>().overrideSprite = (ResourcesUtil.Load("icon/Purple", typeof(Sprite)) as Sprite);
-				com.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3?(new Vector3(1.2f, 1.2f, 1.2f)), 16, 14, true, false, null);
+				com.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 14, true, false, null);
 				break;
 			case 4:
 				this.ItemIcon.GetComponent<Image>().overrideSprite = (ResourcesUtil.Load("icon/Yellow", typeof(Sprite)) as Sprite);
-				com.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3?(new Vector3(1.2f, 1.2f, 1.2f)), 16, 14, true, false, null);
+				com.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 14, true, false, null);
 				break;
 			case 5:
 				this.ItemIcon.GetComponent<Image>().overrideSprite = (ResourcesUtil.Load("icon/Red", typeof(Sprite)) as Sprite);
-				com.SetConfig(Resources.Load<Texture2D>("VFX/Textures/hsfix"), 4, 4, new Vector3?(new Vector3(2f, 2f, 2f)), 16, 14, true, false, null);
+				com.SetConfig(Resources.Load<Texture2D>("VFX/Textures/hsfix"), 4, 4, new Vector3(2f, 2f, 2f), 16, 14, true, false, null);
 				break;
 			}
 			string DescText = info.desc;
@@ -325,15 +325,15 @@ namespace Galletor.Hunter.View.Activity
 					break;
 				case 3:
 					ItemIconAtla.GetComponent<Image>().overrideSprite = (ResourcesUtil.Load("icon/Purple", typeof(Sprite)) as Sprite);
-					com.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3?(new Vector3(1.2f, 1.2f, 1.2f)), 16, 14, true, false, null);
+					com.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 14, true, false, null);
 					break;
 				case 4:
 					ItemIconAtla.GetComponent<Image>().overrideSprite = (ResourcesUtil.Load("icon/Yellow", typeof(Sprite)) as Sprite);
-					com.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3?(new Vector3(1.2f, 1.2f, 1.2f)), 16, 14, true, false, null);
+					com.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 14, true, false, null);
 					break;
 				case 5:
 					ItemIconAtla.GetComponent<Image>().overrideSprite = (ResourcesUtil.Load("icon/Red", typeof(Sprite)) as Sprite);
-					com.SetConfig(Resources.Load<Texture2D>("VFX/Textures/hsfix"), 4, 4, new Vector3?(new Vector3(2f, 2f, 2f)), 16, 14, true, false, null);
+					com.SetConfig(Resources.Load<Texture2D>("VFX/Textures/hsfix"), 4, 4, new Vector3(2f, 2f, 2f), 16, 14, true, false, null);
 					break;
 				}
 				ItemIconAtla.GetComponent<Button>().onClick.RemoveAllListeners();
@@ -411,7 +411,7 @@ namespace Galletor.Hunter.View.Activity
 			PostForm.AddField("type", 1);
 			// The request always claims DateNow, whichever day the player is currently viewing.
 			PostForm.AddField("date", this.DateNow);
-			HTTP.json(Config.HTTPROOT + "?act=User.getGiftAward", PostForm, delegate(GameResponse ret)
+			HTTP.json(Framework.Config.Config.HTTPROOT + "?act=User.getGiftAward", PostForm, delegate(GameResponse ret)
 			{
 				AnalySDKManager.TrackEvent(AnalySdkKey.SevenLogin_Detail.ToString(), AnalySdkValue.SevenLogin_Detail_.ToString() + DateNow.ToString());
 				Action closeButtonCallback = null;

@@ -1,4 +1,3 @@
-using Connector;
 using Galletor.Hunter.Combat.Data;
 using Galletor.Hunter.Framework;
 using Galletor.Hunter.Framework.Common;
@@ -8,8 +7,6 @@ using Galletor.Hunter.Util;
 using Galletor.Hunter.View.Common;
 using UnityEngine;
 using UnityEngine.UI;
-using Galletor.Hunter.Framework.ResourceAssit;
-using ResourceManager = Galletor.Hunter.Framework.ResourceAssit.ResourceManager;
 using Galletor.Hunter.View.Dialog;
 
 namespace Galletor.Hunter.View.Adventure

@@ -3,7 +3,6 @@ using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.Dialog;
 using UnityEngine.UI;
 using Galletor.Hunter.Framework.Language;
-using Galletor.Hunter.View.Common.PowerView;
 
 namespace Galletor.Hunter.View.Adventure
 {

@@ -1,19 +1,15 @@
 using UnityEngine;
-using Galletor.Hunter.Providers.Structs;
 using Galletor.Hunter.Framework.Net;
 using UnityEngine.UI;
 using Galletor.Hunter.Util;
 using Galletor.Hunter.Model.Adventure;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Model.Package;
-using Galletor.Hunter.Model.PVP;
 using Galletor.Hunter.Config;
 using Galletor.Hunter.Framework;
 using Galletor.Hunter.Framework.Dialog;
-using Galletor.Hunter.Model.Item;
 using Galletor.Hunter.Model;
 using Galletor.Hunter.Framework.Language;
-using Galletor.Hunter.Providers;
 namespace Galletor.Hunter.View.Adventure
 {
 	[RequirePrefab("GUI/Adventure/Abattoir/AbattoirRankDlg")]
@@ -29,7 +25,7 @@ namespace Galletor.Hunter.View.Adventure
 		{
 			// The player's own entry is filled in straight away, before the ranking request
 			// returns.
-			UserRank.Init(Userinfo);
+			UserRank.Init(Userinfo, false);
 			WWWForm form = new WWWForm();
 			form.AddField("start",1);
 			form.AddField("end",20);

@@ -14,8 +14,6 @@ using Galletor.Hunter.Combat.Data;
 using Galletor.Hunter.Controller.CombatUI;
 using UnityEngine;
 using UnityEngine.UI;
-using Galletor.Hunter.Data.Config;
-using Galletor.Hunter.Controller.Pet;
 
 namespace Galletor.Hunter.View.Adventure{
     /// <summary>
@@ -233,7 +231,7 @@ namespace Galletor.Hunter.View.Adventure{
         void SetCombatInfo()
         {
             // No live panel when no combat is active, which also ends the alarm chain.
-            if (CombatUIController.Instance.CurCombatType == CombatType.Type.Null)
+            if (CombatUIController.Instance.CurCombatType == CombatType.None)
             {
                 return;
             }

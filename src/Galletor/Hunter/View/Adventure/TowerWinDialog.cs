@@ -1,11 +1,9 @@
-using Galletor.Hunter.Data.Config;
 using UnityEngine;
 using UnityEngine.UI;
 using Galletor.Hunter.Framework;
 using Galletor.Hunter.Controller.Props;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Framework.Language;
-using Galletor.Hunter.Framework.Sound;
 using Galletor.Hunter.Model.Package;
 using Galletor.Hunter.Model.VO.Common;
 using Galletor.Hunter.Util;

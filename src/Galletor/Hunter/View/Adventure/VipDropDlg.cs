@@ -11,7 +11,6 @@ using Galletor.Hunter.Framework.Language;
 using Galletor.Hunter.Combat.Data;
 using Galletor.Hunter.Controller.CombatUI;
 using Galletor.Hunter.Framework.Net;
-using Galletor.Hunter.Data.Config;
 using Galletor.Hunter.Model.VO.Common;
 using Galletor.Hunter.View.Common;
 using Galletor.Hunter.Config;

@@ -4,7 +4,6 @@ using Galletor.Hunter.Model.VO.Common;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Framework.Language;
 using Galletor.Hunter.Model.User;
-using SDK.Lib;
 using Galletor.Hunter.Util;
 using Galletor.Hunter.Framework.Net;
 using Galletor.Hunter.Combat.Data;

@@ -1,4 +1,3 @@
-using Spine.Unity;
 using UnityEngine;
 
 namespace Galletor.Hunter.View.Attribute

@@ -12,7 +12,6 @@ using Galletor.Hunter.Framework.Language;
 using Galletor.Hunter.Framework.Net;
 using Galletor.Hunter.Manager;
 using Galletor.Hunter.Model.User;
-using Galletor.Hunter.Model.VO.Artifact;
 using Galletor.Hunter.Model.VO.Common;
 using Galletor.Hunter.Util;
 using Galletor.Hunter.View.Common;

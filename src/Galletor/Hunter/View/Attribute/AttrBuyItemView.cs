@@ -267,7 +267,7 @@ namespace Galletor.Hunter.View.Attribute
                 var packageChange = ret.data["packageChange"].GetType<PackageChangeVO>();
                 Singleton<PackageModel>.Instance.ModifyPackage(packageChange);
                 //刷新界面
-                Controller.Attribute.ArtifactController.Instance.View.UpdateArtifact(false);
+                Galletor.Hunter.Controller.Attribute.ArtifactController.Instance.View.UpdateArtifact(false);
                 if (_callback != null)
                 {
                     _callback();

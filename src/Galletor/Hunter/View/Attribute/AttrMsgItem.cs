@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using T2PChat.SimpleChat;
 using T2PChat.Data;
 using LitJson;
 
@@ -9,18 +8,12 @@ using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.View.Dialog;
 using Galletor.Hunter.Controller.Login;
 using Galletor.Hunter.Model.Login;
-using Galletor.Hunter.Controller.Chat;
 using Galletor.Hunter.Framework.Language;
-using Galletor.Hunter.Framework.EntityCom;
 using Galletor.Hunter.Util;
-using Galletor.Hunter.Controller.Guild;
-using Galletor.Hunter.View.File;
 using Galletor.Hunter.Framework.GameTime;
 using Galletor.Hunter.Controller.Common;
 using Galletor.Hunter.Controller.MainInterface;
 using Galletor.Hunter.Controller.Attribute;
-using Galletor.Hunter.Model.Guild;
-using Galletor.Hunter.Controller.Cache;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.View.Common;
 

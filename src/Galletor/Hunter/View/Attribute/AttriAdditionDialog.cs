@@ -5,8 +5,6 @@ using Galletor.Hunter.Framework;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.Language;
-using Galletor.Hunter.Model.Message;
-using Galletor.Hunter.Service.Message;
 using Galletor.Hunter.Platform.VO;
 using Galletor.Hunter.Controller.Attribute;
 using Galletor.Hunter.Model.Attribute;

@@ -21,11 +21,9 @@ namespace Galletor.Hunter.View.Attribute
     using Galletor.Hunter.Framework.GameTime;
     using Galletor.Hunter.Framework.Language;
     using Galletor.Hunter.Framework.Net;
-    using Galletor.Hunter.Framework.Tweens;
     using Galletor.Hunter.Manager;
     using Galletor.Hunter.Model.Attribute;
     using Galletor.Hunter.Model.Equipment;
-    using Galletor.Hunter.Model.Guide;
     using Galletor.Hunter.Model.Package;
     using Galletor.Hunter.Model.User;
     using Galletor.Hunter.Model.VO.Common;
@@ -39,9 +37,6 @@ namespace Galletor.Hunter.View.Attribute
     using Galletor.Hunter.View.Martial;
     using Galletor.Hunter.View.Package;
     using Galletor.Hunter.View.Shop;
-    using Galletor.Hunter.View.TeamDupl;
-    using Galletor.Hunter.View.World;
-    using Galletor.Hunter.View.WorldBoss;
     using Galletor.Hunter.Controller.WeaponList;
     using Galletor.Hunter.Controller.Martial;
 
@@ -527,7 +522,7 @@ namespace Galletor.Hunter.View.Attribute
                 {
                     type = 2;
                 }
-                PropsController.PropsButton btn = MpassportController.Instance().CurGameStatusMode == GameStatusMode.ShowOtherUser ? PropsController.PropsButton.NullBtn : PropsController.PropsButton.EquipAttrUser;
+                PropsController.PropsButton btn = MpassportController.Instance().CurGameStatusMode == GameStatusMode.ShowOtherUser ? PropsController.PropsButton.NullBtn : PropsController.PropsButton.AttrUser;
                 DialogSystem.Instance.ShowItemTipsDialog(packageVo, new Action<GameObject>(this.OnEquipTipsClick), btn, null, type);
             }
         }

@@ -1,25 +1,15 @@
-using Galletor.Hunter.Controller.Dungeon;
 using Galletor.Hunter.Manager;
 using UnityEngine;
 using UnityEngine.UI;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.Dialog;
-using JetBrains.Annotations;
 using System;
 using System.Text;
 using Galletor.Hunter.Util;
-using JsonFx.Json;
-using Galletor.Hunter.Util.MovieClip;
-using AssemblyCSharp;
-using Galletor.Hunter.Framework.Sound;
 using Galletor.Hunter.Framework.Language;
-using Galletor.Hunter.Model.MainInterFace;
-using Galletor.Hunter.Network;
 using Galletor.Hunter.Model.User;
-using Galletor.Hunter.Controller.MainInterFace;
 using Galletor.Hunter.Model.Package;
 using Galletor.Hunter.View.Shop;
-using Galletor.Hunter.Model.Dungeon;
 
 namespace Galletor.Hunter.View.Attribute
 {

@@ -2,7 +2,6 @@ using DG.Tweening;
 using System;
 using UnityEngine;
 using Galletor.Hunter.Controller.Attribute;
-using Galletor.Hunter.Controller.Battle;
 using Galletor.Hunter.Controller.Props;
 using Galletor.Hunter.Framework;
 using Galletor.Hunter.Framework.Common;
@@ -10,7 +9,6 @@ using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Framework.Language;
 using Galletor.Hunter.Manager;
 using Galletor.Hunter.Model.Attribute;
-using Galletor.Hunter.Model.MainInterFace;
 using Galletor.Hunter.Util;
 using Galletor.Hunter.View.Shop;
 using Galletor.Hunter.View.Common;
@@ -296,7 +294,7 @@ namespace Galletor.Hunter.View.Attribute
             UVI_GodHeadAdvanceLevel.SetCur(_godHead.godHood.lv);
 
 
-            Isv_power.SetValue(_godHead.Power, pivot: ImgStrView.PivotType.Middle);
+            Isv_power.SetValue(_godHead.Power, type: ImgStrView.PivotType.Middle);
 
 
             // Defaults are a 180-degree turn about Y at scale 1. Ids not listed below keep these

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using Galletor.Hunter.Framework;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.Language;
-using Galletor.Hunter.Framework.Sound;
 using Galletor.Hunter.Model.User;
 using Galletor.Hunter.Util;
 

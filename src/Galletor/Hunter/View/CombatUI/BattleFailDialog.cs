@@ -12,10 +12,8 @@ using Galletor.Hunter.Controller.Attribute;
 using Galletor.Hunter.Controller.Equipment;
 using Galletor.Hunter.Controller.Forge;
 using Galletor.Hunter.Controller.Martial;
-using Galletor.Hunter.Framework.Sound;
 using Galletor.Hunter.Model.Equipment;
 using Galletor.Hunter.Model.VO.Common;
-using Galletor.Hunter.View.Attribute.ItemView;
 using Galletor.Hunter.Config;
 
 namespace Galletor.Hunter.View.CombatUI

@@ -2,20 +2,16 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using Galletor.Hunter.Framework;
-using Galletor.Hunter.Framework.MonoView;
 using DG.Tweening;
 using Galletor.Hunter.Framework.GameTime;
-using Galletor.Hunter.Framework.Res;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Framework.Common;
-using Galletor.Hunter.Model.ActivityEntry;
 using Galletor.Hunter.Framework.Language;
 using Galletor.Hunter.Model.Mail;
 using Galletor.Hunter.Framework.Net;
 using LitJson;
 using Galletor.Hunter.Model.VO.User;
 using Galletor.Hunter.Controller.HUD;
-using Galletor.Hunter.Controller.EquipBoss;
 using Galletor.Hunter.Manager;
 
 namespace Galletor.Hunter.View.CombatUI

@@ -6,9 +6,7 @@ using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Framework.Language;
 using Galletor.Hunter.Model.VO.User;
-using Galletor.Hunter.Framework.MonoView;
 using Galletor.Hunter.Framework.Net;
-using Galletor.Hunter.Controller.Alert;
 using Galletor.Hunter.Manager;
 
 namespace Galletor.Hunter.View.CombatUI

@@ -40,7 +40,7 @@ namespace Galletor.Hunter.View.CombatUI
                 SetMiddleText(ret.data["award"]);
                 // Keeps the controller's remaining quick-fight count in step with the number the
                 // server just reported.
-                Controller.CombatUI.CombatUIController.Instance.QuickFightNum = (int)ret.data["remainNum"];
+                Galletor.Hunter.Controller.CombatUI.CombatUIController.Instance.QuickFightNum = (int)ret.data["remainNum"];
             }, true);
         }
 

@@ -4,7 +4,7 @@ using LitJson;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Framework.Language;
-using Galletor.Hunter.Framework.MonoView;
+using Galletor.Hunter.Framework;
 using Galletor.Hunter.Framework.Net;
 using System;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Framework;
 using UnityEngine.UI;
 using System;
-using Galletor.Hunter.Framework.MonoView;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.Language;
 

@@ -7,18 +7,9 @@ using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Controller.Common;
 using Galletor.Hunter.Model.VO.Common;
 using DG.Tweening;
-using Galletor.Hunter.Model.VO.Party;
-using Galletor.Hunter.Controller.Global;
-using Galletor.Hunter.Model.Party;
-using Galletor.Hunter.Model.Global;
-using Galletor.Hunter.Model.VO.Global;
-using Galletor.Hunter.Controller.Hero;
-using Galletor.Hunter.Model.VO.Hero;
-using Galletor.Hunter.Model.Hero;
 using Galletor.Hunter.Model.Package;
 using Galletor.Hunter.Framework.Language;
 using Galletor.Hunter.Framework.Event;
-using Galletor.Hunter.Framework.Common.Tools;
 using Galletor.Hunter.Controller.Activity;
 using Galletor.Hunter.Framework;
 

@@ -22,14 +22,9 @@ using Galletor.Hunter.Framework.Config;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Framework.Language;
 using Galletor.Hunter.Framework.Net;
-using Galletor.Hunter.Framework.ResourceProtect;
-using Galletor.Hunter.Model.Model;
 using Galletor.Hunter.Model.Package;
 using Galletor.Hunter.Model.User;
 using Galletor.Hunter.Model.VO.Common;
-using Galletor.Hunter.Net;
-using Galletor.Hunter.Net.Event;
-using Galletor.Hunter.Service;
 using Galletor.Hunter.Util;
 using Galletor.Hunter.View.Activity;
 

@@ -1,5 +1,5 @@
 using System; using UnityEngine; using System.Collections; using Galletor.Hunter.Framework.Dialog;
-using UnityEngine.UI; using Galletor.Hunter.Framework; using Galletor.Hunter.Framework.Common; using Galletor.Hunter.Framework.Language; using Trainer; using Galletor.Hunter.Controller.Recharge;
+using UnityEngine.UI; using Galletor.Hunter.Framework; using Galletor.Hunter.Framework.Common; using Galletor.Hunter.Framework.Language; using Galletor.Hunter.Controller.Recharge;
 using Galletor.Hunter.Framework.Event;
 namespace Galletor.Hunter.View.Dialog {
 	[RequirePrefab("GUI/Dialog/NoDiamondDialog")]

@@ -7,15 +7,11 @@ using Galletor.Hunter.Framework.Dialog;
 using UnityEngine.UI;
 using System;
 using Galletor.Hunter.Util;
-using Galletor.Hunter.Controller.Hangup;
 using Galletor.Hunter.Controller.TopMsg;
-using Galletor.Hunter.Controller.Operation;
 using Galletor.Hunter.Framework.Language;
-using Galletor.Hunter.Framework.Plurk;
 using Galletor.Hunter.Framework.GameTime;
 using Galletor.Hunter.Model.VO.Common;
 using Galletor.Hunter.Controller.Social;
-using GmSystem;
 using Galletor.Hunter.Controller.Activity;
 using Galletor.Hunter.Model.Package;
 using Galletor.Hunter.View.Activity;
@@ -158,7 +154,7 @@ namespace Galletor.Hunter.View.Dialog
                 {                    
                     // Uses the captured PIitem rather than clickInfo, then closes this dialog so
                     // the tooltip is not stacked behind it.
-                    Galletor.Hunter.Framework.Dialog.DialogSystem.Instance.ShowItemTipsDialog(PIitem, null, Controller.Props.PropsController.PropsButton.NullBtn);
+                    Galletor.Hunter.Framework.Dialog.DialogSystem.Instance.ShowItemTipsDialog(PIitem, null, Galletor.Hunter.Controller.Props.PropsController.PropsButton.NullBtn);
                     close();
                 },false);
             }

@@ -147,7 +147,7 @@ namespace Galletor.Hunter.View.Dialog
 
         void GetItem()
         {
-            GameObject item = Util.DisplayUtils.CreateUiToParent("GUI/Activity/RebateActivity/ItemIcon", Controller.TopMsg.TopMsgController.Instance.container);
+            GameObject item = Util.DisplayUtils.CreateUiToParent("GUI/Activity/RebateActivity/ItemIcon", Galletor.Hunter.Controller.TopMsg.TopMsgController.Instance.container);
             PackageInfoVO pVo = new PackageInfoVO();
             // Plays the fly-to-bag effect with the gift item, not with the contents returned by
             // the server.
@@ -156,7 +156,7 @@ namespace Galletor.Hunter.View.Dialog
             item.GetComponent<ItemIconView>().Init(pVo);
 
             item.transform.localScale = Vector3.one;
-            Controller.TopMsg.TopMsgController.Instance.ShowItemMove(item, new Vector3(60, -400), 0.5f, 0.5f);
+            Galletor.Hunter.Controller.TopMsg.TopMsgController.Instance.ShowItemMove(item, new Vector3(60, -400), 0.5f, 0.5f);
         }
 
 

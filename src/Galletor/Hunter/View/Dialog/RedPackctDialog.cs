@@ -1,15 +1,9 @@
 using System.Collections.Generic;
 using Galletor.Hunter.Config;
-using Galletor.Hunter.Controller.Chat;
-using Galletor.Hunter.Controller.Empire;
-using Galletor.Hunter.Controller.Guild;
 using Galletor.Hunter.Controller.Package;
-using Galletor.Hunter.Controller.User;
 using Galletor.Hunter.Controller.HUD;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Controller.TopMsg;
-using Galletor.Hunter.Model.Common;
-using Galletor.Hunter.Model.Guild;
 using Galletor.Hunter.Util;
 using Galletor.Hunter.Framework.Language;
 using Galletor.Hunter.Framework.Net;

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using System.Linq;
 using Galletor.Hunter.Model.VO.User;
-using Galletor.Hunter.Framework.MonoView;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Framework.Net;
 using Galletor.Hunter.Model.Friends;

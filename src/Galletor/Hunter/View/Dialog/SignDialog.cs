@@ -1,15 +1,11 @@
-using Alert;
 using DG.Tweening;
 using System;
-using UnityConsoleLog;
 using UnityEngine;
 using UnityEngine.UI;
 using Galletor.Hunter.Framework;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Framework.Language;
-using Galletor.Hunter.Framework.MonoView;
-using Galletor.Hunter.GameAction.Event;
 using Galletor.Hunter.Model.User;
 
 namespace Galletor.Hunter.View.Dialog

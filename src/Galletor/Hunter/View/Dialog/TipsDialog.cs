@@ -2,7 +2,6 @@ using System;
 using Galletor.Hunter.Framework;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.Dialog;
-using Galletor.Hunter.Framework.MonoView;
 using Galletor.Hunter.Util;
 using UnityEngine;
 using UnityEngine.UI;

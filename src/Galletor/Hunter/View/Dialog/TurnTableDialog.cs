@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using Galletor.Hunter.Config;
-using Galletor.Hunter.Controller.Enhance;
 using Galletor.Hunter.Controller.Props;
 using Galletor.Hunter.Framework;
 using Galletor.Hunter.Framework.Common;
@@ -279,7 +278,7 @@ namespace Galletor.Hunter.View.Dialog
                         LanguageSystem.Instance.getText("TurnTableDialog", "getawardtitle"),
                         LanguageSystem.Instance.getText("common", "get item"), () =>
                         {
-                            Controller.TopMsg.TopMsgController.Instance.ShowSlide(ret.data["award"]);
+                            Galletor.Hunter.Controller.TopMsg.TopMsgController.Instance.ShowSlide(ret.data["award"]);
                         }, false, false, true);
                 }, true);
 

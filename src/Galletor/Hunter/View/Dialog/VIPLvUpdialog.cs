@@ -5,7 +5,6 @@ using Galletor.Hunter.Framework;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Framework.Language;
-using Galletor.Hunter.Framework.MonoView;
 using Galletor.Hunter.Util;
 
 namespace Galletor.Hunter.View.Dialog

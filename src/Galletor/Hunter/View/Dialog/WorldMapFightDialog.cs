@@ -6,7 +6,6 @@ using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Util;
 using Galletor.Hunter.Model.User;
 using Galletor.Hunter.Model.Attribute;
-using Galletor.Hunter.Framework.Battle;
 using Galletor.Hunter.Framework.Language;
 using Galletor.Hunter.Controller.CombatUI;
 using Galletor.Hunter.Combat.Data;

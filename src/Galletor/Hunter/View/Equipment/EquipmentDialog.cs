@@ -6,7 +6,6 @@ using Galletor.Hunter.Framework;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Framework.Language;
-using Galletor.Hunter.Framework.MonoView;
 using Galletor.Hunter.Model.Equipment;
 using Galletor.Hunter.Util;
 

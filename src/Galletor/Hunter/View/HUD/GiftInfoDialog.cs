@@ -3,26 +3,18 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using LitJson;
 using System;
-using Galletor.Hunter.Controller.Fight;
 using Galletor.Hunter.Controller.HUD;
 using Galletor.Hunter.Controller.Props;
 using Galletor.Hunter.Controller.TopMsg;
 using Galletor.Hunter.Framework;
 using Galletor.Hunter.Framework.Audio;
 using Galletor.Hunter.Framework.Common;
-using Galletor.Hunter.Framework.Data;
 using Galletor.Hunter.Framework.Dialog;
-using Galletor.Hunter.Framework.Events;
 using Galletor.Hunter.Framework.Language;
 using Galletor.Hunter.Framework.Net;
-using Galletor.Hunter.input;
-using Galletor.Hunter.Model.Map;
 using Galletor.Hunter.Model.Package;
-using Galletor.Hunter.Model.PlayerData;
 using Galletor.Hunter.Util;
-using Galletor.Hunter.Util.AddressableAsset;
 using Galletor.Hunter.View.Activity;
-using Galletor.Hunter.View.Guide;
 using Galletor.Hunter.View.Props;
 
 namespace Galletor.Hunter.View.HUD

@@ -6,17 +6,13 @@ using UnityEngine.UI;
 using Galletor.Hunter.Controller.Activity;
 using Galletor.Hunter.Controller.HUD;
 using Galletor.Hunter.Controller.TopMsg;
-using Galletor.Hunter.Controller.TrialTower;
 using Galletor.Hunter.Framework.Common;
-using Galletor.Hunter.Framework.Data;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Framework.Language;
 using Galletor.Hunter.Framework.Net;
-using Galletor.Hunter.Framework.Vip;
 using Galletor.Hunter.Model.Package;
 using Galletor.Hunter.Model.VO.Common;
 using Galletor.Hunter.Util;
-using Galletor.Hunter.Util.AddressableAsset;
 
 using LitJson;
 using Galletor.Hunter.Controller.Props;

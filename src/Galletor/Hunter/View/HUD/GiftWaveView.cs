@@ -2,12 +2,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using Galletor.Hunter.Controller.Props;
 using Galletor.Hunter.Framework.Common;
-using Galletor.Hunter.Framework.Data;
 using Galletor.Hunter.Framework.Dialog;
-using Galletor.Hunter.Framework.Events;
 using Galletor.Hunter.Model.Systemsetting;
 using Galletor.Hunter.Util;
-using Galletor.Hunter.Util.AddressableAsset;
 
 using DG.Tweening;
 

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using Galletor.Hunter.Framework.Language;
 using Galletor.Hunter.Manager;
 using Galletor.Hunter.Util;
-using Galletor.Hunter.Util.AddressableAsset;
 
 
 namespace Galletor.Hunter.View.HUD

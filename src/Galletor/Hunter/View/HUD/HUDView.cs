@@ -18,7 +18,7 @@ namespace Galletor.Hunter.View.HUD
     /// buttons until the player reaches their unlock level.
     /// </summary>
     [RequirePrefab("GUI/HUD/HUDView")]
-    public class HUDView : MonoView
+    public partial class HUDView : MonoView
     {
         public Button Btn_Index;
         public Button Btn_BazaarBtn;

@@ -5,7 +5,6 @@ using Galletor.Hunter.Framework.Audio;
 using Galletor.Hunter.Manager;
 using Galletor.Hunter.Model.Systemsetting;
 using Galletor.Hunter.Util;
-using Galletor.Hunter.Util.AddressableAsset;
 
 
 namespace Galletor.Hunter.View.HUD

@@ -6,10 +6,8 @@ namespace Galletor.Hunter.View.Login
     using Framework.Common;
     using Framework.Dialog;
     using Framework.Language;
-    using Framework.Scene;
     using System;
     using System.Collections.Generic;
-    using UI;
     using UnityEngine;
     using UnityEngine.UI;
 

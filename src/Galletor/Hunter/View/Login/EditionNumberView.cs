@@ -1,7 +1,6 @@
 namespace Galletor.Hunter.View.Login
 {
     using Framework;
-    using UI;
     using UnityEngine;
     using UnityEngine.UI;
 

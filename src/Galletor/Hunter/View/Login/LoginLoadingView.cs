@@ -4,7 +4,6 @@ namespace Galletor.Hunter.View.Login
     using Framework.Common;
     using Framework.Language;
     using Manager;
-    using UI;
     using UnityEngine;
     using UnityEngine.UI;
     using Util;

@@ -2,8 +2,6 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 using Galletor.Hunter.Controller.Login;
-using Galletor.Hunter.Controller.Systemsetting;
-using Galletor.Hunter.Core.Manager;
 using Galletor.Hunter.Framework;
 using Galletor.Hunter.Framework.Audio;
 using Galletor.Hunter.Framework.Common;
@@ -11,7 +9,6 @@ using Galletor.Hunter.Framework.Language;
 using Galletor.Hunter.Model.Login;
 using Galletor.Hunter.Model.Systemsetting;
 using Galletor.Hunter.Model.VO;
-using Galletor.Hunter.Net;
 using Galletor.Hunter.Platform;
 using Galletor.Hunter.Util;
 

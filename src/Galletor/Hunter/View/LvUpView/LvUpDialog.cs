@@ -1,5 +1,5 @@
 using UnityEngine; using System.Collections; using Galletor.Hunter.Controller.CombatUI;
-using UnityEngine.UI; using Trainer; using Galletor.Hunter.Framework.Dialog; using Galletor.Hunter.Framework.Event;
+using UnityEngine.UI; using Galletor.Hunter.Framework.Dialog; using Galletor.Hunter.Framework.Event;
 using System; using DG.Tweening; using DG.Tweening.Core; using Galletor.Hunter.Framework; using Galletor.Hunter.Framework.Common; using Galletor.Hunter.Framework.Language;
 using Galletor.Hunter.Model.VO.Common;
 namespace Galletor.Hunter.View.LvUpView {

@@ -7,12 +7,10 @@ using UnityEngine.UI;
 using LitJson;
 
 using T2PChat.Data;
-using T2PChat.SimpleChat;
 
 using Galletor.Framework.Log;
 using Galletor.Hunter.Controller.CombatUI;
 using Galletor.Hunter.Controller.MainInterface;
-using Galletor.Hunter.Controller.MainInterface.RightMenu;
 using Galletor.Hunter.Controller.Society;
 using Galletor.Hunter.Controller.TopMsg;
 using Galletor.Hunter.Framework;
@@ -30,7 +28,7 @@ using Galletor.Hunter.View.Attribute;
 namespace Galletor.Hunter.View.MainInterFace
 {
 	[RequirePrefab("GUI/MainInterFace/MainInterFaceView")]
-	public class MainInterFaceView : SceneBase
+	public partial class MainInterFaceView : SceneBase
 	{
 		public Transform Tf_HidePanel;
 		public ScrollRect SR_Content;

@@ -2,18 +2,13 @@ using UnityEngine;
 using UnityEngine.UI;
 using Galletor.Hunter.Controller.Martial;
 using Galletor.Hunter.Controller.Common;
-using Galletor.Hunter.Model.VO.Martial;
 using Galletor.Hunter.Model.VO.User;
-using Galletor.Hunter.Model.VO.Task;
 using Galletor.Hunter.Model.VO.Common;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.Dialog;
-using Galletor.Hunter.Framework.Timer;
 using Galletor.Hunter.Framework.Language;
-using Galletor.Hunter.View.Component;
 using Galletor.Hunter.View.Attribute;
 using Galletor.Hunter.Util;
-using Galletor.Hunter.Model.Martial;
 using Galletor.Hunter.Controller.Bazaar;
 
 namespace Galletor.Hunter.View.Martial

@@ -2,23 +2,16 @@ using UnityEngine;
 using UnityEngine.UI;
 using Galletor.Hunter.Controller.Martial;
 using Galletor.Hunter.Controller.Common;
-using Galletor.Hunter.Controller.Task;
 using Galletor.Hunter.Controller.Bazaar;
-using Galletor.Hunter.Model.VO.Task;
-using Galletor.Hunter.Model.VO.Bazaar;
 using Galletor.Hunter.Model.VO.Common;
 using Galletor.Hunter.Model.VO.User;
-using Galletor.Hunter.Model.Task;
 using Galletor.Hunter.Model.User;
 using Galletor.Hunter.Framework;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.Dialog;
-using Galletor.Hunter.Framework.Timer;
 using Galletor.Hunter.Framework.Language;
-using Galletor.Hunter.View.Component;
 using Galletor.Hunter.View.Attribute;
 using Galletor.Hunter.Util;
-using Galletor.Hunter.Model.Martial;
 using Galletor.Hunter.Manager;
 
 namespace Galletor.Hunter.View.Martial

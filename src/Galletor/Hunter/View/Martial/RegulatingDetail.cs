@@ -10,9 +10,7 @@ using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Controller.Martial;
 using UnityEngine.UI;
 using Galletor.Hunter.Util;
-using Galletor.Hunter.Controller.Notice;
 using Galletor.Hunter.Controller.Bazaar;
-using Galletor.Hunter.Model.VO.Bazaar;
 using Galletor.Hunter.View.Attribute;
 using Galletor.Hunter.Manager;
 

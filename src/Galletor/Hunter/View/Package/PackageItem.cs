@@ -9,9 +9,7 @@ namespace Galletor.Hunter.View.Package
     using Galletor.Hunter.Framework.Net;
     using Galletor.Hunter.Framework.Dialog;
     using Galletor.Hunter.Framework.Common;
-    using Galletor.Hunter.Controller.Effect;
     using Galletor.Hunter.Controller.Props;
-    using Project.HotFix;
     using Galletor.Hunter.Framework.GameTime;
     using Galletor.Hunter.Controller.Forge;
     using Galletor.Hunter.Framework.Config;

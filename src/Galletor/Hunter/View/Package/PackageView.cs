@@ -1,4 +1,3 @@
-using Galletor.Hunter.Component;
 using Galletor.Hunter.Controller.Package;
 using Galletor.Hunter.Framework;
 using Galletor.Hunter.Framework.Dialog;
@@ -11,10 +10,7 @@ using Galletor.Hunter.Framework.Language;
 using Galletor.Hunter.Framework.Common;
 using UnityEngine;
 using UnityEngine.UI;
-using Project.HotFix;
 using Galletor.Hunter.Framework.GameTime;
-using Galletor.Hunter.Services.Sound;
-using Galletor.Hunter.Services;
 
 namespace Galletor.Hunter.View.Package
 {

@@ -2,7 +2,6 @@ using System;
 using DG.Tweening;
 using Galletor.Framework.Log;
 using Galletor.Hunter.Controller.Attribute;
-using Galletor.Hunter.Controller.CopyMap;
 using Galletor.Hunter.Controller.Props;
 using Galletor.Hunter.Model.VO.Common;
 using Galletor.Hunter.Model.Package;
@@ -11,27 +10,17 @@ using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Framework.GameTime;
 using Galletor.Hunter.Framework.Language;
-using Galletor.Hunter.Framework.Common.Graphics;
 using Galletor.Hunter.Framework.Event;
-using Galletor.Hunter.Framework.Timer;
 using Galletor.Hunter.Model.Equipment;
 using Galletor.Hunter.Model.User;
-using Galletor.Hunter.Factory.Business;
-using Galletor.Hunter.Framework.Common.Type;
 using Galletor.Hunter.Manager;
 using Galletor.Hunter.Model;
 using Galletor.Hunter.Model.VO;
 using Galletor.Hunter.Util;
 using Galletor.Hunter.View.Common;
-using Galletor.Hunter.View.CopyMap;
 using Galletor.Hunter.View.HUD;
-using Galletor.Hunter.View.Main;
-using Galletor.Hunter.View.Mall;
 using UnityEngine;
 using UnityEngine.UI;
-using Galletor.Hunter.Framework.Common.Entity;
-using Galletor.Hunter.Framework.Event.Use;
-using Galletor.Hunter.Model.DataCenter;
 
 namespace Galletor.Hunter.View.Props
 {

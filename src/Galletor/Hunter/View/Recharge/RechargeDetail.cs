@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Galletor.Hunter.Framework.Utility;
 using System;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Framework.Language;

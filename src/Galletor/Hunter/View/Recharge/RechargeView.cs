@@ -6,7 +6,6 @@ using Galletor.Hunter.Util;
 using UnityEngine.UI;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Framework.Language;
-using Galletor.Hunter.Model.Recharge;
 
 namespace Galletor.Hunter.View.Recharge
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Galletor.Hunter.Model.Shop;
 using UnityEngine.UI;
 using Galletor.Hunter.Framework;
 using Galletor.Hunter.Framework.Language;
@@ -7,6 +6,7 @@ using Galletor.Hunter.Controller.Shop;
 using Galletor.Hunter.Model.User;
 using Galletor.Hunter.Controller.Bazaar;
 using Galletor.Hunter.Framework.Net;
+using Galletor.Hunter.Util;
 
 namespace Galletor.Hunter.View.Shop
 {

@@ -8,7 +8,6 @@ using Galletor.Hunter.Framework.Language;
 using Galletor.Hunter.Framework.Net;
 using Galletor.Hunter.Manager;
 using Galletor.Hunter.Model.Recharging;
-using Galletor.Hunter.Model.Role;
 using Galletor.Hunter.Model.User;
 using Galletor.Hunter.Model.VO.Common;
 using Galletor.Hunter.Util;

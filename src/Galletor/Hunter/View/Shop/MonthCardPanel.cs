@@ -1,4 +1,3 @@
-using Sdk;
 using UnityEngine;
 using UnityEngine.UI;
 using Galletor.Hunter.Controller.Shop;

@@ -17,7 +17,6 @@ namespace Galletor.Hunter.View.Shop
     using Galletor.Hunter.Framework.Dialog;
     using Galletor.Hunter.Manager;
     using Galletor.Hunter.Framework.Event;
-    using Galletor.Hunter.Controller.Main;
 
     /// <summary>
     /// Cell in a shop grid. It is fed either a ShopItemVo through SetItemInfo or an ExcShopVO

@@ -4,7 +4,6 @@ namespace Galletor.Hunter.View.Shop
     using Framework;
     using UnityEngine;
     using UnityEngine.UI;
-    using Controller.Main;
     using Galletor.Hunter.Model.VO.Common;
     using Galletor.Hunter.Controller.Shop;
     using Galletor.Hunter.Framework.Language;

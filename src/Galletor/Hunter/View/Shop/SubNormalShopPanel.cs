@@ -1,5 +1,4 @@
 using UnityEngine;
-using Galletor.Hunter.Model.Shop;
 
 namespace Galletor.Hunter.View.Shop
 {

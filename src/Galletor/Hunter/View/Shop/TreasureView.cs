@@ -5,7 +5,6 @@ using Galletor.Hunter.Framework.GameTime;
 using Galletor.Hunter.Framework.Language;
 using Galletor.Hunter.Framework.Net;
 using Galletor.Hunter.Model.Package;
-using Galletor.Hunter.Model.Store;
 using Galletor.Hunter.Util;
 using  UnityEngine;
 using UnityEngine.UI;

@@ -5,12 +5,10 @@ using UnityEngine.UI;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.GameTime;
 using Galletor.Hunter.Framework.Language;
-using Galletor.Hunter.Framework.Manager;
 using Galletor.Hunter.Framework.Net;
 using Galletor.Hunter.Framework.Util;
 using Galletor.Hunter.Model.VO.Common;
 using Galletor.Hunter.Controller.Bazaar;
-using Galletor.Hunter.Framework.GameEntity;
 using Galletor.Hunter.View.Recharge;
 using Galletor.Hunter.Util;
 

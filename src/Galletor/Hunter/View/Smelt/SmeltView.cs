@@ -4,8 +4,6 @@ using Galletor.Hunter.Framework;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Model.Package;
 using Galletor.Hunter.Framework.Language;
-using Galletor.Hunter.View.Guid;
-using Galletor.Hunter.Framework.MonoView;
 using Galletor.Hunter.Controller.Smelt;
 
 namespace Galletor.Hunter.View.Smelt

@@ -1,5 +1,3 @@
-using Framework;
-using LuaInterface;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -93,7 +93,7 @@ namespace Galletor.Hunter.View.Society{
 			this.AllContributionText.text = Singleton<LanguageSystem>.Instance.getReplaceTxt("SocietyInfoView", "AllContributionText",Info.contribution,lvUpInfo.contribution);
 		}
 		void SetGoldContributeBar(){
-			float val = (float)Info.contribution_gold/lvUpInfo.gold;
+			float val = (float)(Info.contribution_gold/lvUpInfo.gold);
 			if (val >1)
 			{
 				val =1;

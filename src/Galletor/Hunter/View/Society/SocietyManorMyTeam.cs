@@ -1,17 +1,13 @@
-using Connector;
 using DG.Tweening;
 using LitJson;
-using UnityConsoleLog;
 using UnityEngine;
 using UnityEngine.UI;
 using Galletor.Hunter.Controller.Society;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Framework.Language;
-using Galletor.Hunter.Framework.MonoView;
 using Galletor.Hunter.Framework.Net;
 using Galletor.Hunter.Framework.Resource;
-using Galletor.Hunter.GameAction.Task;
 using Galletor.Hunter.Model;
 using Galletor.Hunter.Model.User;
 using Galletor.Hunter.Model.VO.Common;

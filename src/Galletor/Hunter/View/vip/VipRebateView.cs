@@ -1,20 +1,14 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Galletor.Hunter.Controller.Prefab;
 using Galletor.Hunter.Controller.Props;
-using Galletor.Hunter.Common;
 using Galletor.Hunter.Model.Package;
-using Meldatia.GameUtilScripts.Language;
 using Galletor.Hunter.Model.User;
 using Galletor.Hunter.Framework.Util;
-using Galletor.Hunter.View.Item;
-using MCommon.Core.Media;
 using Galletor.Hunter.Util;
 using Galletor.Hunter.Model.VO.Common;
-using Galletor.Hunter.View.Tips;
-using Galletor.Hunter.Controller.Equip;
 using Galletor.Hunter.View;
 using Galletor.Hunter.View.Activity;
+using Galletor.Hunter.Framework;
 
 namespace Galletor.Hunter.View.vip
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System;
 using LitJson;
 using Galletor.Hunter.Framework.Net;
-using Galletor.Hunter.Framework.Net.Protocol;
 using Galletor.Hunter.Framework.Util;
 using Galletor.Hunter.Model.VO.Common;
 using Galletor.Hunter.Model.Vip;

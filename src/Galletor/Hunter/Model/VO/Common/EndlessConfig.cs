@@ -1,5 +1,6 @@
 using UnityEngine;
 using Galletor.Hunter.Framework.Common;
+using Galletor.Hunter.Util;
 
 namespace Galletor.Hunter.Model.VO.Common
 {

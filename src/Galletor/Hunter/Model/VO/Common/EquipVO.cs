@@ -1,4 +1,5 @@
 using Galletor.Hunter.Framework.Common;
+using Galletor.Hunter.Util;
 
 namespace Galletor.Hunter.Model.VO.Common
 {

@@ -1,6 +1,5 @@
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.Language;
-using Galletor.Hunter.Framework.Res;
 using Galletor.Hunter.Controller;
 
 namespace Galletor.Hunter.Model.VO.Common

@@ -1,4 +1,5 @@
 using System;
+using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.Language;
 using Galletor.Hunter.Util;
 

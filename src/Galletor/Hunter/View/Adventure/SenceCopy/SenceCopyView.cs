@@ -6,9 +6,7 @@ using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Framework.Language;
 using Galletor.Hunter.Framework.Resource;
-using Galletor.Hunter.Framework.Timer;
 using Galletor.Hunter.Util;
-using Galletor.Hunter.Api;
 using Galletor.Hunter.Model.User;
 using Galletor.Hunter.Model.VO.Common;
 using Galletor.Hunter.Controller;
@@ -292,7 +290,7 @@ namespace Galletor.Hunter.View.Adventure.SenceCopy
         {
             _model.RequestInvite(() =>
             {
-                TopMsg.TopMsgController.Instance.showMsg(Singleton<LanguageSystem>.Instance.getText("SenceCopyView", "yqyfs"));
+                Controller.TopMsg.TopMsgController.Instance.showMsg(Singleton<LanguageSystem>.Instance.getText("SenceCopyView", "yqyfs"));
             });
         }
 

@@ -1,0 +1,35 @@
+/// <summary>
+/// The analytics events, one a screen or feature; sent by name (AnalySDKManager.TrackEvent).
+/// </summary>
+public enum AnalySdkKey
+{
+    ActivityDetail_MonthLogin,
+    ActivityDetail_Vip,
+    ActivityView,
+    AdventureDetail_Endless,
+    AdventureDetail_Question,
+    AdventureDetail_SingleBoss,
+    AdventureDetail_Tower,
+    AdventureDetail_VipSence,
+    AdventureDetail_WorldBoss,
+    AdventureView,
+    AttributeView,
+    ExcShop,
+    ForgeView_Change,
+    ForgeView_Compound,
+    GiftPackage,
+    LeaderboardView,
+    MainView,
+    PackageView,
+    RechargeView,
+    SevenLogin_Detail,
+    ShopView_Treasure,
+    SkillView_Regulating,
+    SkillView_Skill,
+    SmeltView,
+    SocialView,
+    SocietyView,
+    TaskDetail,
+    TaskView,
+    UserState,
+}

@@ -1,0 +1,7 @@
+namespace Galletor.Hunter.Framework.Dialog
+{
+    public enum DialogWidth
+    {
+        Mid,
+    }
+}
