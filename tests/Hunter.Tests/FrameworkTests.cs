@@ -61,12 +61,13 @@ namespace Hunter.Tests
         [Fact]
         public void ReplaceTextFillsTheArgumentsIntoTheTableText()
         {
-            LanguageSystem.Instance.UpdateLanguage(new[]
+            var language = new LanguageSystem();
+            language.UpdateLanguage(new[]
             {
                 new LanguageVO { section = "dialog", key = "level up", value = "Lv.{0} {1}!" },
             });
-            Assert.Equal("Lv.12 Hunter!", LanguageSystem.Instance.getReplaceTxt("dialog", "level up", 12, "Hunter"));
-            Assert.Equal("missing", LanguageSystem.Instance.getText("dialog", "missing"));
+            Assert.Equal("Lv.12 Hunter!", language.getReplaceTxt("dialog", "level up", 12, "Hunter"));
+            Assert.Equal("missing", language.getText("dialog", "missing"));
         }
 
         [Fact]

@@ -148,6 +148,12 @@ namespace Galletor.Hunter
             }
 
             UISystem.Instance.Init(canvasObject.transform);
+
+            // The camera that draws the 3D models over the UI, from its prefab.
+            GameObject ui3dCamera = Instantiate(Resources.Load<GameObject>("Prefabs/UI3DCamera"));
+            ui3dCamera.name = "UI3DCamera";
+            DontDestroyOnLoad(ui3dCamera);
+            ui3dCamera.AddComponent<UI3DCamera>();
         }
 
         /// <summary>

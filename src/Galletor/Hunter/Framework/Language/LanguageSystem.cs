@@ -5,6 +5,7 @@ using LitJson;
 using UnityEngine;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.Util;
+using Galletor.Hunter.Manager;
 using Galletor.Hunter.Model.VO.Common;
 
 namespace Galletor.Hunter.Framework.Language
@@ -28,6 +29,11 @@ namespace Galletor.Hunter.Framework.Language
 
         private const string SENSITIVE_SECTION = "sensitive";
 
+        /// <summary>
+        /// The language table that ships with the game, under the language's Resources folder.
+        /// </summary>
+        private const string LANGUAGE_PATH = "Configs/Language";
+
         private Dictionary<string, Dictionary<string, string>> mTexts = new Dictionary<string, Dictionary<string, string>>();
 
         /// <summary>
@@ -37,18 +43,17 @@ namespace Galletor.Hunter.Framework.Language
 
         public LanguageSystem()
         {
+            // Until a table has been downloaded, the one that ships with the game.
             string cacheName = PlayerPrefs.GetString(LANGUAGE_CACHE_KEY, string.Empty);
-            if (string.IsNullOrEmpty(cacheName) || !SFile.check_file_exsit(cacheName))
-            {
-                return;
-            }
+            bool cached = !string.IsNullOrEmpty(cacheName) && SFile.check_file_exsit(cacheName);
             try
             {
-                UpdateLanguage(JsonMapper.ToObject<LanguageVO[]>(SFile.file_get_contents(cacheName, string.Empty)));
+                string json = cached ? SFile.file_get_contents(cacheName, string.Empty) : ResourcesUtil.Load(ResourceManager.GetPath(false, true, LANGUAGE_PATH)).ToString();
+                UpdateLanguage(JsonMapper.ToObject<LanguageVO[]>(json));
             }
             catch (Exception e)
             {
-                Debug.LogWarning("LanguageSystem, cached language table unreadable: " + cacheName + " " + e.Message);
+                Debug.LogWarning("LanguageSystem, language table unreadable: " + cacheName + " " + e.Message);
             }
         }
 

@@ -1,0 +1,26 @@
+// The host's part (a stand-in for the Unity player): `dotnet run --project stubs/Player [-- script.txt]` feeds commands to the game.
+using System;
+using System.IO;
+
+namespace Player
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
+            using var runner = CommandRunner.Start();
+            string line;
+            while (!runner.Quit && (line = input.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.Length == 0 || line.StartsWith("#")) continue;
+                Console.WriteLine("> " + line);
+                string output = runner.Run(line);
+                if (output.Length > 0) Console.WriteLine(output);
+            }
+            if (input != Console.In) input.Dispose();
+            return 0;
+        }
+    }
+}

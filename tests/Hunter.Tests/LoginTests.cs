@@ -1,0 +1,85 @@
+using System;
+using System.IO;
+using System.Linq;
+using Galletor.Hunter.Model.User;
+using Player;
+using Xunit;
+
+namespace Hunter.Tests
+{
+    /// <summary>The game from M6Main in the engine stand-in, with the game-server stand-in in this process.</summary>
+    public class LoginTests : IDisposable
+    {
+        readonly CommandRunner game;
+
+        public LoginTests()
+        {
+            var data = Path.Combine(Path.GetTempPath(), "hunter-tests-" + Guid.NewGuid().ToString("N"));
+            game = CommandRunner.Start(persistentDataPath: data);
+            GameServer.Server.Log = null;
+        }
+
+        public void Dispose() => game.Stop();
+
+        string Run(params string[] lines) => string.Concat(lines.Select(line => game.Run(line) + "\n"));
+
+        int Sent(string act) => game.Server.Requests.Count(r => r.Act == act);
+
+        void LogInToCreateNickname() => Run("wait 2", "type nameInput ann", "type pwdInput secret", "click loginBtn", "wait 3");
+
+        [Fact]
+        public void StartShowsTheLoginScreenWithTheVersionAndTheIndexServer()
+        {
+            Run("wait 2");
+            Assert.Contains("\"S1 Local One\"", Run("show LoginView/serverText"));
+            Assert.Contains("\"V. 1.0.0\"", Run("show LoginView/VersionText"));
+            Assert.Equal(1, Sent("Index.main"));
+        }
+
+        [Fact]
+        public void ChosenServerShowsOnTheServerLine()
+        {
+            var list = Run("wait 2", "click ServerListBtn", "wait 1", "show LoginView/SingleServerList");
+            Assert.Contains("S2 Local Two", list);
+            Run("click SingleServerList/1/NameText", "wait 1");
+            Assert.Contains("\"S2 Local Two\"", Run("show LoginView/serverText"));
+        }
+
+        [Fact]
+        public void LoginCreatesTheNicknameThenTheMainScreenShowsItAndChatConnects()
+        {
+            LogInToCreateNickname();
+            var login = game.Server.Requests.First(r => r.Act == "Index.login");
+            Assert.Equal("ann", login.Fields["pname"]);
+            Assert.Contains("CreateNickView", Run("show Canvas/SceneLayer"));
+
+            Run("type input_name Bob", "click btn_create", "wait 8");
+            Assert.Equal("Bob", game.Server.Requests.Last(r => r.Act == "User.main").Fields["name"]);
+            Assert.Contains("Txt_PlayerName  [Text \"Bob\"]", Run("show Canvas/HUDLayer"));
+            Assert.Contains("10001", game.Server.ChatUsers);
+        }
+
+        [Fact]
+        public void EmptyOrForbiddenNicknamesAreRefusedAndNothingIsSent()
+        {
+            LogInToCreateNickname();
+            Run("click btn_create", "wait 1");
+            Assert.Contains("Please enter a nickname.", Run("show DialogLayer"));
+            Run("type input_name xbadwordx", "click btn_create", "wait 1");
+            Assert.Contains("forbidden word", Run("show DialogLayer"));
+            Assert.Equal(0, Sent("User.main"));
+        }
+
+        [Fact]
+        public void LogoutGoesBackToTheLoginScreenAndClearsTheUser()
+        {
+            LogInToCreateNickname();
+            Run("type input_name Bob", "click btn_create", "wait 8", "click Btn_Head", "wait 1");
+            Run("click VIPView/LogoutBtn", "wait 2");
+            Assert.Equal(1, Sent("Index.logout"));
+            Assert.Contains("LoginView", Run("show Canvas/SceneLayer"));
+            Assert.DoesNotContain("CreateNickView", Run("show Canvas/SceneLayer"));
+            Assert.Null(UserModel.Instance._userVO);
+        }
+    }
+}
