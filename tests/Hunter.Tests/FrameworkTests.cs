@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Net;
-using System.Text;
-using System.Threading.Tasks;
 using Galletor.Hunter;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Framework.GameTime;
@@ -107,25 +104,10 @@ namespace Hunter.Tests
         [Fact]
         public void JsonActHandsTheParsedAnswerAndAnErrorAsIsError()
         {
-            using var listener = new HttpListener();
-            int port = 18600 + Environment.ProcessId % 1000;
-            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            listener.Start();
-            Task.Run(() =>
-            {
-                for (int i = 0; i < 2; i++)
-                {
-                    var context = listener.GetContext();
-                    string act = context.Request.QueryString["act"];
-                    string body = act == "User.main"
-                        ? "{\"code\":0,\"msg\":\"\",\"data\":{\"user\":{\"nickname\":\"hunter\"}}}"
-                        : "{\"code\":3,\"msg\":\"no act\",\"data\":null}";
-                    var bytes = Encoding.UTF8.GetBytes(body);
-                    context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                    context.Response.Close();
-                }
-            });
-            Galletor.Hunter.Framework.Config.Config.HTTPROOT = "http://127.0.0.1:" + port + "/";
+            using var server = new TestServer(act => act == "User.main"
+                ? "{\"code\":0,\"msg\":\"\",\"data\":{\"user\":{\"nickname\":\"hunter\"}}}"
+                : "{\"code\":3,\"msg\":\"no act\",\"data\":null}");
+            Galletor.Hunter.Framework.Config.Config.HTTPROOT = server.Root;
 
             GameResponse ok = null, error = null;
             HTTP.JsonAct("?act=User.main", new WWWForm(), ret => ok = ret, false, true);
