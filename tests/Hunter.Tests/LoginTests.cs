@@ -8,25 +8,34 @@ using Xunit;
 namespace Hunter.Tests
 {
     /// <summary>The game from M6Main in the engine stand-in, with the game-server stand-in in this process.</summary>
-    public class LoginTests : IDisposable
+    public abstract class GameTest : IDisposable
     {
-        readonly CommandRunner game;
+        protected readonly string data = Path.Combine(Path.GetTempPath(), "hunter-tests-" + Guid.NewGuid().ToString("N"));
+        protected CommandRunner game;
 
-        public LoginTests()
+        protected GameTest()
         {
-            var data = Path.Combine(Path.GetTempPath(), "hunter-tests-" + Guid.NewGuid().ToString("N"));
             game = CommandRunner.Start(persistentDataPath: data);
             GameServer.Server.Log = null;
         }
 
         public void Dispose() => game.Stop();
 
-        string Run(params string[] lines) => string.Concat(lines.Select(line => game.Run(line) + "\n"));
+        protected string Run(params string[] lines) => string.Concat(lines.Select(line => game.Run(line) + "\n"));
 
-        int Sent(string act) => game.Server.Requests.Count(r => r.Act == act);
+        protected int Sent(string act) => game.Server.Requests.Count(r => r.Act == act);
 
-        void LogInToCreateNickname() => Run("wait 2", "type nameInput ann", "type pwdInput secret", "click loginBtn", "wait 3");
+        protected void LogInToCreateNickname() => Run("wait 2", "type nameInput ann", "type pwdInput secret", "click loginBtn", "wait 3");
 
+        protected void LogIn()
+        {
+            LogInToCreateNickname();
+            Run("type input_name Bob", "click btn_create", "wait 8");
+        }
+    }
+
+    public class LoginTests : GameTest
+    {
         [Fact]
         public void StartShowsTheLoginScreenWithTheVersionAndTheIndexServer()
         {

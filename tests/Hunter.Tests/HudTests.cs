@@ -1,0 +1,43 @@
+using System.Linq;
+using Player;
+using UnityEngine;
+using Xunit;
+
+namespace Hunter.Tests
+{
+    public class HudTests : GameTest
+    {
+        [Fact]
+        public void NoticeDialogShowsTheServersNotice()
+        {
+            Run("wait 2", "click NoticeButton", "wait 2");
+            Assert.Contains("Welcome to the stand-in server.", Run("show NoticeDialog"));
+        }
+
+        [Fact]
+        public void MusicAndSoundSwitchedOffAreKeptAcrossARestart()
+        {
+            LogIn();
+            Run("click Btn_Head", "wait 1", "click VIPView/OptionBtn", "wait 1", "click MusicOpenBtn", "click SFXOpenBtn", "wait 1", "click OK_Btn", "wait 2");
+            var sent = game.Server.Requests.Last(r => r.Act == "User.isOpenAutoSmelting").Fields;
+            Assert.Equal("0", sent["music"]);
+            Assert.Equal("0", sent["sound_effect"]);
+
+            game.Stop();
+            game = CommandRunner.Start(persistentDataPath: data);
+            Assert.Equal("False", PlayerPrefs.GetString("isOpenMusic"));
+            Assert.Equal("False", PlayerPrefs.GetString("isOpenEffect"));
+        }
+
+        [Fact]
+        public void GiftOfTheHudIsClaimedAndItsAwardShown()
+        {
+            LogIn();
+            Run("click GO_Gift", "wait 2");
+            Assert.Contains("Seven-day gift", Run("show GiftItemGrid"));
+            Run("click AwardButton#1", "wait 2");
+            Assert.Equal(1, Sent("User.getGiftAward"));
+            Assert.Contains("GetItemDialog", Run("show DialogLayer"));
+        }
+    }
+}
