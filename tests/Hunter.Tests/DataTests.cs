@@ -59,9 +59,15 @@ namespace Hunter.Tests
             // The platform index is asked at the settings' own address.
             using var server = new TestServer(act => "{\"code\":1,\"msg\":\"down\",\"data\":null}", 8600);
             var main = new UnityEngine.GameObject("M6Main").AddComponent<Galletor.Hunter.M6Main>();
-            for (int i = 0; i < 30; i++) { Engine.Frames(1); System.Threading.Thread.Sleep(10); }
+            void FramesUntil(int count, int frames)
+            {
+                for (int i = 0; i < frames && server.Count("Index.main") < count; i++) { Engine.Frames(1); System.Threading.Thread.Sleep(10); }
+            }
+            FramesUntil(3, 300);
             Assert.Equal(3, server.Count("Index.main"));
-            for (int i = 0; i < 75; i++) { Engine.Frames(1); System.Threading.Thread.Sleep(10); }
+            Engine.Frames(45);
+            Assert.Equal(3, server.Count("Index.main"));
+            FramesUntil(6, 300);
             Assert.Equal(6, server.Count("Index.main"));
             UnityEngine.Object.Destroy(main.gameObject);
             Engine.Frames(1);

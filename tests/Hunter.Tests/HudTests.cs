@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using Player;
 using UnityEngine;
@@ -7,6 +9,30 @@ namespace Hunter.Tests
 {
     public class HudTests : GameTest
     {
+        [Fact]
+        public void MainScreenShowsTheUserOfTheReply()
+        {
+            // The stand-in's replies, with the user's gold and diamonds changed.
+            string replies = Path.Combine(data, "server");
+            foreach (var file in Directory.GetFiles(AppContext.BaseDirectory, "*.json", SearchOption.AllDirectories)
+                .Where(f => f.Contains(Path.DirectorySeparatorChar + "acts" + Path.DirectorySeparatorChar) || f.Contains(Path.DirectorySeparatorChar + "data" + Path.DirectorySeparatorChar)))
+            {
+                string to = Path.Combine(replies, Path.GetRelativePath(AppContext.BaseDirectory, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(to));
+                File.Copy(file, to);
+            }
+            string user = Path.Combine(replies, "acts", "User.showUserInfo.json");
+            File.WriteAllText(user, File.ReadAllText(user).Replace("\"gold\": 1000", "\"gold\": 4321").Replace("\"diamond\": 100", "\"diamond\": 88"));
+            game.Stop();
+            game = CommandRunner.Start(persistentDataPath: data, serverDataFolder: replies);
+
+            LogIn();
+            var hud = Run("show Canvas/HUDLayer");
+            Assert.Contains("Txt_PlayerName  [Text \"Bob\"]", hud);
+            Assert.Contains("Txt_Coin  [Text \"4321\"]", hud);
+            Assert.Contains("Txt_Diamond  [Text \"88\"]", hud);
+        }
+
         [Fact]
         public void NoticeDialogShowsTheServersNotice()
         {

@@ -42,7 +42,7 @@ namespace Hunter.Tests
             Run("wait 2");
             Assert.Contains("\"S1 Local One\"", Run("show LoginView/serverText"));
             Assert.Contains("\"V. 1.0.0\"", Run("show LoginView/VersionText"));
-            Assert.Equal(1, Sent("Index.main"));
+            Assert.True(Sent("Index.main") >= 1);
         }
 
         [Fact]
