@@ -384,7 +384,11 @@ namespace UnityEngine.SceneManagement
         public static event UnityEngine.Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
         public static event UnityEngine.Events.UnityAction<Scene> sceneUnloaded;
         public static event UnityEngine.Events.UnityAction<Scene, Scene> activeSceneChanged;
-        internal static void ResetScene() => s_active = new Scene { index = 0, sceneName = "Main" };
+        internal static void ResetScene() { s_active = new Scene { index = 0, sceneName = "Main" }; BlankSceneLoaded = false; }
+
+        /// <summary>A scene of the build other than the first is not in the repository: it is blank, and
+        /// GameObject.Find makes a root it is asked for as a placeholder, as a blank prefab does its children.</summary>
+        internal static bool BlankSceneLoaded;
 
         public static Scene GetActiveScene() => s_active;
         public static Scene GetSceneAt(int index) => s_active;
@@ -396,6 +400,8 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation UnloadSceneAsync(string sceneName) { sceneUnloaded?.Invoke(new Scene { sceneName = sceneName }); return new AsyncOperation(); }
         static void Load(Scene scene, LoadSceneMode mode)
         {
+            if (mode == LoadSceneMode.Single) BlankSceneLoaded = false;
+            if (scene.index != 0) BlankSceneLoaded = true;
             if (mode == LoadSceneMode.Single)
             {
                 var old = s_active;

@@ -298,7 +298,7 @@ namespace UnityEngine
             foreach (var root in EngineHost.RootObjects)
                 foreach (var go in root.SelfAndDescendants())
                     if (go.name == name && go.activeInHierarchy) return go;
-            return null;
+            return SceneManagement.SceneManager.BlankSceneLoaded ? EngineHost.NewPlaceholder(name) : null;
         }
         public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
         public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);

@@ -34,6 +34,19 @@ namespace Hunter.Tests
         }
 
         [Fact]
+        public void HudButtonsOpenTheirScreensAndHomeGoesBackToCombat()
+        {
+            LogIn();
+            var shown = Run("click Btn_Martial", "wait 2");
+            Assert.Contains("MartialView", Run("show Canvas/SceneLayer"));
+            shown += Run("click Btn_Index", "wait 2");
+            var scene = Run("show Canvas/SceneLayer");
+            Assert.Contains("CombatUIView", scene);
+            Assert.DoesNotContain("MartialView", scene);
+            Assert.DoesNotContain("exception in the game", shown);
+        }
+
+        [Fact]
         public void NoticeDialogShowsTheServersNotice()
         {
             Run("wait 2", "click NoticeButton", "wait 2");
