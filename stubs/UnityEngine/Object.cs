@@ -219,7 +219,8 @@ namespace UnityEngine
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
             var c = ComponentsInChildren(type, includeInactive).FirstOrDefault();
-            if (c == null && isPlaceholder && CanAdd(type)) c = AddComponent(type);
+            // A blank prefab has it on a child of its own.
+            if (c == null && isPlaceholder && CanAdd(type)) c = Placeholders.NewChild(_transform, type.Name).gameObject.AddComponent(type);
             return c;
         }
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);

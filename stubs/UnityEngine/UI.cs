@@ -197,7 +197,8 @@ namespace UnityEngine.UI
         public static List<Selectable> allSelectables => FindObjectsOfType<Selectable>().ToList();
         public bool interactable { get; set; } = true;
         public Graphic targetGraphic { get; set; }
-        public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
+        // A blank prefab's button shows its own Image, as a made button does.
+        public Image image { get => targetGraphic as Image ?? (gameObject.isPlaceholder ? (Image)(targetGraphic = GetComponent<Image>()) : null); set => targetGraphic = value; }
         public Transition transition { get; set; } = Transition.ColorTint;
         public ColorBlock colors { get; set; } = ColorBlock.defaultColorBlock;
         public SpriteState spriteState { get; set; }

@@ -39,11 +39,23 @@ namespace Hunter.Tests
             LogIn();
             var shown = Run("click Btn_Martial", "wait 2");
             Assert.Contains("MartialView", Run("show Canvas/SceneLayer"));
+            shown += Run("click Btn_Store", "wait 2");
+            Assert.Contains("ShopView", Run("show Canvas/SceneLayer"));
             shown += Run("click Btn_Index", "wait 2");
             var scene = Run("show Canvas/SceneLayer");
             Assert.Contains("CombatUIView", scene);
             Assert.DoesNotContain("MartialView", scene);
             Assert.DoesNotContain("exception in the game", shown);
+        }
+
+        [Fact]
+        public void LockedSystemShowsItsLevelAndSendsNothing()
+        {
+            LogIn();
+            int requests = game.Server.Requests.Count;
+            Run("click Btn_Leaderboard", "wait 2");
+            Assert.Contains("opens at Lv5", Run("show Canvas/DialogLayer"));
+            Assert.Equal(requests, game.Server.Requests.Count);
         }
 
         [Fact]
