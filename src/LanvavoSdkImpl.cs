@@ -12,6 +12,7 @@ using Galletor.Hunter.Model.GiftPackage;
 using Galletor.Hunter.Model.Login;
 using Galletor.Hunter.Model.Recharging;
 using Galletor.Hunter.Model.User;
+using Galletor.Hunter.Model.Spp;
 using Galletor.Hunter.Model.VO.Common;
 using Galletor.Hunter.Util;
 
@@ -132,6 +133,31 @@ public abstract class LanvavoSdkImpl
         this.SuccessCallBack = SuccessCallBack;
         this.FailCallBack = FailCallBack;
         this.CurrentGiftPackageVODetail = CurrentGiftPackageVODetail;
+    }
+
+    /// <summary>
+    /// The game server's answer to a payment the channel reported: an error goes to FailCallBack,
+    /// else the goods arrive.
+    /// </summary>
+    protected Action<SppResponse> OnServerPayAnswer(RechargeVO info)
+    {
+        return (SppResponse ret) =>
+        {
+            if (ret.isError())
+            {
+                TopMsgController.Instance.showMsg(ret.msg);
+                if (FailCallBack != null)
+                {
+                    FailCallBack(info);
+                }
+                return;
+            }
+            if (SuccessCallBack != null)
+            {
+                SuccessCallBack(info);
+            }
+            EventManager.Instance.TriggerEvent(EventKey.PayGoodsReachEvent, new object[] { info.id });
+        };
     }
 
     #endregion

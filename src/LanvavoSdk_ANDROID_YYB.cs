@@ -96,23 +96,7 @@ public class LanvavoSdk_ANDROID_YYB : LanvavoSdkImpl
         WWWForm form = new WWWForm();
         form.AddField("orderId", RechargeModel.Instance.OrderId);
         form.AddField("rechargeId", info.id);
-        SppModel.Instance.SDKPaySuccess(form, (SppResponse ret) =>
-        {
-            if (ret.isError())
-            {
-                TopMsgController.Instance.showMsg(ret.msg);
-                if (FailCallBack != null)
-                {
-                    FailCallBack(info);
-                }
-                return;
-            }
-            if (SuccessCallBack != null)
-            {
-                SuccessCallBack(info);
-            }
-            EventManager.Instance.TriggerEvent(EventKey.PayGoodsReachEvent, new object[] { info.id });
-        });
+        SppModel.Instance.SDKPaySuccess(form, OnServerPayAnswer(info));
     }
 
     public override void IOSLog(string mess)

@@ -56,23 +56,7 @@ public class LanvavoSdk_IOS_Default : LanvavoSdkImpl
         WWWForm form = new WWWForm();
         form.AddField("orderId", Singleton<RechargeModel>.Instance.OrderId);
         form.AddField("receipt", mess[0] as string);
-        SppModel.Instance.ApplePay(form, (SppResponse ret) =>
-        {
-            if (ret.isError())
-            {
-                TopMsgController.Instance.showMsg(ret.msg);
-                if (FailCallBack != null)
-                {
-                    FailCallBack(info);
-                }
-                return;
-            }
-            if (SuccessCallBack != null)
-            {
-                SuccessCallBack(info);
-            }
-            EventManager.Instance.TriggerEvent(EventKey.PayGoodsReachEvent, new object[] { info.id });
-        });
+        SppModel.Instance.ApplePay(form, OnServerPayAnswer(info));
     }
 
     private void AppStorePayFail(object[] mess)
