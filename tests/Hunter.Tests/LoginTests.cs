@@ -74,6 +74,8 @@ namespace Hunter.Tests
             LogInToCreateNickname();
             Run("click btn_create", "wait 1");
             Assert.Contains("Please enter a nickname.", Run("show DialogLayer"));
+            Run("click ConfirmDialog/Button", "wait 1");
+            Assert.DoesNotContain("ConfirmDialog", Run("show DialogLayer"));
             Run("type input_name xbadwordx", "click btn_create", "wait 1");
             Assert.Contains("forbidden word", Run("show DialogLayer"));
             Assert.Equal(0, Sent("User.main"));
