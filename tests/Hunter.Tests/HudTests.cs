@@ -9,10 +9,9 @@ namespace Hunter.Tests
 {
     public class HudTests : GameTest
     {
-        [Fact]
-        public void MainScreenShowsTheUserOfTheReply()
+        /// <summary>Restarts the game against a copy of the stand-in's replies whose user record is changed.</summary>
+        void StartWithUser(Func<string, string> change)
         {
-            // The stand-in's replies, with the user's gold and diamonds changed.
             string replies = Path.Combine(data, "server");
             foreach (var file in Directory.GetFiles(AppContext.BaseDirectory, "*.json", SearchOption.AllDirectories)
                 .Where(f => f.Contains(Path.DirectorySeparatorChar + "acts" + Path.DirectorySeparatorChar) || f.Contains(Path.DirectorySeparatorChar + "data" + Path.DirectorySeparatorChar)))
@@ -22,15 +21,35 @@ namespace Hunter.Tests
                 File.Copy(file, to);
             }
             string user = Path.Combine(replies, "acts", "User.showUserInfo.json");
-            File.WriteAllText(user, File.ReadAllText(user).Replace("\"gold\": 1000", "\"gold\": 4321").Replace("\"diamond\": 100", "\"diamond\": 88"));
+            File.WriteAllText(user, change(File.ReadAllText(user)));
             game.Stop();
             game = CommandRunner.Start(persistentDataPath: data, serverDataFolder: replies);
+        }
 
+        [Fact]
+        public void MainScreenShowsTheUserOfTheReply()
+        {
+            StartWithUser(user => user.Replace("\"gold\": 1000", "\"gold\": 4321").Replace("\"diamond\": 100", "\"diamond\": 88"));
             LogIn();
             var hud = Run("show Canvas/HUDLayer");
             Assert.Contains("Txt_PlayerName  [Text \"Bob\"]", hud);
             Assert.Contains("Txt_Coin  [Text \"4321\"]", hud);
             Assert.Contains("Txt_Diamond  [Text \"88\"]", hud);
+        }
+
+        [Fact]
+        public void ARaisedLevelShowsTheSystemsItUnlocksOneAfterTheOther()
+        {
+            // User.main gives Lv1, the user info that follows Lv10: Strengthen and Ranking open at 10.
+            StartWithUser(user => user.Replace("\"lv\": 1,", "\"lv\": 10,"));
+            LogIn();
+            var first = Run("show LvUpDialog");
+            Assert.Contains("\"Level 10!\"", first);
+            Assert.Contains("\"Strengthen is open\"", first);
+            Run("click LvUpDialog/BackClick", "wait 2");
+            Assert.Contains("\"Ranking is open\"", Run("show LvUpDialog"));
+            Run("click LvUpDialog/BackClick", "wait 2");
+            Assert.DoesNotContain("LvUpDialog", Run("show Canvas/DialogLayer"));
         }
 
         [Fact]
@@ -86,9 +105,13 @@ namespace Hunter.Tests
             LogIn();
             Run("click GO_Gift", "wait 2");
             Assert.Contains("Seven-day gift", Run("show GiftItemGrid"));
-            Run("click AwardButton#1", "wait 2");
+            Run("click AwardButton#1", "wait 1");
             Assert.Equal(1, Sent("User.getGiftAward"));
             Assert.Contains("GetItemDialog", Run("show DialogLayer"));
+            // The award's lines float over the screen, then leave after their time.
+            Assert.Contains("\"Gold +100\"", Run("show TopMsg"));
+            Run("wait 4");
+            Assert.DoesNotContain("Gold +100", Run("show TopMsg"));
         }
     }
 }
