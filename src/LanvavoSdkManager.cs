@@ -121,6 +121,8 @@ public class LanvavoSdkManager : MonoBehaviour
         mLanvavoSdkImpl.Init(_tempPlatform);
         // Keeps the manager alive across scene loads.
         DontDestroyOnLoad(gameObject);
+        // The native side's messages arrive here.
+        gameObject.AddComponent<LanvavoSdkContains>();
 
     }
 

@@ -122,7 +122,7 @@ namespace Player
                     InputField f => "InputField " + Quote(f.text),
                     Text t => "Text " + Quote(t.text),
                     Image i => "Image " + (i.sprite != null ? i.sprite.name : "-"),
-                    RawImage r => "RawImage " + (r.texture != null ? r.texture.name : "-"),
+                    RawImage r => "RawImage " + (r.texture != null ? r.texture.name : "-") + (r.uvRect == new Rect(0, 0, 1, 1) ? "" : string.Format(CultureInfo.InvariantCulture, " uv {0:0.###},{1:0.###}", r.uvRect.x, r.uvRect.y)),
                     Toggle t => "Toggle " + (t.isOn ? "on" : "off") + (t.IsInteractable() ? "" : " not interactable"),
                     Slider s => "Slider " + s.value.ToString("0.###", CultureInfo.InvariantCulture),
                     Button b => b.IsInteractable() ? "Button" : "Button not interactable",

@@ -240,13 +240,13 @@ namespace UnityEngine
         public AndroidJavaObject(string className, params object[] args) { this.className = className; }
         internal readonly string className;
         static T Blank<T>() => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject("") : default;
-        public void Call(string methodName, params object[] args) { }
+        public void Call(string methodName, params object[] args) => Debug.Log("android " + className + " " + methodName + " " + string.Join(" ", args));
         public T Call<T>(string methodName, params object[] args) => Blank<T>();
         public void CallStatic(string methodName, params object[] args) { }
         public T CallStatic<T>(string methodName, params object[] args) => Blank<T>();
         public T Get<T>(string fieldName) => Blank<T>();
         public void Set<T>(string fieldName, T val) { }
-        public T GetStatic<T>(string fieldName) => Blank<T>();
+        public T GetStatic<T>(string fieldName) => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(fieldName) : default;
         public void SetStatic<T>(string fieldName, T val) { }
         public IntPtr GetRawObject() => IntPtr.Zero;
         public IntPtr GetRawClass() => IntPtr.Zero;

@@ -420,7 +420,9 @@ namespace UnityEngine.UI
         string _text = "";
         int _limit;
         public Text textComponent;
-        public Graphic placeholder;
+        Graphic _placeholder;
+        // A blank prefab's field shows its text through the child named Placeholder, as Unity's default field does.
+        public Graphic placeholder { get => _placeholder ?? (gameObject.isPlaceholder ? _placeholder = transform.Find("Placeholder").GetComponent<Text>() : null); set => _placeholder = value; }
         public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
         [Obsolete] public OnChangeEvent onValueChange { get => onValueChanged; set => onValueChanged = value; }
         public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
