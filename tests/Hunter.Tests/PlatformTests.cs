@@ -1,0 +1,137 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Galletor.Hunter.Model.Upgrade.Utils;
+using Player;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Hunter.Tests
+{
+    /// <summary>The platform channels of the settings, the TV remote, the version rules and the UV effects.</summary>
+    public class PlatformTests : GameTest
+    {
+        /// <summary>Starts the game again with the built Resources, the settings naming this platform.</summary>
+        void StartOn(string platform)
+        {
+            string root = Path.Combine(data, "res");
+            foreach (var file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources"), "*", SearchOption.AllDirectories))
+            {
+                string to = Path.Combine(root, Path.GetRelativePath(Path.Combine(AppContext.BaseDirectory, "Resources"), file));
+                Directory.CreateDirectory(Path.GetDirectoryName(to));
+                File.Copy(file, to);
+            }
+            string settings = Path.Combine(root, CommandRunner.SettingsFile);
+            File.WriteAllText(settings, File.ReadAllText(settings).Replace("ANDROID_DEFAULT", platform));
+            game.Stop();
+            // As in a new process, the login screen's first show starts the SDK.
+            typeof(Galletor.Hunter.View.Login.LoginView).GetField("FirstShow", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            game = CommandRunner.Start(root, data);
+        }
+
+        /// <summary>The channel SDK's answer to its sign-in, as its native side sends it.</summary>
+        static void SdkSignsIn() => LanvavoSdkContains.Instance.LoginSuccessCallBack("{\"uid\":\"tv7\",\"token\":\"tok\",\"userName\":\"ann\"}");
+
+        static string Focused()
+        {
+            var model = TVIputController.Instance.Model;
+            var node = model.mInToScrollRect ? model.mCurrentScrolNode : model.mCurrentNode;
+            return node == null ? "none" : node.selectable.transform.parent.name + "/" + node.selectable.name;
+        }
+
+        [Fact]
+        public void TvRemoteFocusesTheDialogBackClosesItAndConfirmClicksTheScreensControl()
+        {
+            StartOn("ANDROID_PRILEREL_TV");
+            Run("wait 2");
+            SdkSignsIn();
+            Run("wait 2");
+            Assert.True(Sent("Index.loginByPlatUid") >= 1);
+            Assert.Contains("NoticeDialog", Run("show Canvas/DialogLayer"));
+            Assert.StartsWith("NoticeDialog/", Focused());
+
+            Run("key Escape", "wait 1");
+            Assert.DoesNotContain("NoticeDialog", Run("show Canvas/DialogLayer"));
+            Assert.Equal("LoginView/loginBtn", Focused());
+
+            Run("key JoystickButton0", "wait 3");
+            Assert.True(Sent("Index.main") >= 2);
+            Assert.Contains("CreateNickView", Run("show Canvas/SceneLayer"));
+            Assert.StartsWith("CreateNickView/", Focused());
+        }
+
+        [Fact]
+        public void TvHighlightMovesToTheNearestControlInThePressedDirection()
+        {
+            var model = new TVIputModel();
+            var nodes = new[] { ("a", 0f, 0f), ("right", 100f, 10f), ("farRight", 300f, 0f), ("up", 10f, 100f), ("upRight", 80f, 90f) }
+                .Select(p => { var go = new GameObject(p.Item1); go.AddComponent<Button>(); go.transform.position = new Vector3(p.Item2, p.Item3, 0f); return go.GetComponent<Selectable>(); })
+                .ToList();
+            var first = model.RefreshNode(model.xAxisList, model.yAxisList, model.GetNodeListFromSelectableList(nodes), false);
+            var a = model.xAxisList.First(n => n.selectable.name == "a");
+            Assert.Equal("up", first.selectable.name);
+            Assert.Equal("right", a.GetNode(KeyCode.RightArrow).selectable.name);
+            Assert.Equal("up", a.GetNode(KeyCode.UpArrow).selectable.name);
+            Assert.Null(a.GetNode(KeyCode.LeftArrow));
+            Assert.Null(a.GetNode(KeyCode.DownArrow));
+            Assert.Equal("a", a.GetNode(KeyCode.RightArrow).GetNode(KeyCode.LeftArrow).selectable.name);
+        }
+
+        [Fact]
+        public void VersionsCompareByTheirFourWeightedPartsAndAnUnreadablePartThrows()
+        {
+            Assert.True(VersionCompareUtil.compare("1.0.0", "1.0.0"));
+            Assert.True(VersionCompareUtil.compare("1.2.0", "1.1.9"));
+            Assert.False(VersionCompareUtil.compare("1.0.9", "1.1"));
+            Assert.True(VersionCompareUtil.compare("1.0.0", null));
+            Assert.Equal(1020304, VersionCompareUtil.getIntFromVerison("1.2.3.4.5"));
+            // Parts past 99 run into the next one: 1.0.100 counts as 1.1.0.
+            Assert.True(VersionCompareUtil.compare("1.0.100", "1.1"));
+            Assert.Throws<FormatException>(() => VersionCompareUtil.compare("1.0.beta", "1.0.0"));
+        }
+
+        [Fact]
+        public void QuickChannelSignsInThroughTheSdkAndItsPaymentAnswersUnpaid()
+        {
+            StartOn("ANDROID_QUICK");
+            Run("wait 2");
+            SdkSignsIn();
+            Run("wait 2", "key Escape", "click CloseBtn", "click loginBtn", "wait 3", "type input_name Bob", "click btn_create", "wait 8");
+            Assert.Equal("tv7", game.Server.Requests.Last(r => r.Act == "Index.loginByPlatUid").Fields["platUid"]);
+            Run("click Btn_Recharge", "wait 2", "click RechargeDetail#1", "wait 2");
+            Assert.Equal(1, Sent("Pay.createOrder"));
+            Assert.Contains("购买失败！", Run("show Canvas"));
+        }
+
+        [Fact]
+        public void PurpleItemsFrameEffectAdvancesWithTheEnginesTime()
+        {
+            // The stand-in's replies, with one purple item in the bag.
+            string replies = Path.Combine(data, "server");
+            foreach (var file in Directory.GetFiles(AppContext.BaseDirectory, "*.json", SearchOption.AllDirectories)
+                .Where(f => f.Contains(Path.DirectorySeparatorChar + "acts" + Path.DirectorySeparatorChar) || f.Contains(Path.DirectorySeparatorChar + "data" + Path.DirectorySeparatorChar)))
+            {
+                string to = Path.Combine(replies, Path.GetRelativePath(AppContext.BaseDirectory, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(to));
+                File.Copy(file, to);
+            }
+            string items = Path.Combine(replies, "data", "item.json");
+            File.WriteAllText(items, File.ReadAllText(items).Replace("\"quality\": 2, \"buy_price\": \"20\"", "\"quality\": 3, \"buy_price\": \"20\""));
+            File.WriteAllText(Path.Combine(replies, "acts", "Bag.main.json"),
+                "{\"code\": 0, \"msg\": \"\", \"data\": {\"slot\": 36, \"nextOpenTime\": 0, \"items\": [{\"userItemId\": 7, \"star\": 0, \"itemId\": 101, \"level\": 1, \"num\": 2, \"et\": 0, \"gem\": null, \"reforge\": 0}]}}");
+            game.Stop();
+            game = CommandRunner.Start(persistentDataPath: data, serverDataFolder: replies);
+
+            LogIn();
+            Run("click Btn_Package", "wait 1");
+            var frames = new List<string> { Run("show UIEffect") };
+            for (int i = 0; i < 3; i++) frames.Add(Run("wait 0.075", "show UIEffect"));
+            Assert.All(frames, f => Assert.Contains("RawImage zsfix uv", f));
+            // 14 frames a second: each step shows the next cell of the 4x4 sheet.
+            Assert.Equal(4, frames.Distinct().Count());
+        }
+    }
+}
