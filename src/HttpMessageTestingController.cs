@@ -194,7 +194,7 @@ public class HttpMessageTestingController : GameBase
     /// </summary>
     public void QJson(string url, byte[] data, Action<SppResponse> call, HTTP http)
     {
-        json("http://gd.wx.s1.game-server.example/" + url, data, call, http);
+        json(Galletor.Hunter.Framework.Config.Config.HTTPROOT + url, data, call, http);
     }
     public void SJson(string url, byte[] data, Action<SppResponse> call, HTTP http)
     {

@@ -62,6 +62,16 @@ public class UpgradeConfig
         get { return bool.Parse(dict["EditionNumber"]); }
     }
 
+    //Http消息记录的目录, 没有则不记录
+    public static string HttpMessagePath
+    {
+        get
+        {
+            string path;
+            return dict.TryGetValue("HttpMessagePath", out path) ? path : null;
+        }
+    }
+
     public static void Reset()
     {
         _dict = null;

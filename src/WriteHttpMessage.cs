@@ -29,7 +29,7 @@ public class WriteHttpMessage
     public static void Write()
     {
         string time = string.Empty;
-        StreamWriter mStreamWriter = new StreamWriter(@"D://" + "HttpMessage" + time + ".txt");
+        StreamWriter mStreamWriter = new StreamWriter(Path.Combine(UpgradeConfig.HttpMessagePath, "HttpMessage" + time + ".txt"));
         mStreamWriter.Write(sb.ToString());
         mStreamWriter.Close();
         Debug.LogError("Http消息写入成功");

@@ -15,7 +15,7 @@ namespace Hunter.Tests
     public class PlatformTests : GameTest
     {
         /// <summary>Starts the game again with the built Resources, the settings naming this platform.</summary>
-        void StartOn(string platform)
+        string StartOn(string platform, string moreSettings = "")
         {
             string root = Path.Combine(data, "res");
             foreach (var file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources"), "*", SearchOption.AllDirectories))
@@ -25,11 +25,21 @@ namespace Hunter.Tests
                 File.Copy(file, to);
             }
             string settings = Path.Combine(root, CommandRunner.SettingsFile);
-            File.WriteAllText(settings, File.ReadAllText(settings).Replace("ANDROID_DEFAULT", platform));
+            File.WriteAllText(settings, File.ReadAllText(settings).Replace("ANDROID_DEFAULT", platform).Replace("{", "{" + moreSettings));
             game.Stop();
             // As in a new process, the login screen's first show starts the SDK.
             typeof(Galletor.Hunter.View.Login.LoginView).GetField("FirstShow", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
             game = CommandRunner.Start(root, data);
+            return root;
+        }
+
+        /// <summary>The tester's scene: its UI and controller on one object.</summary>
+        void OpenTester()
+        {
+            var scene = UnityEngine.EngineHost.NewPlaceholder("HttpMessageTesting");
+            scene.AddComponent<HttpMessageTestingUI>();
+            scene.AddComponent<HttpMessageTestingController>();
+            Run("wait 0.1", "type timesForTotleField 1", "type timeDelay 0.2");
         }
 
         /// <summary>The channel SDK's answer to its sign-in, as its native side sends it.</summary>
@@ -132,6 +142,47 @@ namespace Hunter.Tests
             Assert.All(frames, f => Assert.Contains("RawImage zsfix uv", f));
             // 14 frames a second: each step shows the next cell of the 4x4 sheet.
             Assert.Equal(4, frames.Distinct().Count());
+        }
+
+        [Fact]
+        public void RecordedRequestsAreReplayedByTheTesterWithTheirCountAndDelay()
+        {
+            // The settings name the folder for the recorded requests: the game's Resources, where the tester reads them.
+            string root = StartOn("ANDROID_DEFAULT", "\"HttpMessagePath\": \"" + Path.Combine(data, "res").Replace("\\", "/") + "\",");
+            LogIn();
+            var lines = File.ReadAllLines(Path.Combine(root, "HttpMessage.txt"));
+            var login = Newtonsoft.Json.Linq.JObject.Parse(lines.First(l => l.Contains("\"Index.login\"")));
+            Assert.EndsWith("?act=Index.login", (string)login["fullUrl"]);
+            Assert.True((int)login["frameCount"] > 0);
+            Assert.Contains("pname=ann", System.Text.Encoding.UTF8.GetString(Convert.FromBase64String((string)login["formJson"])));
+            Assert.Contains(lines, l => l.Contains("\"name\":\"User.main\""));
+
+            int users = Sent("User.main");
+            OpenTester();
+            Run("click StartButton", "wait 3");
+            var logins = game.Server.Requests.Where(r => r.Act == "Index.login").ToList();
+            Assert.Equal(2, logins.Count);
+            Assert.NotEqual("ann", logins[1].Fields["pname"]);
+            Assert.Equal(logins[1].Fields["pname"], game.Server.Requests.Last(r => r.Act == "User.main").Fields["name"]);
+            var items = Run("show DelayTestRoot");
+            Assert.Contains("url  [Text \"Index.login\"]", items);
+            Assert.Contains("url  [Text \"User.main\"]", items);
+            Assert.Contains("count  [Text \"1\"]", items);
+            Assert.Contains("总消息数量：", Run("show totleMess"));
+        }
+
+        [Fact]
+        public void AnEmptyRecordedFileStopsTheTesterBeforeAnyRequest()
+        {
+            string root = StartOn("ANDROID_DEFAULT");
+            File.WriteAllText(Path.Combine(root, "HttpMessage.txt"), "");
+            Run("wait 1");
+            int requests = game.Server.Requests.Count;
+            OpenTester();
+            var shown = Run("click StartButton", "wait 1");
+            Assert.Contains("exception in the game: ArgumentOutOfRangeException", shown);
+            Assert.Equal(requests, game.Server.Requests.Count);
+            Assert.DoesNotContain("url", Run("show DelayTestRoot"));
         }
     }
 }

@@ -87,6 +87,7 @@ namespace Galletor.Hunter.Framework.Net
                 LoadingViewController.Instance.Show(loadingKey);
             }
 
+            record(request.Url, request.Form);
             WWW www = request.Form != null ? new WWW(request.Url, request.Form) : new WWW(request.Url);
             yield return www;
 
@@ -134,6 +135,7 @@ namespace Galletor.Hunter.Framework.Net
         /// </summary>
         public void Request(string url, WWWForm form, Action<string, string> callback)
         {
+            record(url, form);
             StartCoroutine(send(form != null ? new WWW(url, form) : new WWW(url), callback));
         }
 
@@ -143,6 +145,20 @@ namespace Galletor.Hunter.Framework.Net
         public void RequestTesting(string url, byte[] data, Action<string, string> callback)
         {
             StartCoroutine(send(new WWW(url, data), callback));
+        }
+
+        /// <summary>
+        /// With a folder for them in the settings, each request with a form is written there for
+        /// HttpMessageTestingController to replay.
+        /// </summary>
+        private static void record(string url, WWWForm form)
+        {
+            if (form == null || string.IsNullOrEmpty(UpgradeConfig.HttpMessagePath))
+            {
+                return;
+            }
+            WriteHttpMessage.PutHttpMessage(url, form);
+            WriteHttpMessage.Write();
         }
 
         private IEnumerator send(WWW www, Action<string, string> callback)
