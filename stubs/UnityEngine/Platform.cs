@@ -240,7 +240,13 @@ namespace UnityEngine
         public AndroidJavaObject(string className, params object[] args) { this.className = className; }
         internal readonly string className;
         static T Blank<T>() => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject("") : default;
-        public void Call(string methodName, params object[] args) => Debug.Log("android " + className + " " + methodName + " " + string.Join(" ", args));
+        public void Call(string methodName, params object[] args)
+        {
+            Debug.Log("android " + className + " " + methodName + " " + string.Join(" ", args));
+            // No store is here: a channel's payment answers unpaid, by the message its native side sends the game.
+            if (methodName == "OnPayment")
+                foreach (var root in EngineHost.RootObjects.ToArray()) root.BroadcastMessage("OnPaymentFailCallBack", string.Join(" ", args), SendMessageOptions.DontRequireReceiver);
+        }
         public T Call<T>(string methodName, params object[] args) => Blank<T>();
         public void CallStatic(string methodName, params object[] args) { }
         public T CallStatic<T>(string methodName, params object[] args) => Blank<T>();

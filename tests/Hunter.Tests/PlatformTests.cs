@@ -53,7 +53,7 @@ namespace Hunter.Tests
         }
 
         [Fact]
-        public void TvRemoteFocusesTheDialogBackClosesItAndConfirmClicksTheScreensControl()
+        public void TvRemoteFocusesTheDialogBackClosesItConfirmClicksAndTheStoreAnswersUnpaid()
         {
             StartOn("ANDROID_PRILEREL_TV");
             Run("wait 2");
@@ -71,6 +71,11 @@ namespace Hunter.Tests
             Assert.True(Sent("Index.main") >= 2);
             Assert.Contains("CreateNickView", Run("show Canvas/SceneLayer"));
             Assert.StartsWith("CreateNickView/", Focused());
+
+            // The TV store's payment answers unpaid.
+            Run("type input_name Bob", "click btn_create", "wait 8", "click Btn_Recharge", "wait 2", "click RechargeDetail#1", "wait 2");
+            Assert.Equal(1, Sent("Pay.createOrder"));
+            Assert.Contains("购买失败！", Run("show Canvas"));
         }
 
         [Fact]
