@@ -58,10 +58,15 @@ namespace Hunter.Tests
             StartOn("ANDROID_PRILEREL_TV");
             Run("wait 2");
             SdkSignsIn();
+            // The notice that the sign-in opens, laid out with its close button below.
+            GameObject.Find("/Canvas/DialogLayer/NoticeDialog/CloseBtn").transform.position = new Vector3(0f, -200f, 0f);
             Run("wait 2");
             Assert.True(Sent("Index.loginByPlatUid") >= 1);
-            Assert.Contains("NoticeDialog", Run("show Canvas/DialogLayer"));
-            Assert.StartsWith("NoticeDialog/", Focused());
+            Assert.Equal("NoticeDialog/mDefaultSelectable", Focused());
+            Run("key DownArrow", "wait 0.2");
+            Assert.Equal("NoticeDialog/CloseBtn", Focused());
+            Run("key UpArrow", "wait 0.2", "key UpArrow", "wait 0.2");
+            Assert.Equal("NoticeDialog/mDefaultSelectable", Focused());
 
             Run("key Escape", "wait 1");
             Assert.DoesNotContain("NoticeDialog", Run("show Canvas/DialogLayer"));
