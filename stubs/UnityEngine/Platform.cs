@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine: Input, PlayerPrefs, Application, Screen, SystemInfo, Debug, Android bridge and attributes; device calls do nothing.
+// Stand-in for UnityEngine: Input, PlayerPrefs, Application, Screen, SystemInfo, Debug, Android bridge and attributes; device calls do nothing (the Android bridge logs them, and a payment answers unpaid).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -234,7 +234,7 @@ namespace UnityEngine
         public static void Break() { }
     }
 
-    // The Java bridge does nothing: calls give the default value (a blank AndroidJavaObject where one is asked for).
+    // The Java bridge: calls are logged and give the default value (a blank AndroidJavaObject, named after the field, where one is asked for); a payment answers unpaid.
     public class AndroidJavaObject : IDisposable
     {
         public AndroidJavaObject(string className, params object[] args) { this.className = className; }
