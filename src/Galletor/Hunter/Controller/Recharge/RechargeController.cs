@@ -77,8 +77,9 @@ namespace Galletor.Hunter.Controller.Recharge
                 View.diamondText2.text = string.Empty;
                 return;
             }
-            double left = next.recharge - user.totalRechargeDollar;
-            View.VipSlider.value = next.recharge > 0 ? Mathf.Clamp01((float)(user.totalRechargeDollar / next.recharge)) : 1;
+            // The vip table's recharge is in diamonds, as the VIP dialog counts it.
+            int left = next.recharge - user.VipPoint;
+            View.VipSlider.value = next.recharge > 0 ? Mathf.Clamp01((float)user.VipPoint / next.recharge) : 1;
             View.diamondText1.text = LanguageSystem.Instance.getText("recharge", "again");
             View.diamondNumText.text = (left > 0 ? left : 0).ToString();
             View.diamondText2.text = LanguageSystem.Instance.getReplaceTxt("recharge", "become vip", next.vip);

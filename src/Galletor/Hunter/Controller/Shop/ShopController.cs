@@ -196,15 +196,15 @@ namespace Galletor.Hunter.Controller.Shop
             _subType = subType;
             View.ShopPanel.SetActive(true);
             View.SelectTabBtn((int)subType);
+            // The goods tab is the shop panel itself.
+            SubNormalShopPanel selected = subType == SubNormalShopType.Normal
+                ? View.ShopPanel.GetComponent<NormalShopPanel>()
+                : (SubNormalShopPanel)View.GetComponentInChildren(panelType(subType), true);
             foreach (SubNormalShopPanel panel in View.GetComponentsInChildren<SubNormalShopPanel>(true))
             {
-                bool selected = panel.GetType() == panelType(subType);
-                panel.gameObject.SetActive(selected);
-                if (selected)
-                {
-                    panel.Init();
-                }
+                panel.gameObject.SetActive(panel == selected);
             }
+            selected.Init();
         }
 
         private static Type panelType(SubNormalShopType subType)

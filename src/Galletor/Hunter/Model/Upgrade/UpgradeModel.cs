@@ -68,6 +68,7 @@ namespace Galletor.Hunter.Model.Upgrade
                 isChecking = false;
                 Singleton<UserModel>.Instance.RequestUserInfo();
                 Singleton<PackageModel>.Instance.GetBag();
+                Singleton<GiftPackage.GiftPackageModel>.Instance.Init();
                 ShowIconTipsController.Instance.Init();
             });
         }
