@@ -35,6 +35,7 @@ namespace Galletor.Hunter.Framework.Dialog
         {
             TreasureAwardDialog dialog = ShowNew<TreasureAwardDialog>();
             dialog.Init(items);
+            dialog.ShowItem();
         }
     }
 }

@@ -1,0 +1,160 @@
+using System;
+using System.IO;
+using System.Linq;
+using Galletor.Hunter.Model.Package;
+using Galletor.Hunter.Model.User;
+using Player;
+using Xunit;
+
+namespace Hunter.Tests
+{
+    public class CommerceTests : GameTest
+    {
+        /// <summary>Restarts on a copy of the stand-in's replies whose user has VIP level 1 and 100 VIP points.</summary>
+        private void StartAsVip1()
+        {
+            string replies = Path.Combine(data, "server");
+            foreach (var file in Directory.GetFiles(AppContext.BaseDirectory, "*.json", SearchOption.AllDirectories)
+                .Where(f => f.Contains(Path.DirectorySeparatorChar + "acts" + Path.DirectorySeparatorChar) || f.Contains(Path.DirectorySeparatorChar + "data" + Path.DirectorySeparatorChar)))
+            {
+                string to = Path.Combine(replies, Path.GetRelativePath(AppContext.BaseDirectory, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(to));
+                File.WriteAllText(to, File.ReadAllText(file).Replace("\"viplv\": 0", "\"viplv\": 1").Replace("\"vipPoint\": 0", "\"vipPoint\": 100"));
+            }
+            game.Stop();
+            game = CommandRunner.Start(persistentDataPath: data, serverDataFolder: replies);
+        }
+
+        [Fact]
+        public void ShopListsItsGoodsAndSellsThemAtTheDiscountedTotal()
+        {
+            LogIn();
+            var shop = Run("click Btn_Store", "wait 2", "show ShopPanel");
+            Assert.Contains("Small exp potion", shop);
+            Assert.Contains("\"8/10 price\"", shop);
+
+            // A count of 0 sends nothing.
+            Run("click SpecialItem#2", "wait 1", "click ReduceBtn", "click BuyBtn#1", "wait 1");
+            Assert.Equal(0, Sent("ExcShop.buy"));
+
+            // 2 x 100 at 8/10.
+            Run("click AddBtn", "click AddBtn");
+            Assert.Contains("\"160\"", Run("show ItemBuyPriceText"));
+            Run("click BuyBtn#1", "wait 2");
+            var buy = game.Server.Requests.Single(r => r.Act == "ExcShop.buy").Fields;
+            Assert.Equal("3", buy["id"]);
+            Assert.Equal("2", buy["num"]);
+            Assert.Contains("Bought.", Run("show DialogLayer"));
+            Assert.Equal(1, PackageModel.Instance.GetItemNumById(100, true));
+        }
+
+        [Fact]
+        public void WeekPacksCheckTheirStockAndDiamondsBeforeBuying()
+        {
+            LogIn();
+            Run("click Btn_BazaarBtn", "wait 2");
+            Run("click RechargWeekDetail#2", "wait 1", "click ok_btn", "wait 1");
+            Assert.Contains("No purchases of this pack are left.", Run("show DialogLayer"));
+            Run("click RechargWeekDetail#3", "wait 1", "click ok_btn", "wait 1");
+            Assert.Contains("Not enough diamonds.", Run("show NoDiamondDialog"));
+            Assert.Equal(0, Sent("ExcShop.buy"));
+
+            Run("click RechargrBtn", "wait 2");
+            Assert.Contains("RechargeView", Run("show Canvas/SceneLayer"));
+        }
+
+        [Fact]
+        public void ChestsDrawAndShowTheirAwardAndGoldIsBought()
+        {
+            LogIn();
+            Run("click Btn_BazaarBtn", "wait 2", "click AllGodTreasureBtn#1", "wait 2");
+            Assert.Contains("\"5 draws left today\"", Run("show TreasureView/LeftLastText"));
+
+            // Ten gold draws with five left are refused here.
+            Run("click LeftTenBtn", "wait 1");
+            Assert.Contains("Not enough draws left today.", Run("show DialogLayer"));
+            Assert.Equal(0, Sent("Chest.goldDraw"));
+
+            Run("click RightOneBtn", "wait 2");
+            Assert.Equal("0", game.Server.Requests.Single(r => r.Act == "Chest.diamondDrawOne").Fields["isDiamond"]);
+            Assert.Contains("Gold pouch", Run("show ShopChestAwardDialog"));
+
+            Run("click BuyGoldBtn#1", "wait 2", "click BuyGoldView/BuyGoldBtn", "wait 2");
+            Assert.Equal(1, Sent("HandGold.main"));
+            Assert.Equal(2, Sent("HandGold.getInfo"));
+        }
+
+        [Fact]
+        public void RechargeListsThePacksAndAnUnpaidPaymentLeavesTheDiamonds()
+        {
+            LogIn();
+            var packs = Run("click Btn_Recharge", "wait 2", "show RechargeView/Grid");
+            Assert.Contains("60 diamonds", packs);
+            Assert.Contains("300 diamonds", packs);
+            int requests = game.Server.Requests.Count;
+
+            Run("click RechargeDetail#1", "wait 0.5");
+            Assert.Contains("The payment was not completed.", Run("show TopMsg"));
+            Run("wait 2");
+            Assert.Equal(100, UserModel.Instance.Diamond);
+            Assert.Contains("Txt_Diamond  [Text \"100\"]", Run("show Canvas/HUDLayer"));
+            Assert.Equal(requests, game.Server.Requests.Count);
+        }
+
+        [Fact]
+        public void MonthCardIsClaimedAndAnUnboughtCardGoesToPayment()
+        {
+            LogIn();
+            Assert.Equal(1, Sent("Recharge.showRechargeMonthAward"));
+            Run("click Btn_MonthCard", "wait 2", "click Buy28Btn", "wait 2");
+            Assert.Equal("7", game.Server.Requests.Single(r => r.Act == "Recharge.getRechargeMonthAward").Fields["type"]);
+            Assert.Contains("Claimed", Run("show DialogLayer"));
+
+            Run("click Buy88Btn", "wait 0.5");
+            Assert.Contains("The payment was not completed.", Run("show TopMsg"));
+            Assert.Equal(0, Sent("ExcShop.buy"));
+        }
+
+        [Fact]
+        public void FirstRechargeGiftShowsItsItemsAndLeadsToRecharge()
+        {
+            LogIn();
+            var gift = Run("click FirstRechargeBtn", "wait 2", "show RechargePackageDialog");
+            Assert.Contains("Iron sword", gift);
+            Assert.Contains("×10", gift);
+            Run("click GetPackageBtn", "wait 2");
+            Assert.Equal(0, Sent("User.getFristRechargeGift"));
+            Assert.Contains("RechargeView", Run("show Canvas/SceneLayer"));
+        }
+
+        [Fact]
+        public void VipShowsTheLevelAndPointsToTheNextAndItsGiftIsClaimed()
+        {
+            StartAsVip1();
+            LogIn();
+            var vip = Run("click Btn_Head", "wait 1", "show VIPView");
+            Assert.Contains("VipLvText  [Text \"VIP1\"]", vip);
+            Assert.Contains("DiamondNumText  [Text \"200\"]", vip);
+            Assert.Contains("\"100/300\"", vip);
+            Run("click VIPView/CloseBtn", "wait 1");
+
+            // The top-up screen counts the same points.
+            Assert.Contains("diamondNumText  [Text \"200\"]", Run("click Btn_Recharge", "wait 2", "show RechargeView"));
+
+            Run("click Btn_VipGiftBtn", "wait 2", "click RewardBtn#1", "wait 2");
+            Assert.Equal("1", game.Server.Requests.Single(r => r.Act == "Vip.getVipGift").Fields["vip"]);
+            Assert.Contains("GetItemDialog", Run("show DialogLayer"));
+        }
+
+        [Fact]
+        public void GiftPackageOfTheHudGoesToPaymentAndStaysUnpaid()
+        {
+            LogIn();
+            Run("click LuckBtn", "wait 2");
+            Assert.Contains("\"Buy\"", Run("show CommonPackageDialog"));
+            Run("click GetPackageBtn", "wait 0.5");
+            Assert.Contains("The payment was not completed.", Run("show TopMsg"));
+            Assert.Equal(100, UserModel.Instance.Diamond);
+        }
+    }
+}
