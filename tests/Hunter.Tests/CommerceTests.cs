@@ -52,12 +52,18 @@ namespace Hunter.Tests
         public void WeekPacksCheckTheirStockAndDiamondsBeforeBuying()
         {
             LogIn();
-            Run("click Btn_BazaarBtn", "wait 2");
+            Run("click Btn_Store", "wait 2", "click VipWeekBtn", "wait 2");
             Run("click RechargWeekDetail#2", "wait 1", "click ok_btn", "wait 1");
             Assert.Contains("No purchases of this pack are left.", Run("show DialogLayer"));
+            Assert.Equal(0, Sent("ExcShop.buy"));
+            Run("click RechargWeekDetail#1", "wait 1", "click ok_btn", "wait 2");
+            var buy = game.Server.Requests.Single(r => r.Act == "ExcShop.buy").Fields;
+            Assert.Equal("4", buy["id"]);
+            Assert.Equal("5", buy["type"]);
+
             Run("click RechargWeekDetail#3", "wait 1", "click ok_btn", "wait 1");
             Assert.Contains("Not enough diamonds.", Run("show NoDiamondDialog"));
-            Assert.Equal(0, Sent("ExcShop.buy"));
+            Assert.Equal(1, Sent("ExcShop.buy"));
 
             Run("click RechargrBtn", "wait 2");
             Assert.Contains("RechargeView", Run("show Canvas/SceneLayer"));

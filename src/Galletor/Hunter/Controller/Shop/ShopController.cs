@@ -183,9 +183,10 @@ namespace Galletor.Hunter.Controller.Shop
             view.ShopIconBtn.onClick.AddListener(() => ShowSubShop(SubNormalShopType.Normal));
             view.MonthCardBtn.onClick.AddListener(() => ShowSubShop(SubNormalShopType.MonthCard));
             view.GrowthBtn.onClick.AddListener(() => ShowSubShop(SubNormalShopType.Growth));
-            // Chests and gold are sold in the bazaar.
+            // Chests, gold and the week packs are sold in the bazaar.
             view.TreasureIconBtn.onClick.AddListener(() => BazaarViewController.Instance.Show(BazaarViewController.AllBazaarSubtype.AllGodTreasure));
             view.BuyGoldBtn.onClick.AddListener(() => BazaarViewController.Instance.Show(BazaarViewController.AllBazaarSubtype.BuyGold));
+            view.VipWeekBtn.onClick.AddListener(() => BazaarViewController.Instance.Show(BazaarViewController.AllBazaarSubtype.WeekGift));
         }
 
         /// <summary>
