@@ -183,9 +183,10 @@ namespace Galletor.Hunter.Controller.Shop
             view.ShopIconBtn.onClick.AddListener(() => ShowSubShop(SubNormalShopType.Normal));
             view.MonthCardBtn.onClick.AddListener(() => ShowSubShop(SubNormalShopType.MonthCard));
             view.GrowthBtn.onClick.AddListener(() => ShowSubShop(SubNormalShopType.Growth));
-            // Chests and gold are sold in the bazaar.
+            // Chests, gold and the week packs are sold in the bazaar.
             view.TreasureIconBtn.onClick.AddListener(() => BazaarViewController.Instance.Show(BazaarViewController.AllBazaarSubtype.AllGodTreasure));
             view.BuyGoldBtn.onClick.AddListener(() => BazaarViewController.Instance.Show(BazaarViewController.AllBazaarSubtype.BuyGold));
+            view.VipWeekBtn.onClick.AddListener(() => BazaarViewController.Instance.Show(BazaarViewController.AllBazaarSubtype.WeekGift));
         }
 
         /// <summary>
@@ -196,15 +197,15 @@ namespace Galletor.Hunter.Controller.Shop
             _subType = subType;
             View.ShopPanel.SetActive(true);
             View.SelectTabBtn((int)subType);
+            // The goods tab is the shop panel itself.
+            SubNormalShopPanel selected = subType == SubNormalShopType.Normal
+                ? View.ShopPanel.GetComponent<NormalShopPanel>()
+                : (SubNormalShopPanel)View.GetComponentInChildren(panelType(subType), true);
             foreach (SubNormalShopPanel panel in View.GetComponentsInChildren<SubNormalShopPanel>(true))
             {
-                bool selected = panel.GetType() == panelType(subType);
-                panel.gameObject.SetActive(selected);
-                if (selected)
-                {
-                    panel.Init();
-                }
+                panel.gameObject.SetActive(panel == selected);
             }
+            selected.Init();
         }
 
         private static Type panelType(SubNormalShopType subType)
