@@ -143,6 +143,10 @@ namespace GameServer
                 return conf(dtype);
             }
             string file = Path.Combine(mServer.DataFolder, "acts", act + ".json");
+            // A reply of its own for one value of a field: acts/User.showGift.type2.json for type=2.
+            string own = fields.Where(f => f.Key != "act" && SafeName.IsMatch(f.Key + f.Value))
+                .Select(f => Path.Combine(mServer.DataFolder, "acts", act + "." + f.Key + f.Value + ".json")).FirstOrDefault(File.Exists);
+            file = own ?? file;
             if (!File.Exists(file))
             {
                 return error("no reply for " + act);

@@ -88,6 +88,15 @@ namespace UnityEngine
         {
             var go = new GameObject(name, true, true, true);
             if (prefabFile == null) return go;
+            // A line with no ':' names a child the prefab has, in their order ("BtnList/1"); with '=' it gives a
+            // serialized value of a component there, set before its Awake ("LevelImg/UVImage.Row = 1").
+            foreach (var line in File.ReadAllLines(prefabFile).Where(l => !l.Contains(':') && l.Trim().Length > 0 && !l.StartsWith("#")))
+            {
+                var path = line.Split('=')[0].Trim();
+                var slash = line.Contains('=') ? path.LastIndexOf('/') : path.Length;
+                var at = slash > 0 ? go.transform.Find(path.Substring(0, slash)).gameObject : go;
+                if (line.Contains('=')) at.prefabValues[path.Substring(slash + 1)] = line.Split('=')[1].Trim();
+            }
             foreach (var line in File.ReadAllLines(prefabFile).Where(l => l.Contains(':') && !l.StartsWith("#")))
             {
                 var button = go.transform.Find(line.Substring(0, line.IndexOf(':')).Trim()).GetComponent<UI.Button>();
@@ -136,6 +145,11 @@ namespace UnityEngine
                     }
             }
             finally { s_filling.Remove(own); }
+            foreach (var value in mb.gameObject.prefabValues.Where(v => v.Key.StartsWith(own.Name + ".")))
+            {
+                var f = own.GetField(value.Key.Substring(own.Name.Length + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                f.SetValue(mb, Convert.ChangeType(value.Value, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+            }
         }
 
         static Transform Child(MonoBehaviour mb, string name) =>

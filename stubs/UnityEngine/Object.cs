@@ -91,6 +91,7 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool activeSelfValue = true;
         internal bool isPlaceholder;      // stands for a prefab or scene object that is not in the repository
+        internal Dictionary<string, string> prefabValues = new Dictionary<string, string>();  // "Type.field" -> value, from a .prefab file
         internal bool isAsset;            // a root loaded from Resources: not in the scene
         internal bool suspended;          // being built by Instantiate: no life cycle yet
         internal bool dontDestroyOnLoad;
@@ -593,7 +594,7 @@ namespace UnityEngine
         static GameObject CopyTree(GameObject src, Transform parent, Dictionary<Object, Object> map, List<Component> copies)
         {
             var go = new GameObject(src.name, src.transform is RectTransform, src.isPlaceholder, false)
-            { tag = src.tag, layer = src.layer, activeSelfValue = src.activeSelfValue, suspended = parent == null };
+            { tag = src.tag, layer = src.layer, activeSelfValue = src.activeSelfValue, suspended = parent == null, prefabValues = src.prefabValues };
             map[src] = go;
             map[src.transform] = go.transform;
             go.transform.CopyValuesFrom(src.transform);

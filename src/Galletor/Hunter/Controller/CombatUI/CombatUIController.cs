@@ -993,6 +993,7 @@ namespace Galletor.Hunter.Controller.CombatUI
         public override void Show()
         {
             base.Show();
+            Init();
             // The HUD keeps the player bar, top buttons and bottom bar while the combat screen is
             // up.
             HUDController.Instance.SetHudState(HUDViewState.PlayerBar 
