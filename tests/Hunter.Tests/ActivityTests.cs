@@ -1,0 +1,197 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Player;
+using Xunit;
+
+namespace Hunter.Tests
+{
+    public class ActivityTests : GameTest
+    {
+        /// <summary>Restarts the game on a copy of the stand-in's replies and tables, changed by edit.</summary>
+        private void WithReplies(Action<string> edit)
+        {
+            string replies = Path.Combine(data, "server");
+            foreach (var file in Directory.GetFiles(AppContext.BaseDirectory, "*.json", SearchOption.AllDirectories)
+                .Where(f => f.Contains(Path.DirectorySeparatorChar + "acts" + Path.DirectorySeparatorChar) || f.Contains(Path.DirectorySeparatorChar + "data" + Path.DirectorySeparatorChar)))
+            {
+                string to = Path.Combine(replies, Path.GetRelativePath(AppContext.BaseDirectory, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(to));
+                File.Copy(file, to, true);
+            }
+            edit(replies);
+            game.Stop();
+            game = CommandRunner.Start(persistentDataPath: data, serverDataFolder: replies);
+        }
+
+        private static void Replace(string replies, string file, string from, string to)
+        {
+            string path = Path.Combine(replies, file);
+            string text = File.ReadAllText(path);
+            Assert.Contains(from, text);
+            File.WriteAllText(path, text.Replace(from, to));
+        }
+
+        private (string Act, string Fields) Last(string act)
+        {
+            var request = game.Server.Requests.Last(r => r.Act == act);
+            return (act, string.Join(" ", request.Fields.Where(f => f.Key != "act").Select(f => f.Key + "=" + f.Value)));
+        }
+
+        [Fact]
+        public void ActivityScreenHasATabForEachActivityItsSwitchTurnsOn()
+        {
+            WithReplies(replies =>
+            {
+                Replace(replies, "data/activityswitch.json", "\"RedBag\": \"1\"", "\"RedBag\": \"0\"");
+                Replace(replies, "data/activityswitch.json", "\"Treasure\": \"1\"", "\"Treasure\": \"\"");
+            });
+            // The switches are read once a process; this game's table is the one to read.
+            typeof(ActivitySwitch).GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            LogIn();
+            Run("click Btn_Activity", "wait 2");
+            string tabs = Run("show ActivityView/TabGrid");
+            foreach (string on in new[] { "SevenLogin", "MonthLogin", "SingleRecharge", "SingleRebate", "ConsumeRebate", "AllServerRebate", "BigDiscount", "AtriReward", "ArtifactReturn", "ExchangeGift" })
+                Assert.Contains("  " + on + "\n", tabs);
+            Assert.DoesNotContain("RedBag", tabs);
+            Assert.DoesNotContain("Treasure", tabs);
+            Assert.Equal(0, Sent("User.showRedbagActivity"));
+            typeof(ActivitySwitch).GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        }
+
+        [Fact]
+        public void LoginAwardsClaimTheLatestOpenDayOnceAndTheMonthReSignsAMissedDay()
+        {
+            int days = DateTime.DaysInMonth(DateTime.Now.Year, DateTime.Now.Month);
+            WithReplies(replies =>
+            {
+                // Day 1 taken, day 2 open: the award belongs to day 2 whichever day is viewed.
+                Replace(replies, "acts/User.showGift.json", "{\"date\": 1, \"status\": 1}, {\"date\": 2, \"status\": 0}", "{\"date\": 1, \"status\": 2}, {\"date\": 2, \"status\": 1}");
+                File.WriteAllText(Path.Combine(replies, "acts/User.showGift.type2.json"), "{\"code\": 0, \"msg\": \"\", \"data\": {\"list\": ["
+                    + string.Join(", ", Enumerable.Range(1, days).Select(d => "{\"date\": " + d + ", \"status\": " + (d < 3 ? 2 : d == 3 ? 3 : d == 4 ? 1 : 0) + "}"))
+                    + "], \"leftResignNum\": 1, \"resignNum\": 0, \"diamond\": 10}}");
+            });
+            LogIn();
+            Run("click Btn_Activity", "wait 2");
+            Assert.Contains("ItemIntro  [Text \"Day 2\"]", Run("show PanelRoot/SevenLogin"));
+            Run("click BtnList/3", "wait 1");
+            Assert.Contains("ItemIntro  [Text \"Day 3\"]", Run("show PanelRoot/SevenLogin"));
+            Run("click SevenLogin/GetItemBtn", "wait 1");
+            Assert.Contains("lrfc", Run("show ConfirmDialog"));
+            Run("click ConfirmDialog/Button", "click BtnList/2", "click SevenLogin/GetItemBtn", "wait 2");
+            Assert.Equal("type=1 date=2", Last("User.getGiftAward").Fields);
+            Assert.Contains("GetItemDialog", Run("show Canvas/DialogLayer"));
+            Run("click GetItemDialog/OKBtn", "click SevenLogin/GetItemBtn", "wait 1");
+            Assert.Contains("GetItemBtn  [Button not interactable]", Run("show PanelRoot/SevenLogin"));
+            Assert.Equal(1, Sent("User.getGiftAward"));
+
+            Run("click TabGrid/MonthLogin", "wait 2");
+            Assert.Contains("  " + days + "  [Button]", Run("show WeekIconGrid"));
+            Run("click WeekIconGrid/4", "wait 2");
+            Assert.Equal("type=2 date=4", Last("User.getGiftAward").Fields);
+            Run("click GetItemDialog/OKBtn", "wait 1");
+            Assert.Contains("4  [Button not interactable]", Run("show WeekIconGrid"));
+            Run("click WeekIconGrid/3", "wait 1");
+            Assert.Contains("PriceText  [Text \"10\"]", Run("show LoginAddDialog"));
+            Assert.Equal(2, Sent("User.getGiftAward"));
+        }
+
+        [Fact]
+        public void ArtifactRewardsAndReturnsAreClaimed()
+        {
+            LogIn();
+            Run("click Btn_Activity", "wait 2", "click TabGrid/AtriReward", "wait 2");
+            var list = Run("show AtriReward/Grid");
+            Assert.Contains("NameImg  [Text \"name_1\"]", list);
+            Assert.Contains("NotAward-2", list);
+            Run("click AdvanDayDetail/AwardBtn#1", "wait 2");
+            Assert.Equal("sid=1", Last("ArtifactReward.getAward").Fields);
+            Run("click GetItemDialog/OKBtn", "wait 2");
+            Assert.Equal(2, Sent("ArtifactReward.main"));
+
+            Run("click TabGrid/ArtifactReturn", "wait 2");
+            Assert.Contains("Raise your soul to level 1.", Run("show ArtifactReturn/RuleText"));
+            Run("click ArtifactReturnDetail/AwardBtn#1", "wait 2", "click GetItemDialog/OKBtn");
+            Assert.Equal("type=1", Last("User.getArtifactLvAward").Fields);
+            Assert.Contains("HasAward-2", Run("show ArtifactReturn/Grid"));
+        }
+
+        [Fact]
+        public void RebatesAreClaimedAndOffersBought()
+        {
+            LogIn();
+            Run("click Btn_Activity", "wait 2", "click TabGrid/SingleRecharge", "wait 2");
+            Run("click SingleRebateDetail/RewardBtn", "wait 2");
+            Assert.Equal("sid=4", Last("Recharge.award").Fields);
+            Run("click GetItemDialog/OKBtn", "click TabGrid/AllServerRebate", "wait 2");
+            Assert.Contains("all rebate intro", Run("show AllServerRebate/Grid"));
+            Run("click TabGrid/BigDiscount", "wait 2");
+            Assert.Contains("quanfuqinggou45/50", Run("show BigDiscount/Grid"));
+            Run("click BigDiscountDetail/BuyBtn", "wait 2");
+            Assert.Equal("id=2", Last("ServerPanicBuyCtrl.buy").Fields);
+            Assert.Equal(2, Sent("ServerPanicBuyCtrl.main"));
+
+            Run("click Btn_Index", "wait 1", "click SpecialBtn", "wait 2", "click SpecialPackageDialog/mBuy", "wait 2");
+            Assert.Contains("buy success", Run("show ConfirmDialog"));
+            Assert.Equal("id=1", Last("SpecialOfferCtrl.buy").Fields);
+        }
+
+        [Fact]
+        public void DestinyChestTurntableAndRedBagsDrawAndClaim()
+        {
+            WithReplies(replies => Replace(replies, "acts/Bag.main.json", "\"items\": []", "\"items\": [{\"userItemId\": 502, \"itemId\": 30006, \"num\": 4}]"));
+            LogIn();
+            Run("click Btn_Activity", "wait 2", "click TabGrid/Treasure", "wait 2");
+            Run("click Treasure/UseTenBtn", "wait 1");
+            Assert.Contains("not_enough_coin", Run("show ConfirmDialog"));
+            Assert.Equal(0, Sent("DestinyChest.draw"));
+            Run("click ConfirmDialog/Button", "click Treasure/UseOneBtn", "wait 2");
+            Assert.Equal("count=1", Last("DestinyChest.draw").Fields);
+            Assert.Contains("current_coin", Run("show Treasure/ItemNumText"));
+            Run("click Treasure/RecordBtn", "wait 2");
+            Assert.Contains("destiny chest record topname", Run("show LogScrollDialog"));
+
+            Run("click TabGrid/RedBag", "wait 2", "click RedBag/GetDiamondBtn", "wait 2");
+            Assert.Equal(1, Sent("User.getRedbagAward"));
+            Run("click Btn_Index", "wait 1", "click RedBagButton", "wait 2", "click PacketDetail/RobRedPackctButton", "wait 2");
+            Assert.Equal("id=7", Last("User.robRedBag").Fields);
+
+            Run("click TurnTableBtn", "wait 2", "click TurnTableDialog/OneTimeButton", "wait 8");
+            Assert.Equal("number=1 isPay=1", Last("TurnTable.drawItem").Fields);
+            Assert.Equal(1, Sent("TurnTable.getAward"));
+            Assert.Contains("getawardtitle", Run("show GetItemDialog"));
+        }
+
+        [Fact]
+        public void GiftCodeIsSentAsTypedAndTheRankActivityShows()
+        {
+            LogIn();
+            Run("click Btn_Activity", "wait 2", "click TabGrid/ExchangeGift", "wait 2");
+            Run("type ExchangeGift/_Input ABCD1234", "click ExchangeGift/getGiftBtn", "wait 2");
+            Assert.Equal("cdkey=ABCD1234", Last("User.cdkey").Fields);
+            Assert.Contains("gxnhdl", Run("show GetItemDialog"));
+
+            Run("click GetItemDialog/OKBtn", "click Btn_Index", "wait 1", "click CombatUIView/RankActiviBtn", "wait 2");
+            var rank = Run("show RankActiviDlg");
+            Assert.Contains("level_activity", rank);
+            Assert.Contains("×10", rank);
+        }
+
+        [Fact]
+        public void TasksAreListedAndClaimedAndTheMainTaskLeadsToItsStage()
+        {
+            LogIn();
+            Run("click Btn_Index", "wait 1", "click CombatUIView/TaskBtn", "wait 2");
+            var tasks = Run("show TaskView/taskGrid");
+            Assert.Contains("TaskName  [Text \"Log in\"]", tasks);
+            Run("click TaskList/TaskBtn", "wait 2");
+            Assert.Equal("id=2 type=2 subtype=2", Last("Assignment.drawAward").Fields);
+
+            Run("click Btn_Index", "wait 1", "click CombatUIView/MainTask", "wait 2");
+            Assert.Contains("First steps", Run("show TaskDetail/MainTaskInfo"));
+            Run("click TaskDetail/GetMainTaskeBtn", "wait 2");
+            Assert.Equal("sid=1", Last("Fight.choiceCopy").Fields);
+        }
+    }
+}
