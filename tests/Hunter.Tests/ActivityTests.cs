@@ -95,6 +95,8 @@ namespace Hunter.Tests
             Run("click WeekIconGrid/3", "wait 1");
             Assert.Contains("PriceText  [Text \"10\"]", Run("show LoginAddDialog"));
             Assert.Equal(2, Sent("User.getGiftAward"));
+            Run("click LoginAddDialog/OKBtn", "wait 2");
+            Assert.Equal("type=2 date=3", Last("User.getGiftAward").Fields);
         }
 
         [Fact]
