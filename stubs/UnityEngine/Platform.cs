@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine: Input, PlayerPrefs, Application, Screen, SystemInfo, Debug, Android bridge and attributes; device calls do nothing.
+// Stand-in for UnityEngine: Input, PlayerPrefs, Application, Screen, SystemInfo, Debug, Android bridge and attributes; device calls do nothing (the Android bridge logs them, and a payment answers unpaid).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -234,19 +234,25 @@ namespace UnityEngine
         public static void Break() { }
     }
 
-    // The Java bridge does nothing: calls give the default value (a blank AndroidJavaObject where one is asked for).
+    // The Java bridge: calls are logged and give the default value (a blank AndroidJavaObject, named after the field, where one is asked for); a payment answers unpaid.
     public class AndroidJavaObject : IDisposable
     {
         public AndroidJavaObject(string className, params object[] args) { this.className = className; }
         internal readonly string className;
         static T Blank<T>() => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject("") : default;
-        public void Call(string methodName, params object[] args) { }
+        public void Call(string methodName, params object[] args)
+        {
+            Debug.Log("android " + className + " " + methodName + " " + string.Join(" ", args));
+            // No store is here: a channel's payment answers unpaid, by the message its native side sends the game.
+            if (methodName == "OnPayment")
+                foreach (var root in EngineHost.RootObjects.ToArray()) root.BroadcastMessage("OnPaymentFailCallBack", string.Join(" ", args), SendMessageOptions.DontRequireReceiver);
+        }
         public T Call<T>(string methodName, params object[] args) => Blank<T>();
         public void CallStatic(string methodName, params object[] args) { }
         public T CallStatic<T>(string methodName, params object[] args) => Blank<T>();
         public T Get<T>(string fieldName) => Blank<T>();
         public void Set<T>(string fieldName, T val) { }
-        public T GetStatic<T>(string fieldName) => Blank<T>();
+        public T GetStatic<T>(string fieldName) => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(fieldName) : default;
         public void SetStatic<T>(string fieldName, T val) { }
         public IntPtr GetRawObject() => IntPtr.Zero;
         public IntPtr GetRawClass() => IntPtr.Zero;
