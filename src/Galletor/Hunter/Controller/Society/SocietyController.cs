@@ -62,7 +62,7 @@ namespace Galletor.Hunter.Controller.Society
         /// </summary>
         public void GetSocietyInfo()
         {
-            HTTP.JsonAct("?act=Sociaty.getSociatyInfo", null, (ret) =>
+            HTTP.JsonAct("?act=Sociaty.main", null, (ret) =>
             {
                 JsonData info = ret.data["sociatyInfo"];
                 if (info == null || !info.IsObject)
