@@ -69,6 +69,8 @@ namespace Galletor.Hunter.Model.Upgrade
                 Singleton<UserModel>.Instance.RequestUserInfo();
                 Singleton<PackageModel>.Instance.GetBag();
                 ShowIconTipsController.Instance.Init();
+                // The combat screen's buttons are bound on each entry to the game.
+                Controller.CombatUI.CombatUIController.Instance.Init();
             });
         }
 
