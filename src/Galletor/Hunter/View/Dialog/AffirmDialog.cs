@@ -25,9 +25,6 @@ namespace Galletor.Hunter.View.Dialog
 
             CachedTransform.Find("ItemTips/btns/useItem/ok_btn/Image").GetComponent<MyText>().text =
                     Singleton<LanguageSystem>.Instance.getText("button", "zi-queren-red");
-            // The prefab's buttons call these.
-            CachedTransform.Find("ItemTips/btns/useItem/ok_btn").GetComponent<Button>().onClick.AddListener(handleOK);
-            CachedTransform.Find("ItemTips/btns/useItem/cancel_btn").GetComponent<Button>().onClick.AddListener(handleCancel);
         }
 
         /// <summary>

@@ -20,9 +20,6 @@ namespace Galletor.Hunter.View.Dialog
         {
             CachedTransform.Find("Info/btns/useItem/cancel_btn/Image").GetComponent<MyText>().text = Singleton<LanguageSystem>.Instance.getText("button", "zi-quxiao");
             CachedTransform.Find("Info/btns/useItem/ok_btn/Image").GetComponent<MyText>().text = Singleton<LanguageSystem>.Instance.getText("button", "zi-queren-red");
-            // The prefab's buttons call these.
-            CachedTransform.Find("Info/btns/useItem/ok_btn").GetComponent<Button>().onClick.AddListener(handleOK);
-            CachedTransform.Find("Info/btns/useItem/cancel_btn").GetComponent<Button>().onClick.AddListener(handleCancel);
         }
 
         public void init(string content, string topname, int limitNum, Action<string> okFunc, Action cancelFunc)

@@ -1,0 +1,228 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Player;
+using T2PChat;
+using T2PChat.Data;
+using T2PChat.Data.Configs;
+using T2PChat.Data.Messages;
+using UnityEngine;
+using Xunit;
+
+namespace Hunter.Tests
+{
+    /// <summary>Society, friends, ranks, mail and chat, each opened as a user would.</summary>
+    public class SocialTests : GameTest
+    {
+        /// <summary>The stand-in's replies with the user at level 30 and, where a guild is given, in it.</summary>
+        void StartWithUser(string sociaty, params (string file, string from, string to)[] edits)
+        {
+            string replies = Path.Combine(data, "server");
+            foreach (var file in Directory.GetFiles(AppContext.BaseDirectory, "*.json", SearchOption.AllDirectories)
+                .Where(f => f.Contains(Path.DirectorySeparatorChar + "acts" + Path.DirectorySeparatorChar) || f.Contains(Path.DirectorySeparatorChar + "data" + Path.DirectorySeparatorChar)))
+            {
+                string to = Path.Combine(replies, Path.GetRelativePath(AppContext.BaseDirectory, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(to));
+                File.Copy(file, to, true);
+            }
+            foreach (var (file, from, to) in edits.Concat(new[] { "User.main.json", "User.showUserInfo.json" }
+                .Select(f => (f, "\"lv\": 1,", "\"lv\": 30,")))
+                .Concat(sociaty == null ? new (string, string, string)[0] : new[] { "User.main.json", "User.showUserInfo.json" }
+                .Select(f => (f, "\"sociatyId\": 0, \"sociatyName\": \"\"", "\"sociatyId\": 7, \"sociatyName\": \"" + sociaty + "\""))))
+            {
+                string path = Path.Combine(replies, "acts", file);
+                string text = File.ReadAllText(path);
+                Assert.Contains(from, text);
+                File.WriteAllText(path, text.Replace(from, to));
+            }
+            game.Stop();
+            game = CommandRunner.Start(persistentDataPath: data, serverDataFolder: replies);
+            LogIn();
+        }
+
+        [Fact]
+        public void LeaderAgreesRefusesAndRecruitsFromTheApplyListAndLevelsTheGuild()
+        {
+            StartWithUser("Hunters");
+            var shown = Run("click Btn_Society", "wait 2");
+            Assert.Contains("A new guild.", Run("show SocietyInfoPanel"));
+            shown += Run("click SocietyInfoPanel/Btn_ApplySociety", "wait 2");
+            var list = Run("show ApplyListView/Grid");
+            Assert.Contains("\"Dan\"", list);
+            Assert.Contains("\"Eve\"", list);
+
+            shown += Run("click ApplyDetail(Clone)/AgreeBtn#1", "wait 2");
+            Assert.Equal("10005", game.Server.Requests.Single(r => r.Act == "Sociaty.agree").Fields["applyId"]);
+            Assert.DoesNotContain("\"Dan\"", Run("show ApplyListView/Grid"));
+            shown += Run("click ApplyDetail(Clone)/RejectBtn", "wait 2");
+            Assert.Equal("10006", game.Server.Requests.Single(r => r.Act == "Sociaty.refuse").Fields["applyId"]);
+
+            shown += Run("click ApplyOpenBtn", "wait 2", "click RecruitBtn", "wait 1", "click Info/btns/useItem/ok_btn", "wait 2");
+            Assert.Equal("0", game.Server.Requests.Single(r => r.Act == "Sociaty.updateNeedApply").Fields["needApply"]);
+            Assert.Contains("\"SocietyName\":\"Hunters\"", game.Server.Requests.Single(r => r.Act == "Sociaty.recruit").Fields["message"]);
+
+            shown += Run("click SocietyInfoPanel/Btn_SocietyLvUp", "wait 1", "click LvupBtn", "wait 2");
+            Assert.Equal(1, Sent("Sociaty.level"));
+            Assert.Equal(2, Sent("Sociaty.main"));
+            shown += Run("click SocietyInfoPanel/Btn_GoldContribute", "wait 2");
+            Assert.Equal("1", game.Server.Requests.Single(r => r.Act == "Sociaty.contribute").Fields["contribution"]);
+            Assert.DoesNotContain("exception in the game", shown);
+        }
+
+        [Fact]
+        public void OnlyTheGuildsOfficersMayOpenTheApplyList()
+        {
+            StartWithUser("Hunters", ("Sociaty.main.json", "\"leader\": 10001", "\"leader\": 10009"));
+            Run("click Btn_Society", "wait 2");
+            Assert.Contains("Btn_ApplySociety  [Button not interactable]", Run("show SocietyInfoPanel"));
+            Run("click SocietyInfoPanel/Btn_ApplySociety", "wait 2");
+            Assert.Equal(0, Sent("Sociaty.getApplyList"));
+        }
+
+        [Fact]
+        public void WithoutAGuildTheUserAppliesOnceAndJoinsNothingYet()
+        {
+            StartWithUser(null);
+            Run("click Btn_Society", "wait 2", "click SocietyView/Btn_SocietyList", "wait 2");
+            Assert.Contains("Wolves", Run("show SocietyListDialog"));
+            Run("type SearchInput Wol", "click SocietyView/Btn_Search", "wait 2");
+            Assert.Contains("[Wolves]", Run("show SearchGridList"));
+            Run("click SocietyListDetail/ApplyBtn", "wait 1", "click ItemTips/btns/useItem/ok_btn", "wait 2");
+            Assert.Equal("8", game.Server.Requests.Single(r => r.Act == "Sociaty.apply").Fields["sociatyId"]);
+            // Applied: the row shows so and offers no second application.
+            var row = Run("show SearchGridList/SocietyListDetail");
+            Assert.Contains("HasApplyBtn", row);
+            Assert.DoesNotContain("ApplyBtn  [Button]", row);
+        }
+
+        [Fact]
+        public void GuildDungeonFightIsRequestedAndManorTeamIsMadeKickedAndLeft()
+        {
+            StartWithUser("Hunters");
+            var shown = Run("click Btn_Society", "wait 2", "click SocietyView/Btn_Dup", "wait 2");
+            Assert.Contains("PassNameText  [Text \"Amy\"]", Run("show SocietySencePanel"));
+            Run("click SocietySencePanel/BattleBtn", "wait 5");
+            Assert.Equal(1, Sent("Sociaty.fight"));
+
+            Run("click Btn_Society", "wait 2");
+            shown = Run("click SocietyView/Btn_Manor", "wait 2", "click ScrollGO/SocietyManorItem/MapBtn#1", "wait 2");
+            Assert.Contains("Lv4 Amy", Run("show SocietyManorPanel/TeamListGO"));
+            shown += Run("click JoinBtn", "wait 2", "click CreateTeamBtn", "wait 1", "click AbattoirTeamCreateDialog/Btn_Create", "wait 2");
+            Assert.Equal("502", game.Server.Requests.Single(r => r.Act == "GulidFight.join").Fields["teamId"]);
+            var team = Run("show SocietyManorPanel/MyTeamGO");
+            Assert.Contains("\"Amy\"", team);
+            shown += Run("click KickBtn", "wait 2");
+            Assert.Equal("10002", game.Server.Requests.Single(r => r.Act == "GulidFight.kick").Fields["toId"]);
+            Assert.DoesNotContain("\"Amy\"", Run("show SocietyManorPanel/MyTeamGO"));
+            shown += Run("click MyTeamGO/StartBattleBtn", "wait 2", "click ExitTeamBtn", "wait 2");
+            Assert.Equal(1, Sent("GulidFight.startMatch"));
+            Assert.Equal(1, Sent("GulidFight.quit"));
+            Assert.Contains("TeamListGO", Run("show SocietyManorPanel"));
+            Assert.DoesNotContain("exception in the game", shown);
+        }
+
+        [Fact]
+        public void FriendIsDeletedAndAnotherSearchedAndAskedButAnEmptySearchSendsNothing()
+        {
+            LogIn();
+            Run("click Btn_Index", "wait 2", "click CombatUIView/FriendsBtn", "wait 2");
+            var friends = Run("show FriendsView(Clone)/FriendGrid");
+            Assert.Contains("\"Amy\"", friends);
+            Assert.Contains("\"Cid\"", friends);
+            Run("click FriendDetail/DeleteButton#1", "wait 1", "click ItemTips/btns/useItem/ok_btn", "wait 2");
+            Assert.Equal("10002", game.Server.Requests.Single(r => r.Act == "User.delFriend").Fields["toId"]);
+            Assert.Equal(2, Sent("User.getFriends"));
+
+            Run("click SearchFriendBtn", "wait 1", "click SearchBtn", "wait 1");
+            Assert.Equal(0, Sent("User.searchByName"));
+            Run("type InputNameField Ivy", "click SearchBtn", "wait 2");
+            Assert.Contains("Lv.21 Ivy", Run("show NameGrid"));
+            Run("click NameGrid/10004", "wait 1", "click ItemTips/btns/useItem/ok_btn", "wait 2");
+            Assert.Equal("10004", game.Server.Requests.Single(r => r.Act == "User.apply").Fields["toId"]);
+            Assert.Contains("hysqcg", Run("show DialogLayer"));
+        }
+
+        [Fact]
+        public void EachRankListIsAskedForAndAWorshipGreysItsRow()
+        {
+            LogIn();
+            Run("click Btn_Index", "wait 2", "click CombatUIView/AllRanking", "wait 2");
+            Assert.Contains("colorturntolvAmy", Run("show WorshipView(Clone)/RankListGrid"));
+            Run("click WorshipButton#1", "wait 2");
+            Assert.Equal("10002", game.Server.Requests.Single(r => r.Act == "Ranking.worShipOpt").Fields["puid"]);
+            Assert.Contains("WorshipButton  [Button not interactable]", Run("show RankListGrid/WorshipRankDetail#1"));
+            foreach (var tab in new[] { "BattleNumBtn", "LikewiseBtn", "EternalBtn", "MountBtn", "GodHoodBtn" })
+                Run("click WorshipView(Clone)/" + tab, "wait 2");
+            Assert.Equal(new[] { "lv", "fight", "likewise", "eternal", "mount", "godhead" },
+                game.Server.Requests.Where(r => r.Act == "Ranking.main").Select(r => r.Fields["type"]));
+            // The god-head list leaves out those with no god-head.
+            Assert.DoesNotContain("Cid", Run("show WorshipView(Clone)/RankListGrid"));
+        }
+
+        [Fact]
+        public void MailShowsItsAttachmentsAndTakingThemEmptiesTheBox()
+        {
+            LogIn();
+            Run("click Btn_Index", "wait 2", "click CombatUIView/AllEmailBtn", "wait 2");
+            Assert.Contains("MailNum  [Text \"2\"]", Run("show MailView"));
+            Run("click GetBtn#1", "wait 2");
+            var detail = Run("show MailDetailDialog");
+            Assert.Contains("A gift for a new hunter.", detail);
+            Assert.Contains("×500", detail);
+            Run("click AwardBtn", "wait 2");
+            Assert.Equal("301", game.Server.Requests.Single(r => r.Act == "Mail.getAward").Fields["mailId"]);
+            Assert.Contains("MailNum  [Text \"1\"]", Run("show MailView"));
+            Run("click OnGetBtn", "wait 2");
+            Assert.Contains("MailNum  [Text \"0\"]", Run("show MailView"));
+            Assert.Equal(1, Sent("Mail.getAllAward"));
+        }
+
+        /// <summary>Another user's chat client, T2PChat's own, on the stand-in's chat part.</summary>
+        class Peer : ChatClient
+        {
+            public readonly List<string> Heard = new List<string>();
+            protected override void OnInitialize()
+            {
+                AddListener<ChannelMessageResponse>(m => Heard.Add(m.Content));
+                AddListener<WhisperMessageResponse>(m => Heard.Add(m.Content));
+            }
+            public static Peer Start(string uid, string name)
+            {
+                var peer = new GameObject("peer" + uid).AddComponent<Peer>();
+                peer.Initialize(new ChatConfig { Host = "127.0.0.1", Port = Galletor.Hunter.Framework.Config.Config.CHATPORT, ServerKey = "serverkey", UserId = uid, Nickname = name, HeartbeatInterval = 5f });
+                peer.Connect();
+                return peer;
+            }
+            public void Join(string channel) => Send(new JoinChannelRequest { ChannelName = channel });
+            public void Say(string channel, string text) => Send(new ChannelMessageRequest { ChannelName = channel, Content = Line(text) });
+            public void Whisper(string uid, string text) => Send(new WhisperMessageRequest { ToUserId = uid, Content = Line(text) });
+            string Line(string text) => "{\"UID\":\"" + name.Substring(4) + "\",\"UName\":\"Dan\",\"Sex\":1,\"VipLv\":0,\"SocietyID\":0,\"SocietyName\":\"\",\"Type\":1,\"Content\":\"" + text + "\"}";
+        }
+
+        [Fact]
+        public void ChannelLinesReachTheChatViewAndAWhisperOnlyTheNamedUser()
+        {
+            LogIn();
+            Run("click Btn_Index", "wait 2", "click CombatUIView/ChatBtn", "wait 2");
+            var dan = Peer.Start("20002", "Dan");
+            var eve = Peer.Start("20003", "Eve");
+            Run("wait 1");
+            dan.Join("world");
+            eve.Join("world");
+            Run("wait 1");
+            dan.Say("world", "hello hunters");
+            Run("wait 2");
+            Assert.Contains("hello hunters", Run("show MainInterFaceView"));
+            Assert.Contains(eve.Heard, l => l.Contains("hello hunters"));
+
+            dan.Whisper("10001", "only for Bob");
+            Run("wait 2", "click MainInterFaceView/Btn_Whisper", "wait 1");
+            // The whisper's sender is now a partner to pick.
+            Assert.Contains("\"Dan\"", Run("show Go_PrivateList"));
+            Run("click Go_PrivateList/1", "wait 1");
+            Assert.Contains("only for Bob", Run("show MainInterFaceView"));
+            Assert.DoesNotContain(eve.Heard, l => l.Contains("only for Bob"));
+        }
+    }
+}
