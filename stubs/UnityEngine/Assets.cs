@@ -88,6 +88,9 @@ namespace UnityEngine
         {
             var go = new GameObject(name, true, true, true);
             if (prefabFile == null) return go;
+            // "child/path": the prefab has that child (made in the file's order).
+            foreach (var line in File.ReadAllLines(prefabFile).Where(l => l.Trim().Length > 0 && !l.Contains('=') && !l.Contains(':') && !l.StartsWith("#")))
+                go.transform.Find(line.Trim());
             // "child/path = Component": the prefab's child there (made in the file's order) carries that component of the game's.
             foreach (var line in File.ReadAllLines(prefabFile).Where(l => l.Contains('=') && !l.StartsWith("#")))
                 go.transform.Find(line.Substring(0, line.IndexOf('=')).Trim()).gameObject.AddComponent(EngineHost.GameType(line.Substring(line.IndexOf('=') + 1).Trim()));
@@ -122,7 +125,7 @@ namespace UnityEngine
                     {
                         if (!IsSerialized(f) || f.GetValue(mb) != null) continue;
                         var ft = f.FieldType;
-                        if (ft.IsArray) f.SetValue(mb, Array.CreateInstance(ft.GetElementType(), 0));
+                        if (ft.IsArray) f.SetValue(mb, Elements(mb, f.Name, ft.GetElementType()));
                         else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(mb, Activator.CreateInstance(ft));
                         else if (ft == typeof(GameObject)) f.SetValue(mb, Child(mb, f.Name).gameObject);
                         else if (typeof(Component).IsAssignableFrom(ft) && GameObject.CanAdd(ft))
@@ -139,6 +142,16 @@ namespace UnityEngine
                     }
             }
             finally { s_filling.Remove(own); }
+        }
+
+        // An array is empty unless the prefab file made a child named after the field: then its children, in order.
+        static Array Elements(MonoBehaviour mb, string name, Type type)
+        {
+            var items = mb.transform.children.FirstOrDefault(c => !c.destroyed && c.name == name)?.children.Where(c => !c.destroyed)
+                .Select(c => type == typeof(GameObject) ? (object)c.gameObject : c.gameObject.GetComponent(type)).ToArray() ?? new object[0];
+            var array = Array.CreateInstance(type, items.Length);
+            for (var i = 0; i < items.Length; i++) array.SetValue(items[i], i);
+            return array;
         }
 
         static Transform Child(MonoBehaviour mb, string name) =>

@@ -161,6 +161,21 @@ namespace Hunter.Tests
         }
 
         [Fact]
+        public void LeaderboardChallengeFightsAndComesBackToTheRefreshedList()
+        {
+            StartWithUser(null);
+            Run("click Btn_Index", "wait 2", "click CombatUIView/Ranking", "wait 3");
+            Assert.Contains("Txt_Name  [Text \"Amy\"]", Run("show LeaderboardView/Tf_ItemList"));
+            var shown = Run("click Prefab_ChallengeItem(Clone)/Btn_Challenge#1", "wait 4");
+            Assert.Equal("1", game.Server.Requests.Single(r => r.Act == "Arena.battle").Fields["rank"]);
+            Assert.Equal("Arena.main", game.Server.Requests.Last(r => r.Act.StartsWith("Arena.")).Act);
+            Assert.Contains("LeaderboardView", Run("show Canvas/SceneLayer"));
+            Run("click SBar/TotalListBtn", "wait 2");
+            Assert.Equal("0", game.Server.Requests.Single(r => r.Act == "Arena.rankList").Fields["page"]);
+            Assert.DoesNotContain("exception in the game", shown);
+        }
+
+        [Fact]
         public void MailShowsItsAttachmentsAndTakingThemEmptiesTheBox()
         {
             LogIn();

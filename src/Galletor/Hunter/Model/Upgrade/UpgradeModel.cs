@@ -68,8 +68,9 @@ namespace Galletor.Hunter.Model.Upgrade
                 isChecking = false;
                 Singleton<UserModel>.Instance.RequestUserInfo();
                 Singleton<PackageModel>.Instance.GetBag();
+                // The combat screen's buttons and the leaderboard's badge check are set on each entry to the game.
+                Controller.Leaderboard.LeaderboardController.Instance.Init();
                 ShowIconTipsController.Instance.Init();
-                // The combat screen's buttons are bound on each entry to the game.
                 Controller.CombatUI.CombatUIController.Instance.Init();
             });
         }
