@@ -82,20 +82,22 @@ namespace UnityEngine
     {
         static readonly HashSet<Type> s_filling = new HashSet<Type>();
 
-        // A "<path>.prefab" file holds what the prefab wires in the editor, one "button/path: method" a line: the
-        // button's click sends that method up to the view that carries it.
+        // A "<path>.prefab" file holds what the prefab has and wires in the editor.
         internal static GameObject NewPrefab(string name, string prefabFile)
         {
             var go = new GameObject(name, true, true, true);
             if (prefabFile == null) return go;
-            // A line with no ':' names a child the prefab has, in their order ("BtnList/1"); with '=' it gives a
-            // serialized value of a component there, set before its Awake ("LevelImg/UVImage.Row = 1").
-            foreach (var line in File.ReadAllLines(prefabFile).Where(l => !l.Contains(':') && l.Trim().Length > 0 && !l.StartsWith("#")))
+            // One line a thing the prefab has, made in the file's order: "child/path" a child; "child/path = Component"
+            // that child carries a component of the game's; "child/path/Component.field = value" a serialized value,
+            // set before its Awake; "button/path: method" (below) the button's click sends that method up to the view.
+            foreach (var line in File.ReadAllLines(prefabFile).Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#") && !l.Contains(':')))
             {
                 var path = line.Split('=')[0].Trim();
-                var slash = line.Contains('=') ? path.LastIndexOf('/') : path.Length;
-                var at = slash > 0 ? go.transform.Find(path.Substring(0, slash)).gameObject : go;
-                if (line.Contains('=')) at.prefabValues[path.Substring(slash + 1)] = line.Split('=')[1].Trim();
+                var slash = path.LastIndexOf('/');
+                if (!line.Contains('=')) go.transform.Find(path);
+                else if (path.Substring(slash + 1).Contains('.'))
+                    (slash > 0 ? go.transform.Find(path.Substring(0, slash)).gameObject : go).prefabValues[path.Substring(slash + 1)] = line.Split('=')[1].Trim();
+                else go.transform.Find(path).gameObject.AddComponent(EngineHost.GameType(line.Split('=')[1].Trim()));
             }
             foreach (var line in File.ReadAllLines(prefabFile).Where(l => l.Contains(':') && !l.StartsWith("#")))
             {
@@ -128,7 +130,7 @@ namespace UnityEngine
                     {
                         if (!IsSerialized(f) || f.GetValue(mb) != null) continue;
                         var ft = f.FieldType;
-                        if (ft.IsArray) f.SetValue(mb, Array.CreateInstance(ft.GetElementType(), 0));
+                        if (ft.IsArray) f.SetValue(mb, Elements(mb, f.Name, ft.GetElementType()));
                         else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(mb, Activator.CreateInstance(ft));
                         else if (ft == typeof(GameObject)) f.SetValue(mb, Child(mb, f.Name).gameObject);
                         else if (typeof(Component).IsAssignableFrom(ft) && GameObject.CanAdd(ft))
@@ -150,6 +152,16 @@ namespace UnityEngine
                 var f = own.GetField(value.Key.Substring(own.Name.Length + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 f.SetValue(mb, Convert.ChangeType(value.Value, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
             }
+        }
+
+        // An array is empty unless the prefab file made a child named after the field: then its children, in order.
+        static Array Elements(MonoBehaviour mb, string name, Type type)
+        {
+            var items = mb.transform.children.FirstOrDefault(c => !c.destroyed && c.name == name)?.children.Where(c => !c.destroyed)
+                .Select(c => type == typeof(GameObject) ? (object)c.gameObject : c.gameObject.GetComponent(type)).ToArray() ?? new object[0];
+            var array = Array.CreateInstance(type, items.Length);
+            for (var i = 0; i < items.Length; i++) array.SetValue(items[i], i);
+            return array;
         }
 
         static Transform Child(MonoBehaviour mb, string name) =>

@@ -69,7 +69,10 @@ namespace Galletor.Hunter.Model.Upgrade
                 Singleton<UserModel>.Instance.RequestUserInfo();
                 Singleton<PackageModel>.Instance.GetBag();
                 Singleton<GiftPackage.GiftPackageModel>.Instance.Init();
+                // The combat screen's buttons and the leaderboard's badge check are set on each entry to the game.
+                Controller.Leaderboard.LeaderboardController.Instance.Init();
                 ShowIconTipsController.Instance.Init();
+                Controller.CombatUI.CombatUIController.Instance.Init();
             });
         }
 
