@@ -109,7 +109,7 @@ namespace UnityEngine
                         var ft = f.FieldType;
                         if (ft.IsArray) f.SetValue(mb, Array.CreateInstance(ft.GetElementType(), 0));
                         else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(mb, Activator.CreateInstance(ft));
-                        else if (ft == typeof(GameObject)) f.SetValue(mb, Child(mb, f.Name).gameObject);
+                        else if (ft == typeof(GameObject)) { if (!IsOptionalPrefab(t, f)) f.SetValue(mb, Child(mb, f.Name).gameObject); }
                         else if (typeof(Component).IsAssignableFrom(ft) && GameObject.CanAdd(ft))
                         {
                             if (s_filling.Contains(ft))
@@ -124,6 +124,19 @@ namespace UnityEngine
                     }
             }
             finally { s_filling.Remove(own); }
+        }
+
+        // A prefab to copy (Prefab_...) that its class tests for null is optional: a blank prefab has none.
+        static bool IsOptionalPrefab(Type t, FieldInfo f)
+        {
+            if (!f.Name.StartsWith("Prefab_")) return false;
+            foreach (var m in t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                var il = m.GetMethodBody()?.GetILAsByteArray();
+                for (int i = 0; il != null && i + 5 < il.Length; i++)
+                    if (il[i] == 0x7B && BitConverter.ToInt32(il, i + 1) == f.MetadataToken && il[i + 5] == 0x14) return true; // ldfld f; ldnull
+            }
+            return false;
         }
 
         static Transform Child(MonoBehaviour mb, string name) =>
