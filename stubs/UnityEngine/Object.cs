@@ -224,9 +224,17 @@ namespace UnityEngine
             return c;
         }
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => ComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
+        public T[] GetComponentsInChildren<T>(bool includeInactive) => GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => ComponentsInChildren(type, includeInactive).ToArray();
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+        {
+            var found = ComponentsInChildren(type, includeInactive).ToArray();
+            // A blank prefab that has none has them on its children (the ones made so far).
+            if (found.Length == 0 && isPlaceholder && CanAdd(type))
+                found = _transform.children.Where(c => !c.destroyed && c.gameObject.isPlaceholder && (includeInactive || c.gameObject.activeInHierarchy))
+                    .Select(c => c.gameObject.AddComponent(type)).ToArray();
+            return found;
+        }
 
         IEnumerable<Component> ComponentsInParent(Type type, bool includeInactive)
         {
