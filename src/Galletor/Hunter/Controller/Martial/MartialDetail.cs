@@ -589,6 +589,7 @@ namespace Galletor.Hunter.Controller.Martial
             if (chooseBringSkill != chooseSkill)
             {
                 BringSkillList.transform.GetChild(chooseBringSkill).Find("choose").gameObject.SetActive(false);
+                chooseBringSkill = chooseSkill;
             }
             if (skillInfo != null)
             {

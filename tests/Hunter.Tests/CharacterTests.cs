@@ -1,0 +1,153 @@
+using System;
+using System.IO;
+using System.Linq;
+using Player;
+using Xunit;
+
+namespace Hunter.Tests
+{
+    public class CharacterTests : GameTest
+    {
+        // The stand-in's replies with the user at level lv, for the screens that open at a level.
+        void StartAtLevel(int lv)
+        {
+            string replies = Path.Combine(data, "server");
+            foreach (var file in Directory.GetFiles(AppContext.BaseDirectory, "*.json", SearchOption.AllDirectories)
+                .Where(f => f.Contains(Path.DirectorySeparatorChar + "acts" + Path.DirectorySeparatorChar) || f.Contains(Path.DirectorySeparatorChar + "data" + Path.DirectorySeparatorChar)))
+            {
+                string to = Path.Combine(replies, Path.GetRelativePath(AppContext.BaseDirectory, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(to));
+                File.Copy(file, to);
+            }
+            foreach (var act in new[] { "User.main.json", "User.showUserInfo.json" })
+            {
+                string user = Path.Combine(replies, "acts", act);
+                File.WriteAllText(user, File.ReadAllText(user).Replace("\"lv\": 1,", "\"lv\": " + lv + ","));
+            }
+            game.Stop();
+            game = CommandRunner.Start(persistentDataPath: data, serverDataFolder: replies);
+            LogIn();
+        }
+
+        [Fact]
+        public void AttributeScreenPutsTheBagsSwordOnAndTakesItOff()
+        {
+            LogIn();
+            var shown = Run("click Btn_Attribut", "wait 2", "click AttributeView/weapon", "wait 2");
+            Assert.Contains("Txt_Name  [Text \"Iron sword\"]", Run("show EquipmentDialog"));
+            shown += Run("click Tf_Grid/EquipmentDialogItem/Btn_Select", "wait 2");
+            var put = game.Server.Requests.Single(r => r.Act == "Equip.fitEquip").Fields;
+            Assert.Equal("weapon", put["type"]);
+            Assert.Equal("501", put["userItemId"]);
+            Assert.Contains("EquipInfo", Run("show AttributeView/weapon"));
+
+            shown += Run("click AttributeView/weapon", "wait 2", "click WeaponTips/btns/AttrUser/disboard_Btn", "wait 2");
+            Assert.Equal(1, Sent("Equip.unloadEquip"));
+            Assert.Contains("Add  [Image -]", Run("show AttributeView/weapon"));
+            Assert.DoesNotContain("exception in the game", shown);
+        }
+
+        [Fact]
+        public void AnOwnedTitleIsPutOnAndOneNotOwnedCannotBe()
+        {
+            LogIn();
+            Run("click Btn_Attribut", "wait 2", "click AttributeView/TitleButton", "wait 2");
+            Assert.Equal(18, Run("show TitleGrid").Split('\n').Count(l => l.Contains("TitleDetail")));
+
+            Run("click TitleGrid/TitleDetail#4", "wait 1");
+            Assert.Contains("EquipButton  [Button not interactable]", Run("show TitleDialog/EquipButton"));
+            Run("click TitleDialog/EquipButton", "wait 1");
+            Assert.Equal(0, Sent("User.changeTitle"));
+
+            Run("click TitleGrid/TitleDetail#3", "wait 1", "click TitleDialog/EquipButton", "wait 2");
+            Assert.Equal("1", game.Server.Requests.Single(r => r.Act == "User.changeTitle").Fields["titleId"]);
+        }
+
+        [Fact]
+        public void SkillLevelsUpMountsAndUnloadsAndTooFewPointsAsksToBuy()
+        {
+            LogIn();
+            var shown = Run("click Btn_Martial", "wait 2", "click BringSkillList/1", "wait 1", "click NoEquipSkillGrid/MartialItem", "wait 2");
+            var mount = game.Server.Requests.Single(r => r.Act == "Skill.mountSkill").Fields;
+            Assert.Equal("3001", mount["skillId"]);
+            Assert.Equal("11", mount["index"]);
+
+            shown += Run("click BringSkillList/0", "wait 1", "click MartialDetail/martialState/martialUpBtn", "wait 3");
+            Assert.Equal("1001", game.Server.Requests.Single(r => r.Act == "Skill.levelUp").Fields["skillId"]);
+            // Level 2 wants 2 points and the player has 1: the screen offers to buy them instead.
+            shown += Run("click MartialDetail/martialState/martialUpBtn", "wait 2");
+            Assert.Contains("txt_content  [Text \"buy point\"]", Run("show AffirmDialog"));
+            Assert.Equal(1, Sent("Skill.levelUp"));
+            Assert.Equal(0, Sent("User.buySpoints"));
+
+            shown += Run("click BringSkillList/0", "wait 1", "click MartialDetail/Btn_Exchange", "wait 1", "click MartialDetail/Btn_Unload", "wait 2");
+            Assert.Equal("1002", game.Server.Requests.Single(r => r.Act == "Skill.unloadSkill").Fields["skillId"]); // slot 0 holds the levelled skill now
+            Assert.DoesNotContain("exception in the game", shown);
+        }
+
+        [Fact]
+        public void ReincarnationWaitsForItsLevel()
+        {
+            LogIn();
+            Run("click Btn_Attribut", "wait 2", "click AttributeView/ReincarnationBtn", "wait 2");
+            var screen = Run("show ReincarnationView");
+            Assert.Contains("Power  [Text \"1000\"]", screen);
+            Assert.Contains("ReincarnBtn  [Button not interactable]", screen);
+            Run("click ReincarnBtn", "click AddReincarnBtn", "wait 2");
+            Assert.Equal(0, Sent("User.reincarnation") + Sent("User.addReincarnation"));
+        }
+
+        [Fact]
+        public void ReincarnationAtItsLevelIsSentAndShownAgain()
+        {
+            StartAtLevel(50);
+            Run("click Btn_Attribut", "wait 2", "click AttributeView/ReincarnationBtn", "wait 2", "click ReincarnBtn", "wait 2", "click AddReincarnBtn", "wait 2");
+            Assert.Equal(1, Sent("User.reincarnation"));
+            Assert.Equal(2, Sent("User.getReincarnation"));
+            Assert.Equal(1, Sent("User.addReincarnation"));
+        }
+
+        [Fact]
+        public void AcupointIsChargedAndTheNextIsTooDearAndMeridiansAreLockedBelowTheirLevel()
+        {
+            LogIn();
+            Run("click Btn_Martial", "wait 2", "click MartialView/RegulatingBtn", "wait 2");
+            Assert.Contains("lock system tips", Run("show ConfirmDialog"));
+            Assert.Equal(0, Sent("Acupoint.main"));
+
+            StartAtLevel(30);
+            Run("click Btn_Martial", "wait 2", "click MartialView/RegulatingBtn", "wait 2");
+            Assert.Contains("PriceText  [Text \"100\"]", Run("show RegulatingDetail"));
+            Run("click RegulatingDetail/LevelUpBtn", "wait 6");
+            Assert.Equal("1001", game.Server.Requests.Single(r => r.Act == "Acupoint.charge").Fields["sid"]);
+            // The next point costs 5000 gold, the player has 1000.
+            Run("click RegulatingDetail/LevelUpBtn", "wait 2");
+            Assert.Contains("txt_content  [Text \"dscj\"]", Run("show AffirmDialog"));
+            Assert.Equal(1, Sent("Acupoint.charge"));
+        }
+
+        [Fact]
+        public void SacrificeShowsItsStonesAndSendsNothingWithNothingChosen()
+        {
+            StartAtLevel(30);
+            Run("click Btn_Martial", "wait 2", "click MartialView/UnderstandBtn", "wait 2");
+            var stones = Run("show GodSacrificeView");
+            Assert.Contains("LevelText  [Text \"1级\"]", stones);
+            Assert.Contains("LevelText  [Text \"2级\"]", stones);
+            Run("click GodStoneGO/GodStoneImg#1", "wait 2");
+            Assert.Contains("ExpText  [Text \"20/100\"]", Run("show GodSacrifactDialog"));
+            Run("click GodSacrifactDialog/SacrificeButton", "wait 1");
+            Assert.Equal(0, Sent("Equip.sacrifice"));
+        }
+
+        [Fact]
+        public void GodHeadRoomListsTheOwnedGodHead()
+        {
+            LogIn();
+            Run("click GodheadRoomBtn", "wait 3");
+            Assert.Contains("CurrentAttackValue", Run("show GodHeadRoomView"));
+            Run("click GodHeadRoomView/ChangeGodHead", "wait 2");
+            Assert.Contains("Txt_Name  [Text \"<color=#00ff00>Dawn</color>\"]", Run("show GodHeadRoomDialog"));
+        }
+    }
+}
