@@ -86,6 +86,25 @@ namespace Hunter.Tests
         }
 
         [Fact]
+        public void TotemIsMountedAndLevelledAndOneShortOfMaterialIsNot()
+        {
+            LogIn();
+            var shown = Run("click Btn_Martial", "wait 2", "click MartialView/TotemBtn", "wait 2", "click TotemDetail/TotemsState/martialUpBtn", "wait 6");
+            var mount = game.Server.Requests.Single(r => r.Act == "Skill.mountSkill").Fields;
+            Assert.Equal("73200", mount["skillId"]);
+            Assert.Equal("15", mount["index"]);
+            shown += Run("click TotemDetail/BringSkillList/0", "wait 1", "click TotemDetail/TotemsState/martialUpBtn", "wait 6");
+            Assert.Equal("73200", game.Server.Requests.Single(r => r.Act == "Skill.levelUp").Fields["skillId"]);
+            Assert.Contains("Level  [Text \"2级\"]", Run("show TotemDetail/BringSkillList/0"));
+
+            // The second totem wants 5 potions and the bag has none.
+            shown += Run("click TotemDetail/BringSkillList/1", "wait 1", "click TotemDetail/TotemsState/martialUpBtn", "wait 2");
+            Assert.Contains("txt_content  [Text \"clbg\"]", Run("show ConfirmDialog"));
+            Assert.Equal(1, Sent("Skill.mountSkill"));
+            Assert.DoesNotContain("exception in the game", shown);
+        }
+
+        [Fact]
         public void ReincarnationWaitsForItsLevel()
         {
             LogIn();
