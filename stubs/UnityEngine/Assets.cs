@@ -88,7 +88,7 @@ namespace UnityEngine
             var go = new GameObject(name, true, true, true);
             if (prefabFile == null) return go;
             // One line a thing the prefab has, made in the file's order: "child/path" a child; "child/path = Component"
-            // that child carries a component of the game's; "child/path/Component.field = value" a serialized value,
+            // that child carries that component; "child/path/Component.field = value" a serialized value,
             // set before its Awake; "button/path: method" (below) the button's click sends that method up to the view.
             foreach (var line in File.ReadAllLines(prefabFile).Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#") && !l.Contains(':')))
             {
@@ -97,7 +97,7 @@ namespace UnityEngine
                 if (!line.Contains('=')) go.transform.Find(path);
                 else if (path.Substring(slash + 1).Contains('.'))
                     (slash > 0 ? go.transform.Find(path.Substring(0, slash)).gameObject : go).prefabValues[path.Substring(slash + 1)] = line.Split('=')[1].Trim();
-                else go.transform.Find(path).gameObject.AddComponent(EngineHost.GameType(line.Split('=')[1].Trim()));
+                else go.transform.Find(path).gameObject.AddComponent(ComponentType(line.Split('=')[1].Trim()));
             }
             foreach (var line in File.ReadAllLines(prefabFile).Where(l => l.Contains(':') && !l.StartsWith("#")))
             {
@@ -106,6 +106,10 @@ namespace UnityEngine
             }
             return go;
         }
+
+        // A component of the game's, else of the engine's (Button, Image ...), by its class name.
+        static Type ComponentType(string name) =>
+            EngineHost.GameType(name) ?? typeof(Object).Assembly.GetTypes().First(t => t.Name == name && typeof(Component).IsAssignableFrom(t));
 
         internal static Transform NewChild(Transform parent, string name)
         {
