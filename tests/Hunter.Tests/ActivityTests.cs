@@ -135,7 +135,7 @@ namespace Hunter.Tests
             Assert.Equal(2, Sent("ServerPanicBuyCtrl.main"));
 
             Run("click Btn_Index", "wait 1", "click SpecialBtn", "wait 2", "click SpecialPackageDialog/mBuy", "wait 2");
-            Assert.Contains("buy success", Run("show ConfirmDialog"));
+            Assert.Contains("Bought.", Run("show ConfirmDialog"));
             Assert.Equal("id=1", Last("SpecialOfferCtrl.buy").Fields);
         }
 
