@@ -121,7 +121,7 @@ namespace Player
                 {
                     InputField f => "InputField " + Quote(f.text),
                     Text t => "Text " + Quote(t.text),
-                    Image i => "Image " + (i.sprite != null ? i.sprite.name : "-"),
+                    Image i => "Image " + (i.overrideSprite != null ? i.overrideSprite.name : "-"),
                     RawImage r => "RawImage " + (r.texture != null ? r.texture.name : "-"),
                     Toggle t => "Toggle " + (t.isOn ? "on" : "off") + (t.IsInteractable() ? "" : " not interactable"),
                     Slider s => "Slider " + s.value.ToString("0.###", CultureInfo.InvariantCulture),

@@ -21,6 +21,7 @@ namespace Galletor.Hunter.View.Dialog
             // Only the OK label is translated here; this dialog has no title.
             CachedTransform.Find("Button/Image").GetComponent<MyText>().text =
                     Singleton<LanguageSystem>.Instance.getText("button", "zi-queren-red");
+            CachedTransform.Find("Button").GetComponent<Button>().onClick.AddListener(handleOK);
         }
 
         public void init(string content, Action okFunc, Action cancelFunc)

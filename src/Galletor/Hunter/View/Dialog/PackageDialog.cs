@@ -10,10 +10,11 @@ namespace Galletor.Hunter.View.Dialog {
 			base.transform.Find("Background/Back/Text").GetComponent<Text>().text = Singleton<LanguageSystem>.Instance.getText("dialog", "packageTitle");
 			base.transform.Find("Cancel/Image").GetComponent<MyText>().text = Singleton<LanguageSystem>.Instance.getText("button", "zi-quxiao");
 			base.transform.Find("Ok/Image").GetComponent<MyText>().text = Singleton<LanguageSystem>.Instance.getText("button", "zi-queren-red");
+			base.transform.Find("Ok").GetComponent<Button>().onClick.AddListener(handleOK);
+			base.transform.Find("Cancel").GetComponent<Button>().onClick.AddListener(handleCancel);
 		}
 		/// <summary>
-		/// Callbacks may be null. handleOK and handleCancel carry no listener wiring here, so they
-		/// rely on the prefab's buttons.
+		/// Callbacks may be null.
 		/// </summary>
 		public void init(string content, string num, Action okFunc, Action cancelFunc) { 
 			_content=content; _num=num;_okFunc=okFunc;_cancelFunc=cancelFunc;txt_content.text=_content;txt_num.text=_num; 
