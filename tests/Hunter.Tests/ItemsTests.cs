@@ -1,0 +1,179 @@
+using System;
+using System.IO;
+using System.Linq;
+using Galletor.Hunter.Model.Package;
+using Player;
+using Xunit;
+
+namespace Hunter.Tests
+{
+    /// <summary>The bag and what works on items: props, forge, smelt, bazaar.</summary>
+    public class ItemsTests : GameTest
+    {
+        private void OpenBag()
+        {
+            LogIn();
+            Run("click Btn_Package", "wait 2");
+        }
+
+        /// <summary>The stand-in's replies with the user at level 30, where every forge tab is open.</summary>
+        private void LogInAtLevel30()
+        {
+            string replies = Path.Combine(data, "server");
+            foreach (var file in Directory.GetFiles(AppContext.BaseDirectory, "*.json", SearchOption.AllDirectories)
+                .Where(f => f.Contains(Path.DirectorySeparatorChar + "acts" + Path.DirectorySeparatorChar) || f.Contains(Path.DirectorySeparatorChar + "data" + Path.DirectorySeparatorChar)))
+            {
+                string to = Path.Combine(replies, Path.GetRelativePath(AppContext.BaseDirectory, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(to));
+                File.Copy(file, to);
+            }
+            foreach (string act in new[] { "User.main.json", "User.showUserInfo.json" })
+            {
+                string user = Path.Combine(replies, "acts", act);
+                File.WriteAllText(user, File.ReadAllText(user).Replace("\"lv\": 1, \"exp\"", "\"lv\": 30, \"exp\""));
+            }
+            game.Stop();
+            game = CommandRunner.Start(persistentDataPath: data, serverDataFolder: replies);
+            OpenBag();
+            Run("click buildBtn", "wait 2");
+        }
+
+        [Fact]
+        public void BagListsTheItemsWithQualityFramesAndAnItemShowsItsAttributes()
+        {
+            OpenBag();
+            Assert.Contains("\"7/36\"", Run("show PackageView/text"));
+            var grid = Run("show PackageView/Grid");
+            Assert.Contains("100  [Image Green]", grid);
+            Assert.Contains("101  [Image Blue]", grid);
+            Assert.Contains("\"×5\"", grid);
+            Run("click 1001#1", "wait 1");
+            var tips = Run("show PropsView/WeaponTips");
+            Assert.Contains("\"Iron sword\"", tips);
+            Assert.Contains("\"+2\"", tips);
+            Run("click 100#1", "wait 1");
+            Assert.Contains("\"Small exp potion\"", Run("show PropsView/ItemTips"));
+        }
+
+        [Fact]
+        public void UsedAndSoldItemsLeaveTheBag()
+        {
+            OpenBag();
+            Run("click 100#1", "wait 1", "click alluseItem/use_btn", "wait 2");
+            var used = game.Server.Requests.Single(r => r.Act == "Bag.useItem").Fields;
+            Assert.Equal("1", used["num"]);
+            Assert.Equal("1", used["userItemId"]);
+            Assert.Contains("\"×4\"", Run("show Grid/PackageItem/100#1"));
+
+            Run("click 102#1", "wait 1", "click useandbuy/sell_btn", "wait 2");
+            Assert.Equal("5", game.Server.Requests.Single(r => r.Act == "Bag.sellItem").Fields["userItemId"]);
+            Run("click ConfirmDialog/Button", "wait 1");
+            Assert.Contains("\"6/36\"", Run("show PackageView/text"));
+        }
+
+        [Fact]
+        public void ExpandingTheBagOpensTheSlotsUpToTheLockedOneChosen()
+        {
+            OpenBag();
+            Run("click RightBtn", "wait 1", "click Grid/PackageItem/PackageItem#8", "wait 1");
+            Assert.Contains("\"×2\"", Run("show PackageDialog/txt_num"));
+            Run("click PackageDialog/Ok", "wait 2");
+            Assert.Equal("2", game.Server.Requests.Single(r => r.Act == "Bag.expand").Fields["orderNum"]);
+            Assert.Contains("\"7/38\"", Run("show PackageView/text"));
+        }
+
+        [Fact]
+        public void ForgeRefinesRaisesAStarAndSetsAndTakesOutAGem()
+        {
+            LogInAtLevel30();
+            Run("click ForgeView/Change_Btn#1", "wait 2");
+            // Cost of refining from random_reset: one exp potion (5 held) and 100 gold.
+            var refine = Run("show SophisticationView");
+            Assert.Contains("\"<color=#57F10B>5/1</color>\"", refine);
+            Assert.Contains("goldNum  [Text \"100\"]", refine);
+            Run("click SophisticationView/SophistBtn", "wait 2");
+            Assert.Equal("hp;attack;", game.Server.Requests.Single(r => r.Act == "Equip.reforge").Fields["attribute"]);
+            Assert.Contains("\"<color=#57F10B>4/1</color>\"", Run("show SophisticationView/marterialNum"));
+            Run("click SophisticationView/SaveBth", "wait 2");
+            Assert.Equal(1, Sent("Equip.reforgeSave"));
+
+            // A star from the star table: 0 to 1 for one potion and 100 gold, then 1 to 2 for two.
+            Run("click ForgeView/Advance_Btn#1", "wait 2");
+            Assert.Contains("\"<color=#FF7800>100</color>\"", Run("show ShowUpstarView/UseInfo"));
+            Run("click ShowUpstarView/UseBtn", "wait 2");
+            Assert.Equal("3", game.Server.Requests.Single(r => r.Act == "Equip.upStar").Fields["userItemId"]);
+            var star = Run("show ShowUpstarView");
+            Assert.Contains("BeforeStar  [Text \"1星\"]", star);
+            Assert.Contains("\"<color=#FF7800>200</color>\"", star);
+
+            Run("click ForgeView/Mosaic_Btn#1", "wait 2", "click MaterialsGo/0/Effect", "wait 2", "click ChooseBtn", "wait 2");
+            Assert.Equal("40001", game.Server.Requests.Single(r => r.Act == "Equip.inlay").Fields["gemId"]);
+            Assert.Contains("Icon  [Image 40001]", Run("show MaterialsGo/0"));
+            Run("click MaterialsGo/0/Effect", "wait 2", "click currentGem/ChooseBtn", "wait 2");
+            Assert.Equal("0", game.Server.Requests.Single(r => r.Act == "Equip.gemUnload").Fields["index"]);
+            Assert.DoesNotContain("Image 40001", Run("show MaterialsGo/0"));
+        }
+
+        [Fact]
+        public void RefiningWithoutTheMaterialShowsATipAndSendsNothing()
+        {
+            LogInAtLevel30();
+            Run("click ForgeView/Change_Btn#1", "wait 2");
+            PackageModel.Instance.ModifyPackage(new PackageChangeVO { delItems = new[] { new PackageInfoVO { userItemId = 1, num = 5 } } });
+            Run("click SophisticationView/SophistBtn", "wait 2");
+            Assert.Contains("djbz", Run("show DialogLayer"));
+            Assert.Equal(0, Sent("Equip.reforge"));
+        }
+
+        [Fact]
+        public void SmeltingTheChosenEquipmentShowsWhatCameBackAndNothingChosenShowsATip()
+        {
+            OpenBag();
+            Run("click smeltingBtn", "wait 2");
+            Assert.Equal(2, Run("show SmeltMartialPanel").Split("ItemImage  [Image 1001]").Length - 1);
+            Run("click SmeltButton", "wait 1");
+            Assert.Equal("6_3", game.Server.Requests.Single(r => r.Act == "Equip.smelting").Fields["userItemIds"]);
+            Assert.Contains("hdlrlz20", Run("show SmeltView/SmeltResult"));
+            Assert.Contains("\"20\"", Run("show SmeltView/SmeltNumText"));
+            Assert.Contains("\"2\"", Run("show SmeltView/Chip_1Text"));
+
+            Run("click ConfirmDialog/Button", "wait 1", "click SmeltButton", "wait 1");
+            Assert.Contains("请选择装备！", Run("show DialogLayer"));
+            Assert.Equal(1, Sent("Equip.smelting"));
+        }
+
+        [Fact]
+        public void BazaarOpensOnTheTabItIsAskedFor()
+        {
+            LogIn();
+            Run("click Btn_BazaarBtn", "wait 2");
+            var week = Run("show BazaarView");
+            Assert.Contains("VipWeekPanel", week);
+            Assert.Contains("WeekGiftBtn  [Button not interactable]", week);
+            Run("click Btn_Store", "wait 2", "click TreasureIconBtn", "wait 2");
+            var treasure = Run("show BazaarView");
+            Assert.Contains("LeftOneText  [Text \"500\"]", treasure);
+            Assert.Contains("AllGodTreasureBtn  [Button not interactable]", treasure);
+        }
+
+        [Fact]
+        public void PackageChangesAreMergedAndTheBagSortsByQualityThenItem()
+        {
+            OpenBag();
+            var bag = PackageModel.Instance;
+            bag.ModifyPackage(new PackageChangeVO
+            {
+                addItems = new[] { new PackageInfoVO { userItemId = 1, itemId = 100, num = 2 }, new PackageInfoVO { userItemId = 20, itemId = 30001, num = 3 } },
+                updateItems = new[] { new PackageInfoVO { userItemId = 3, itemId = 1001, num = 1, level = 5 } },
+                delItems = new[] { new PackageInfoVO { userItemId = 4, num = 3 }, new PackageInfoVO { userItemId = 8, num = 1 } },
+            });
+            Assert.Equal(7, bag.BagItemsDict[100]);
+            Assert.Equal(3, bag.BagItemsDict[30001]);
+            Assert.Equal(3, bag.BagItemsDict[40001]);
+            Assert.False(bag.BagItemsDict.ContainsKey(39001));
+            Assert.Equal(5, bag.BagItems.Single(i => i.userItemId == 3).level);
+            // Quality 2 first (gold pouch 101, strengthen stone 30001, ruby 40001), then quality 1 by item id.
+            Assert.Equal(new[] { 101, 30001, 40001, 100, 102, 1001, 1001 }, bag.BagSortedItems.Select(i => i.itemId));
+        }
+    }
+}
