@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using Galletor.Hunter.Controller.Forge;
 using Galletor.Hunter.Model.Package;
+using Galletor.Hunter.View.Forge;
 using Player;
 using Xunit;
 
@@ -83,7 +85,7 @@ namespace Hunter.Tests
         }
 
         [Fact]
-        public void ForgeRefinesRaisesAStarAndSetsAndTakesOutAGem()
+        public void ForgeRefinesRaisesAStarSetsAndTakesOutAGemAndComposes()
         {
             LogInAtLevel30();
             Run("click ForgeView/Change_Btn#1", "wait 2");
@@ -112,6 +114,18 @@ namespace Hunter.Tests
             Run("click MaterialsGo/0/Effect", "wait 2", "click currentGem/ChooseBtn", "wait 2");
             Assert.Equal("0", game.Server.Requests.Single(r => r.Act == "Equip.gemUnload").Fields["index"]);
             Assert.DoesNotContain("Image 40001", Run("show MaterialsGo/0"));
+
+            // The compose panel's ComposeGO array is filled by its prefab, which is blank here: the
+            // test puts the three views in it that the panel's Awake names.
+            Run("click ForgeView/Compose_Btn#1", "wait 1");
+            var compose = ForgeController.Instance.View.ButtomPanel.GetComponentInChildren<ComposeView>(true);
+            compose.ComposeGO = new[] { "ChooseCompoundGemView", "CompoundGemView", "CompoundGemMaxView" }.Select(n => compose.transform.Find(n).gameObject).ToArray();
+            Run("click ForgeView/Compose_Btn#1", "wait 2");
+            Assert.Contains("（4/3）", Run("show ComposeView/MaterialText"));
+            Run("click ComposeView/ComposeBtn", "wait 5");
+            Assert.Equal("2", game.Server.Requests.Single(r => r.Act == "Equip.compose").Fields["sid"]);
+            Assert.Contains("Image 40002", Run("show ForgeView/Grid"));
+            Assert.Contains("（1/3）", Run("show ComposeView/MaterialText"));
         }
 
         [Fact]
