@@ -129,14 +129,23 @@ namespace Hunter.Tests
         }
 
         [Fact]
-        public void RefiningWithoutTheMaterialShowsATipAndSendsNothing()
+        public void ForgeWithTooLittleGoldOrTooFewPiecesShowsATipAndSendsNothing()
         {
             LogInAtLevel30();
+            // Strengthening +2 to +3 costs 1500 gold; the user has 1000.
+            Run("click ShowEquipView/StrengBtn", "wait 1");
+            Assert.Contains("jbbz", Run("show DialogLayer"));
+            Assert.Equal(0, Sent("Equip.intensify"));
+
             Run("click ForgeView/Change_Btn#1", "wait 2");
             PackageModel.Instance.ModifyPackage(new PackageChangeVO { delItems = new[] { new PackageInfoVO { userItemId = 1, num = 5 } } });
             Run("click SophisticationView/SophistBtn", "wait 2");
             Assert.Contains("djbz", Run("show DialogLayer"));
             Assert.Equal(0, Sent("Equip.reforge"));
+
+            Run("click ForgeView/Advance_Btn#1", "wait 2", "click ShowUpstarView/UseBtn", "wait 1");
+            Assert.Contains("jjbsbg", Run("show DialogLayer"));
+            Assert.Equal(0, Sent("Equip.upStar"));
         }
 
         [Fact]
