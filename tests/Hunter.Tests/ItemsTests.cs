@@ -154,8 +154,9 @@ namespace Hunter.Tests
             OpenBag();
             Run("click smeltingBtn", "wait 2");
             Assert.Equal(2, Run("show SmeltMartialPanel").Split("ItemImage  [Image 1001]").Length - 1);
-            Run("click SmeltButton", "wait 1");
-            Assert.Equal("6_3", game.Server.Requests.Single(r => r.Act == "Equip.smelting").Fields["userItemIds"]);
+            // The first piece is taken out of its slot: only the other is smelted.
+            Run("click SmeltMartialDetail(Clone)#1", "wait 1", "click SmeltButton", "wait 1");
+            Assert.Equal("3", game.Server.Requests.Single(r => r.Act == "Equip.smelting").Fields["userItemIds"]);
             Assert.Contains("hdlrlz20", Run("show SmeltView/SmeltResult"));
             Assert.Contains("\"20\"", Run("show SmeltView/SmeltNumText"));
             Assert.Contains("\"2\"", Run("show SmeltView/Chip_1Text"));
