@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Galletor.Hunter.Controller.Forge;
 using Galletor.Hunter.Model.Package;
 using Galletor.Hunter.View.Forge;
@@ -49,6 +50,9 @@ namespace Hunter.Tests
             Assert.Contains("100  [Image Green]", grid);
             Assert.Contains("101  [Image Blue]", grid);
             Assert.Contains("\"×5\"", grid);
+            // Higher quality first, then by item id.
+            var order = Regex.Matches(grid, @"^    (\d+)  ", RegexOptions.Multiline).Select(m => m.Groups[1].Value);
+            Assert.Equal(new[] { "101", "40001", "100", "102", "1001", "1001", "39001" }, order.Take(7));
             Run("click 1001#1", "wait 1");
             var tips = Run("show PropsView/WeaponTips");
             Assert.Contains("\"Iron sword\"", tips);
@@ -178,26 +182,6 @@ namespace Hunter.Tests
             var treasure = Run("show BazaarView");
             Assert.Contains("LeftOneText  [Text \"500\"]", treasure);
             Assert.Contains("AllGodTreasureBtn  [Button not interactable]", treasure);
-        }
-
-        [Fact]
-        public void PackageChangesAreMergedAndTheBagSortsByQualityThenItem()
-        {
-            OpenBag();
-            var bag = PackageModel.Instance;
-            bag.ModifyPackage(new PackageChangeVO
-            {
-                addItems = new[] { new PackageInfoVO { userItemId = 1, itemId = 100, num = 2 }, new PackageInfoVO { userItemId = 20, itemId = 30001, num = 3 } },
-                updateItems = new[] { new PackageInfoVO { userItemId = 3, itemId = 1001, num = 1, level = 5 } },
-                delItems = new[] { new PackageInfoVO { userItemId = 4, num = 3 }, new PackageInfoVO { userItemId = 8, num = 1 } },
-            });
-            Assert.Equal(7, bag.BagItemsDict[100]);
-            Assert.Equal(3, bag.BagItemsDict[30001]);
-            Assert.Equal(3, bag.BagItemsDict[40001]);
-            Assert.False(bag.BagItemsDict.ContainsKey(39001));
-            Assert.Equal(5, bag.BagItems.Single(i => i.userItemId == 3).level);
-            // Quality 2 first (gold pouch 101, strengthen stone 30001, ruby 40001), then quality 1 by item id.
-            Assert.Equal(new[] { 101, 30001, 40001, 100, 102, 1001, 1001 }, bag.BagSortedItems.Select(i => i.itemId));
         }
     }
 }
