@@ -182,6 +182,10 @@ namespace Hunter.Tests
             var treasure = Run("show BazaarView");
             Assert.Contains("LeftOneText  [Text \"500\"]", treasure);
             Assert.Contains("AllGodTreasureBtn  [Button not interactable]", treasure);
+            Run("click Btn_Store", "wait 2", "click ShopView/BuyGoldBtn", "wait 2");
+            var gold = Run("show BazaarView");
+            Assert.Contains("DiamondPriceText  [Text \"免费\"]", gold);
+            Assert.Contains("BuyGoldBtn  [Button not interactable]", gold);
         }
     }
 }
