@@ -168,6 +168,8 @@ namespace Hunter.Tests
             Run("click ConfirmDialog/Button", "wait 1", "click SmeltButton", "wait 1");
             Assert.Contains("请选择装备！", Run("show DialogLayer"));
             Assert.Equal(1, Sent("Equip.smelting"));
+            // Leaving the screen takes its handler off the bag model, which outlives this game.
+            Run("click Btn_Index", "wait 1");
         }
 
         [Fact]
