@@ -89,7 +89,7 @@ namespace UnityEngine
             if (prefabFile == null) return go;
             // One line a thing the prefab has, made in the file's order: "child/path" a child; "child/path = Component"
             // that child carries that component; "child/path/Component.field = value" a serialized value,
-            // set before its Awake; "button/path: method" (below) the button's click sends that method up to the view.
+            // set before its Awake (for a GameObject array, the children it names, by commas); "button/path: method" (below) the button's click sends that method up to the view.
             foreach (var line in File.ReadAllLines(prefabFile).Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#") && !l.Contains(':')))
             {
                 var path = line.Split('=')[0].Trim();
@@ -154,7 +154,8 @@ namespace UnityEngine
             foreach (var value in mb.gameObject.prefabValues.Where(v => v.Key.StartsWith(own.Name + ".")))
             {
                 var f = own.GetField(value.Key.Substring(own.Name.Length + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                f.SetValue(mb, Convert.ChangeType(value.Value, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+                f.SetValue(mb, f.FieldType == typeof(GameObject[]) ? value.Value.Split(',').Select(n => mb.transform.Find(n.Trim()).gameObject).ToArray()
+                    : Convert.ChangeType(value.Value, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
             }
         }
 
