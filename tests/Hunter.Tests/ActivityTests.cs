@@ -142,7 +142,7 @@ namespace Hunter.Tests
         [Fact]
         public void DestinyChestTurntableAndRedBagsDrawAndClaim()
         {
-            WithReplies(replies => Replace(replies, "acts/Bag.main.json", "\"items\": []", "\"items\": [{\"userItemId\": 502, \"itemId\": 30006, \"num\": 4}]"));
+            WithReplies(replies => Replace(replies, "acts/Bag.main.json", "\"items\": [", "\"items\": [{\"userItemId\": 502, \"itemId\": 30006, \"num\": 4},"));
             LogIn();
             Run("click Btn_Activity", "wait 2", "click TabGrid/Treasure", "wait 2");
             Run("click Treasure/UseTenBtn", "wait 1");

@@ -97,7 +97,7 @@ namespace Hunter.Tests
             Assert.Equal("73200", game.Server.Requests.Single(r => r.Act == "Skill.levelUp").Fields["skillId"]);
             Assert.Contains("Level  [Text \"2级\"]", Run("show TotemDetail/BringSkillList/0"));
 
-            // The second totem wants 5 potions and the bag has none.
+            // The second totem wants 9 potions and the bag has 5.
             shown += Run("click TotemDetail/BringSkillList/1", "wait 1", "click TotemDetail/TotemsState/martialUpBtn", "wait 2");
             Assert.Contains("txt_content  [Text \"clbg\"]", Run("show ConfirmDialog"));
             Assert.Equal(1, Sent("Skill.mountSkill"));

@@ -45,7 +45,7 @@ namespace Hunter.Tests
             Assert.Equal("3", buy["id"]);
             Assert.Equal("2", buy["num"]);
             Assert.Contains("Bought.", Run("show DialogLayer"));
-            Assert.Equal(1, PackageModel.Instance.GetItemNumById(100, true));
+            Assert.Equal(5 + 1, PackageModel.Instance.GetItemNumById(100, true)); // the bag's 5 and the one of the reply
         }
 
         [Fact]
