@@ -16,7 +16,7 @@ namespace UnityEngine
 
         public static Object Load(string path) => Load(path, typeof(Object));
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-        // A file under EngineHost.ResourcesRoot (any extension) gives a TextAsset; anything else a blank of the asked type.
+        // A file under EngineHost.ResourcesRoot (any extension but .prefab) gives a TextAsset; anything else a blank of the asked type.
         public static Object Load(string path, Type systemTypeInstance)
         {
             var type = systemTypeInstance ?? typeof(Object);
@@ -31,7 +31,7 @@ namespace UnityEngine
             // No type, GameObject or a component: the one placeholder prefab of that path.
             if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
-                var prefab = (GameObject)Cached(path, typeof(GameObject), () => Placeholders.NewPrefab(last));
+                var prefab = (GameObject)Cached(path, typeof(GameObject), () => Placeholders.NewPrefab(last, FindFile(path + ".prefab")));
                 return type == typeof(Object) || type == typeof(GameObject) ? prefab : prefab.GetComponent(type);
             }
             if (type.IsAbstract || !typeof(Object).IsAssignableFrom(type)) return null;
@@ -59,7 +59,7 @@ namespace UnityEngine
             }
             var name = parts[parts.Length - 1];
             return Directory.EnumerateFiles(dir).Where(f => !f.EndsWith(".meta", StringComparison.OrdinalIgnoreCase))
-                .FirstOrDefault(f => string.Equals(Path.GetFileNameWithoutExtension(f), name, StringComparison.OrdinalIgnoreCase)
+                .FirstOrDefault(f => string.Equals(Path.GetFileNameWithoutExtension(f), name, StringComparison.OrdinalIgnoreCase) && !f.EndsWith(".prefab", StringComparison.OrdinalIgnoreCase)
                                   || string.Equals(Path.GetFileName(f), name, StringComparison.OrdinalIgnoreCase));
         }
 
@@ -82,7 +82,22 @@ namespace UnityEngine
     {
         static readonly HashSet<Type> s_filling = new HashSet<Type>();
 
-        internal static GameObject NewPrefab(string name) => new GameObject(name, true, true, true);
+        // A "<path>.prefab" file holds what the prefab wires in the editor, one "button/path: method" a line: the
+        // button's click sends that method up to the view that carries it.
+        internal static GameObject NewPrefab(string name, string prefabFile)
+        {
+            var go = new GameObject(name, true, true, true);
+            if (prefabFile == null) return go;
+            // "child/path = Component": the prefab's child there (made in the file's order) carries that component of the game's.
+            foreach (var line in File.ReadAllLines(prefabFile).Where(l => l.Contains('=') && !l.StartsWith("#")))
+                go.transform.Find(line.Substring(0, line.IndexOf('=')).Trim()).gameObject.AddComponent(EngineHost.GameType(line.Substring(line.IndexOf('=') + 1).Trim()));
+            foreach (var line in File.ReadAllLines(prefabFile).Where(l => l.Contains(':') && !l.StartsWith("#")))
+            {
+                var button = go.transform.Find(line.Substring(0, line.IndexOf(':')).Trim()).GetComponent<UI.Button>();
+                button.prefabCalls = (button.prefabCalls ?? new string[0]).Append(line.Substring(line.IndexOf(':') + 1).Trim()).ToArray();
+            }
+            return go;
+        }
 
         internal static Transform NewChild(Transform parent, string name)
         {

@@ -186,6 +186,26 @@ namespace UnityEngine
         /// <summary>A root scene object that stands for one placed in the game's first scene: blank-prefab rules apply.</summary>
         public static GameObject NewPlaceholder(string name) => new GameObject(name, true, true, false);
 
+        /// <summary>A root of a blank scene (one not in the repository): the placeholder of that name, made when
+        /// missing with the game's MonoBehaviour of the same name on it, as a scene's root carries its own.</summary>
+        public static GameObject SceneRoot(string name)
+        {
+            var root = RootObjects.FirstOrDefault(g => g.isPlaceholder && g.name == name);
+            if (root != null) return root;
+            root = NewPlaceholder(name);
+            if (GameType(name) is Type own) root.AddComponent(own);
+            return root;
+        }
+
+        /// <summary>The game's MonoBehaviour of that class name, when exactly one has it.</summary>
+        public static Type GameType(string name)
+        {
+            var found = AppDomain.CurrentDomain.GetAssemblies().Where(a => a != typeof(EngineHost).Assembly)
+                .SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
+                .Where(t => t.Name == name && typeof(MonoBehaviour).IsAssignableFrom(t) && GameObject.CanAdd(t)).ToArray();
+            return found.Length == 1 ? found[0] : null;
+        }
+
         /// <summary>The key is down this frame (the next Step) and held, and up the frame after.</summary>
         public static void PressKey(KeyCode key) => Input.Queue(key);
 

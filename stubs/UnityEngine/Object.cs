@@ -69,7 +69,9 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Instantiate((Object)original, position, rotation, parent);
 
         // Searches the active scene objects, in creation order.
-        public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
+        // In a blank scene an object asked for by type is its root of the type's name, carrying it.
+        public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault()
+            ?? (SceneManagement.SceneManager.BlankSceneLoaded && GameObject.CanAdd(type) ? EngineHost.SceneRoot(type.Name).GetComponent(type) : null);
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static Object[] FindObjectsOfType(Type type)
         {
@@ -299,7 +301,7 @@ namespace UnityEngine
             foreach (var root in EngineHost.RootObjects)
                 foreach (var go in root.SelfAndDescendants())
                     if (go.name == name && go.activeInHierarchy) return go;
-            return SceneManagement.SceneManager.BlankSceneLoaded ? EngineHost.NewPlaceholder(name) : null;
+            return SceneManagement.SceneManager.BlankSceneLoaded ? EngineHost.SceneRoot(name) : null;
         }
         public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
         public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
