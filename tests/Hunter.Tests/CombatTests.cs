@@ -1,0 +1,97 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Player;
+using Xunit;
+
+namespace Hunter.Tests
+{
+    public class CombatTests : GameTest
+    {
+        /// <summary>The stand-in's replies with the user at level 30 (adventure opens at 10) and the given changes.</summary>
+        void StartWith(params (string file, string from, string to)[] changes)
+        {
+            string replies = Path.Combine(data, "server");
+            foreach (var file in Directory.GetFiles(AppContext.BaseDirectory, "*.json", SearchOption.AllDirectories)
+                .Where(f => f.Contains(Path.DirectorySeparatorChar + "acts" + Path.DirectorySeparatorChar) || f.Contains(Path.DirectorySeparatorChar + "data" + Path.DirectorySeparatorChar)))
+            {
+                string to = Path.Combine(replies, Path.GetRelativePath(AppContext.BaseDirectory, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(to));
+                File.Copy(file, to, true);
+            }
+            var all = changes.Concat(new[] { ("User.main.json", "\"lv\": 1,", "\"lv\": 30,"), ("User.showUserInfo.json", "\"lv\": 1,", "\"lv\": 30,") });
+            foreach (var (file, from, to) in all)
+            {
+                string path = Path.Combine(replies, "acts", file);
+                File.WriteAllText(path, File.ReadAllText(path).Replace(from, to));
+            }
+            game.Stop();
+            game = CommandRunner.Start(persistentDataPath: data, serverDataFolder: replies);
+            LogIn();
+            Run("click Btn_Adventure", "wait 2", "click SBar/SingleBoss", "wait 2");
+        }
+
+        /// <summary>The combat screen every 0.4 s for seconds.</summary>
+        List<string> Watch(float seconds)
+        {
+            var frames = new List<string>();
+            for (float t = 0; t < seconds; t += 0.4f)
+                frames.Add(Run("wait 0.4", "show Canvas - CombatHud", "show Canvas/DialogLayer"));
+            return frames;
+        }
+
+        static int First(List<string> frames, string text) => frames.FindIndex(f => f.Contains(text));
+
+        [Fact]
+        public void SingleBossFightPlaysTheLogInOrderAndShowsTheRewards()
+        {
+            StartWith();
+            Assert.Contains("Name  [Text \"Ogre(Lv.10)\"]", Run("show SingleBossView"));
+            Run("click SingleBossView/Btn_Fight");
+            var frames = Watch(10);
+
+            Assert.Equal(1, Sent("SingleBoss.fight"));
+            Assert.DoesNotContain(frames, f => f.Contains("exception in the game"));
+            // Units appear with their bars, the hits land in the log's order and the float texts show them.
+            int spawned = First(frames, "Text - Name  [Text \"Ogre\"]");
+            int firstHit = First(frames, "UnitStateBar - Hp  [Slider 0.6]");
+            int secondHit = frames.FindIndex(firstHit, f => f.Contains("        900"));
+            Assert.InRange(spawned, 0, firstHit);
+            Assert.True(firstHit < secondHit, "the crit of 900 comes after the hit of 600");
+            Assert.Contains("        600", frames[firstHit]);
+            // The buff comes, then goes when its 3 s are out.
+            int buff = First(frames, "BuffIcon_0");
+            Assert.InRange(buff, firstHit, secondHit);
+            Assert.DoesNotContain("BuffIcon_0", frames.Last());
+            // The dead boss leaves, the player stays; the rewards are told.
+            Assert.DoesNotContain("    m_3", frames.Last());
+            Assert.Contains("    p_10001", frames.Last());
+            Assert.Contains("Small exp potion", frames.Last());
+            Assert.DoesNotContain("BattleFailDialog", string.Concat(frames));
+        }
+
+        [Fact]
+        public void LostFightShowsTheFailDialogAndItsCountdown()
+        {
+            StartWith(("SingleBoss.fight.json", "\"win\": 1", "\"win\": 0"), ("SingleBoss.fight.json", "{\"action\": 7, \"id\": \"m_3\"}", "{\"action\": 7, \"id\": \"p_10001\"}"));
+            Run("click SingleBossView/Btn_Fight");
+            var frames = Watch(12);
+            int fail = First(frames, "BattleFailDialog");
+            Assert.True(fail >= 0, "the fail dialog shows");
+            Assert.Contains("deadInfoPanel", frames[fail]);
+            Assert.Contains(frames.Skip(fail), f => !f.Contains("deadInfoPanel"));
+            // A lost single boss fight is fought again.
+            Assert.True(Sent("SingleBoss.fight") >= 2);
+        }
+
+        [Fact]
+        public void ConjureWithTooFewDiamondsTellsSoAndSendsNothing()
+        {
+            StartWith(("User.main.json", "\"diamond\": 100,", "\"diamond\": 5,"), ("User.showUserInfo.json", "\"diamond\": 100,", "\"diamond\": 5,"));
+            Run("click SingleBossView/Btn_Conjure", "wait 1");
+            Assert.Contains("no diamond", Run("show Canvas/DialogLayer"));
+            Assert.Equal(0, Sent("SingleBoss.conjure"));
+        }
+    }
+}
