@@ -68,6 +68,8 @@ namespace Galletor.Hunter.Model.Upgrade
                 isChecking = false;
                 Singleton<UserModel>.Instance.RequestUserInfo();
                 Singleton<PackageModel>.Instance.GetBag();
+                Controller.CombatUI.CombatUIController.Instance.Init();
+                Controller.Adventure.AdventureController.Instance.Init();
                 ShowIconTipsController.Instance.Init();
             });
         }
