@@ -9,8 +9,11 @@ namespace Hunter.Tests
 {
     public class CombatTests : GameTest
     {
-        /// <summary>The stand-in's replies with the user at level 30 (adventure opens at 10) and the given changes.</summary>
-        void StartWith(params (string file, string from, string to)[] changes)
+        /// <summary>Logged in with the stand-in's replies changed so (the user at level 30: adventure opens at 10), then lines run.</summary>
+        void StartWith(params (string file, string from, string to)[] changes) =>
+            StartAt(new[] { "click Btn_Adventure", "wait 2", "click SBar/SingleBoss", "wait 2" }, changes);
+
+        void StartAt(string[] lines, params (string file, string from, string to)[] changes)
         {
             string replies = Path.Combine(data, "server");
             foreach (var file in Directory.GetFiles(AppContext.BaseDirectory, "*.json", SearchOption.AllDirectories)
@@ -29,7 +32,7 @@ namespace Hunter.Tests
             game.Stop();
             game = CommandRunner.Start(persistentDataPath: data, serverDataFolder: replies);
             LogIn();
-            Run("click Btn_Adventure", "wait 2", "click SBar/SingleBoss", "wait 2");
+            Run(lines);
         }
 
         /// <summary>The combat screen every 0.4 s for seconds.</summary>
@@ -92,6 +95,33 @@ namespace Hunter.Tests
             Run("click SingleBossView/Btn_Conjure", "wait 1");
             Assert.Contains("no diamond", Run("show Canvas/DialogLayer"));
             Assert.Equal(0, Sent("SingleBoss.conjure"));
+        }
+
+        [Fact]
+        public void BossListFightsAnOpenBossAndMopsUp()
+        {
+            StartAt(new[] { "click Btn_Index", "wait 2", "click CombatUIView/FightBossBtn", "wait 1" });
+            var list = Run("show BossListDialog/grid");
+            Assert.Contains("BossName  [Text \"Slime 1级\"]", list);
+            Assert.Contains("unlock  [Text", list);
+            Run("click grid/1/Button");
+            var frames = Watch(5);
+            Assert.Equal("1", game.Server.Requests.Last(r => r.Act == "Fight.fightBoss").Fields["bossId"]);
+            Assert.Contains(frames, f => f.Contains("Text - Name  [Text \"Wolf\"]"));
+            Assert.Contains("Small exp potion", frames.Last());
+
+            Run("click CombatUIView/FightBossBtn", "wait 1", "click MopUp_Button", "wait 1");
+            Assert.Contains("GetItemDialog", Run("show Canvas/DialogLayer"));
+            Assert.Equal(1, Sent("Fight.mopup"));
+        }
+
+        [Fact]
+        public void QuickFightWithNoneLeftTellsSoAndSendsNothing()
+        {
+            StartAt(new[] { "click Btn_Index", "wait 2", "click CombatUIView/AccelerateBtn", "wait 1" }, ("Fight.showQuickFight.json", "\"remainNum\": 2", "\"remainNum\": 0"));
+            Run("click QuickFightDialog/OKButton", "wait 1");
+            Assert.Contains("quick fight end", Run("show Canvas/DialogLayer"));
+            Assert.Equal(0, Sent("Fight.quickFight"));
         }
     }
 }
