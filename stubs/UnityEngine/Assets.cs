@@ -81,6 +81,7 @@ namespace UnityEngine
     static class Placeholders
     {
         static readonly HashSet<Type> s_filling = new HashSet<Type>();
+        static readonly Dictionary<string, string[]> s_arrays = new Dictionary<string, string[]>();
 
         // A "<path>.prefab" file holds what the prefab wires in the editor, one "button/path: method" a line: the
         // button's click sends that method up to the view that carries it.
@@ -88,9 +89,14 @@ namespace UnityEngine
         {
             var go = new GameObject(name, true, true, true);
             if (prefabFile == null) return go;
-            // "child/path = Component": the prefab's child there (made in the file's order) carries that component of the game's.
+            // "child/path = Component": the prefab's child there (made in the file's order) carries that component of the game's;
+            // "Component.field = path, path": that serialized array holds what is at those paths under the component.
             foreach (var line in File.ReadAllLines(prefabFile).Where(l => l.Contains('=') && !l.StartsWith("#")))
-                go.transform.Find(line.Substring(0, line.IndexOf('=')).Trim()).gameObject.AddComponent(EngineHost.GameType(line.Substring(line.IndexOf('=') + 1).Trim()));
+            {
+                string left = line.Substring(0, line.IndexOf('=')).Trim(), right = line.Substring(line.IndexOf('=') + 1).Trim();
+                if (left.Contains('.')) s_arrays[left] = right.Split(',').Select(p => p.Trim()).ToArray();
+                else go.transform.Find(left).gameObject.AddComponent(EngineHost.GameType(right));
+            }
             foreach (var line in File.ReadAllLines(prefabFile).Where(l => l.Contains(':') && !l.StartsWith("#")))
             {
                 var button = go.transform.Find(line.Substring(0, line.IndexOf(':')).Trim()).GetComponent<UI.Button>();
@@ -122,7 +128,17 @@ namespace UnityEngine
                     {
                         if (!IsSerialized(f) || f.GetValue(mb) != null) continue;
                         var ft = f.FieldType;
-                        if (ft.IsArray) f.SetValue(mb, Array.CreateInstance(ft.GetElementType(), 0));
+                        if (ft.IsArray && s_arrays.TryGetValue(own.Name + "." + f.Name, out var paths))
+                        {
+                            var array = Array.CreateInstance(ft.GetElementType(), paths.Length);
+                            for (int i = 0; i < paths.Length; i++)
+                            {
+                                var at = mb.transform.Find(paths[i]);
+                                array.SetValue(ft.GetElementType() == typeof(GameObject) ? at.gameObject : (object)at.GetComponent(ft.GetElementType()), i);
+                            }
+                            f.SetValue(mb, array);
+                        }
+                        else if (ft.IsArray) f.SetValue(mb, Array.CreateInstance(ft.GetElementType(), 0));
                         else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(mb, Activator.CreateInstance(ft));
                         else if (ft == typeof(GameObject)) f.SetValue(mb, Child(mb, f.Name).gameObject);
                         else if (typeof(Component).IsAssignableFrom(ft) && GameObject.CanAdd(ft))
