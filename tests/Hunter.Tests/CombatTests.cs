@@ -123,5 +123,22 @@ namespace Hunter.Tests
             Assert.Contains("quick fight end", Run("show Canvas/DialogLayer"));
             Assert.Equal(0, Sent("Fight.quickFight"));
         }
+
+        [Fact]
+        public void WorldBossAndTowerShowTheirStateAndFight()
+        {
+            StartAt(new[] { "click Btn_Adventure", "wait 2", "click SBar/WorldBoss", "wait 2" });
+            var boss = Run("show AdventureView");
+            Assert.Contains("Txt_Progress  [Text \"3000 / 5000\"]", boss);
+            Assert.DoesNotContain("TowerView", boss);
+            Run("click WorldBossView/Btn_Fight");
+            Assert.Contains(Watch(6), f => f.Contains("Text - Name  [Text \"Ogre\"]"));
+            Assert.Equal(1, Sent("WorldBoss.fight"));
+
+            Run("wait 3", "click SBar/Tower", "wait 2");
+            Assert.Contains("LevelLimitText  [Text \"<color=#57F10B>1level</color>\"]", Run("show TowerView"));
+            Run("click TowerView/Btn_Challenge", "wait 14");
+            Assert.Contains("TowerWinDialog", Run("show Canvas/DialogLayer"));
+        }
     }
 }
