@@ -196,7 +196,9 @@ namespace UnityEngine.UI
         public enum Transition { None, ColorTint, SpriteSwap, Animation }
         public static List<Selectable> allSelectables => FindObjectsOfType<Selectable>().ToList();
         public bool interactable { get; set; } = true;
-        public Graphic targetGraphic { get; set; }
+        // A blank prefab's button has its own Image as its target graphic.
+        Graphic _targetGraphic;
+        public Graphic targetGraphic { get => _targetGraphic ?? (gameObject.isPlaceholder ? _targetGraphic = GetComponent<Image>() : null); set => _targetGraphic = value; }
         // A blank prefab's button shows its own Image, as a made button does.
         public Image image { get => targetGraphic as Image ?? (gameObject.isPlaceholder ? (Image)(targetGraphic = GetComponent<Image>()) : null); set => targetGraphic = value; }
         public Transition transition { get; set; } = Transition.ColorTint;
