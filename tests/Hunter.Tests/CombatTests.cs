@@ -140,5 +140,23 @@ namespace Hunter.Tests
             Run("click TowerView/Btn_Challenge", "wait 14");
             Assert.Contains("TowerWinDialog", Run("show Canvas/DialogLayer"));
         }
+
+        [Fact]
+        public void WorldMapShowsItsCitiesRefusesOneAheadAndFightsTheCurrentBoss()
+        {
+            StartAt(new[] { "click Btn_Index", "wait 2", "click CombatUIView/MoveBtn", "wait 2" });
+            var map = Run("show WorldMapView");
+            Assert.Contains("mTitleText  [Text \"Ogre cave\"]", map);
+            Assert.Contains("mContentText  [Text \"onfighting\"]", map);
+
+            Run("click Item_1/mButton", "wait 1");
+            Assert.DoesNotContain("WorldMapFightDialog", Run("show Canvas/DialogLayer"));
+
+            Run("click Item_0/mButton", "wait 1");
+            Assert.Contains("mBossName  [Text \"Slime\"]", Run("show WorldMapFightDialog"));
+            Run("click WorldMapFightDialog/BossButton");
+            Assert.Contains(Watch(5), f => f.Contains("Text - Name  [Text \"Wolf\"]"));
+            Assert.Equal("1", game.Server.Requests.Last(r => r.Act == "Fight.fightBoss").Fields["bossId"]);
+        }
     }
 }
