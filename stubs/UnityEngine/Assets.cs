@@ -89,7 +89,8 @@ namespace UnityEngine
             if (prefabFile == null) return go;
             // One line a thing the prefab has, made in the file's order: "child/path" a child; "child/path = Component"
             // that child carries that component; "child/path/Component.field = value" a serialized value,
-            // set before its Awake (for a GameObject array, the children it names, by commas); "button/path: method" (below) the button's click sends that method up to the view.
+            // set before its Awake (for an array, what is at the paths it names, by commas);
+            // "button/path: method" (below) the button's click sends that method up to the view.
             foreach (var line in File.ReadAllLines(prefabFile).Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#") && !l.Contains(':')))
             {
                 var path = line.Split('=')[0].Trim();
@@ -154,7 +155,7 @@ namespace UnityEngine
             foreach (var value in mb.gameObject.prefabValues.Where(v => v.Key.StartsWith(own.Name + ".")))
             {
                 var f = own.GetField(value.Key.Substring(own.Name.Length + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                f.SetValue(mb, f.FieldType == typeof(GameObject[]) ? value.Value.Split(',').Select(n => mb.transform.Find(n.Trim()).gameObject).ToArray()
+                f.SetValue(mb, f.FieldType.IsArray ? Items(mb, value.Value.Split(','), f.FieldType.GetElementType())
                     : Convert.ChangeType(value.Value, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
             }
         }
@@ -166,6 +167,18 @@ namespace UnityEngine
                 .Select(c => type == typeof(GameObject) ? (object)c.gameObject : c.gameObject.GetComponent(type)).ToArray() ?? new object[0];
             var array = Array.CreateInstance(type, items.Length);
             for (var i = 0; i < items.Length; i++) array.SetValue(items[i], i);
+            return array;
+        }
+
+        // The objects (or their components of that type) at those paths under the component.
+        static Array Items(MonoBehaviour mb, string[] paths, Type type)
+        {
+            var array = Array.CreateInstance(type, paths.Length);
+            for (var i = 0; i < paths.Length; i++)
+            {
+                var at = mb.transform.Find(paths[i].Trim());
+                array.SetValue(type == typeof(GameObject) ? at.gameObject : (object)at.GetComponent(type), i);
+            }
             return array;
         }
 

@@ -35,10 +35,10 @@ namespace Hunter.Tests
             LogIn();
             var shown = Run("click Btn_Attribut", "wait 2", "click AttributeView/weapon", "wait 2");
             Assert.Contains("Txt_Name  [Text \"Iron sword\"]", Run("show EquipmentDialog"));
-            shown += Run("click Tf_Grid/EquipmentDialogItem/Btn_Select", "wait 2");
+            shown += Run("click Tf_Grid/EquipmentDialogItem/Btn_Select#1", "wait 2");
             var put = game.Server.Requests.Single(r => r.Act == "Equip.fitEquip").Fields;
             Assert.Equal("weapon", put["type"]);
-            Assert.Equal("501", put["userItemId"]);
+            Assert.Equal("3", put["userItemId"]);
             Assert.Contains("EquipInfo", Run("show AttributeView/weapon"));
 
             shown += Run("click AttributeView/weapon", "wait 2", "click WeaponTips/btns/AttrUser/disboard_Btn", "wait 2");

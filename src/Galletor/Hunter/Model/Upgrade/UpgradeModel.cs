@@ -71,6 +71,7 @@ namespace Galletor.Hunter.Model.Upgrade
                 Singleton<GiftPackage.GiftPackageModel>.Instance.Init();
                 // The combat screen's buttons and the leaderboard's badge check are set on each entry to the game.
                 Controller.Leaderboard.LeaderboardController.Instance.Init();
+                Controller.Adventure.AdventureController.Instance.Init();
                 ShowIconTipsController.Instance.Init();
                 Controller.CombatUI.CombatUIController.Instance.Init();
             });
