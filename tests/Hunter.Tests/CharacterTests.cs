@@ -160,13 +160,17 @@ namespace Hunter.Tests
         }
 
         [Fact]
-        public void GodHeadRoomListsTheOwnedGodHead()
+        public void GodHeadRoomListsTheOwnedGodHeadAndTheHoursAward()
         {
             LogIn();
-            Run("click GodheadRoomBtn", "wait 3");
+            var shown = Run("click Btn_Index", "wait 2", "click GodheadRoomBtn", "wait 3");
             Assert.Contains("CurrentAttackValue", Run("show GodHeadRoomView"));
+            // An hour at most (godhead_maxtime) of 100 damage a second, one award for 100 damage.
+            shown += Run("click GodHeadRoomView/GetAward", "wait 2");
+            Assert.Contains("OldGetAward  [Text \"经验x3600\\n\"]", Run("show GodHeadRoomAwardDialog"));
             Run("click GodHeadRoomView/ChangeGodHead", "wait 2");
             Assert.Contains("Txt_Name  [Text \"<color=#00ff00>Dawn</color>\"]", Run("show GodHeadRoomDialog"));
+            Assert.DoesNotContain("exception in the game", shown);
         }
     }
 }

@@ -93,7 +93,7 @@ namespace Hunter.Tests
         {
             StartWith(("User.main.json", "\"diamond\": 100,", "\"diamond\": 5,"), ("User.showUserInfo.json", "\"diamond\": 100,", "\"diamond\": 5,"));
             Run("click SingleBossView/Btn_Conjure", "wait 1");
-            Assert.Contains("no diamond", Run("show Canvas/DialogLayer"));
+            Assert.Contains("Not enough diamonds.", Run("show Canvas/DialogLayer"));
             Assert.Equal(0, Sent("SingleBoss.conjure"));
         }
 
