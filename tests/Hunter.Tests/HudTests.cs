@@ -68,6 +68,21 @@ namespace Hunter.Tests
         }
 
         [Fact]
+        public void EveryScreenTheHudOffersOpensWithoutAnException()
+        {
+            LogIn();
+            string shown = "";
+            foreach (var button in new[] { "Btn_Attribut", "Btn_Martial", "Btn_Package", "Btn_Leaderboard", "Btn_Store", "Btn_Activity", "Btn_Adventure",
+                "Btn_Society", "Btn_BazaarBtn", "Btn_Recharge", "Btn_VipGiftBtn", "Btn_MonthCard", "Btn_Head", "FirstRechargeBtn", "SpecialBtn",
+                "TurnTableBtn", "GodheadRoomBtn", "GO_Gift" })
+            {
+                shown += Run("click " + button, "wait 2", "click Btn_Index", "wait 2");
+                Assert.DoesNotContain("not found", shown);
+            }
+            Assert.DoesNotContain("exception in the game", shown);
+        }
+
+        [Fact]
         public void LockedSystemShowsItsLevelAndSendsNothing()
         {
             LogIn();
