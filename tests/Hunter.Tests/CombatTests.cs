@@ -158,5 +158,26 @@ namespace Hunter.Tests
             Assert.Contains(Watch(5), f => f.Contains("Text - Name  [Text \"Wolf\"]"));
             Assert.Equal("1", game.Server.Requests.Last(r => r.Act == "Fight.fightBoss").Fields["bossId"]);
         }
+        [Fact]
+        public void SceneCopyJoinsAndCreatesTeamsAndTheCombatTeamButtonShowsTheTeam()
+        {
+            StartAt(new[] { "click Btn_Adventure", "wait 2", "click SBar/SenceCopy", "wait 2", "click TF_List/SenceItem", "wait 2" });
+            Assert.Contains("Txt_Name  [Text \"Cid\"]", Run("show SenceCopyView/TF_TeamList"));
+            Run("click TF_TeamList/SenceCopyTeamItem#2", "wait 1", "click InputDialog/Info/btns/useItem/ok_btn", "wait 1");
+            Assert.Equal("1125037103", game.Server.Requests.Last(r => r.Act == "SenceCopy.join").Fields["teamId"]);
+            Assert.Contains("Txt_Name  [Text \"Ann\"]", Run("show SenceCopyView/Tf_MemberList"));
+
+            Run("click SenceCopyView/Btn_Quit", "wait 1", "click SenceCopyView/Btn_CreateTeam", "wait 1");
+            Assert.Contains("Txt_5  [Text \"Slime den\"]", Run("show SenceCopyTeamCreateDialog"));
+            Run("type SenceCopyTeamCreateDialog/Input_Power 100", "click SenceCopyTeamCreateDialog/Btn_Create", "wait 1", "click SenceCopyView/Btn_Fight", "wait 4");
+            Assert.Equal("100", game.Server.Requests.Last(r => r.Act == "SenceCopy.create").Fields["fightVal"]);
+            Assert.Equal(1, Sent("SenceCopy.fight"));
+
+            Run("click Btn_Index", "wait 2", "click CombatUIView/InviteBtn", "wait 1", "click DialogLayer/ConfirmDialog/Button", "wait 1");
+            Assert.Contains("Name  [Text \"Ann\"]", Run("show FormTeamView/TMList"));
+            Run("click FormTeamDetail(Clone)/Kick", "wait 1", "click AffirmDialog/ItemTips/btns/useItem/ok_btn", "wait 1");
+            Assert.Equal("10002", game.Server.Requests.Last(r => r.Act == "Team.kick").Fields["toId"]);
+            Assert.DoesNotContain("Ann", Run("show FormTeamView/TMList"));
+        }
     }
 }
