@@ -100,6 +100,8 @@ namespace Galletor.Hunter.Model.Adventure.Question
                 // re-register the alarm nor refresh the view.
                 if (this.QuestionsVO != null && this.QuestionsVO.st == resp.st)
                     return;
+                // The first data lets the per-frame fetch of questions start.
+                if (this.QuestionsVO == null) Init();
                 this.QuestionsVO = resp;
 
                 #region 修改答题的数据
