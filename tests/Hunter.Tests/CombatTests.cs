@@ -179,5 +179,29 @@ namespace Hunter.Tests
             Assert.Equal("10002", game.Server.Requests.Last(r => r.Act == "Team.kick").Fields["toId"]);
             Assert.DoesNotContain("Ann", Run("show FormTeamView/TMList"));
         }
+        [Fact]
+        public void QuestionsFetchTheQuestionAndTakeOneAnswer()
+        {
+            // The question runs from 2023 to 2036, whatever the clocks of the test say.
+            StartAt(new[] { "click Btn_Adventure", "wait 2", "click SBar/Questions", "wait 2" },
+                ("Questions.main.json", "\"st\": {{now}}", "\"st\": 1700000000"), ("Questions.main.json", "\"per_questeon_sec\": 8", "\"per_questeon_sec\": 400000000"));
+            Assert.Contains("Txt_Center  [Text \"1: How many legs has a wolf?\"]", Run("show QuestionsView"));
+            Run("click QuestionsView/Content/Main/Btn_SignUp", "wait 1", "click Btn_Answers/Btn_Answer2", "wait 1");
+            Assert.Equal(1, Sent("Questions.signUp"));
+            Assert.Equal("1", game.Server.Requests.Last(r => r.Act == "Questions.answer").Fields["index"]);
+            Assert.Contains("Btn_Answer2  [Button disabled]  [Image 按钮-1]", Run("show QuestionsView"));
+        }
+        [Fact]
+        public void VipDropsAndAbattoirRanksAreListed()
+        {
+            StartAt(new[] { "click Btn_Adventure", "wait 2", "click SBar/VipSence", "wait 2", "click VipSenceItem/ViewDropBtn#1", "wait 1" });
+            Assert.Contains("name  [Text \"Gold pouch\"]", Run("show VipSenceDropDlg/ItemGrid"));
+
+            Run("click SBar/Abattoir", "wait 2", "click AbattoirView/Btn_ScoreRank", "wait 1");
+            var ranks = Run("show AbattoirRankDlg");
+            Assert.Contains("NameText  [Text \"<color=#FF7800>Ann</color>\"]", ranks);
+            Assert.Contains("NameText  [Text \"<color=#57F10B>Bob</color>\"]", ranks);
+            Assert.Equal("20", game.Server.Requests.Last(r => r.Act == "Abattoir.getRankList").Fields["end"]);
+        }
     }
 }
