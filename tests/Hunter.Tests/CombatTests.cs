@@ -203,5 +203,13 @@ namespace Hunter.Tests
             Assert.Contains("NameText  [Text \"<color=#57F10B>Bob</color>\"]", ranks);
             Assert.Equal("20", game.Server.Requests.Last(r => r.Act == "Abattoir.getRankList").Fields["end"]);
         }
+        [Fact]
+        public void SceneCopyWithNoRunsLeftTellsSoAndSendsNothing()
+        {
+            StartAt(new[] { "click Btn_Adventure", "wait 2", "click SBar/SenceCopy", "wait 2" }, ("SenceCopy.main.json", "\"count\": 1", "\"count\": 300"));
+            Run("click TF_List/SenceItem", "wait 1");
+            Assert.Contains("txt_content  [Text \"cs\"]", Run("show ConfirmDialog"));
+            Assert.Equal(0, Sent("SenceCopy.getTeamList"));
+        }
     }
 }
