@@ -89,7 +89,7 @@ namespace UnityEngine
             if (prefabFile == null) return go;
             // One line a thing the prefab has, made in the file's order: "child/path" a child; "child/path = Component"
             // that child carries that component; "child/path/Component.field = value" a serialized value,
-            // set before its Awake (for an array, what is at the paths it names, by commas);
+            // set before its Awake (for an object or an array, what is at the path(s) it names, by commas);
             // "button/path: method" (below) the button's click sends that method up to the view.
             foreach (var line in File.ReadAllLines(prefabFile).Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#") && !l.Contains(':')))
             {
@@ -133,7 +133,7 @@ namespace UnityEngine
                 for (var t = own; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
                     foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        if (!IsSerialized(f) || f.GetValue(mb) != null) continue;
+                        if (!IsSerialized(f) || f.GetValue(mb) != null || mb.gameObject.prefabValues.ContainsKey(own.Name + "." + f.Name)) continue;
                         var ft = f.FieldType;
                         if (ft.IsArray) f.SetValue(mb, Elements(mb, f.Name, ft.GetElementType()));
                         else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(mb, Activator.CreateInstance(ft));
@@ -156,6 +156,7 @@ namespace UnityEngine
             {
                 var f = own.GetField(value.Key.Substring(own.Name.Length + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 f.SetValue(mb, f.FieldType.IsArray ? Items(mb, value.Value.Split(','), f.FieldType.GetElementType())
+                    : typeof(Object).IsAssignableFrom(f.FieldType) ? Items(mb, new[] { value.Value }, f.FieldType).GetValue(0)
                     : Convert.ChangeType(value.Value, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
             }
         }

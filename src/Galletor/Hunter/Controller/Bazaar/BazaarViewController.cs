@@ -120,22 +120,20 @@ namespace Galletor.Hunter.Controller.Bazaar
 
         private static void InitPanel(GameObject panel)
         {
-            SubNormalShopPanel shopPanel = panel.GetComponent<SubNormalShopPanel>();
-            if (shopPanel != null)
+            foreach (MonoBehaviour behaviour in panel.GetComponents<MonoBehaviour>())
             {
-                shopPanel.Init();
-                return;
-            }
-            ExchangeGiftView exchange = panel.GetComponent<ExchangeGiftView>();
-            if (exchange != null)
-            {
-                exchange.Init();
-                return;
-            }
-            DestinyChestView chest = panel.GetComponent<DestinyChestView>();
-            if (chest != null)
-            {
-                chest.Init();
+                if (behaviour is SubNormalShopPanel)
+                {
+                    ((SubNormalShopPanel)behaviour).Init();
+                }
+                else if (behaviour is ExchangeGiftView)
+                {
+                    ((ExchangeGiftView)behaviour).Init();
+                }
+                else if (behaviour is DestinyChestView)
+                {
+                    ((DestinyChestView)behaviour).Init();
+                }
             }
         }
     }
