@@ -153,9 +153,10 @@ namespace Hunter.Tests
             OpenBag();
             Run("click smeltingBtn", "wait 2");
             Assert.Equal(2, Run("show SmeltMartialPanel").Split("ItemImage  [Image 1001]").Length - 1);
-            // The first piece is taken out of its slot: only the other is smelted.
-            Run("click SmeltMartialDetail(Clone)#1", "wait 1", "click SmeltButton", "wait 1");
-            Assert.Equal("3", game.Server.Requests.Single(r => r.Act == "Equip.smelting").Fields["userItemIds"]);
+            // The first piece is taken out of its slot and picked again from the bag's list; the second is taken out.
+            Run("click SmeltMartialDetail(Clone)#1", "wait 1", "click SmeltMartialDetail(Clone)#1", "wait 1",
+                "click WeaponListDetail/chooseBtn", "wait 1", "click SmeltMartialDetail(Clone)#2", "wait 1", "click SmeltButton", "wait 1");
+            Assert.Equal("6", game.Server.Requests.Single(r => r.Act == "Equip.smelting").Fields["userItemIds"]);
             Assert.Contains("hdlrlz20", Run("show SmeltView/SmeltResult"));
             Assert.Contains("\"20\"", Run("show SmeltView/SmeltNumText"));
             Assert.Contains("\"2\"", Run("show SmeltView/Chip_1Text"));
@@ -183,6 +184,14 @@ namespace Hunter.Tests
             var gold = Run("show BazaarView");
             Assert.Contains("DiamondPriceText  [Text \"免费\"]", gold);
             Assert.Contains("BuyGoldBtn  [Button not interactable]", gold);
+            // The month card that can be claimed is claimed by its own button.
+            Run("click BazaarView/MonthCardBtn", "wait 2", "click LeftCard/ButtonInfo/BuyBtn", "wait 2");
+            Assert.Equal("7", game.Server.Requests.Single(r => r.Act == "Recharge.getRechargeMonthAward").Fields["type"]);
+            Run("click ConfirmDialog/Button", "wait 1", "click BazaarView/HeavenTreasureBtn", "wait 2");
+            Assert.Equal(7, Run("show DestinyChestView/Grid").Split("ItemIcon").Length - 1);
+            Run("click BottomBtn/UseOneBtn", "wait 1");
+            Assert.Contains("not_enough_coin", Run("show DialogLayer"));
+            Assert.Equal(0, Sent("DestinyChest.draw"));
         }
     }
 }
