@@ -135,6 +135,10 @@ namespace Hunter.Tests
             Run("click ShowEquipView/StrengBtn", "wait 1");
             Assert.Contains("jbbz", Run("show DialogLayer"));
             Assert.Equal(0, Sent("Equip.intensify"));
+            // The tip offers the bazaar's gold tab.
+            Run("click ok_btn", "wait 2");
+            Assert.Contains("BuyGoldView", Run("show BazaarView/BottomPanel"));
+            Run("click Btn_Package", "wait 2", "click buildBtn", "wait 2");
 
             Run("click ForgeView/Change_Btn#1", "wait 2");
             PackageModel.Instance.ModifyPackage(new PackageChangeVO { delItems = new[] { new PackageInfoVO { userItemId = 1, num = 5 } } });
@@ -184,8 +188,8 @@ namespace Hunter.Tests
             var gold = Run("show BazaarView");
             Assert.Contains("DiamondPriceText  [Text \"免费\"]", gold);
             Assert.Contains("BuyGoldBtn  [Button not interactable]", gold);
-            // The month card that can be claimed is claimed by its own button.
-            Run("click BazaarView/MonthCardBtn", "wait 2", "click LeftCard/ButtonInfo/BuyBtn", "wait 2");
+            // The HUD opens the month cards; the one that can be claimed is claimed by its own button.
+            Run("click Btn_MonthCard", "wait 2", "click LeftCard/ButtonInfo/BuyBtn", "wait 2");
             Assert.Equal("7", game.Server.Requests.Single(r => r.Act == "Recharge.getRechargeMonthAward").Fields["type"]);
             Run("click ConfirmDialog/Button", "wait 1", "click BazaarView/HeavenTreasureBtn", "wait 2");
             Assert.Equal(7, Run("show DestinyChestView/Grid").Split("ItemIcon").Length - 1);
