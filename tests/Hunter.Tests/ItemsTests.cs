@@ -19,8 +19,8 @@ namespace Hunter.Tests
             Run("click Btn_Package", "wait 2");
         }
 
-        /// <summary>The stand-in's replies with the user at level 30, where every forge tab is open.</summary>
-        private void LogInAtLevel30()
+        /// <summary>The stand-in's replies with the user at level 30, where every forge tab is open, holding that gold.</summary>
+        private void LogInAtLevel30(int gold = 1000)
         {
             string replies = Path.Combine(data, "server");
             foreach (var file in Directory.GetFiles(AppContext.BaseDirectory, "*.json", SearchOption.AllDirectories)
@@ -33,7 +33,7 @@ namespace Hunter.Tests
             foreach (string act in new[] { "User.main.json", "User.showUserInfo.json" })
             {
                 string user = Path.Combine(replies, "acts", act);
-                File.WriteAllText(user, File.ReadAllText(user).Replace("\"lv\": 1, \"exp\"", "\"lv\": 30, \"exp\""));
+                File.WriteAllText(user, File.ReadAllText(user).Replace("\"lv\": 1, \"exp\"", "\"lv\": 30, \"exp\"").Replace("\"gold\": 1000", "\"gold\": " + gold));
             }
             game.Stop();
             game = CommandRunner.Start(persistentDataPath: data, serverDataFolder: replies);
@@ -91,7 +91,12 @@ namespace Hunter.Tests
         [Fact]
         public void ForgeRefinesRaisesAStarSetsAndTakesOutAGemAndComposes()
         {
-            LogInAtLevel30();
+            LogInAtLevel30(5000);
+            // Strengthening +2 costs 1500 gold and 3 stones, bought with the piece as auto-buy is on.
+            Run("click UseInfo/Toggle", "click ShowEquipView/StrengBtn", "wait 2");
+            Assert.Equal("1", game.Server.Requests.Single(r => r.Act == "Equip.intensify").Fields["autoBuy"]);
+            Assert.Contains("\"+3\"", Run("show ForgeView/Grid"));
+
             Run("click ForgeView/Change_Btn#1", "wait 2");
             // Cost of refining from random_reset: one exp potion (5 held) and 100 gold.
             var refine = Run("show SophisticationView");
