@@ -19,8 +19,8 @@ namespace Hunter.Tests
             Run("click Btn_Package", "wait 2");
         }
 
-        /// <summary>The stand-in's replies with the user at level 30, where every forge tab is open.</summary>
-        private void LogInAtLevel30()
+        /// <summary>The stand-in's replies with the user at level 30, where every forge tab is open, holding that gold.</summary>
+        private void LogInAtLevel30(int gold = 1000)
         {
             string replies = Path.Combine(data, "server");
             foreach (var file in Directory.GetFiles(AppContext.BaseDirectory, "*.json", SearchOption.AllDirectories)
@@ -33,7 +33,7 @@ namespace Hunter.Tests
             foreach (string act in new[] { "User.main.json", "User.showUserInfo.json" })
             {
                 string user = Path.Combine(replies, "acts", act);
-                File.WriteAllText(user, File.ReadAllText(user).Replace("\"lv\": 1, \"exp\"", "\"lv\": 30, \"exp\""));
+                File.WriteAllText(user, File.ReadAllText(user).Replace("\"lv\": 1, \"exp\"", "\"lv\": 30, \"exp\"").Replace("\"gold\": 1000", "\"gold\": " + gold));
             }
             game.Stop();
             game = CommandRunner.Start(persistentDataPath: data, serverDataFolder: replies);
@@ -91,7 +91,12 @@ namespace Hunter.Tests
         [Fact]
         public void ForgeRefinesRaisesAStarSetsAndTakesOutAGemAndComposes()
         {
-            LogInAtLevel30();
+            LogInAtLevel30(5000);
+            // Strengthening +2 costs 1500 gold and 3 stones, bought with the piece as auto-buy is on.
+            Run("click UseInfo/Toggle", "click ShowEquipView/StrengBtn", "wait 2");
+            Assert.Equal("1", game.Server.Requests.Single(r => r.Act == "Equip.intensify").Fields["autoBuy"]);
+            Assert.Contains("\"+3\"", Run("show ForgeView/Grid"));
+
             Run("click ForgeView/Change_Btn#1", "wait 2");
             // Cost of refining from random_reset: one exp potion (5 held) and 100 gold.
             var refine = Run("show SophisticationView");
@@ -135,6 +140,10 @@ namespace Hunter.Tests
             Run("click ShowEquipView/StrengBtn", "wait 1");
             Assert.Contains("jbbz", Run("show DialogLayer"));
             Assert.Equal(0, Sent("Equip.intensify"));
+            // The tip offers the bazaar's gold tab.
+            Run("click ok_btn", "wait 2");
+            Assert.Contains("BuyGoldView", Run("show BazaarView/BottomPanel"));
+            Run("click Btn_Package", "wait 2", "click buildBtn", "wait 2");
 
             Run("click ForgeView/Change_Btn#1", "wait 2");
             PackageModel.Instance.ModifyPackage(new PackageChangeVO { delItems = new[] { new PackageInfoVO { userItemId = 1, num = 5 } } });
@@ -153,9 +162,10 @@ namespace Hunter.Tests
             OpenBag();
             Run("click smeltingBtn", "wait 2");
             Assert.Equal(2, Run("show SmeltMartialPanel").Split("ItemImage  [Image 1001]").Length - 1);
-            // The first piece is taken out of its slot: only the other is smelted.
-            Run("click SmeltMartialDetail(Clone)#1", "wait 1", "click SmeltButton", "wait 1");
-            Assert.Equal("3", game.Server.Requests.Single(r => r.Act == "Equip.smelting").Fields["userItemIds"]);
+            // The first piece is taken out of its slot and picked again from the bag's list; the second is taken out.
+            Run("click SmeltMartialDetail(Clone)#1", "wait 1", "click SmeltMartialDetail(Clone)#1", "wait 1",
+                "click WeaponListDetail/chooseBtn", "wait 1", "click SmeltMartialDetail(Clone)#2", "wait 1", "click SmeltButton", "wait 1");
+            Assert.Equal("6", game.Server.Requests.Single(r => r.Act == "Equip.smelting").Fields["userItemIds"]);
             Assert.Contains("hdlrlz20", Run("show SmeltView/SmeltResult"));
             Assert.Contains("\"20\"", Run("show SmeltView/SmeltNumText"));
             Assert.Contains("\"2\"", Run("show SmeltView/Chip_1Text"));
@@ -183,6 +193,14 @@ namespace Hunter.Tests
             var gold = Run("show BazaarView");
             Assert.Contains("DiamondPriceText  [Text \"免费\"]", gold);
             Assert.Contains("BuyGoldBtn  [Button not interactable]", gold);
+            // The HUD opens the month cards; the one that can be claimed is claimed by its own button.
+            Run("click Btn_MonthCard", "wait 2", "click LeftCard/ButtonInfo/BuyBtn", "wait 2");
+            Assert.Equal("7", game.Server.Requests.Single(r => r.Act == "Recharge.getRechargeMonthAward").Fields["type"]);
+            Run("click ConfirmDialog/Button", "wait 1", "click BazaarView/HeavenTreasureBtn", "wait 2");
+            Assert.Equal(7, Run("show DestinyChestView/Grid").Split("ItemIcon").Length - 1);
+            Run("click BottomBtn/UseOneBtn", "wait 1");
+            Assert.Contains("not_enough_coin", Run("show DialogLayer"));
+            Assert.Equal(0, Sent("DestinyChest.draw"));
         }
     }
 }
