@@ -79,6 +79,8 @@ namespace Hunter.Tests
             Assert.Contains("txt_content  [Text \"buy point\"]", Run("show AffirmDialog"));
             Assert.Equal(1, Sent("Skill.levelUp"));
             Assert.Equal(0, Sent("User.buySpoints"));
+            shown += Run("click AffirmDialog/ItemTips/btns/useItem/ok_btn", "wait 2");
+            Assert.Equal("1002", game.Server.Requests.Single(r => r.Act == "User.buySpoints").Fields["skillId"]);
 
             shown += Run("click BringSkillList/0", "wait 1", "click MartialDetail/Btn_Exchange", "wait 1", "click MartialDetail/Btn_Unload", "wait 2");
             Assert.Equal("1002", game.Server.Requests.Single(r => r.Act == "Skill.unloadSkill").Fields["skillId"]); // slot 0 holds the levelled skill now
@@ -170,6 +172,49 @@ namespace Hunter.Tests
             Assert.Contains("OldGetAward  [Text \"经验x3600\\n\"]", Run("show GodHeadRoomAwardDialog"));
             Run("click GodHeadRoomView/ChangeGodHead", "wait 2");
             Assert.Contains("Txt_Name  [Text \"<color=#00ff00>Dawn</color>\"]", Run("show GodHeadRoomDialog"));
+            Assert.DoesNotContain("exception in the game", shown);
+        }
+        [Fact]
+        public void ArtifactTabsAreLockedBelowTheirLevelAndAnOwnedRankIsPutInUse()
+        {
+            LogIn();
+            Run("click Btn_Attribut", "wait 2", "click SB_TopBar/likewise", "wait 2");
+            Assert.Contains("lock system tips", Run("show ConfirmDialog"));
+            Run("click ConfirmDialog/Button", "click SB_TopBar/godhead", "wait 2");
+            Assert.Equal(0, Sent("Godhead.main"));
+
+            StartAtLevel(30);
+            var shown = Run("click Btn_Attribut", "wait 2", "click SB_TopBar/likewise", "wait 2");
+            Assert.Contains("Image  [Text \"overchange\"]", Run("show AttributeView/Btn_ChangeAtrifact"));
+            shown += Run("click AttributeView/ArtifactRightBtn", "wait 1", "click AttributeView/Btn_ChangeAtrifact", "wait 2");
+            var change = game.Server.Requests.Single(r => r.Act == "User.changeArtifact").Fields;
+            Assert.Equal("likewise", change["type"]);
+            Assert.Equal("2", change["value"]);
+            Assert.Contains("txt_content  [Text \"change succ\"]", Run("show ConfirmDialog"));
+            Assert.DoesNotContain("exception in the game", shown);
+        }
+
+        [Fact]
+        public void GodHeadFightsRaisesAStarAndBuysWhatTheNextStarLacks()
+        {
+            StartAtLevel(30);
+            var shown = Run("click Btn_Attribut", "wait 2", "click SB_TopBar/godhead", "wait 3", "click AttributeView/GodheadEquipBtn", "wait 2");
+            Assert.Equal("1", game.Server.Requests.Single(r => r.Act == "Godhead.godheadFight").Fields["ini_id"]);
+            Assert.Contains("txt_content  [Text \"equipGodHead\"]", Run("show ConfirmDialog"));
+
+            shown += Run("click ConfirmDialog/Button", "click AttributeView/StarLevelUpButton", "wait 2", "click GodHeadView/Btn_StarUp", "wait 2");
+            Assert.Equal(1, Sent("Godhead.starLevelUp"));
+            Assert.Contains("Star0  [Image icon_star]", Run("show GodHeadView/GO_StarList"));
+            // The second star wants 9 potions, the bag holds 5: 4 are offered at 100 diamonds, the player has 100.
+            shown += Run("click GodHeadView/Btn_StarUp", "wait 2");
+            Assert.Equal(1, Sent("Godhead.starLevelUp"));
+            Assert.Contains("ItemBuyPriceText  [Text \"400\"]", Run("show AttriBuyItemView"));
+            shown += Run("click AttriBuyItemView/BuyBtn#1", "wait 1");
+            Assert.Contains("txt_content  [Text \"Not enough diamonds.\"]", Run("show ConfirmDialog"));
+            Assert.Equal(0, Sent("Mall.directBuyItem"));
+            shown += Run("click ConfirmDialog/Button", "click AttriBuyItemView/ReduceBtn", "click AttriBuyItemView/ReduceBtn", "click AttriBuyItemView/ReduceBtn", "click AttriBuyItemView/BuyBtn#1", "wait 2");
+            var buy = game.Server.Requests.Single(r => r.Act == "Mall.directBuyItem").Fields;
+            Assert.Equal("1", buy["num"]);
             Assert.DoesNotContain("exception in the game", shown);
         }
     }
