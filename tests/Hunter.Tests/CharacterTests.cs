@@ -83,7 +83,7 @@ namespace Hunter.Tests
             Assert.Equal("1002", game.Server.Requests.Single(r => r.Act == "User.buySpoints").Fields["skillId"]);
 
             shown += Run("click BringSkillList/0", "wait 1", "click MartialDetail/Btn_Exchange", "wait 1", "click MartialDetail/Btn_Unload", "wait 2");
-            Assert.Equal("1002", game.Server.Requests.Single(r => r.Act == "Skill.unloadSkill").Fields["skillId"]); // slot 0 holds the levelled skill now
+            Assert.Equal("1003", game.Server.Requests.Single(r => r.Act == "Skill.unloadSkill").Fields["skillId"]); // slot 0 holds the skill the bought points raised
             Assert.DoesNotContain("exception in the game", shown);
         }
 
