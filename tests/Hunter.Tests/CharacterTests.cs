@@ -9,7 +9,7 @@ namespace Hunter.Tests
     public class CharacterTests : GameTest
     {
         // The stand-in's replies with the user at level lv, for the screens that open at a level.
-        void StartAtLevel(int lv)
+        void StartAtLevel(int lv, string bagItem = null)
         {
             string replies = Path.Combine(data, "server");
             foreach (var file in Directory.GetFiles(AppContext.BaseDirectory, "*.json", SearchOption.AllDirectories)
@@ -23,6 +23,11 @@ namespace Hunter.Tests
             {
                 string user = Path.Combine(replies, "acts", act);
                 File.WriteAllText(user, File.ReadAllText(user).Replace("\"lv\": 1,", "\"lv\": " + lv + ","));
+            }
+            if (bagItem != null)
+            {
+                string bag = Path.Combine(replies, "acts", "Bag.main.json");
+                File.WriteAllText(bag, File.ReadAllText(bag).Replace("\"items\": [", "\"items\": [" + bagItem + ","));
             }
             game.Stop();
             game = CommandRunner.Start(persistentDataPath: data, serverDataFolder: replies);
@@ -148,9 +153,9 @@ namespace Hunter.Tests
         }
 
         [Fact]
-        public void SacrificeShowsItsStonesAndSendsNothingWithNothingChosen()
+        public void SacrificeShowsItsStonesAndSendsNothingWithNothingChosenAndAllTheShards()
         {
-            StartAtLevel(30);
+            StartAtLevel(30, "{\"userItemId\": 701, \"itemId\": 32003, \"num\": 3}");
             Run("click Btn_Martial", "wait 2", "click MartialView/UnderstandBtn", "wait 2");
             var stones = Run("show GodSacrificeView");
             Assert.Contains("LevelText  [Text \"1级\"]", stones);
@@ -159,6 +164,13 @@ namespace Hunter.Tests
             Assert.Contains("ExpText  [Text \"20/100\"]", Run("show GodSacrifactDialog"));
             Run("click GodSacrifactDialog/SacrificeButton", "wait 1");
             Assert.Equal(0, Sent("Equip.sacrifice"));
+
+            // Each shard is worth 1000: three of them fill the stone's 100.
+            var shown = Run("click GodSacrifactDialog/FullButton", "wait 1", "click ConfirmDialog/Button", "wait 1", "click GodSacrifactDialog/SacrificeButton", "wait 2");
+            var sacrifice = game.Server.Requests.Single(r => r.Act == "Equip.sacrifice").Fields;
+            Assert.Equal("1", sacrifice["id"]);
+            Assert.Equal("701", sacrifice["userItemIds"]);
+            Assert.DoesNotContain("exception in the game", shown);
         }
 
         [Fact]
