@@ -112,11 +112,11 @@ namespace Hunter.Tests
         {
             LogIn();
             Assert.Equal(1, Sent("Recharge.showRechargeMonthAward"));
-            Run("click Btn_MonthCard", "wait 2", "click Buy28Btn", "wait 2");
+            Run("click Btn_MonthCard", "wait 2", "click LeftCard/ButtonInfo/BuyBtn", "wait 2");
             Assert.Equal("7", game.Server.Requests.Single(r => r.Act == "Recharge.getRechargeMonthAward").Fields["type"]);
             Assert.Contains("Claimed", Run("show DialogLayer"));
 
-            Run("click Buy88Btn", "wait 0.5");
+            Run("click RightCard/ButtonInfo/BuyBtn", "wait 0.5");
             Assert.Contains("The payment was not completed.", Run("show TopMsg"));
             Assert.Equal(0, Sent("ExcShop.buy"));
         }
