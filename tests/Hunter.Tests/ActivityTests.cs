@@ -12,17 +12,9 @@ namespace Hunter.Tests
         /// <summary>Restarts the game on a copy of the stand-in's replies and tables, changed by edit.</summary>
         private void WithReplies(Action<string> edit)
         {
-            string replies = Path.Combine(data, "server");
-            foreach (var file in Directory.GetFiles(AppContext.BaseDirectory, "*.json", SearchOption.AllDirectories)
-                .Where(f => f.Contains(Path.DirectorySeparatorChar + "acts" + Path.DirectorySeparatorChar) || f.Contains(Path.DirectorySeparatorChar + "data" + Path.DirectorySeparatorChar)))
-            {
-                string to = Path.Combine(replies, Path.GetRelativePath(AppContext.BaseDirectory, file));
-                Directory.CreateDirectory(Path.GetDirectoryName(to));
-                File.Copy(file, to, true);
-            }
+            string replies = CopyReplies();
             edit(replies);
-            game.Stop();
-            game = CommandRunner.Start(persistentDataPath: data, serverDataFolder: replies);
+            RestartOn(replies);
         }
 
         private static void Replace(string replies, string file, string from, string to)

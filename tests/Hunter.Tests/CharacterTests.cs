@@ -11,14 +11,7 @@ namespace Hunter.Tests
         // The stand-in's replies with the user at level lv, for the screens that open at a level.
         void StartAtLevel(int lv, string bagItem = null)
         {
-            string replies = Path.Combine(data, "server");
-            foreach (var file in Directory.GetFiles(AppContext.BaseDirectory, "*.json", SearchOption.AllDirectories)
-                .Where(f => f.Contains(Path.DirectorySeparatorChar + "acts" + Path.DirectorySeparatorChar) || f.Contains(Path.DirectorySeparatorChar + "data" + Path.DirectorySeparatorChar)))
-            {
-                string to = Path.Combine(replies, Path.GetRelativePath(AppContext.BaseDirectory, file));
-                Directory.CreateDirectory(Path.GetDirectoryName(to));
-                File.Copy(file, to);
-            }
+            string replies = CopyReplies();
             foreach (var act in new[] { "User.main.json", "User.showUserInfo.json" })
             {
                 string user = Path.Combine(replies, "acts", act);
@@ -29,8 +22,7 @@ namespace Hunter.Tests
                 string bag = Path.Combine(replies, "acts", "Bag.main.json");
                 File.WriteAllText(bag, File.ReadAllText(bag).Replace("\"items\": [", "\"items\": [" + bagItem + ","));
             }
-            game.Stop();
-            game = CommandRunner.Start(persistentDataPath: data, serverDataFolder: replies);
+            RestartOn(replies);
             LogIn();
         }
 

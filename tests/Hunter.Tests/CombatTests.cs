@@ -15,22 +15,14 @@ namespace Hunter.Tests
 
         void StartAt(string[] lines, params (string file, string from, string to)[] changes)
         {
-            string replies = Path.Combine(data, "server");
-            foreach (var file in Directory.GetFiles(AppContext.BaseDirectory, "*.json", SearchOption.AllDirectories)
-                .Where(f => f.Contains(Path.DirectorySeparatorChar + "acts" + Path.DirectorySeparatorChar) || f.Contains(Path.DirectorySeparatorChar + "data" + Path.DirectorySeparatorChar)))
-            {
-                string to = Path.Combine(replies, Path.GetRelativePath(AppContext.BaseDirectory, file));
-                Directory.CreateDirectory(Path.GetDirectoryName(to));
-                File.Copy(file, to, true);
-            }
+            string replies = CopyReplies();
             var all = changes.Concat(new[] { ("User.main.json", "\"lv\": 1,", "\"lv\": 30,"), ("User.showUserInfo.json", "\"lv\": 1,", "\"lv\": 30,") });
             foreach (var (file, from, to) in all)
             {
                 string path = Path.Combine(replies, "acts", file);
                 File.WriteAllText(path, File.ReadAllText(path).Replace(from, to));
             }
-            game.Stop();
-            game = CommandRunner.Start(persistentDataPath: data, serverDataFolder: replies);
+            RestartOn(replies);
             LogIn();
             Run(lines);
         }

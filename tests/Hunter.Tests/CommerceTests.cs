@@ -13,16 +13,10 @@ namespace Hunter.Tests
         /// <summary>Restarts on a copy of the stand-in's replies whose user has VIP level 1 and 100 VIP points.</summary>
         private void StartAsVip1()
         {
-            string replies = Path.Combine(data, "server");
-            foreach (var file in Directory.GetFiles(AppContext.BaseDirectory, "*.json", SearchOption.AllDirectories)
-                .Where(f => f.Contains(Path.DirectorySeparatorChar + "acts" + Path.DirectorySeparatorChar) || f.Contains(Path.DirectorySeparatorChar + "data" + Path.DirectorySeparatorChar)))
-            {
-                string to = Path.Combine(replies, Path.GetRelativePath(AppContext.BaseDirectory, file));
-                Directory.CreateDirectory(Path.GetDirectoryName(to));
-                File.WriteAllText(to, File.ReadAllText(file).Replace("\"viplv\": 0", "\"viplv\": 1").Replace("\"vipPoint\": 0", "\"vipPoint\": 100"));
-            }
-            game.Stop();
-            game = CommandRunner.Start(persistentDataPath: data, serverDataFolder: replies);
+            string replies = CopyReplies();
+            foreach (var file in Directory.GetFiles(replies, "*.json", SearchOption.AllDirectories))
+                File.WriteAllText(file, File.ReadAllText(file).Replace("\"viplv\": 0", "\"viplv\": 1").Replace("\"vipPoint\": 0", "\"vipPoint\": 100"));
+            RestartOn(replies);
         }
 
         [Fact]

@@ -12,18 +12,10 @@ namespace Hunter.Tests
         /// <summary>Restarts the game against a copy of the stand-in's replies whose user record is changed.</summary>
         void StartWithUser(Func<string, string> change)
         {
-            string replies = Path.Combine(data, "server");
-            foreach (var file in Directory.GetFiles(AppContext.BaseDirectory, "*.json", SearchOption.AllDirectories)
-                .Where(f => f.Contains(Path.DirectorySeparatorChar + "acts" + Path.DirectorySeparatorChar) || f.Contains(Path.DirectorySeparatorChar + "data" + Path.DirectorySeparatorChar)))
-            {
-                string to = Path.Combine(replies, Path.GetRelativePath(AppContext.BaseDirectory, file));
-                Directory.CreateDirectory(Path.GetDirectoryName(to));
-                File.Copy(file, to);
-            }
+            string replies = CopyReplies();
             string user = Path.Combine(replies, "acts", "User.showUserInfo.json");
             File.WriteAllText(user, change(File.ReadAllText(user)));
-            game.Stop();
-            game = CommandRunner.Start(persistentDataPath: data, serverDataFolder: replies);
+            RestartOn(replies);
         }
 
         [Fact]

@@ -22,21 +22,13 @@ namespace Hunter.Tests
         /// <summary>The stand-in's replies with the user at level 30, where every forge tab is open, holding that gold.</summary>
         private void LogInAtLevel30(int gold = 1000)
         {
-            string replies = Path.Combine(data, "server");
-            foreach (var file in Directory.GetFiles(AppContext.BaseDirectory, "*.json", SearchOption.AllDirectories)
-                .Where(f => f.Contains(Path.DirectorySeparatorChar + "acts" + Path.DirectorySeparatorChar) || f.Contains(Path.DirectorySeparatorChar + "data" + Path.DirectorySeparatorChar)))
-            {
-                string to = Path.Combine(replies, Path.GetRelativePath(AppContext.BaseDirectory, file));
-                Directory.CreateDirectory(Path.GetDirectoryName(to));
-                File.Copy(file, to);
-            }
+            string replies = CopyReplies();
             foreach (string act in new[] { "User.main.json", "User.showUserInfo.json" })
             {
                 string user = Path.Combine(replies, "acts", act);
                 File.WriteAllText(user, File.ReadAllText(user).Replace("\"lv\": 1, \"exp\"", "\"lv\": 30, \"exp\"").Replace("\"gold\": 1000", "\"gold\": " + gold));
             }
-            game.Stop();
-            game = CommandRunner.Start(persistentDataPath: data, serverDataFolder: replies);
+            RestartOn(replies);
             OpenBag();
             Run("click buildBtn", "wait 2");
         }

@@ -21,6 +21,27 @@ namespace Hunter.Tests
 
         public void Dispose() => game.Stop();
 
+        /// <summary>A copy of the stand-in's reply files and tables in this test's folder, to change before RestartOn.</summary>
+        protected string CopyReplies()
+        {
+            string replies = Path.Combine(data, "server");
+            foreach (var file in Directory.GetFiles(AppContext.BaseDirectory, "*.json", SearchOption.AllDirectories)
+                .Where(f => f.Contains(Path.DirectorySeparatorChar + "acts" + Path.DirectorySeparatorChar) || f.Contains(Path.DirectorySeparatorChar + "data" + Path.DirectorySeparatorChar)))
+            {
+                string to = Path.Combine(replies, Path.GetRelativePath(AppContext.BaseDirectory, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(to));
+                File.Copy(file, to, true);
+            }
+            return replies;
+        }
+
+        /// <summary>Restarts the game against the replies in that folder.</summary>
+        protected void RestartOn(string replies)
+        {
+            game.Stop();
+            game = CommandRunner.Start(persistentDataPath: data, serverDataFolder: replies);
+        }
+
         protected string Run(params string[] lines) => string.Concat(lines.Select(line => game.Run(line) + "\n"));
 
         protected int Sent(string act) => game.Server.Requests.Count(r => r.Act == act);

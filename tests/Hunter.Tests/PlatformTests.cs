@@ -130,20 +130,12 @@ namespace Hunter.Tests
         public void PurpleItemsFrameEffectAdvancesWithTheEnginesTime()
         {
             // The stand-in's replies, with one purple item in the bag.
-            string replies = Path.Combine(data, "server");
-            foreach (var file in Directory.GetFiles(AppContext.BaseDirectory, "*.json", SearchOption.AllDirectories)
-                .Where(f => f.Contains(Path.DirectorySeparatorChar + "acts" + Path.DirectorySeparatorChar) || f.Contains(Path.DirectorySeparatorChar + "data" + Path.DirectorySeparatorChar)))
-            {
-                string to = Path.Combine(replies, Path.GetRelativePath(AppContext.BaseDirectory, file));
-                Directory.CreateDirectory(Path.GetDirectoryName(to));
-                File.Copy(file, to);
-            }
+            string replies = CopyReplies();
             string items = Path.Combine(replies, "data", "item.json");
             File.WriteAllText(items, File.ReadAllText(items).Replace("\"quality\": 2, \"buy_price\": \"20\"", "\"quality\": 3, \"buy_price\": \"20\""));
             File.WriteAllText(Path.Combine(replies, "acts", "Bag.main.json"),
                 "{\"code\": 0, \"msg\": \"\", \"data\": {\"slot\": 36, \"nextOpenTime\": 0, \"items\": [{\"userItemId\": 7, \"star\": 0, \"itemId\": 101, \"level\": 1, \"num\": 2, \"et\": 0, \"gem\": null, \"reforge\": 0}]}}");
-            game.Stop();
-            game = CommandRunner.Start(persistentDataPath: data, serverDataFolder: replies);
+            RestartOn(replies);
 
             LogIn();
             Run("click Btn_Package", "wait 1");

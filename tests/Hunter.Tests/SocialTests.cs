@@ -18,14 +18,7 @@ namespace Hunter.Tests
         /// <summary>The stand-in's replies with the user at level 30 and, where a guild is given, in it.</summary>
         void StartWithUser(string sociaty, params (string file, string from, string to)[] edits)
         {
-            string replies = Path.Combine(data, "server");
-            foreach (var file in Directory.GetFiles(AppContext.BaseDirectory, "*.json", SearchOption.AllDirectories)
-                .Where(f => f.Contains(Path.DirectorySeparatorChar + "acts" + Path.DirectorySeparatorChar) || f.Contains(Path.DirectorySeparatorChar + "data" + Path.DirectorySeparatorChar)))
-            {
-                string to = Path.Combine(replies, Path.GetRelativePath(AppContext.BaseDirectory, file));
-                Directory.CreateDirectory(Path.GetDirectoryName(to));
-                File.Copy(file, to, true);
-            }
+            string replies = CopyReplies();
             foreach (var (file, from, to) in edits.Concat(new[] { "User.main.json", "User.showUserInfo.json" }
                 .Select(f => (f, "\"lv\": 1,", "\"lv\": 30,")))
                 .Concat(sociaty == null ? new (string, string, string)[0] : new[] { "User.main.json", "User.showUserInfo.json" }
@@ -36,8 +29,7 @@ namespace Hunter.Tests
                 Assert.Contains(from, text);
                 File.WriteAllText(path, text.Replace(from, to));
             }
-            game.Stop();
-            game = CommandRunner.Start(persistentDataPath: data, serverDataFolder: replies);
+            RestartOn(replies);
             LogIn();
         }
 
