@@ -91,7 +91,8 @@ namespace UnityEngine
             // that child carries that component; "child/path/Component.field = value" a serialized value,
             // set before its Awake (for an object or an array, what is at the path(s) it names, by commas);
             // "button/path: method" (below) the button's click sends that method up to the view.
-            foreach (var line in File.ReadAllLines(prefabFile).Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#") && !l.Contains(':')))
+            var lines = File.ReadAllLines(prefabFile).Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")).ToArray();
+            foreach (var line in lines.Where(l => !l.Contains(':')))
             {
                 var path = line.Split('=')[0].Trim();
                 var slash = path.LastIndexOf('/');
@@ -100,7 +101,7 @@ namespace UnityEngine
                     (slash > 0 ? go.transform.Find(path.Substring(0, slash)).gameObject : go).prefabValues[path.Substring(slash + 1)] = line.Split('=')[1].Trim();
                 else go.transform.Find(path).gameObject.AddComponent(ComponentType(line.Split('=')[1].Trim()));
             }
-            foreach (var line in File.ReadAllLines(prefabFile).Where(l => l.Contains(':') && !l.StartsWith("#")))
+            foreach (var line in lines.Where(l => l.Contains(':')))
             {
                 var button = go.transform.Find(line.Substring(0, line.IndexOf(':')).Trim()).GetComponent<UI.Button>();
                 button.prefabCalls = (button.prefabCalls ?? new string[0]).Append(line.Substring(line.IndexOf(':') + 1).Trim()).ToArray();
