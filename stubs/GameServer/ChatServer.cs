@@ -12,7 +12,7 @@ namespace GameServer
     /// <summary>
     /// Logs users in (100 -> 101), answers heartbeats (1 -> 2), joins channels (107 -> 108),
     /// relays channel messages (110) as 112 to every user in the channel, sender included, and
-    /// whispers (111) to the named user as 113. A second login with the same user id sends
+    /// whispers (111) to the named user as 113. The HTTP part posts the game server's own messages. A second login with the same user id sends
     /// ChatError (5, LoginDuplicated) to the older connection, which then gets nothing more.
     /// Other opcodes are read and ignored.
     /// </summary>
@@ -160,17 +160,7 @@ namespace GameServer
                         int type = reader.ReadInt();
                         string channel = reader.ReadString();
                         string content = reader.ReadString();
-                        byte[] body = new WireWriter().Int(type).String(session.UserId).String(session.Nickname)
-                            .String(string.Empty).String(content).ToArray();
-                        List<Session> members;
-                        lock (mLock)
-                        {
-                            members = mSessions.Where(s => s.UserId != null && s.Channels.Contains(channel)).ToList();
-                        }
-                        foreach (Session member in members)
-                        {
-                            send(member, Wire.ChannelMessageOut, body);
-                        }
+                        relay(channel, type, session.UserId, session.Nickname, content);
                         break;
                     }
                 case Wire.Whisper:
@@ -190,6 +180,27 @@ namespace GameServer
                         }
                         break;
                     }
+            }
+        }
+
+        /// <summary>A message of the game server's own (sender "php") to every user in the channel.</summary>
+        public void Post(string channel, int type, string content)
+        {
+            relay(channel, type, "php", string.Empty, content);
+        }
+
+        private void relay(string channel, int type, string fromId, string fromName, string content)
+        {
+            byte[] body = new WireWriter().Int(type).String(fromId).String(fromName)
+                .String(string.Empty).String(content).ToArray();
+            List<Session> members;
+            lock (mLock)
+            {
+                members = mSessions.Where(s => s.UserId != null && s.Channels.Contains(channel)).ToList();
+            }
+            foreach (Session member in members)
+            {
+                send(member, Wire.ChannelMessageOut, body);
             }
         }
 

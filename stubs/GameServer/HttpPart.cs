@@ -9,6 +9,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace GameServer
 {
@@ -18,6 +19,7 @@ namespace GameServer
     /// chatPort, now), the request's field of that name, the last value that field had in an
     /// earlier request, or nothing. StaticData.getChangedData and StaticData.getConf are built from
     /// data/. An act with no file gets the error shape {"code":1,"msg":...,"data":null}.
+    /// Where acts/&lt;act&gt;.chat.json is, answering the act also posts that chat message.
     /// </summary>
     internal sealed class HttpPart
     {
@@ -152,6 +154,18 @@ namespace GameServer
                 return error("no reply for " + act);
             }
             string text = File.ReadAllText(file, Encoding.UTF8);
+            // acts/Team.teamCall.chat.json: {"channel", "type", "content"} posted to that chat channel.
+            string chat = Path.Combine(mServer.DataFolder, "acts", act + ".chat.json");
+            if (File.Exists(chat))
+            {
+                JObject post = JObject.Parse(fill(File.ReadAllText(chat, Encoding.UTF8), fields));
+                mServer.Chat.Post((string)post["channel"], (int)post["type"], post["content"].ToString(Formatting.None));
+            }
+            return fill(text, fields);
+        }
+
+        private string fill(string text, Dictionary<string, string> fields)
+        {
             return Placeholder.Replace(text, match => JsonText(value(match.Groups[1].Value, fields)));
         }
 

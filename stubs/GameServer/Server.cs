@@ -74,6 +74,11 @@ namespace GameServer
             get { return mChat.Users; }
         }
 
+        internal ChatServer Chat
+        {
+            get { return mChat; }
+        }
+
         public void Stop()
         {
             mHttp.Stop();

@@ -172,6 +172,16 @@ namespace Hunter.Tests
             Assert.DoesNotContain("Ann", Run("show FormTeamView/TMList"));
         }
         [Fact]
+        public void ATeamCallShowsInTheSystemChatAndItsApplyButtonJoinsTheTeam()
+        {
+            // The chat panel, opened once, joins the world channel that the call is posted to.
+            StartAt(new[] { "click Btn_Index", "wait 2", "click CombatUIView/ChatBtn", "wait 2", "click Btn_Index", "wait 2", "click CombatUIView/InviteBtn", "wait 1", "click DialogLayer/ConfirmDialog/Button", "wait 1" });
+            Run("click FormTeamView/InviteBtn", "wait 2", "click DialogLayer/ConfirmDialog/Button", "click CombatUIView/ChatBtn", "wait 2", "click MainInterFaceView/Btn_System", "wait 2");
+            Assert.Contains("Txt_Content  [Text \"Bob calls for team members.\"]", Run("show MainInterFaceView/Txt_Content"));
+            Run("click Btns/ApplySocietyBtn", "wait 1", "click AffirmDialog/ItemTips/btns/useItem/ok_btn", "wait 2");
+            Assert.Equal("21", game.Server.Requests.Single(r => r.Act == "Team.joinTeam").Fields["teamId"]);
+        }
+        [Fact]
         public void QuestionsFetchTheQuestionAndTakeOneAnswer()
         {
             // The question runs from 2023 to 2036, whatever the clocks of the test say.
@@ -194,6 +204,19 @@ namespace Hunter.Tests
             Assert.Contains("NameText  [Text \"<color=#FF7800>Ann</color>\"]", ranks);
             Assert.Contains("NameText  [Text \"<color=#57F10B>Bob</color>\"]", ranks);
             Assert.Equal("20", game.Server.Requests.Last(r => r.Act == "Abattoir.getRankList").Fields["end"]);
+        }
+        [Fact]
+        public void AFoundAbattoirMatchShowsBothTeamsThenPlaysTheirFight()
+        {
+            StartAt(new[] { "click Btn_Adventure", "wait 2", "click SBar/Abattoir", "wait 2", "click AbattoirView/Btn_StartBattle", "wait 1" });
+            Assert.Contains("NameText  [Text \"Ann\"]", Run("show AbattoirBattleDlg/TopGrid"));
+            Assert.Contains("NameText  [Text \"Dan\"]", Run("show AbattoirBattleDlg/BottomGrid"));
+            var frames = Watch(6);
+            Assert.Equal("f_1", game.Server.Requests.Last(r => r.Act == "Fight.replay").Fields["fid"]);
+            Assert.Contains(frames, f => f.Contains("29级 Dan"));
+            // The fight's end fetches the page again for the new score.
+            Run("wait 4");
+            Assert.Equal(2, Sent("Abattoir.main"));
         }
         [Fact]
         public void SceneCopyWithNoRunsLeftTellsSoAndSendsNothing()

@@ -173,10 +173,7 @@ namespace Galletor.Hunter.Controller.Adventure
 	                break;
                 case ModuleEnum.Questions:
                     AnalySDKManager.TrackEvent(AnalySdkKey.AdventureView, AnalySdkValue.AdventureView_QuestionsShow);
-	                // Questions switches the view at once, without waiting for the request.
-	                Singleton<QuestionsModel>.Instance.RequestMain();
-                    View.QuestionsView.UpdateView();
-	                ShowViewType();
+	                Singleton<QuestionsModel>.Instance.RequestMain(ShowViewType);
 	                break;
                 case ModuleEnum.Abattoir:
                     AnalySDKManager.TrackEvent(AnalySdkKey.AdventureView, AnalySdkValue.AdventureView_AbattoirShow);

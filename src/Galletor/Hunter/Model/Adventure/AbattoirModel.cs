@@ -169,13 +169,14 @@ namespace Galletor.Hunter.Model.Adventure
         private bool _hasMatch;
 
         /// <summary>
-        /// 开始匹配 (leader only). A reply with a fightId has found the other team at once and the
-        /// fight is queued; otherwise the waiting dialog counts down.
+        /// 开始匹配 (leader only), like any special fight only from the normal one. A reply with a
+        /// fightId has found the other team at once and the fight is played; otherwise the waiting
+        /// dialog counts down.
         /// </summary>
         public void StartMatch()
         {
             // Blocks repeated start requests until the server answers.
-            if (_hasMatch) return;
+            if (_hasMatch || !CombatUIController.Instance.CanCombatSpecial) return;
             _hasMatch = true;
             HTTP.JsonAct("?act=Abattoir.startMatch", null, (ret) =>
             {
@@ -184,7 +185,7 @@ namespace Galletor.Hunter.Model.Adventure
                 {
                     bool isContinue = ret.data["isContinue"] != null && (bool)ret.data["isContinue"];
                     _fightQueue.Enqueue(new SenceCopyModel.FightIdEntity((string)ret.data["fightId"], isContinue));
-                    ShowFight();
+                    ShowFight(true);
                 }
                 else
                 {

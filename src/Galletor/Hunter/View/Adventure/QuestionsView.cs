@@ -51,8 +51,6 @@ namespace Galletor.Hunter.View.Adventure
         public void UpdateView()
         {
             _data = _model.QuestionsVO;
-            // The tab opens before the first main reply, which refreshes the view again.
-            if (_data == null) return;
             int timestamp = TimeManager.NowServer;
 
             // The answer state needs the server time inside [st, et) and a nonzero CurSeq; a null

@@ -91,18 +91,22 @@ namespace Galletor.Hunter.Model.Adventure.Question
         /// <summary>
         /// 请求数据主界面数据
         /// </summary>
-        public void RequestMain()
+        public void RequestMain(Action callback)
         {
             HTTP.JsonAct("?act=Questions.main", null, (ret) =>
             {
                 var resp = ret.Data.GetType<QuestionsVO>();
                 // The same event (same st) is ignored, so repeated main requests neither
-                // re-register the alarm nor refresh the view.
+                // re-register the alarm nor take the new data; the callback runs either way.
                 if (this.QuestionsVO != null && this.QuestionsVO.st == resp.st)
+                {
+                    callback();
                     return;
+                }
                 // The first data lets the per-frame fetch of questions start.
                 if (this.QuestionsVO == null) Init();
                 this.QuestionsVO = resp;
+                callback();
 
                 #region 修改答题的数据
                 AdventureController.Instance.View.OnRefreshOfSeverData();
