@@ -12,9 +12,9 @@ namespace GameServer
     /// <summary>
     /// Logs users in (100 -> 101), answers heartbeats (1 -> 2), joins channels (107 -> 108),
     /// relays channel messages (110) as 112 to every user in the channel, sender included, and
-    /// whispers (111) to the named user as 113. The HTTP part posts the game server's own messages. A second login with the same user id sends
+    /// whispers (111) to the named user as 113. A second login with the same user id sends
     /// ChatError (5, LoginDuplicated) to the older connection, which then gets nothing more.
-    /// Other opcodes are read and ignored.
+    /// Other opcodes are read and ignored. The HTTP part posts the game server's own messages.
     /// </summary>
     internal sealed class ChatServer
     {
