@@ -1945,6 +1945,7 @@ namespace Galletor.Hunter.View.Attribute
                 SetGodHeadEquip(Godhead_ring, this._godHeadInfo.equip.ring);
                 SetGodHeadEquip(Godhead_necklace, this._godHeadInfo.equip.necklace);
                 SetGodHeadEquip(Godhead_helmet, this._godHeadInfo.equip.helmet);
+                UpdateGodheadEvolutionBtn(this._godHeadInfo);
                 Text godName = CachedTransform.Find("Center/GodHead/AdvanceLevel/name").GetComponent<Text>();
                 godName.text = GodHeadController.Instance.GetGodHeadTopName(this._godHeadInfo.godHood.ini_id);
                 if (GodHeadController.Instance.fightGodHead != null && _godHeadInfo.godHood.ini_id == GodHeadController.Instance.fightGodHead.godHood.ini_id)
