@@ -9,7 +9,7 @@ namespace Hunter.Tests
     public class CharacterTests : GameTest
     {
         // The stand-in's replies with the user at level lv, for the screens that open at a level.
-        void StartAtLevel(int lv, string bagItem = null)
+        void StartAtLevel(int lv, string bagItem = null, Action<string> change = null)
         {
             string replies = CopyReplies();
             foreach (var act in new[] { "User.main.json", "User.showUserInfo.json" })
@@ -22,6 +22,7 @@ namespace Hunter.Tests
                 string bag = Path.Combine(replies, "acts", "Bag.main.json");
                 File.WriteAllText(bag, File.ReadAllText(bag).Replace("\"items\": [", "\"items\": [" + bagItem + ","));
             }
+            change?.Invoke(replies);
             RestartOn(replies);
             LogIn();
         }
@@ -179,7 +180,7 @@ namespace Hunter.Tests
             Assert.DoesNotContain("exception in the game", shown);
         }
         [Fact]
-        public void ArtifactTabsAreLockedBelowTheirLevelAndAnOwnedRankIsPutInUse()
+        public void ArtifactTabsAreLockedBelowTheirLevelShowTheirOwnRanksAndAnOwnedRankIsPutInUse()
         {
             LogIn();
             Run("click Btn_Attribut", "wait 2", "click SB_TopBar/likewise", "wait 2");
@@ -195,6 +196,10 @@ namespace Hunter.Tests
             Assert.Equal("likewise", change["type"]);
             Assert.Equal("2", change["value"]);
             Assert.Contains("txt_content  [Text \"change succ\"]", Run("show ConfirmDialog"));
+            shown += Run("click ConfirmDialog/Button", "click SB_TopBar/eternal", "wait 2");
+            Assert.Contains("Img_ArtifactName  [Text \"name_2001\"]", Run("show AttributeView/Img_ArtifactName"));
+            shown += Run("click SB_TopBar/mount", "wait 2");
+            Assert.Contains("Img_ArtifactName  [Text \"name_3001\"]", Run("show AttributeView/Img_ArtifactName"));
             Assert.DoesNotContain("exception in the game", shown);
         }
 
@@ -219,6 +224,54 @@ namespace Hunter.Tests
             shown += Run("click ConfirmDialog/Button", "click AttriBuyItemView/ReduceBtn", "click AttriBuyItemView/ReduceBtn", "click AttriBuyItemView/ReduceBtn", "click AttriBuyItemView/BuyBtn#1", "wait 2");
             var buy = game.Server.Requests.Single(r => r.Act == "Mall.directBuyItem").Fields;
             Assert.Equal("1", buy["num"]);
+            Assert.DoesNotContain("exception in the game", shown);
+        }
+
+        [Fact]
+        public void GodHeadEquipComesOffAndGoesBackOnAndOnlyAFullSetRaisesItsQuality()
+        {
+            StartAtLevel(30);
+            var shown = Run("click Btn_Attribut", "wait 2", "click SB_TopBar/godhead", "wait 3",
+                "click GodHead/UseGO/weapon/Effect", "wait 2", "click GodHeadWeaponTips/btns/AttrUser/disboard_Btn", "wait 2");
+            Assert.Equal("weapon", game.Server.Requests.Single(r => r.Act == "Godhead.unloadEquip").Fields["position"]);
+            Assert.Contains("Effect  [Image 0]", Run("show GodHead/UseGO/weapon"));
+            // Five of the six slots are filled: the quality is not raised.
+            shown += Run("click GodHead/UseGO/Evolution", "wait 2");
+            Assert.Equal(0, Sent("Godhead.qualityUp"));
+
+            shown += Run("click GodHead/UseGO/weapon/Effect", "wait 2", "click WeaponListDetail/chooseBtn", "wait 3");
+            var fit = game.Server.Requests.Single(r => r.Act == "Godhead.fitEquip").Fields;
+            Assert.Equal("9;", fit["userItemId"]);
+            Assert.Equal("1", fit["ini_id"]);
+            Assert.Contains("Icon  [Image 50001]", Run("show GodHead/UseGO/weapon"));
+            shown += Run("click GodHead/UseGO/Evolution", "wait 3");
+            Assert.Equal("1", game.Server.Requests.Single(r => r.Act == "Godhead.qualityUp").Fields["ini_id"]);
+            Assert.Contains("uv 0.1,0", Run("show AttributeView/UVI_GodHeadAdvanceLevel"));
+            Assert.DoesNotContain("exception in the game", shown);
+        }
+
+        [Fact]
+        public void SealedGodHeadIsUnlockedWithItsMaterialAndOneShortStaysSealedAndTenStarsAdvance()
+        {
+            StartAtLevel(30, change: replies =>
+            {
+                string main = Path.Combine(replies, "acts", "Godhead.main.json");
+                File.WriteAllText(main, File.ReadAllText(main).Replace("\"currentStar\": 0", "\"currentStar\": 10"));
+            });
+            // Nightfall wants 9 potions, the bag holds 5.
+            var shown = Run("click Btn_Attribut", "wait 2", "click SB_TopBar/godhead", "wait 3", "click List/WeaponItem#3", "wait 2");
+            Assert.Contains("materialText  [Text \"(5/9)\"]", Run("show GodHead/UnlockGO"));
+            shown += Run("click AttributeView/UnlockButton", "wait 2");
+            Assert.Equal(0, Sent("Godhead.unblocking"));
+
+            shown += Run("click List/WeaponItem#2", "wait 2", "click AttributeView/UnlockButton", "wait 3");
+            Assert.Equal("2", game.Server.Requests.Single(r => r.Act == "Godhead.unblocking").Fields["ini_id"]);
+            Assert.Contains("Dusk", Run("show GodHead/AdvanceLevel"));
+            Assert.DoesNotContain("UnlockGO", Run("show AttributeView/Center/GodHead"));
+
+            // Dawn has its ten stars: the star screen offers the advance.
+            shown += Run("click List/WeaponItem#1", "wait 2", "click AttributeView/StarLevelUpButton", "wait 2", "click GodHeadView/Btn_Advance", "wait 2");
+            Assert.Equal("1", game.Server.Requests.Last(r => r.Act == "Godhead.unblocking").Fields["ini_id"]);
             Assert.DoesNotContain("exception in the game", shown);
         }
     }
