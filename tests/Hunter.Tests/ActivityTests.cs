@@ -9,22 +9,6 @@ namespace Hunter.Tests
 {
     public class ActivityTests : GameTest
     {
-        /// <summary>Restarts the game on a copy of the stand-in's replies and tables, changed by edit.</summary>
-        private void WithReplies(Action<string> edit)
-        {
-            string replies = CopyReplies();
-            edit(replies);
-            RestartOn(replies);
-        }
-
-        private static void Replace(string replies, string file, string from, string to)
-        {
-            string path = Path.Combine(replies, file);
-            string text = File.ReadAllText(path);
-            Assert.Contains(from, text);
-            File.WriteAllText(path, text.Replace(from, to));
-        }
-
         private (string Act, string Fields) Last(string act)
         {
             var request = game.Server.Requests.Last(r => r.Act == act);
@@ -34,11 +18,8 @@ namespace Hunter.Tests
         [Fact]
         public void ActivityScreenHasATabForEachActivityItsSwitchTurnsOn()
         {
-            WithReplies(replies =>
-            {
-                Replace(replies, "data/activityswitch.json", "\"RedBag\": \"1\"", "\"RedBag\": \"0\"");
-                Replace(replies, "data/activityswitch.json", "\"Treasure\": \"1\"", "\"Treasure\": \"\"");
-            });
+            RestartWith(("data/activityswitch.json", "\"RedBag\": \"1\"", "\"RedBag\": \"0\""),
+                ("data/activityswitch.json", "\"Treasure\": \"1\"", "\"Treasure\": \"\""));
             // The switches are read once a process; this game's table is the one to read.
             typeof(ActivitySwitch).GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             LogIn();
@@ -56,14 +37,13 @@ namespace Hunter.Tests
         public void LoginAwardsClaimTheLatestOpenDayOnceAndTheMonthReSignsAMissedDay()
         {
             int days = DateTime.DaysInMonth(DateTime.Now.Year, DateTime.Now.Month);
-            WithReplies(replies =>
-            {
-                // Day 1 taken, day 2 open: the award belongs to day 2 whichever day is viewed.
-                Replace(replies, "acts/User.showGift.json", "{\"date\": 1, \"status\": 1}, {\"date\": 2, \"status\": 0}", "{\"date\": 1, \"status\": 2}, {\"date\": 2, \"status\": 1}");
-                File.WriteAllText(Path.Combine(replies, "acts/User.showGift.type2.json"), "{\"code\": 0, \"msg\": \"\", \"data\": {\"list\": ["
-                    + string.Join(", ", Enumerable.Range(1, days).Select(d => "{\"date\": " + d + ", \"status\": " + (d < 3 ? 2 : d == 3 ? 3 : d == 4 ? 1 : 0) + "}"))
-                    + "], \"leftResignNum\": 1, \"resignNum\": 0, \"diamond\": 10}}");
-            });
+            string replies = CopyReplies();
+            // Day 1 taken, day 2 open: the award belongs to day 2 whichever day is viewed.
+            Replace(replies, "acts/User.showGift.json", "{\"date\": 1, \"status\": 1}, {\"date\": 2, \"status\": 0}", "{\"date\": 1, \"status\": 2}, {\"date\": 2, \"status\": 1}");
+            File.WriteAllText(Path.Combine(replies, "acts/User.showGift.type2.json"), "{\"code\": 0, \"msg\": \"\", \"data\": {\"list\": ["
+                + string.Join(", ", Enumerable.Range(1, days).Select(d => "{\"date\": " + d + ", \"status\": " + (d < 3 ? 2 : d == 3 ? 3 : d == 4 ? 1 : 0) + "}"))
+                + "], \"leftResignNum\": 1, \"resignNum\": 0, \"diamond\": 10}}");
+            RestartOn(replies);
             LogIn();
             Run("click Btn_Activity", "wait 2");
             Assert.Contains("ItemIntro  [Text \"Day 2\"]", Run("show PanelRoot/SevenLogin"));
@@ -134,7 +114,7 @@ namespace Hunter.Tests
         [Fact]
         public void DestinyChestTurntableAndRedBagsDrawAndClaim()
         {
-            WithReplies(replies => Replace(replies, "acts/Bag.main.json", "\"items\": [", "\"items\": [{\"userItemId\": 502, \"itemId\": 30006, \"num\": 4},"));
+            RestartWith(("acts/Bag.main.json", "\"items\": [", "\"items\": [{\"userItemId\": 502, \"itemId\": 30006, \"num\": 4},"));
             LogIn();
             Run("click Btn_Activity", "wait 2", "click TabGrid/Treasure", "wait 2");
             Run("click Treasure/UseTenBtn", "wait 1");

@@ -9,21 +9,9 @@ namespace Hunter.Tests
     public class CharacterTests : GameTest
     {
         // The stand-in's replies with the user at level lv, for the screens that open at a level.
-        void StartAtLevel(int lv, string bagItem = null, Action<string> change = null)
+        void StartAtLevel(int lv, params (string file, string from, string to)[] changes)
         {
-            string replies = CopyReplies();
-            foreach (var act in new[] { "User.main.json", "User.showUserInfo.json" })
-            {
-                string user = Path.Combine(replies, "acts", act);
-                File.WriteAllText(user, File.ReadAllText(user).Replace("\"lv\": 1,", "\"lv\": " + lv + ","));
-            }
-            if (bagItem != null)
-            {
-                string bag = Path.Combine(replies, "acts", "Bag.main.json");
-                File.WriteAllText(bag, File.ReadAllText(bag).Replace("\"items\": [", "\"items\": [" + bagItem + ","));
-            }
-            change?.Invoke(replies);
-            RestartOn(replies);
+            RestartWith(UserAtLevel(lv).Concat(changes).ToArray());
             LogIn();
         }
 
@@ -148,7 +136,7 @@ namespace Hunter.Tests
         [Fact]
         public void SacrificeShowsItsStonesAndSendsNothingWithNothingChosenAndAllTheShards()
         {
-            StartAtLevel(30, "{\"userItemId\": 701, \"itemId\": 32003, \"num\": 3}");
+            StartAtLevel(30, ("acts/Bag.main.json", "\"items\": [", "\"items\": [{\"userItemId\": 701, \"itemId\": 32003, \"num\": 3},"));
             Run("click Btn_Martial", "wait 2", "click MartialView/UnderstandBtn", "wait 2");
             var stones = Run("show GodSacrificeView");
             Assert.Contains("LevelText  [Text \"1级\"]", stones);
@@ -253,11 +241,7 @@ namespace Hunter.Tests
         [Fact]
         public void SealedGodHeadIsUnlockedWithItsMaterialAndOneShortStaysSealedAndTenStarsAdvance()
         {
-            StartAtLevel(30, change: replies =>
-            {
-                string main = Path.Combine(replies, "acts", "Godhead.main.json");
-                File.WriteAllText(main, File.ReadAllText(main).Replace("\"currentStar\": 0", "\"currentStar\": 10"));
-            });
+            StartAtLevel(30, ("acts/Godhead.main.json", "\"currentStar\": 0", "\"currentStar\": 10"));
             // Nightfall wants 9 potions, the bag holds 5.
             var shown = Run("click Btn_Attribut", "wait 2", "click SB_TopBar/godhead", "wait 3", "click List/WeaponItem#3", "wait 2");
             Assert.Contains("materialText  [Text \"(5/9)\"]", Run("show GodHead/UnlockGO"));

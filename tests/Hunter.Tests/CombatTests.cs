@@ -15,14 +15,7 @@ namespace Hunter.Tests
 
         void StartAt(string[] lines, params (string file, string from, string to)[] changes)
         {
-            string replies = CopyReplies();
-            var all = changes.Concat(new[] { ("User.main.json", "\"lv\": 1,", "\"lv\": 30,"), ("User.showUserInfo.json", "\"lv\": 1,", "\"lv\": 30,") });
-            foreach (var (file, from, to) in all)
-            {
-                string path = Path.Combine(replies, "acts", file);
-                File.WriteAllText(path, File.ReadAllText(path).Replace(from, to));
-            }
-            RestartOn(replies);
+            RestartWith(changes.Concat(UserAtLevel(30)).ToArray());
             LogIn();
             Run(lines);
         }
@@ -69,7 +62,7 @@ namespace Hunter.Tests
         [Fact]
         public void LostFightShowsTheFailDialogAndItsCountdown()
         {
-            StartWith(("SingleBoss.fight.json", "\"win\": 1", "\"win\": 0"), ("SingleBoss.fight.json", "{\"action\": 7, \"id\": \"m_3\"}", "{\"action\": 7, \"id\": \"p_10001\"}"));
+            StartWith(("acts/SingleBoss.fight.json", "\"win\": 1", "\"win\": 0"), ("acts/SingleBoss.fight.json", "{\"action\": 7, \"id\": \"m_3\"}", "{\"action\": 7, \"id\": \"p_10001\"}"));
             Run("click SingleBossView/Btn_Fight");
             var frames = Watch(12);
             int fail = First(frames, "BattleFailDialog");
@@ -83,7 +76,7 @@ namespace Hunter.Tests
         [Fact]
         public void ConjureWithTooFewDiamondsTellsSoAndSendsNothing()
         {
-            StartWith(("User.main.json", "\"diamond\": 100,", "\"diamond\": 5,"), ("User.showUserInfo.json", "\"diamond\": 100,", "\"diamond\": 5,"));
+            StartWith(("acts/User.main.json", "\"diamond\": 100,", "\"diamond\": 5,"), ("acts/User.showUserInfo.json", "\"diamond\": 100,", "\"diamond\": 5,"));
             Run("click SingleBossView/Btn_Conjure", "wait 1");
             Assert.Contains("Not enough diamonds.", Run("show Canvas/DialogLayer"));
             Assert.Equal(0, Sent("SingleBoss.conjure"));
@@ -110,7 +103,7 @@ namespace Hunter.Tests
         [Fact]
         public void QuickFightWithNoneLeftTellsSoAndSendsNothing()
         {
-            StartAt(new[] { "click Btn_Index", "wait 2", "click CombatUIView/AccelerateBtn", "wait 1" }, ("Fight.showQuickFight.json", "\"remainNum\": 2", "\"remainNum\": 0"));
+            StartAt(new[] { "click Btn_Index", "wait 2", "click CombatUIView/AccelerateBtn", "wait 1" }, ("acts/Fight.showQuickFight.json", "\"remainNum\": 2", "\"remainNum\": 0"));
             Run("click QuickFightDialog/OKButton", "wait 1");
             Assert.Contains("quick fight end", Run("show Canvas/DialogLayer"));
             Assert.Equal(0, Sent("Fight.quickFight"));
@@ -186,7 +179,7 @@ namespace Hunter.Tests
         {
             // The question runs from 2023 to 2036, whatever the clocks of the test say.
             StartAt(new[] { "click Btn_Adventure", "wait 2", "click SBar/Questions", "wait 2" },
-                ("Questions.main.json", "\"st\": {{now}}", "\"st\": 1700000000"), ("Questions.main.json", "\"per_questeon_sec\": 8", "\"per_questeon_sec\": 400000000"));
+                ("acts/Questions.main.json", "\"st\": {{now}}", "\"st\": 1700000000"), ("acts/Questions.main.json", "\"per_questeon_sec\": 8", "\"per_questeon_sec\": 400000000"));
             Assert.Contains("Txt_Center  [Text \"1: How many legs has a wolf?\"]", Run("show QuestionsView"));
             Run("click QuestionsView/Content/Main/Btn_SignUp", "wait 1", "click Btn_Answers/Btn_Answer2", "wait 1");
             Assert.Equal(1, Sent("Questions.signUp"));
@@ -221,7 +214,7 @@ namespace Hunter.Tests
         [Fact]
         public void SceneCopyWithNoRunsLeftTellsSoAndSendsNothing()
         {
-            StartAt(new[] { "click Btn_Adventure", "wait 2", "click SBar/SenceCopy", "wait 2" }, ("SenceCopy.main.json", "\"count\": 1", "\"count\": 300"));
+            StartAt(new[] { "click Btn_Adventure", "wait 2", "click SBar/SenceCopy", "wait 2" }, ("acts/SenceCopy.main.json", "\"count\": 1", "\"count\": 300"));
             Run("click TF_List/SenceItem", "wait 1");
             Assert.Contains("txt_content  [Text \"cs\"]", Run("show ConfirmDialog"));
             Assert.Equal(0, Sent("SenceCopy.getTeamList"));

@@ -9,19 +9,10 @@ namespace Hunter.Tests
 {
     public class HudTests : GameTest
     {
-        /// <summary>Restarts the game against a copy of the stand-in's replies whose user record is changed.</summary>
-        void StartWithUser(Func<string, string> change)
-        {
-            string replies = CopyReplies();
-            string user = Path.Combine(replies, "acts", "User.showUserInfo.json");
-            File.WriteAllText(user, change(File.ReadAllText(user)));
-            RestartOn(replies);
-        }
-
         [Fact]
         public void MainScreenShowsTheUserOfTheReply()
         {
-            StartWithUser(user => user.Replace("\"gold\": 1000", "\"gold\": 4321").Replace("\"diamond\": 100", "\"diamond\": 88"));
+            RestartWith(("acts/User.showUserInfo.json", "\"gold\": 1000", "\"gold\": 4321"), ("acts/User.showUserInfo.json", "\"diamond\": 100", "\"diamond\": 88"));
             LogIn();
             var hud = Run("show Canvas/HUDLayer");
             Assert.Contains("Txt_PlayerName  [Text \"Bob\"]", hud);
@@ -33,7 +24,7 @@ namespace Hunter.Tests
         public void ARaisedLevelShowsTheSystemsItUnlocksOneAfterTheOther()
         {
             // User.main gives Lv1, the user info that follows Lv10: Strengthen and Ranking open at 10.
-            StartWithUser(user => user.Replace("\"lv\": 1,", "\"lv\": 10,"));
+            RestartWith(("acts/User.showUserInfo.json", "\"lv\": 1,", "\"lv\": 10,"));
             LogIn();
             var first = Run("show LvUpDialog");
             Assert.Contains("\"Level 10!\"", first);

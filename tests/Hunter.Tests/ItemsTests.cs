@@ -22,13 +22,8 @@ namespace Hunter.Tests
         /// <summary>The stand-in's replies with the user at level 30, where every forge tab is open, holding that gold.</summary>
         private void LogInAtLevel30(int gold = 1000)
         {
-            string replies = CopyReplies();
-            foreach (string act in new[] { "User.main.json", "User.showUserInfo.json" })
-            {
-                string user = Path.Combine(replies, "acts", act);
-                File.WriteAllText(user, File.ReadAllText(user).Replace("\"lv\": 1, \"exp\"", "\"lv\": 30, \"exp\"").Replace("\"gold\": 1000", "\"gold\": " + gold));
-            }
-            RestartOn(replies);
+            RestartWith(UserAtLevel(30).Concat(new[] { "acts/User.main.json", "acts/User.showUserInfo.json" }
+                .Select(f => (f, "\"gold\": 1000", "\"gold\": " + gold))).ToArray());
             OpenBag();
             Run("click buildBtn", "wait 2");
         }

@@ -35,6 +35,28 @@ namespace Hunter.Tests
             return replies;
         }
 
+        /// <summary>Replaces a text that must be there in a file of those replies (acts/... or data/...).</summary>
+        protected static void Replace(string replies, string file, string from, string to)
+        {
+            string path = Path.Combine(replies, file);
+            string text = File.ReadAllText(path);
+            Assert.Contains(from, text);
+            File.WriteAllText(path, text.Replace(from, to));
+        }
+
+        /// <summary>Restarts the game on a copy of the stand-in's replies with those texts replaced.</summary>
+        protected void RestartWith(params (string file, string from, string to)[] changes)
+        {
+            string replies = CopyReplies();
+            foreach (var (file, from, to) in changes)
+                Replace(replies, file, from, to);
+            RestartOn(replies);
+        }
+
+        /// <summary>The changes that put the stand-in's user at level lv.</summary>
+        protected static (string file, string from, string to)[] UserAtLevel(int lv) =>
+            new[] { "acts/User.main.json", "acts/User.showUserInfo.json" }.Select(f => (f, "\"lv\": 1,", "\"lv\": " + lv + ",")).ToArray();
+
         /// <summary>Restarts the game against the replies in that folder.</summary>
         protected void RestartOn(string replies)
         {

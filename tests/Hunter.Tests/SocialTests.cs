@@ -18,18 +18,9 @@ namespace Hunter.Tests
         /// <summary>The stand-in's replies with the user at level 30 and, where a guild is given, in it.</summary>
         void StartWithUser(string sociaty, params (string file, string from, string to)[] edits)
         {
-            string replies = CopyReplies();
-            foreach (var (file, from, to) in edits.Concat(new[] { "User.main.json", "User.showUserInfo.json" }
-                .Select(f => (f, "\"lv\": 1,", "\"lv\": 30,")))
-                .Concat(sociaty == null ? new (string, string, string)[0] : new[] { "User.main.json", "User.showUserInfo.json" }
-                .Select(f => (f, "\"sociatyId\": 0, \"sociatyName\": \"\"", "\"sociatyId\": 7, \"sociatyName\": \"" + sociaty + "\""))))
-            {
-                string path = Path.Combine(replies, "acts", file);
-                string text = File.ReadAllText(path);
-                Assert.Contains(from, text);
-                File.WriteAllText(path, text.Replace(from, to));
-            }
-            RestartOn(replies);
+            RestartWith(edits.Concat(UserAtLevel(30))
+                .Concat(sociaty == null ? new (string, string, string)[0] : new[] { "acts/User.main.json", "acts/User.showUserInfo.json" }
+                .Select(f => (f, "\"sociatyId\": 0, \"sociatyName\": \"\"", "\"sociatyId\": 7, \"sociatyName\": \"" + sociaty + "\""))).ToArray());
             LogIn();
         }
 
@@ -65,7 +56,7 @@ namespace Hunter.Tests
         [Fact]
         public void OnlyTheGuildsOfficersMayOpenTheApplyList()
         {
-            StartWithUser("Hunters", ("Sociaty.main.json", "\"leader\": 10001", "\"leader\": 10009"));
+            StartWithUser("Hunters", ("acts/Sociaty.main.json", "\"leader\": 10001", "\"leader\": 10009"));
             Run("click Btn_Society", "wait 2");
             Assert.Contains("Btn_ApplySociety  [Button not interactable]", Run("show SocietyInfoPanel"));
             Run("click SocietyInfoPanel/Btn_ApplySociety", "wait 2");
