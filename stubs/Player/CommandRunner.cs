@@ -41,7 +41,7 @@ namespace Player
         /// <summary>The game-server stand-in running in this process (its Requests, ChatUsers).</summary>
         public GameServer.Server Server { get; private set; }
 
-        /// <summary>The scene object that carries the game's start class, M6Main.</summary>
+        /// <summary>The scene object that carries the game's start class, M6Main (or the tester's scene).</summary>
         public GameObject Main { get; private set; }
 
         /// <summary>What the last command printed ("" when nothing).</summary>
@@ -56,8 +56,9 @@ namespace Player
         /// beside the built game), starts the game-server stand-in on them, sets the portrait screen, makes
         /// the scene object with M6Main and runs the first frame. persistentDataPath, when given, is where
         /// PlayerPrefs live (a test's own folder); serverDataFolder is the stand-in's acts/ and data/.
+        /// tester starts the HTTP message tester's scene instead of M6Main's.
         /// </summary>
-        public static CommandRunner Start(string resourcesRoot = null, string persistentDataPath = null, string serverDataFolder = null)
+        public static CommandRunner Start(string resourcesRoot = null, string persistentDataPath = null, string serverDataFolder = null, bool tester = false)
         {
             EngineHost.Reset();
             resourcesRoot = Path.GetFullPath(resourcesRoot ?? Path.Combine(AppContext.BaseDirectory, "Resources"));
@@ -71,8 +72,18 @@ namespace Player
             {
                 Screen.SetResolution(640, 960, false);
                 Screen.orientation = ScreenOrientation.Portrait;
-                runner.Main = EngineHost.NewPlaceholder("M6Main");
-                runner.Main.AddComponent<Galletor.Hunter.M6Main>();
+                if (tester)
+                {
+                    // The tester's scene: its UI and controller on one object.
+                    runner.Main = EngineHost.NewPlaceholder("HttpMessageTesting");
+                    runner.Main.AddComponent<HttpMessageTestingUI>();
+                    runner.Main.AddComponent<HttpMessageTestingController>();
+                }
+                else
+                {
+                    runner.Main = EngineHost.NewPlaceholder("M6Main");
+                    runner.Main.AddComponent<Galletor.Hunter.M6Main>();
+                }
                 runner.Frame();
             }
             catch

@@ -1,4 +1,4 @@
-// The host's part (a stand-in for the Unity player): `dotnet run --project stubs/Player [-- script.txt]` feeds commands to the game.
+// The host's part (a stand-in for the Unity player): `dotnet run --project stubs/Player [-- [--tester] script.txt]` feeds commands to the game (--tester: to the HTTP message tester's scene).
 using System;
 using System.IO;
 
@@ -8,8 +8,10 @@ namespace Player
     {
         public static int Main(string[] args)
         {
+            bool tester = args.Length > 0 && args[0] == "--tester";
+            if (tester) args = args[1..];
             TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
-            using var runner = CommandRunner.Start();
+            using var runner = CommandRunner.Start(tester: tester);
             string line;
             while (!runner.Quit && (line = input.ReadLine()) != null)
             {

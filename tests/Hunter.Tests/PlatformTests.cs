@@ -33,12 +33,11 @@ namespace Hunter.Tests
             return root;
         }
 
-        /// <summary>The tester's scene: its UI and controller on one object.</summary>
-        void OpenTester()
+        /// <summary>Starts again on the Resources in root with the tester's scene, as the Player's --tester does.</summary>
+        void OpenTester(string root)
         {
-            var scene = UnityEngine.EngineHost.NewPlaceholder("HttpMessageTesting");
-            scene.AddComponent<HttpMessageTestingUI>();
-            scene.AddComponent<HttpMessageTestingController>();
+            game.Stop();
+            game = CommandRunner.Start(root, data, tester: true);
             Run("wait 0.1", "type timesForTotleField 1", "type timeDelay 0.2");
         }
 
@@ -160,12 +159,12 @@ namespace Hunter.Tests
             Assert.Contains(lines, l => l.Contains("\"name\":\"User.main\""));
 
             int users = Sent("User.main");
-            OpenTester();
+            OpenTester(root);
             Run("click StartButton", "wait 3");
             var logins = game.Server.Requests.Where(r => r.Act == "Index.login").ToList();
-            Assert.Equal(2, logins.Count);
-            Assert.NotEqual("ann", logins[1].Fields["pname"]);
-            Assert.Equal(logins[1].Fields["pname"], game.Server.Requests.Last(r => r.Act == "User.main").Fields["name"]);
+            Assert.Single(logins);
+            Assert.NotEqual("ann", logins[0].Fields["pname"]);
+            Assert.Equal(logins[0].Fields["pname"], game.Server.Requests.Last(r => r.Act == "User.main").Fields["name"]);
             var items = Run("show DelayTestRoot");
             Assert.Contains("url  [Text \"Index.login\"]", items);
             Assert.Contains("url  [Text \"User.main\"]", items);
@@ -178,12 +177,10 @@ namespace Hunter.Tests
         {
             string root = StartOn("ANDROID_DEFAULT");
             File.WriteAllText(Path.Combine(root, "HttpMessage.txt"), "");
-            Run("wait 1");
-            int requests = game.Server.Requests.Count;
-            OpenTester();
+            OpenTester(root);
             var shown = Run("click StartButton", "wait 1");
             Assert.Contains("exception in the game: ArgumentOutOfRangeException", shown);
-            Assert.Equal(requests, game.Server.Requests.Count);
+            Assert.Empty(game.Server.Requests);
             Assert.DoesNotContain("url", Run("show DelayTestRoot"));
         }
     }
