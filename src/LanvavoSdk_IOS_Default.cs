@@ -40,6 +40,7 @@ public class LanvavoSdk_IOS_Default : LanvavoSdkImpl
         base.OnPayment(info, SuccessCallBack, FailCallBack, CurrentGiftPackageVODetail);
         mPayingInfo = info;
         IOSLog("OnPayment productid_ios = " + info.productid_ios + " orderId = " + Singleton<RechargeModel>.Instance.OrderId);
+        IAPInterface.BuyProduct(info.productid_ios);
     }
 
     /// <summary>

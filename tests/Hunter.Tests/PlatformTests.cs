@@ -146,10 +146,10 @@ namespace Hunter.Tests
         }
 
         [Fact]
-        public void RecordedRequestsAreReplayedByTheTesterWithTheirCountAndDelay()
+        public void RecordedRequestsAreReplayedByTheTesterWithTheirCountAndDelayAndTheAppStoreAnswersUnpaid()
         {
             // The settings name the folder for the recorded requests: the game's Resources, where the tester reads them.
-            string root = StartOn("ANDROID_DEFAULT", "\"HttpMessagePath\": \"" + Path.Combine(data, "res").Replace("\\", "/") + "\",");
+            string root = StartOn("IOS_DEFAULT", "\"HttpMessagePath\": \"" + Path.Combine(data, "res").Replace("\\", "/") + "\",");
             LogIn();
             var lines = File.ReadAllLines(Path.Combine(root, "HttpMessage.txt"));
             var login = Newtonsoft.Json.Linq.JObject.Parse(lines.First(l => l.Contains("\"Index.login\"")));
@@ -157,6 +157,12 @@ namespace Hunter.Tests
             Assert.True((int)login["frameCount"] > 0);
             Assert.Contains("pname=ann", System.Text.Encoding.UTF8.GetString(Convert.FromBase64String((string)login["formJson"])));
             Assert.Contains(lines, l => l.Contains("\"name\":\"User.main\""));
+
+            // The App Store answers the pack's payment unpaid: the failure shows and nothing is credited.
+            Run("click Btn_Recharge", "wait 2", "click RechargeDetail#1", "wait 0.5");
+            Assert.Equal(1, Sent("Pay.createOrder"));
+            Assert.Contains("The payment was not completed.", Run("show TopMsg"));
+            Assert.Equal(100, Galletor.Hunter.Model.User.UserModel.Instance.Diamond);
 
             int users = Sent("User.main");
             OpenTester(root);
