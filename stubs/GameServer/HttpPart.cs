@@ -20,6 +20,7 @@ namespace GameServer
     /// earlier request, or nothing. StaticData.getChangedData and StaticData.getConf are built from
     /// data/. An act with no file gets the error shape {"code":1,"msg":...,"data":null}.
     /// Where acts/&lt;act&gt;.chat.json is, answering the act also posts that chat message.
+    /// A path with no act is a download: the file of public/ at that path, else 404.
     /// </summary>
     internal sealed class HttpPart
     {
@@ -95,8 +96,11 @@ namespace GameServer
                 string act;
                 if (!fields.TryGetValue("act", out act) || string.IsNullOrEmpty(act))
                 {
-                    Server.WriteLog(context.Request.HttpMethod + " " + context.Request.RawUrl + " -> 404");
-                    write(context.Response, 404, string.Empty);
+                    // A download (the game's CDN root is public/ here): the file of public/ at that path.
+                    string file = Path.Combine(mServer.DataFolder, Uri.UnescapeDataString(context.Request.Url.AbsolutePath).TrimStart('/'));
+                    bool found = file.StartsWith(Path.Combine(mServer.DataFolder, "public") + Path.DirectorySeparatorChar) && File.Exists(file);
+                    Server.WriteLog(context.Request.HttpMethod + " " + context.Request.RawUrl + (found ? " -> file" : " -> 404"));
+                    write(context.Response, found ? 200 : 404, found ? File.ReadAllBytes(file) : new byte[0]);
                     return;
                 }
                 string reply = answer(act, fields);
@@ -273,9 +277,13 @@ namespace GameServer
 
         private static void write(HttpListenerResponse response, int status, string text)
         {
-            byte[] bytes = Encoding.UTF8.GetBytes(text);
-            response.StatusCode = status;
             response.ContentType = "application/json; charset=utf-8";
+            write(response, status, Encoding.UTF8.GetBytes(text));
+        }
+
+        private static void write(HttpListenerResponse response, int status, byte[] bytes)
+        {
+            response.StatusCode = status;
             response.ContentLength64 = bytes.Length;
             response.OutputStream.Write(bytes, 0, bytes.Length);
             response.OutputStream.Close();

@@ -7,7 +7,7 @@ namespace GameServer
 {
     /// <summary>
     /// One running stand-in: the HTTP acts (and the platform account server, same root) on
-    /// httpPort, the chat server on chatPort. Reply files come from dataFolder (acts/ and data/),
+    /// httpPort, the chat server on chatPort. Reply files come from dataFolder (acts/, data/ and public/),
     /// by default the folder beside this assembly.
     /// </summary>
     public sealed class Server : IDisposable
@@ -56,7 +56,7 @@ namespace GameServer
 
         public int ChatPort { get; private set; }
 
-        /// <summary>The folder holding acts/ and data/.</summary>
+        /// <summary>The folder holding acts/, data/ and public/.</summary>
         public string DataFolder { get; private set; }
 
         /// <summary>The stand-in's own address, ending in "/", e.g. http://127.0.0.1:8600/ ({{host}}).</summary>

@@ -150,8 +150,11 @@ namespace Hunter.Tests
         public void GiftPackageOfTheHudGoesToPaymentAndStaysUnpaid()
         {
             LogIn();
-            Run("click LuckBtn", "wait 2");
-            Assert.Contains("\"Buy\"", Run("show CommonPackageDialog"));
+            var dialog = Run("click LuckBtn", "wait 2", "show CommonPackageDialog");
+            Assert.Contains("\"Buy\"", dialog);
+            // Its picture, downloaded from the stand-in at login, is kept on the device and shown.
+            Assert.True(File.Exists(Path.Combine(data, "CDN", "gift_month_bg.png")));
+            Assert.Contains("bg  [RawImage ]", dialog);
             Run("click GetPackageBtn", "wait 0.5");
             Assert.Contains("The payment was not completed.", Run("show TopMsg"));
             Assert.Equal(100, UserModel.Instance.Diamond);
