@@ -33,12 +33,11 @@ namespace Hunter.Tests
             return root;
         }
 
-        /// <summary>The tester's scene: its UI and controller on one object.</summary>
-        void OpenTester()
+        /// <summary>Starts again on the Resources in root with the tester's scene, as the Player's --tester does.</summary>
+        void OpenTester(string root)
         {
-            var scene = UnityEngine.EngineHost.NewPlaceholder("HttpMessageTesting");
-            scene.AddComponent<HttpMessageTestingUI>();
-            scene.AddComponent<HttpMessageTestingController>();
+            game.Stop();
+            game = CommandRunner.Start(root, data, tester: true);
             Run("wait 0.1", "type timesForTotleField 1", "type timeDelay 0.2");
         }
 
@@ -147,10 +146,10 @@ namespace Hunter.Tests
         }
 
         [Fact]
-        public void RecordedRequestsAreReplayedByTheTesterWithTheirCountAndDelay()
+        public void RecordedRequestsAreReplayedByTheTesterWithTheirCountAndDelayAndTheAppStoreAnswersUnpaid()
         {
             // The settings name the folder for the recorded requests: the game's Resources, where the tester reads them.
-            string root = StartOn("ANDROID_DEFAULT", "\"HttpMessagePath\": \"" + Path.Combine(data, "res").Replace("\\", "/") + "\",");
+            string root = StartOn("IOS_DEFAULT", "\"HttpMessagePath\": \"" + Path.Combine(data, "res").Replace("\\", "/") + "\",");
             LogIn();
             var lines = File.ReadAllLines(Path.Combine(root, "HttpMessage.txt"));
             var login = Newtonsoft.Json.Linq.JObject.Parse(lines.First(l => l.Contains("\"Index.login\"")));
@@ -159,13 +158,19 @@ namespace Hunter.Tests
             Assert.Contains("pname=ann", System.Text.Encoding.UTF8.GetString(Convert.FromBase64String((string)login["formJson"])));
             Assert.Contains(lines, l => l.Contains("\"name\":\"User.main\""));
 
+            // The App Store answers the pack's payment unpaid: the failure shows and nothing is credited.
+            Run("click Btn_Recharge", "wait 2", "click RechargeDetail#1", "wait 0.5");
+            Assert.Equal(1, Sent("Pay.createOrder"));
+            Assert.Contains("The payment was not completed.", Run("show TopMsg"));
+            Assert.Equal(100, Galletor.Hunter.Model.User.UserModel.Instance.Diamond);
+
             int users = Sent("User.main");
-            OpenTester();
+            OpenTester(root);
             Run("click StartButton", "wait 3");
             var logins = game.Server.Requests.Where(r => r.Act == "Index.login").ToList();
-            Assert.Equal(2, logins.Count);
-            Assert.NotEqual("ann", logins[1].Fields["pname"]);
-            Assert.Equal(logins[1].Fields["pname"], game.Server.Requests.Last(r => r.Act == "User.main").Fields["name"]);
+            Assert.Single(logins);
+            Assert.NotEqual("ann", logins[0].Fields["pname"]);
+            Assert.Equal(logins[0].Fields["pname"], game.Server.Requests.Last(r => r.Act == "User.main").Fields["name"]);
             var items = Run("show DelayTestRoot");
             Assert.Contains("url  [Text \"Index.login\"]", items);
             Assert.Contains("url  [Text \"User.main\"]", items);
@@ -178,12 +183,10 @@ namespace Hunter.Tests
         {
             string root = StartOn("ANDROID_DEFAULT");
             File.WriteAllText(Path.Combine(root, "HttpMessage.txt"), "");
-            Run("wait 1");
-            int requests = game.Server.Requests.Count;
-            OpenTester();
+            OpenTester(root);
             var shown = Run("click StartButton", "wait 1");
             Assert.Contains("exception in the game: ArgumentOutOfRangeException", shown);
-            Assert.Equal(requests, game.Server.Requests.Count);
+            Assert.Empty(game.Server.Requests);
             Assert.DoesNotContain("url", Run("show DelayTestRoot"));
         }
     }
