@@ -11,14 +11,16 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
     public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 
-    // Runtime listeners only: no persistent (inspector) listeners exist here.
+    // Runtime listeners, and the persistent (inspector) ones that a prefab file wires: a method sent up from
+    // that object, called first, kept by RemoveAllListeners and by Instantiate (on the copy of the object).
     [Serializable]
     public abstract class UnityEventBase
     {
         internal readonly List<Delegate> listeners = new List<Delegate>();
+        internal List<(Component from, string method)> persistent = new List<(Component, string)>();
         public void RemoveAllListeners() => listeners.Clear();
-        public int GetPersistentEventCount() => 0;
-        public string GetPersistentMethodName(int index) => "";
+        public int GetPersistentEventCount() => persistent.Count;
+        public string GetPersistentMethodName(int index) => persistent[index].method;
         internal void Add(Delegate d) { if (d != null) listeners.Add(d); }
         internal void Remove(Delegate d) { var i = listeners.LastIndexOf(d); if (i >= 0) listeners.RemoveAt(i); }
         internal Delegate[] Snapshot() => listeners.ToArray();
@@ -29,7 +31,11 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction call) => Add(call);
         public void RemoveListener(UnityAction call) => Remove(call);
-        public void Invoke() { foreach (UnityAction d in Snapshot()) d(); }
+        public void Invoke()
+        {
+            foreach (var (from, method) in persistent) from.SendMessageUpwards(method, SendMessageOptions.DontRequireReceiver);
+            foreach (UnityAction d in Snapshot()) d();
+        }
     }
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase

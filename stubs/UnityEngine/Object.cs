@@ -193,8 +193,10 @@ namespace UnityEngine
             foreach (var c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
             return null;
         }
-        // A placeholder adds what is asked for where none is found.
-        internal static bool CanAdd(Type t) => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface && !t.ContainsGenericParameters;
+        // A placeholder adds what is asked for where none is found; not a component that code adds through its own
+        // static Get(GameObject) (EventTriggerListener.Get), which no prefab carries.
+        internal static bool CanAdd(Type t) => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface && !t.ContainsGenericParameters
+            && t.GetMethod("Get", BindingFlags.Public | BindingFlags.Static, null, new[] { typeof(GameObject) }, null)?.ReturnType != t;
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type)
@@ -640,7 +642,12 @@ namespace UnityEngine
                     var v = f.GetValue(c);
                     if (v == null) continue;
                     if (v is Object o) { if (map.TryGetValue(o, out var m)) f.SetValue(c, m); }
-                    else if (v is Events.UnityEventBase) f.SetValue(c, Activator.CreateInstance(v.GetType(), true));
+                    else if (v is Events.UnityEventBase ev)
+                    {
+                        var copy = (Events.UnityEventBase)Activator.CreateInstance(v.GetType(), true);
+                        copy.persistent = ev.persistent.Select(p => (map.TryGetValue(p.from, out var to) ? (Component)to : p.from, p.method)).ToList();
+                        f.SetValue(c, copy);
+                    }
                     else if (v is Array arr)
                     {
                         var copy = (Array)arr.Clone();

@@ -235,18 +235,13 @@ namespace UnityEngine.UI
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
-        internal string[] prefabCalls;
         public virtual void OnPointerClick(PointerEventData eventData)
         {
             if (eventData != null && eventData.button != PointerEventData.InputButton.Left) return;
             if (IsActive() && IsInteractable()) Press();
         }
         public virtual void OnSubmit(BaseEventData eventData) { if (IsActive() && IsInteractable()) Press(); }
-        void Press()
-        {
-            foreach (var method in prefabCalls ?? new string[0]) SendMessageUpwards(method, SendMessageOptions.DontRequireReceiver);
-            onClick.Invoke();
-        }
+        void Press() => onClick.Invoke();
     }
 
     public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
