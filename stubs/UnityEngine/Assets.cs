@@ -89,7 +89,8 @@ namespace UnityEngine
             if (prefabFile == null) return go;
             // One line a thing the prefab has, made in the file's order: "child/path" a child; "child/path = Component"
             // that child carries that component; "child/path/Component.field = value" a serialized value,
-            // set before its Awake (for an object or an array, what is at the path(s) it names, by commas);
+            // set before its Awake (for an object or an array, what is at the path(s) it names, by commas), or at
+            // once for the engine's own (GameObject.active, RectTransform.anchoredPosition = x, y);
             // "button/path: method" (below) the button's click sends that method up to the view.
             var lines = File.ReadAllLines(prefabFile).Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")).ToArray();
             foreach (var line in lines.Where(l => !l.Contains(':')))
@@ -98,15 +99,30 @@ namespace UnityEngine
                 var slash = path.LastIndexOf('/');
                 if (!line.Contains('=')) go.transform.Find(path);
                 else if (path.Substring(slash + 1).Contains('.'))
-                    (slash > 0 ? go.transform.Find(path.Substring(0, slash)).gameObject : go).prefabValues[path.Substring(slash + 1)] = line.Split('=')[1].Trim();
+                {
+                    var at = slash > 0 ? go.transform.Find(path.Substring(0, slash)).gameObject : go;
+                    var field = path.Substring(slash + 1).Split('.');
+                    if (EngineHost.GameType(field[0]) != null) at.prefabValues[path.Substring(slash + 1)] = line.Split('=')[1].Trim();
+                    else SetValue(field[0] == "GameObject" ? at : (object)at.GetComponent(ComponentType(field[0])), field[1], line.Split('=')[1].Trim());
+                }
                 else go.transform.Find(path).gameObject.AddComponent(ComponentType(line.Split('=')[1].Trim()));
             }
             foreach (var line in lines.Where(l => l.Contains(':')))
             {
                 var button = go.transform.Find(line.Substring(0, line.IndexOf(':')).Trim()).GetComponent<UI.Button>();
-                button.prefabCalls = (button.prefabCalls ?? new string[0]).Append(line.Substring(line.IndexOf(':') + 1).Trim()).ToArray();
+                button.onClick.persistent.Add((button, line.Substring(line.IndexOf(':') + 1).Trim()));
             }
             return go;
+        }
+
+        // An engine property: a bool, a number, or a vector as "x, y" or "x, y, z".
+        static void SetValue(object target, string name, string value)
+        {
+            var p = target.GetType().GetProperty(name);
+            var n = p.PropertyType == typeof(Vector2) || p.PropertyType == typeof(Vector3)
+                ? value.Split(',').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).Append(0f).ToArray() : null;
+            p.SetValue(target, p.PropertyType == typeof(Vector2) ? new Vector2(n[0], n[1]) : p.PropertyType == typeof(Vector3) ? new Vector3(n[0], n[1], n[2])
+                : Convert.ChangeType(value, p.PropertyType, System.Globalization.CultureInfo.InvariantCulture));
         }
 
         // A component of the game's, else of the engine's (Button, Image ...), by its class name.
