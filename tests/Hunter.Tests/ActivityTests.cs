@@ -128,7 +128,10 @@ namespace Hunter.Tests
 
             Run("click TabGrid/RedBag", "wait 2", "click RedBag/GetDiamondBtn", "wait 2");
             Assert.Equal(1, Sent("User.getRedbagAward"));
+            // The combat screen shows the red-bag button in red-bag time, which nothing here starts: it is set by hand.
+            Galletor.Hunter.Controller.HUD.HUDController.Instance.isRedBagTime = true;
             Run("click Btn_Index", "wait 1", "click RedBagButton", "wait 2", "click PacketDetail/RobRedPackctButton", "wait 2");
+            Galletor.Hunter.Controller.HUD.HUDController.Instance.isRedBagTime = false;
             Assert.Equal("id=7", Last("User.robRedBag").Fields);
 
             Run("click TurnTableBtn", "wait 2", "click TurnTableDialog/OneTimeButton", "wait 8");

@@ -106,7 +106,7 @@ namespace Hunter.Tests
         {
             LogIn();
             Assert.Equal(1, Sent("Recharge.showRechargeMonthAward"));
-            Run("click Btn_MonthCard", "wait 2", "click LeftCard/ButtonInfo/BuyBtn", "wait 2");
+            Run("click Btn_Index", "wait 2", "click Btn_MonthCard", "wait 2", "click LeftCard/ButtonInfo/BuyBtn", "wait 2");
             Assert.Equal("7", game.Server.Requests.Single(r => r.Act == "Recharge.getRechargeMonthAward").Fields["type"]);
             Assert.Contains("Claimed", Run("show DialogLayer"));
 
@@ -119,7 +119,7 @@ namespace Hunter.Tests
         public void FirstRechargeGiftShowsItsItemsAndLeadsToRecharge()
         {
             LogIn();
-            var gift = Run("click FirstRechargeBtn", "wait 2", "show RechargePackageDialog");
+            var gift = Run("click Btn_Index", "wait 2", "click FirstRechargeBtn", "wait 2", "show RechargePackageDialog");
             Assert.Contains("Iron sword", gift);
             Assert.Contains("×10", gift);
             Run("click GetPackageBtn", "wait 2");
@@ -150,7 +150,10 @@ namespace Hunter.Tests
         public void GiftPackageOfTheHudGoesToPaymentAndStaysUnpaid()
         {
             LogIn();
-            Run("click LuckBtn", "wait 2");
+            // The HUD's luck button shows only after a common gift package popped up as the offline earnings were
+            // claimed, a dialog that nothing opens here: its click is made by hand.
+            Galletor.Hunter.Model.GiftPackage.GiftPackageModel.Instance.ShowCurrentGiftPackage();
+            Run("wait 2");
             Assert.Contains("\"Buy\"", Run("show CommonPackageDialog"));
             Run("click GetPackageBtn", "wait 0.5");
             Assert.Contains("The payment was not completed.", Run("show TopMsg"));

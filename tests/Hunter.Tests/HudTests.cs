@@ -18,6 +18,10 @@ namespace Hunter.Tests
             Assert.Contains("Txt_PlayerName  [Text \"Bob\"]", hud);
             Assert.Contains("Txt_Coin  [Text \"4321\"]", hud);
             Assert.Contains("Txt_Diamond  [Text \"88\"]", hud);
+            // The optional buttons wait for the combat screen; the badge of the combat screen is on its button.
+            foreach (var button in new[] { "GO_Gift", "FirstRechargeBtn", "SpecialBtn", "LuckBtn", "TurnTableBtn", "GodheadRoomBtn", "RedBagButton", "Btn_MonthCard" })
+                Assert.DoesNotContain(button + "  [Button]", hud);
+            Assert.Contains("Btn_Index  [Button]\n      newIcon", hud);
         }
 
         [Fact]
@@ -101,7 +105,7 @@ namespace Hunter.Tests
         public void GiftOfTheHudIsClaimedAndItsAwardShown()
         {
             LogIn();
-            Run("click GO_Gift", "wait 2");
+            Run("click Btn_Index", "wait 2", "click GO_Gift", "wait 2");
             Assert.Contains("Seven-day gift", Run("show GiftItemGrid"));
             Run("click AwardButton#1", "wait 1");
             Assert.Equal(1, Sent("User.getGiftAward"));

@@ -180,8 +180,8 @@ namespace Hunter.Tests
             var gold = Run("show BazaarView");
             Assert.Contains("DiamondPriceText  [Text \"免费\"]", gold);
             Assert.Contains("BuyGoldBtn  [Button not interactable]", gold);
-            // The HUD opens the month cards; the one that can be claimed is claimed by its own button.
-            Run("click Btn_MonthCard", "wait 2", "click LeftCard/ButtonInfo/BuyBtn", "wait 2");
+            // The combat screen's HUD opens the month cards; the one that can be claimed is claimed by its own button.
+            Run("click Btn_Index", "wait 2", "click Btn_MonthCard", "wait 2", "click LeftCard/ButtonInfo/BuyBtn", "wait 2");
             Assert.Equal("7", game.Server.Requests.Single(r => r.Act == "Recharge.getRechargeMonthAward").Fields["type"]);
             Run("click ConfirmDialog/Button", "wait 1", "click BazaarView/HeavenTreasureBtn", "wait 2");
             Assert.Equal(7, Run("show DestinyChestView/Grid").Split("ItemIcon").Length - 1);

@@ -85,6 +85,10 @@ namespace Hunter.Tests
             Run("wait 2");
             Assert.Contains("\"S1 Local One\"", Run("show LoginView/serverText"));
             Assert.Contains("\"V. 1.0.0\"", Run("show LoginView/VersionText"));
+            // The QQ, WeChat and guest buttons are another channel's.
+            var login = Run("show LoginView");
+            foreach (var button in new[] { "QQBtn", "WXBtn", "GuestBtn" })
+                Assert.DoesNotContain(button, login);
             Assert.True(Sent("Index.main") >= 1);
         }
 
@@ -105,8 +109,9 @@ namespace Hunter.Tests
             Assert.Equal("ann", login.Fields["pname"]);
             Assert.Contains("CreateNickView", Run("show Canvas/SceneLayer"));
 
-            Run("type input_name Bob", "click btn_create", "wait 8");
+            Run("click barbarian", "type input_name Bob", "click btn_create", "wait 8");
             Assert.Equal("Bob", game.Server.Requests.Last(r => r.Act == "User.main").Fields["name"]);
+            Assert.Equal("3", game.Server.Requests.Last(r => r.Act == "User.main").Fields["sex"]);
             Assert.Contains("Txt_PlayerName  [Text \"Bob\"]", Run("show Canvas/HUDLayer"));
             Assert.Contains("10001", game.Server.ChatUsers);
         }
@@ -128,7 +133,8 @@ namespace Hunter.Tests
         public void LogoutGoesBackToTheLoginScreenAndClearsTheUser()
         {
             LogInToCreateNickname();
-            Run("type input_name Bob", "click btn_create", "wait 8", "click Btn_Head", "wait 1");
+            Run("click female", "type input_name Bob", "click btn_create", "wait 8", "click Btn_Head", "wait 1");
+            Assert.Equal("2", game.Server.Requests.Last(r => r.Act == "User.main").Fields["sex"]);
             Run("click VIPView/LogoutBtn", "wait 2");
             Assert.Equal(1, Sent("Index.logout"));
             Assert.Contains("LoginView", Run("show Canvas/SceneLayer"));

@@ -58,8 +58,7 @@ namespace Hunter.Tests
             StartOn("ANDROID_PRILEREL_TV");
             Run("wait 2");
             SdkSignsIn();
-            // The notice that the sign-in opens, laid out with its close button below.
-            GameObject.Find("/Canvas/DialogLayer/NoticeDialog/CloseBtn").transform.position = new Vector3(0f, -200f, 0f);
+            // The notice that the sign-in opens, with its close button below.
             Run("wait 2");
             Assert.True(Sent("Index.loginByPlatUid") >= 1);
             Assert.Equal("NoticeDialog/mDefaultSelectable", Focused());
@@ -71,14 +70,35 @@ namespace Hunter.Tests
             Run("key Escape", "wait 1");
             Assert.DoesNotContain("NoticeDialog", Run("show Canvas/DialogLayer"));
             Assert.Equal("LoginView/loginBtn", Focused());
+            Run("key DownArrow", "wait 0.2");
+            Assert.Equal("LoginView/FreeLoginButton", Focused());
+            Run("key UpArrow", "wait 0.2", "key UpArrow", "wait 0.2");
+            Assert.Equal("LoginView/ServerListBtn", Focused());
 
-            Run("key JoystickButton0", "wait 3");
+            Run("key DownArrow", "wait 0.2", "key JoystickButton0", "wait 3");
             Assert.True(Sent("Index.main") >= 2);
             Assert.Contains("CreateNickView", Run("show Canvas/SceneLayer"));
             Assert.StartsWith("CreateNickView/", Focused());
 
+            Run("click barbarian", "click male", "type input_name Bob", "click btn_create", "wait 8");
+            Assert.Equal("1", game.Server.Requests.Last(r => r.Act == "User.main").Fields["sex"]);
+
+            // On the HUD the arrows lead to the bag and Enter opens it; Back asks to quit, and Cancel stays.
+            Assert.Equal("HUDLayer/Btn_Index", Focused());
+            Run("key RightArrow", "wait 0.2", "key RightArrow", "wait 0.2", "key RightArrow", "wait 0.2");
+            Assert.Equal("HUDLayer/Btn_Package", Focused());
+            Run("key JoystickButton0", "wait 2");
+            Assert.Contains("PackageView", Run("show Canvas/SceneLayer"));
+            Run("key Escape", "wait 1");
+            Assert.Equal("useItem/ok_btn", Focused());
+            Run("key LeftArrow", "wait 0.2");
+            Assert.Equal("useItem/cancel_btn", Focused());
+            Run("key JoystickButton0", "wait 1");
+            Assert.DoesNotContain("AffirmDialog", Run("show Canvas/DialogLayer"));
+            Assert.False(game.Quit);
+
             // The TV store's payment answers unpaid.
-            Run("type input_name Bob", "click btn_create", "wait 8", "click Btn_Recharge", "wait 2", "click RechargeDetail#1", "wait 2");
+            Run("click Btn_Recharge", "wait 2", "click RechargeDetail#1", "wait 2");
             Assert.Equal(1, Sent("Pay.createOrder"));
             Assert.Contains("购买失败！", Run("show Canvas"));
         }
