@@ -136,7 +136,8 @@ namespace Hunter.Tests
         [Fact]
         public void SacrificeShowsItsStonesAndSendsNothingWithNothingChosenAndAllTheShards()
         {
-            StartAtLevel(30, ("acts/Bag.main.json", "\"items\": [", "\"items\": [{\"userItemId\": 701, \"itemId\": 32003, \"num\": 3},"));
+            StartAtLevel(30, ("acts/Bag.main.json", "\"items\": [", "\"items\": [{\"userItemId\": 701, \"itemId\": 32003, \"num\": 3},"),
+                ("acts/Equip.sacrifice.json", "{\"userItemId\": 701, \"itemId\": 32003, \"num\": 3}", ""));
             Run("click Btn_Martial", "wait 2", "click MartialView/UnderstandBtn", "wait 2");
             var stones = Run("show GodSacrificeView");
             Assert.Contains("LevelText  [Text \"1级\"]", stones);
@@ -151,6 +152,12 @@ namespace Hunter.Tests
             var sacrifice = game.Server.Requests.Single(r => r.Act == "Equip.sacrifice").Fields;
             Assert.Equal("1", sacrifice["id"]);
             Assert.Equal("701", sacrifice["userItemIds"]);
+            // A piece chosen in a slot of the grid.
+            shown += Run("click ItemGrid/Item1/Effect", "wait 1", "click WeaponListDetail/chooseBtn", "wait 1");
+            Assert.Contains("Icon  [Image 32003]", Run("show GodSacrifactDialog/ItemGrid/Item1"));
+            shown += Run("click GodSacrifactDialog/SacrificeButton", "wait 2");
+            Assert.Equal("701", game.Server.Requests.Last(r => r.Act == "Equip.sacrifice").Fields["userItemIds"]);
+            Assert.Equal(2, Sent("Equip.sacrifice"));
             Assert.DoesNotContain("exception in the game", shown);
         }
 

@@ -121,7 +121,9 @@ namespace Hunter.Tests
             Assert.Equal(1, Sent("WorldBoss.fight"));
 
             Run("wait 3", "click SBar/Tower", "wait 2");
-            Assert.Contains("LevelLimitText  [Text \"<color=#57F10B>1level</color>\"]", Run("show TowerView"));
+            var tower = Run("show TowerView");
+            Assert.Contains("LevelLimitText  [Text \"<color=#57F10B>1level</color>\"]", tower);
+            Assert.Contains("Ann</color>: <color=#ff7800>900", tower);
             Run("click TowerView/Btn_Challenge", "wait 14");
             Assert.Contains("TowerWinDialog", Run("show Canvas/DialogLayer"));
         }
@@ -148,8 +150,10 @@ namespace Hunter.Tests
         {
             StartAt(new[] { "click Btn_Adventure", "wait 2", "click SBar/SenceCopy", "wait 2", "click TF_List/SenceItem", "wait 2" });
             Assert.Contains("Txt_Name  [Text \"Cid\"]", Run("show SenceCopyView/TF_TeamList"));
-            Run("click TF_TeamList/SenceCopyTeamItem#2", "wait 1", "click InputDialog/Info/btns/useItem/ok_btn", "wait 1");
-            Assert.Equal("1125037103", game.Server.Requests.Last(r => r.Act == "SenceCopy.join").Fields["teamId"]);
+            Run("click TF_TeamList/SenceCopyTeamItem#2", "wait 1", "type InputDialog/Info/InputField 1234", "click InputDialog/Info/btns/useItem/ok_btn", "wait 1");
+            var join = game.Server.Requests.Last(r => r.Act == "SenceCopy.join").Fields;
+            Assert.Equal("1125037103", join["teamId"]);
+            Assert.Equal("1234", join["passwd"]);
             Assert.Contains("Txt_Name  [Text \"Ann\"]", Run("show SenceCopyView/Tf_MemberList"));
 
             Run("click SenceCopyView/Btn_Quit", "wait 1", "click SenceCopyView/Btn_CreateTeam", "wait 1");

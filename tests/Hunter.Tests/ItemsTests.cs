@@ -62,6 +62,10 @@ namespace Hunter.Tests
             Assert.Equal("5", game.Server.Requests.Single(r => r.Act == "Bag.sellItem").Fields["userItemId"]);
             Run("click ConfirmDialog/Button", "wait 1");
             Assert.Contains("\"6/36\"", Run("show PackageView/text"));
+            // The rebuilt cells: a frame and a "+2" only where an item has them.
+            var grid = Run("show PackageView/Grid");
+            Assert.Equal(4, Regex.Matches(grid, @"\[Image Green\]").Count);
+            Assert.Single(Regex.Matches(grid, "\"\\+2\""));
         }
 
         [Fact]
