@@ -41,15 +41,20 @@ namespace Hunter.Tests
             shown += Run("click ApplyDetail(Clone)/RejectBtn", "wait 2");
             Assert.Equal("10006", game.Server.Requests.Single(r => r.Act == "Sociaty.refuse").Fields["applyId"]);
 
-            shown += Run("click ApplyOpenBtn", "wait 2", "click RecruitBtn", "wait 1", "click Info/btns/useItem/ok_btn", "wait 2");
+            shown += Run("click ApplyOpenBtn", "wait 2", "click RecruitBtn", "wait 1", "type InputDialog/Info/InputField Come hunt", "click Info/btns/useItem/ok_btn", "wait 2");
             Assert.Equal("0", game.Server.Requests.Single(r => r.Act == "Sociaty.updateNeedApply").Fields["needApply"]);
-            Assert.Contains("\"SocietyName\":\"Hunters\"", game.Server.Requests.Single(r => r.Act == "Sociaty.recruit").Fields["message"]);
+            var recruit = game.Server.Requests.Single(r => r.Act == "Sociaty.recruit").Fields["message"];
+            Assert.Contains("\"SocietyName\":\"Hunters\"", recruit);
+            Assert.Contains("\"Content\":\"Come hunt\"", recruit);
 
             shown += Run("click SocietyInfoPanel/Btn_SocietyLvUp", "wait 1", "click LvupBtn", "wait 2");
             Assert.Equal(1, Sent("Sociaty.level"));
             Assert.Equal(2, Sent("Sociaty.main"));
             shown += Run("click SocietyInfoPanel/Btn_GoldContribute", "wait 2");
             Assert.Equal("1", game.Server.Requests.Single(r => r.Act == "Sociaty.contribute").Fields["contribution"]);
+            // Another tier from the menu, which shows from the start: the first click hides it, the second fills it.
+            shown += Run("click SocietyInfoPanel/Btn_ChooseGoldContri", "click SocietyInfoPanel/Btn_ChooseGoldContri", "click Grid_ChooseGoldContri/2", "click SocietyInfoPanel/Btn_GoldContribute", "wait 2");
+            Assert.Equal("25", game.Server.Requests.Last(r => r.Act == "Sociaty.contribute").Fields["contribution"]);
             Assert.DoesNotContain("exception in the game", shown);
         }
 
@@ -69,6 +74,8 @@ namespace Hunter.Tests
             StartWithUser(null);
             Run("click Btn_Society", "wait 2", "click SocietyView/Btn_SocietyList", "wait 2");
             Assert.Contains("Wolves", Run("show SocietyListDialog"));
+            Run("click SocietyListDialog/BackMask", "wait 1");
+            Assert.DoesNotContain("SocietyListDialog", Run("show Canvas/DialogLayer"));
             Run("type SearchInput Wol", "click SocietyView/Btn_Search", "wait 2");
             Assert.Contains("[Wolves]", Run("show SearchGridList"));
             Run("click SocietyListDetail/ApplyBtn", "wait 1", "click ItemTips/btns/useItem/ok_btn", "wait 2");
