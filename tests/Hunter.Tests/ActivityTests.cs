@@ -109,6 +109,8 @@ namespace Hunter.Tests
             Run("click Btn_Index", "wait 1", "click SpecialBtn", "wait 2", "click SpecialPackageDialog/mBuy", "wait 2");
             Assert.Contains("Bought.", Run("show ConfirmDialog"));
             Assert.Equal("id=1", Last("SpecialOfferCtrl.buy").Fields);
+            Run("click SpecialPackageDialog/BackMask", "wait 1");
+            Assert.DoesNotContain("SpecialPackageDialog", Run("show Canvas/DialogLayer"));
         }
 
         [Fact]

@@ -104,8 +104,16 @@ namespace Hunter.Tests
         [Fact]
         public void MonthCardIsClaimedAndAnUnboughtCardGoesToPayment()
         {
+            RestartWith(("data/giftpackage.json", "\"type\": 2, \"rechargeId\": 2, \"rechargeId2\": 0", "\"type\": 3, \"rechargeId\": 3, \"rechargeId2\": 7"));
             LogIn();
             Assert.Equal(1, Sent("Recharge.showRechargeMonthAward"));
+            // The card gift package: the unbought card is offered, the claimable one leads to the month-card tab.
+            var card = Run("click LuckBtn", "wait 2", "show NewMonthCardDialog");
+            Assert.Contains("MonthText  [Text \"zi-goumai\"]", card);
+            Assert.Contains("YearText  [Text \"zi_qulingqu\"]", card);
+            Run("click NewMonthCardDialog/YearBtn", "wait 2");
+            Assert.Contains("MonthCardPanel", Run("show Canvas/SceneLayer"));
+            Assert.DoesNotContain("The payment was not completed.", Run("show TopMsg"));
             Run("click Btn_MonthCard", "wait 2", "click LeftCard/ButtonInfo/BuyBtn", "wait 2");
             Assert.Equal("7", game.Server.Requests.Single(r => r.Act == "Recharge.getRechargeMonthAward").Fields["type"]);
             Assert.Contains("Claimed", Run("show DialogLayer"));
@@ -122,7 +130,9 @@ namespace Hunter.Tests
             var gift = Run("click FirstRechargeBtn", "wait 2", "show RechargePackageDialog");
             Assert.Contains("Iron sword", gift);
             Assert.Contains("×10", gift);
-            Run("click GetPackageBtn", "wait 2");
+            Run("click RechargePackageDialog/BackMask", "wait 1");
+            Assert.DoesNotContain("RechargePackageDialog", Run("show Canvas/DialogLayer"));
+            Run("click FirstRechargeBtn", "wait 2", "click GetPackageBtn", "wait 2");
             Assert.Equal(0, Sent("User.getFristRechargeGift"));
             Assert.Contains("RechargeView", Run("show Canvas/SceneLayer"));
         }
@@ -155,6 +165,8 @@ namespace Hunter.Tests
             Run("click GetPackageBtn", "wait 0.5");
             Assert.Contains("The payment was not completed.", Run("show TopMsg"));
             Assert.Equal(100, UserModel.Instance.Diamond);
+            Run("click CommonPackageDialog/BackMask", "wait 1");
+            Assert.DoesNotContain("CommonPackageDialog", Run("show Canvas/DialogLayer"));
         }
     }
 }
