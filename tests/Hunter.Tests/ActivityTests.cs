@@ -50,7 +50,7 @@ namespace Hunter.Tests
             Run("click BtnList/3", "wait 1");
             Assert.Contains("ItemIntro  [Text \"Day 3\"]", Run("show PanelRoot/SevenLogin"));
             Run("click SevenLogin/GetItemBtn", "wait 1");
-            Assert.Contains("lrfc", Run("show ConfirmDialog"));
+            Assert.Contains("Come back on that day to claim it.", Run("show ConfirmDialog"));
             Run("click ConfirmDialog/Button", "click BtnList/2", "click SevenLogin/GetItemBtn", "wait 2");
             Assert.Equal("type=1 date=2", Last("User.getGiftAward").Fields);
             Assert.Contains("GetItemDialog", Run("show Canvas/DialogLayer"));
@@ -78,7 +78,7 @@ namespace Hunter.Tests
             Run("click Btn_Activity", "wait 2", "click TabGrid/AtriReward", "wait 2");
             var list = Run("show AtriReward/Grid");
             Assert.Contains("NameImg  [Text \"name_1\"]", list);
-            Assert.Contains("NotAward-2", list);
+            Assert.Contains("\"Not yet\"", list);
             Run("click AdvanDayDetail/AwardBtn#1", "wait 2");
             Assert.Equal("sid=1", Last("ArtifactReward.getAward").Fields);
             Run("click GetItemDialog/OKBtn", "wait 2");
@@ -88,7 +88,7 @@ namespace Hunter.Tests
             Assert.Contains("Raise your soul to level 1.", Run("show ArtifactReturn/RuleText"));
             Run("click ArtifactReturnDetail/AwardBtn#1", "wait 2", "click GetItemDialog/OKBtn");
             Assert.Equal("type=1", Last("User.getArtifactLvAward").Fields);
-            Assert.Contains("HasAward-2", Run("show ArtifactReturn/Grid"));
+            Assert.Contains("\"Claimed\"", Run("show ArtifactReturn/Grid"));
         }
 
         [Fact]
@@ -99,9 +99,9 @@ namespace Hunter.Tests
             Run("click SingleRebateDetail/RewardBtn", "wait 2");
             Assert.Equal("sid=4", Last("Recharge.award").Fields);
             Run("click GetItemDialog/OKBtn", "click TabGrid/AllServerRebate", "wait 2");
-            Assert.Contains("all rebate intro", Run("show AllServerRebate/Grid"));
+            Assert.Contains("When the server has topped up 300 diamonds", Run("show AllServerRebate/Grid"));
             Run("click TabGrid/BigDiscount", "wait 2");
-            Assert.Contains("quanfuqinggou45/50", Run("show BigDiscount/Grid"));
+            Assert.Contains("Server stock: 45/50", Run("show BigDiscount/Grid"));
             Run("click BigDiscountDetail/BuyBtn", "wait 2");
             Assert.Equal("id=2", Last("ServerPanicBuyCtrl.buy").Fields);
             Assert.Equal(2, Sent("ServerPanicBuyCtrl.main"));
@@ -118,13 +118,13 @@ namespace Hunter.Tests
             LogIn();
             Run("click Btn_Activity", "wait 2", "click TabGrid/Treasure", "wait 2");
             Run("click Treasure/UseTenBtn", "wait 1");
-            Assert.Contains("not_enough_coin", Run("show ConfirmDialog"));
+            Assert.Contains("Not enough fate coins.", Run("show ConfirmDialog"));
             Assert.Equal(0, Sent("DestinyChest.draw"));
             Run("click ConfirmDialog/Button", "click Treasure/UseOneBtn", "wait 2");
             Assert.Equal("count=1", Last("DestinyChest.draw").Fields);
-            Assert.Contains("current_coin", Run("show Treasure/ItemNumText"));
+            Assert.Contains("Fate coins: ", Run("show Treasure/ItemNumText"));
             Run("click Treasure/RecordBtn", "wait 2");
-            Assert.Contains("destiny chest record topname", Run("show LogScrollDialog"));
+            Assert.Contains("Draw record", Run("show LogScrollDialog"));
 
             Run("click TabGrid/RedBag", "wait 2", "click RedBag/GetDiamondBtn", "wait 2");
             Assert.Equal(1, Sent("User.getRedbagAward"));
@@ -134,7 +134,7 @@ namespace Hunter.Tests
             Run("click TurnTableBtn", "wait 2", "click TurnTableDialog/OneTimeButton", "wait 8");
             Assert.Equal("number=1 isPay=1", Last("TurnTable.drawItem").Fields);
             Assert.Equal(1, Sent("TurnTable.getAward"));
-            Assert.Contains("getawardtitle", Run("show GetItemDialog"));
+            Assert.Contains("\"Spin\"", Run("show GetItemDialog"));
         }
 
         [Fact]
@@ -144,11 +144,11 @@ namespace Hunter.Tests
             Run("click Btn_Activity", "wait 2", "click TabGrid/ExchangeGift", "wait 2");
             Run("type ExchangeGift/_Input ABCD1234", "click ExchangeGift/getGiftBtn", "wait 2");
             Assert.Equal("cdkey=ABCD1234", Last("User.cdkey").Fields);
-            Assert.Contains("gxnhdl", Run("show GetItemDialog"));
+            Assert.Contains("Congratulations, you got", Run("show GetItemDialog"));
 
             Run("click GetItemDialog/OKBtn", "click Btn_Index", "wait 1", "click CombatUIView/RankActiviBtn", "wait 2");
             var rank = Run("show RankActiviDlg");
-            Assert.Contains("level_activity", rank);
+            Assert.Contains("Level race", rank);
             Assert.Contains("×10", rank);
         }
 

@@ -62,7 +62,7 @@ namespace Hunter.Tests
             Assert.Equal("1001", game.Server.Requests.Single(r => r.Act == "Skill.levelUp").Fields["skillId"]);
             // Level 2 wants 2 points and the player has 1: the screen offers to buy them instead.
             shown += Run("click MartialDetail/martialState/martialUpBtn", "wait 2");
-            Assert.Contains("txt_content  [Text \"buy point\"]", Run("show AffirmDialog"));
+            Assert.Contains("txt_content  [Text \"Buy the missing skill points (1) for 20 diamonds?\"]", Run("show AffirmDialog"));
             Assert.Equal(1, Sent("Skill.levelUp"));
             Assert.Equal(0, Sent("User.buySpoints"));
             shown += Run("click AffirmDialog/ItemTips/btns/useItem/ok_btn", "wait 2");
@@ -87,7 +87,7 @@ namespace Hunter.Tests
 
             // The second totem wants 9 potions and the bag has 5.
             shown += Run("click TotemDetail/BringSkillList/1", "wait 1", "click TotemDetail/TotemsState/martialUpBtn", "wait 2");
-            Assert.Contains("txt_content  [Text \"clbg\"]", Run("show ConfirmDialog"));
+            Assert.Contains("txt_content  [Text \"Not enough materials.\"]", Run("show ConfirmDialog"));
             Assert.Equal(1, Sent("Skill.mountSkill"));
             Assert.DoesNotContain("exception in the game", shown);
         }
@@ -119,7 +119,7 @@ namespace Hunter.Tests
         {
             LogIn();
             Run("click Btn_Martial", "wait 2", "click MartialView/RegulatingBtn", "wait 2");
-            Assert.Contains("lock system tips", Run("show ConfirmDialog"));
+            Assert.Contains("Meridians opens at Lv25.", Run("show ConfirmDialog"));
             Assert.Equal(0, Sent("Acupoint.main"));
 
             StartAtLevel(30);
@@ -129,7 +129,7 @@ namespace Hunter.Tests
             Assert.Equal("1001", game.Server.Requests.Single(r => r.Act == "Acupoint.charge").Fields["sid"]);
             // The next point costs 5000 gold, the player has 1000.
             Run("click RegulatingDetail/LevelUpBtn", "wait 2");
-            Assert.Contains("txt_content  [Text \"dscj\"]", Run("show AffirmDialog"));
+            Assert.Contains("txt_content  [Text \"Not enough gold. Buy some now?\"]", Run("show AffirmDialog"));
             Assert.Equal(1, Sent("Acupoint.charge"));
         }
 
@@ -172,18 +172,18 @@ namespace Hunter.Tests
         {
             LogIn();
             Run("click Btn_Attribut", "wait 2", "click SB_TopBar/likewise", "wait 2");
-            Assert.Contains("lock system tips", Run("show ConfirmDialog"));
+            Assert.Contains("Avatar opens at Lv20.", Run("show ConfirmDialog"));
             Run("click ConfirmDialog/Button", "click SB_TopBar/godhead", "wait 2");
             Assert.Equal(0, Sent("Godhead.main"));
 
             StartAtLevel(30);
             var shown = Run("click Btn_Attribut", "wait 2", "click SB_TopBar/likewise", "wait 2");
-            Assert.Contains("Image  [Text \"overchange\"]", Run("show AttributeView/Btn_ChangeAtrifact"));
+            Assert.Contains("Image  [Text \"Max\"]", Run("show AttributeView/Btn_ChangeAtrifact"));
             shown += Run("click AttributeView/ArtifactRightBtn", "wait 1", "click AttributeView/Btn_ChangeAtrifact", "wait 2");
             var change = game.Server.Requests.Single(r => r.Act == "User.changeArtifact").Fields;
             Assert.Equal("likewise", change["type"]);
             Assert.Equal("2", change["value"]);
-            Assert.Contains("txt_content  [Text \"change succ\"]", Run("show ConfirmDialog"));
+            Assert.Contains("txt_content  [Text \"Switched.\"]", Run("show ConfirmDialog"));
             shown += Run("click ConfirmDialog/Button", "click SB_TopBar/eternal", "wait 2");
             Assert.Contains("Img_ArtifactName  [Text \"name_2001\"]", Run("show AttributeView/Img_ArtifactName"));
             shown += Run("click SB_TopBar/mount", "wait 2");
@@ -197,7 +197,7 @@ namespace Hunter.Tests
             StartAtLevel(30);
             var shown = Run("click Btn_Attribut", "wait 2", "click SB_TopBar/godhead", "wait 3", "click AttributeView/GodheadEquipBtn", "wait 2");
             Assert.Equal("1", game.Server.Requests.Single(r => r.Act == "Godhead.godheadFight").Fields["ini_id"]);
-            Assert.Contains("txt_content  [Text \"equipGodHead\"]", Run("show ConfirmDialog"));
+            Assert.Contains("txt_content  [Text \"The god head is deployed.\"]", Run("show ConfirmDialog"));
 
             shown += Run("click ConfirmDialog/Button", "click AttributeView/StarLevelUpButton", "wait 2", "click GodHeadView/Btn_StarUp", "wait 2");
             Assert.Equal(1, Sent("Godhead.starLevelUp"));

@@ -56,6 +56,7 @@ namespace Hunter.Tests
             Assert.DoesNotContain("    m_3", frames.Last());
             Assert.Contains("    p_10001", frames.Last());
             Assert.Contains("Small exp potion", frames.Last());
+            Assert.Contains("Gold +100\\nExp +200\\n", frames.Last());
             Assert.DoesNotContain("BattleFailDialog", string.Concat(frames));
         }
 
@@ -105,7 +106,7 @@ namespace Hunter.Tests
         {
             StartAt(new[] { "click Btn_Index", "wait 2", "click CombatUIView/AccelerateBtn", "wait 1" }, ("acts/Fight.showQuickFight.json", "\"remainNum\": 2", "\"remainNum\": 0"));
             Run("click QuickFightDialog/OKButton", "wait 1");
-            Assert.Contains("quick fight end", Run("show Canvas/DialogLayer"));
+            Assert.Contains("No quick fights left today.", Run("show Canvas/DialogLayer"));
             Assert.Equal(0, Sent("Fight.quickFight"));
         }
 
@@ -121,7 +122,7 @@ namespace Hunter.Tests
             Assert.Equal(1, Sent("WorldBoss.fight"));
 
             Run("wait 3", "click SBar/Tower", "wait 2");
-            Assert.Contains("LevelLimitText  [Text \"<color=#57F10B>1level</color>\"]", Run("show TowerView"));
+            Assert.Contains("LevelLimitText  [Text \"<color=#57F10B>1 level</color>\"]", Run("show TowerView"));
             Run("click TowerView/Btn_Challenge", "wait 14");
             Assert.Contains("TowerWinDialog", Run("show Canvas/DialogLayer"));
         }
@@ -132,7 +133,7 @@ namespace Hunter.Tests
             StartAt(new[] { "click Btn_Index", "wait 2", "click CombatUIView/MoveBtn", "wait 2" });
             var map = Run("show WorldMapView");
             Assert.Contains("mTitleText  [Text \"Ogre cave\"]", map);
-            Assert.Contains("mContentText  [Text \"onfighting\"]", map);
+            Assert.Contains("mContentText  [Text \"Fighting here\"]", map);
 
             Run("click Item_1/mButton", "wait 1");
             Assert.DoesNotContain("WorldMapFightDialog", Run("show Canvas/DialogLayer"));
@@ -216,7 +217,7 @@ namespace Hunter.Tests
         {
             StartAt(new[] { "click Btn_Adventure", "wait 2", "click SBar/SenceCopy", "wait 2" }, ("acts/SenceCopy.main.json", "\"count\": 1", "\"count\": 300"));
             Run("click TF_List/SenceItem", "wait 1");
-            Assert.Contains("txt_content  [Text \"cs\"]", Run("show ConfirmDialog"));
+            Assert.Contains("txt_content  [Text \"No runs left today.\"]", Run("show ConfirmDialog"));
             Assert.Equal(0, Sent("SenceCopy.getTeamList"));
         }
     }

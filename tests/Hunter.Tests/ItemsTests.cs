@@ -70,6 +70,7 @@ namespace Hunter.Tests
             OpenBag();
             Run("click RightBtn", "wait 1", "click Grid/PackageItem/PackageItem#8", "wait 1");
             Assert.Contains("\"×2\"", Run("show PackageDialog/txt_num"));
+            Assert.Contains("\"Open more bag slots for 20 diamonds?\"", Run("show PackageDialog/txt_content"));
             Run("click PackageDialog/Ok", "wait 2");
             Assert.Equal("2", game.Server.Requests.Single(r => r.Act == "Bag.expand").Fields["orderNum"]);
             Assert.Contains("\"7/38\"", Run("show PackageView/text"));
@@ -125,7 +126,7 @@ namespace Hunter.Tests
             LogInAtLevel30();
             // Strengthening +2 to +3 costs 1500 gold; the user has 1000.
             Run("click ShowEquipView/StrengBtn", "wait 1");
-            Assert.Contains("jbbz", Run("show DialogLayer"));
+            Assert.Contains("Not enough gold. Buy some now?", Run("show DialogLayer"));
             Assert.Equal(0, Sent("Equip.intensify"));
             // The tip offers the bazaar's gold tab.
             Run("click ok_btn", "wait 2");
@@ -135,11 +136,11 @@ namespace Hunter.Tests
             Run("click ForgeView/Change_Btn#1", "wait 2");
             PackageModel.Instance.ModifyPackage(new PackageChangeVO { delItems = new[] { new PackageInfoVO { userItemId = 1, num = 5 } } });
             Run("click SophisticationView/SophistBtn", "wait 2");
-            Assert.Contains("djbz", Run("show DialogLayer"));
+            Assert.Contains("Not enough refine stones.", Run("show DialogLayer"));
             Assert.Equal(0, Sent("Equip.reforge"));
 
             Run("click ForgeView/Advance_Btn#1", "wait 2", "click ShowUpstarView/UseBtn", "wait 1");
-            Assert.Contains("jjbsbg", Run("show DialogLayer"));
+            Assert.Contains("Not enough advance stones.", Run("show DialogLayer"));
             Assert.Equal(0, Sent("Equip.upStar"));
         }
 
@@ -153,7 +154,7 @@ namespace Hunter.Tests
             Run("click SmeltMartialDetail(Clone)#1", "wait 1", "click SmeltMartialDetail(Clone)#1", "wait 1",
                 "click WeaponListDetail/chooseBtn", "wait 1", "click SmeltMartialDetail(Clone)#2", "wait 1", "click SmeltButton", "wait 1");
             Assert.Equal("6", game.Server.Requests.Single(r => r.Act == "Equip.smelting").Fields["userItemIds"]);
-            Assert.Contains("hdlrlz20", Run("show SmeltView/SmeltResult"));
+            Assert.Contains("Smelt points +20", Run("show SmeltView/SmeltResult"));
             Assert.Contains("\"20\"", Run("show SmeltView/SmeltNumText"));
             Assert.Contains("\"2\"", Run("show SmeltView/Chip_1Text"));
 
@@ -186,7 +187,7 @@ namespace Hunter.Tests
             Run("click ConfirmDialog/Button", "wait 1", "click BazaarView/HeavenTreasureBtn", "wait 2");
             Assert.Equal(7, Run("show DestinyChestView/Grid").Split("ItemIcon").Length - 1);
             Run("click BottomBtn/UseOneBtn", "wait 1");
-            Assert.Contains("not_enough_coin", Run("show DialogLayer"));
+            Assert.Contains("Not enough fate coins.", Run("show DialogLayer"));
             Assert.Equal(0, Sent("DestinyChest.draw"));
         }
     }

@@ -123,7 +123,7 @@ namespace Hunter.Tests
             Assert.Contains("Lv.21 Ivy", Run("show NameGrid"));
             Run("click NameGrid/10004", "wait 1", "click ItemTips/btns/useItem/ok_btn", "wait 2");
             Assert.Equal("10004", game.Server.Requests.Single(r => r.Act == "User.apply").Fields["toId"]);
-            Assert.Contains("hysqcg", Run("show DialogLayer"));
+            Assert.Contains("Friend request sent.", Run("show DialogLayer"));
         }
 
         [Fact]
@@ -131,7 +131,7 @@ namespace Hunter.Tests
         {
             LogIn();
             Run("click Btn_Index", "wait 2", "click CombatUIView/AllRanking", "wait 2");
-            Assert.Contains("colorturntolvAmy", Run("show WorshipView(Clone)/RankListGrid"));
+            Assert.Contains("<color=#FFD700>R1 Lv33</color> Amy", Run("show WorshipView(Clone)/RankListGrid"));
             Run("click WorshipButton#1", "wait 2");
             Assert.Equal("10002", game.Server.Requests.Single(r => r.Act == "Ranking.worShipOpt").Fields["puid"]);
             Assert.Contains("WorshipButton  [Button not interactable]", Run("show RankListGrid/WorshipRankDetail#1"));
