@@ -111,8 +111,8 @@ namespace Hunter.Tests
             // The HUD's luck button shows only after the offline earnings' gift package popped up: its click is made by hand.
             Galletor.Hunter.Model.GiftPackage.GiftPackageModel.Instance.ShowCurrentGiftPackage();
             var card = Run("wait 2", "show NewMonthCardDialog");
-            Assert.Contains("MonthText  [Text \"zi-goumai\"]", card);
-            Assert.Contains("YearText  [Text \"zi_qulingqu\"]", card);
+            Assert.Contains("MonthText  [Text \"Buy\"]", card);
+            Assert.Contains("YearText  [Text \"Claim\"]", card);
             Run("click NewMonthCardDialog/YearBtn", "wait 2");
             Assert.Contains("MonthCardPanel", Run("show Canvas/SceneLayer"));
             Assert.DoesNotContain("The payment was not completed.", Run("show TopMsg"));
