@@ -52,8 +52,8 @@ namespace Hunter.Tests
             Assert.Equal(2, Sent("Sociaty.main"));
             shown += Run("click SocietyInfoPanel/Btn_GoldContribute", "wait 2");
             Assert.Equal("1", game.Server.Requests.Single(r => r.Act == "Sociaty.contribute").Fields["contribution"]);
-            // Another tier from the menu, which shows from the start: the first click hides it, the second fills it.
-            shown += Run("click SocietyInfoPanel/Btn_ChooseGoldContri", "click SocietyInfoPanel/Btn_ChooseGoldContri", "click Grid_ChooseGoldContri/2", "click SocietyInfoPanel/Btn_GoldContribute", "wait 2");
+            // Another tier from the menu.
+            shown += Run("click SocietyInfoPanel/Btn_ChooseGoldContri", "click Grid_ChooseGoldContri/2", "click SocietyInfoPanel/Btn_GoldContribute", "wait 2");
             Assert.Equal("25", game.Server.Requests.Last(r => r.Act == "Sociaty.contribute").Fields["contribution"]);
             Assert.DoesNotContain("exception in the game", shown);
         }
