@@ -271,8 +271,6 @@ public class GodHeadRoomController : BasicSceneController<GodHeadRoomView>
             if (!ret.IsError)
             {
                 SetData(ret.data);
-                if (ret.data.Contains("user"))
-                    UserModel.Instance.SetUserVO(ret.data["user"].GetType<UserVO>());
                 if (ret.data.Contains("packageChange"))
                     PackageModel.Instance.ModifyPackage(ret.data["packageChange"].GetType<PackageChangeVO>());
                 if (ret.data.Contains("award"))

@@ -6,7 +6,6 @@ using Galletor.Hunter.Framework.Net;
 using Galletor.Hunter.Model.Package;
 using Galletor.Hunter.Model.User;
 using Galletor.Hunter.Model.VO.Common;
-using Galletor.Hunter.Model.VO.User;
 using Galletor.Hunter.Util;
 using Galletor.Hunter.View.Attribute;
 
@@ -97,6 +96,7 @@ namespace Galletor.Hunter.Controller.Attribute
             form.AddField("type", View.Type.ToString());
             form.AddField("autoBuy", autoBuy ? 1 : 0);
             form.AddField("diamond", diamond ? 1 : 0);
+            int before = CurrentId();
             HTTP.JsonAct("?act=User.artifactAdvance", form, (GameResponse ret) =>
             {
                 if (ret.IsError)
@@ -108,9 +108,6 @@ namespace Galletor.Hunter.Controller.Attribute
                     PackageModel.Instance.ModifyPackage(ret.data["packageChange"].GetType<PackageChangeVO>());
                 if (ret.data.Contains("advance"))
                     UserModel.Instance.SetArtifactValues(ret.data["advance"]);
-                int before = CurrentId();
-                if (ret.data.Contains("user"))
-                    UserModel.Instance.SetUserVO(ret.data["user"].GetType<UserVO>());
                 if (!IsViewAlive)
                     return;
 

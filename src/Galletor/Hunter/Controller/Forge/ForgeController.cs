@@ -17,7 +17,6 @@ using Galletor.Hunter.Model.Equipment;
 using Galletor.Hunter.Model.Package;
 using Galletor.Hunter.Model.User;
 using Galletor.Hunter.Model.VO.Common;
-using Galletor.Hunter.Model.VO.User;
 using Galletor.Hunter.Util;
 using Galletor.Hunter.View.Forge;
 
@@ -456,8 +455,6 @@ namespace Galletor.Hunter.Controller.Forge
             PackageInfoVO before = mChooseItem;
             HTTP.JsonAct(act, form, (GameResponse ret) =>
             {
-                if (ret.data.Contains("user"))
-                    UserModel.Instance.SetUserVO(ret.data["user"].GetType<UserVO>());
                 if (ret.data.Contains("packageChange"))
                     PackageModel.Instance.ModifyPackage(ret.data["packageChange"].GetType<PackageChangeVO>());
 

@@ -3,6 +3,8 @@ using System.Collections;
 using UnityEngine;
 using Galletor.Hunter.Controller.Common;
 using Galletor.Hunter.Controller.TopMsg;
+using Galletor.Hunter.Model.User;
+using Galletor.Hunter.Model.VO.User;
 
 namespace Galletor.Hunter.Framework.Net
 {
@@ -119,6 +121,14 @@ namespace Galletor.Hunter.Framework.Net
             {
                 Debug.LogWarning(request.Url + " -> empty data");
                 yield break;
+            }
+
+            // A reply that changes the player carries the player's whole record as "user": it is set
+            // before the callback, which redraws from UserModel. Another player's record is not.
+            UserVO user = response.data.Contains("user") ? response.data["user"].GetType<UserVO>() : null;
+            if (user != null && UserModel.Instance._userVO != null && user.uid == UserModel.Instance.Uid)
+            {
+                UserModel.Instance.SetUserVO(user);
             }
 
             if (request.Callback != null)

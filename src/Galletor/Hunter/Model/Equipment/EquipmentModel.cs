@@ -7,7 +7,6 @@ using Galletor.Hunter.Framework.Net;
 using Galletor.Hunter.Model.Attribute;
 using Galletor.Hunter.Model.Package;
 using Galletor.Hunter.Model.User;
-using Galletor.Hunter.Model.VO.User;
 
 namespace Galletor.Hunter.Model.Equipment
 {
@@ -120,8 +119,6 @@ namespace Galletor.Hunter.Model.Equipment
                 UserModel.Instance.SetEquips(ret.data["equip"].GetType<Equips>());
             if (ret.data.Contains("packageChange"))
                 PackageModel.Instance.ModifyPackage(ret.data["packageChange"].GetType<PackageChangeVO>());
-            if (ret.data.Contains("user"))
-                UserModel.Instance.SetUserVO(ret.data["user"].GetType<UserVO>());
         }
     }
 }
