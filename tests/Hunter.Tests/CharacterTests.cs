@@ -47,6 +47,7 @@ namespace Hunter.Tests
 
             Run("click TitleGrid/TitleDetail#3", "wait 1", "click TitleDialog/EquipButton", "wait 2");
             Assert.Equal("1", game.Server.Requests.Single(r => r.Act == "User.changeTitle").Fields["titleId"]);
+            Assert.Contains("TitleButton  [Button]  [Image Newcomer,Newcomer]", Run("show AttributeView/TitleButton"));
         }
 
         [Fact]
@@ -57,6 +58,7 @@ namespace Hunter.Tests
             var mount = game.Server.Requests.Single(r => r.Act == "Skill.mountSkill").Fields;
             Assert.Equal("3001", mount["skillId"]);
             Assert.Equal("11", mount["index"]);
+            Assert.Contains("Image  [Image 3001]", Run("show MartialDetail/BringSkillList/1"));
 
             shown += Run("click BringSkillList/0", "wait 1", "click MartialDetail/martialState/martialUpBtn", "wait 3");
             Assert.Equal("1001", game.Server.Requests.Single(r => r.Act == "Skill.levelUp").Fields["skillId"]);
@@ -70,6 +72,13 @@ namespace Hunter.Tests
 
             shown += Run("click BringSkillList/0", "wait 1", "click MartialDetail/Btn_Exchange", "wait 1", "click MartialDetail/Btn_Unload", "wait 2");
             Assert.Equal("1003", game.Server.Requests.Single(r => r.Act == "Skill.unloadSkill").Fields["skillId"]); // slot 0 holds the skill the bought points raised
+
+            // Slot 0 now holds the other skill; the unloaded one is switched in for it, and unloading it sends that one.
+            shown += Run("click BringSkillList/0", "wait 1", "click MartialDetail/Btn_Exchange", "wait 1", "click NoEquipSkillGrid/MartialItem", "wait 2");
+            Assert.Equal("3001", game.Server.Requests.Last(r => r.Act == "Skill.mountSkill").Fields["switchSkillId"]);
+            Assert.Contains("Level  [Text \"3级\"]", Run("show MartialDetail/BringSkillList/0"));
+            shown += Run("click MartialDetail/Btn_Exchange", "wait 1", "click MartialDetail/Btn_Unload", "wait 2");
+            Assert.Equal("1003", game.Server.Requests.Last(r => r.Act == "Skill.unloadSkill").Fields["skillId"]);
             Assert.DoesNotContain("exception in the game", shown);
         }
 
@@ -108,7 +117,12 @@ namespace Hunter.Tests
         public void ReincarnationAtItsLevelIsSentAndShownAgain()
         {
             StartAtLevel(50);
-            Run("click Btn_Attribut", "wait 2", "click AttributeView/ReincarnationBtn", "wait 2", "click ReincarnBtn", "wait 2", "click AddReincarnBtn", "wait 2");
+            Run("click Btn_Attribut", "wait 2", "click AttributeView/ReincarnationBtn", "wait 2", "click AddReincarnBtn", "wait 2");
+            Assert.Contains("100<color=#F6D000>/1000<", Run("show ReincarnationView/Txt_Progress"));
+            // Reborn: the screen moves on to stage 2, whose level the user has not reached.
+            Run("click ReincarnBtn", "wait 2");
+            Assert.Contains("Power  [Text \"2000\"]", Run("show ReincarnationView/Power"));
+            Assert.Contains("TipsText  [Text \"cgzs\"]", Run("show TipsDialog"));
             Assert.Equal(1, Sent("User.reincarnation"));
             Assert.Equal(2, Sent("User.getReincarnation"));
             Assert.Equal(1, Sent("User.addReincarnation"));
@@ -212,6 +226,7 @@ namespace Hunter.Tests
             shown += Run("click ConfirmDialog/Button", "click AttriBuyItemView/ReduceBtn", "click AttriBuyItemView/ReduceBtn", "click AttriBuyItemView/ReduceBtn", "click AttriBuyItemView/BuyBtn#1", "wait 2");
             var buy = game.Server.Requests.Single(r => r.Act == "Mall.directBuyItem").Fields;
             Assert.Equal("1", buy["num"]);
+            Assert.Contains("Txt_Diamond  [Text \"0\"]", Run("show Canvas/HUDLayer"));
             Assert.DoesNotContain("exception in the game", shown);
         }
 

@@ -39,6 +39,7 @@ namespace Hunter.Tests
             Assert.Equal("3", buy["id"]);
             Assert.Equal("2", buy["num"]);
             Assert.Contains("Bought.", Run("show DialogLayer"));
+            Assert.Contains("Txt_Diamond  [Text \"20\"]", Run("show Canvas/HUDLayer"));
             Assert.Equal(5 + 1, PackageModel.Instance.GetItemNumById(100, true)); // the bag's 5 and the one of the reply
         }
 
@@ -81,6 +82,7 @@ namespace Hunter.Tests
 
             Run("click BuyGoldBtn#1", "wait 2", "click BuyGoldView/BuyGoldBtn", "wait 2");
             Assert.Equal(1, Sent("HandGold.main"));
+            Assert.Contains("Txt_Coin  [Text \"2000\"]", Run("show Canvas/HUDLayer"));
             Assert.Equal(2, Sent("HandGold.getInfo"));
         }
 

@@ -53,9 +53,10 @@ namespace Hunter.Tests
             RestartOn(replies);
         }
 
-        /// <summary>The changes that put the stand-in's user at level lv.</summary>
+        /// <summary>The changes that put the stand-in's user at level lv, in every reply that carries the user.</summary>
         protected static (string file, string from, string to)[] UserAtLevel(int lv) =>
-            new[] { "acts/User.main.json", "acts/User.showUserInfo.json" }.Select(f => (f, "\"lv\": 1,", "\"lv\": " + lv + ",")).ToArray();
+            Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "acts"), "*.json").Where(f => File.ReadAllText(f).Contains("\"name\": \"{{name}}\", \"lv\": 1,"))
+                .Select(f => ("acts/" + Path.GetFileName(f), "\"lv\": 1,", "\"lv\": " + lv + ",")).ToArray();
 
         /// <summary>Restarts the game against the replies in that folder.</summary>
         protected void RestartOn(string replies)
