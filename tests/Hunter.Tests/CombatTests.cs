@@ -187,9 +187,11 @@ namespace Hunter.Tests
             Assert.Contains("Btn_Answer2  [Button disabled]  [Image 按钮-1]", Run("show QuestionsView"));
         }
         [Fact]
-        public void VipDropsAndAbattoirRanksAreListed()
+        public void VipDropsAndAbattoirRanksAreListedAndAMatchNotFoundWaitsAndTheTeamActsAreSent()
         {
-            StartAt(new[] { "click Btn_Adventure", "wait 2", "click SBar/VipSence", "wait 2", "click VipSenceItem/ViewDropBtn#1", "wait 1" });
+            StartAt(new[] { "click Btn_Adventure", "wait 2", "click SBar/VipSence", "wait 2", "click VipSenceItem/ViewDropBtn#1", "wait 1" },
+                ("acts/Abattoir.startMatch.json", "\"fightId\": \"f_1\", \"isContinue\": false", ""),
+                ("acts/Abattoir.main.json", "\"rank\": 3}]", "\"rank\": 3}, {\"uid\": 10002, \"name\": \"Ann\", \"lv\": 32, \"viplv\": 1, \"fightVal\": 1500, \"score\": 300, \"rank\": 1}]"));
             Assert.Contains("name  [Text \"Gold pouch\"]", Run("show VipSenceDropDlg/ItemGrid"));
 
             Run("click SBar/Abattoir", "wait 2", "click AbattoirView/Btn_ScoreRank", "wait 1");
@@ -197,6 +199,19 @@ namespace Hunter.Tests
             Assert.Contains("NameText  [Text \"<color=#FF7800>Ann</color>\"]", ranks);
             Assert.Contains("NameText  [Text \"<color=#57F10B>Bob</color>\"]", ranks);
             Assert.Equal("20", game.Server.Requests.Last(r => r.Act == "Abattoir.getRankList").Fields["end"]);
+
+            var shown = Run("click AbattoirView/Btn_StartBattle", "wait 2");
+            Assert.Contains("TipsText  [Text \"Tip: the match waits for a team of the same strength.\"]", Run("show AbattoirMatchDialog"));
+            shown += Run("click AbattoirMatchDialog/CancelBtn", "wait 1", "click MemberGrid/MemberDetail2/Btn_Kick", "wait 1", "click MemberGrid/MemberDetail2/Btn_InviteSociety", "wait 1");
+            Assert.Equal(1, Sent("Abattoir.cancelMatch"));
+            Assert.Equal("10002", game.Server.Requests.Single(r => r.Act == "Abattoir.kick").Fields["toId"]);
+            Assert.Equal("0", game.Server.Requests.Single(r => r.Act == "Abattoir.teamCall").Fields["type"]);
+            shown += Run("click AbattoirView/Btn_ExitTeam", "wait 1", "click AbattoirView/Btn_CreateTeam", "wait 1");
+            Assert.Contains("Txt_Name  [Text \"Cid\"]", Run("show AbattoirView/TeamListGrid"));
+            shown += Run("click TeamListGrid/SenceCopyTeamItem#1", "wait 2");
+            Assert.Equal("78", game.Server.Requests.Single(r => r.Act == "Abattoir.join").Fields["teamId"]);
+            Assert.Contains("NameText  [Text \"Ann\"]", Run("show AbattoirView/MemberGrid/MemberDetail1"));
+            Assert.DoesNotContain("exception in the game", shown);
         }
         [Fact]
         public void AFoundAbattoirMatchShowsBothTeamsThenPlaysTheirFight()

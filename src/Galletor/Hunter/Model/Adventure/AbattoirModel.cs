@@ -181,7 +181,7 @@ namespace Galletor.Hunter.Model.Adventure
             HTTP.JsonAct("?act=Abattoir.startMatch", null, (ret) =>
             {
                 _hasMatch = false;
-                if (ret.data != null && ret.data["fightId"] != null)
+                if (ret.data != null && ret.data.ContainsKey("fightId"))
                 {
                     bool isContinue = ret.data["isContinue"] != null && (bool)ret.data["isContinue"];
                     _fightQueue.Enqueue(new SenceCopyModel.FightIdEntity((string)ret.data["fightId"], isContinue));
