@@ -135,6 +135,7 @@ public class GodHeadRoomController : BasicSceneController<GodHeadRoomView>
         if (!mIsShow)
             return;
         mModel.EndBattle();
+        Map.Instance.RemoveUnit(mModel.mBossUnit, 0f);
         StartBattle();
         EventManager.Instance.TriggerEvent(EventKey.OnGodHeadRoomGodHeadChangeEvent);
     }
@@ -160,7 +161,6 @@ public class GodHeadRoomController : BasicSceneController<GodHeadRoomView>
     {
         if (mIsShow && RoomVO != null)
             mModel.UpdateGodHeadUnit();
-        EventManager.Instance.TriggerEvent(EventKey.OnGodHeadRoomGodHeadChangeEvent);
     }
 
     /// <summary>
@@ -207,7 +207,13 @@ public class GodHeadRoomController : BasicSceneController<GodHeadRoomView>
         WWWForm form = new WWWForm();
         form.AddField("roomId", (int)mCurrentRoomID);
         form.AddField("ini_id", ini_id);
-        Request("?act=GodheadRoom.addGodhead", form, callback);
+        Request("?act=GodheadRoom.addGodhead", form, (ret, msg) =>
+        {
+            if (callback != null)
+                callback(ret, msg);
+            if (ret)
+                EventManager.Instance.TriggerEvent(EventKey.OnGodHeadRoomGodHeadChangeEvent, ini_id);
+        });
     }
 
     public void RequestRemoveGodHead(int ini_id, RoomID roomID, Action<bool, string> callback)
@@ -215,7 +221,13 @@ public class GodHeadRoomController : BasicSceneController<GodHeadRoomView>
         WWWForm form = new WWWForm();
         form.AddField("roomId", (int)roomID);
         form.AddField("ini_id", ini_id);
-        Request("?act=GodheadRoom.removeGodhead", form, callback);
+        Request("?act=GodheadRoom.removeGodhead", form, (ret, msg) =>
+        {
+            if (callback != null)
+                callback(ret, msg);
+            if (ret)
+                EventManager.Instance.TriggerEvent(EventKey.OnGodHeadRoomGodHeadChangeEvent, ini_id);
+        });
     }
 
     /// <summary>

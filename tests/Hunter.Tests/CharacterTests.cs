@@ -18,6 +18,7 @@ namespace Hunter.Tests
         [Fact]
         public void AttributeScreenPutsTheBagsSwordOnAndTakesItOff()
         {
+            RestartWith(("acts/Bag.main.json", "\"items\": [", "\"items\": [{\"userItemId\": 11, \"itemId\": 1002, \"num\": 1, \"level\": 0, \"star\": 0, \"et\": 0, \"gem\": [0, 0], \"reforge\": 0},"));
             LogIn();
             var shown = Run("click Btn_Attribut", "wait 2", "click AttributeView/weapon", "wait 2");
             Assert.Contains("Txt_Name  [Text \"Iron sword\"]", Run("show EquipmentDialog"));
@@ -29,6 +30,12 @@ namespace Hunter.Tests
 
             shown += Run("click AttributeView/weapon", "wait 2", "click WeaponTips/btns/AttrUser/disboard_Btn", "wait 2");
             Assert.Equal(1, Sent("Equip.unloadEquip"));
+            Assert.Contains("Add  [Image -]", Run("show AttributeView/weapon"));
+
+            // A helmet goes in the helmet slot.
+            shown += Run("click AttributeView/helmet", "wait 2", "click Tf_Grid/EquipmentDialogItem/Btn_Select#1", "wait 2");
+            Assert.Equal("helmet", game.Server.Requests.Last(r => r.Act == "Equip.fitEquip").Fields["type"]);
+            Assert.Contains("Item  [Image 1002]", Run("show AttributeView/helmet"));
             Assert.Contains("Add  [Image -]", Run("show AttributeView/weapon"));
             Assert.DoesNotContain("exception in the game", shown);
         }
@@ -163,8 +170,20 @@ namespace Hunter.Tests
             // An hour at most (godhead_maxtime) of 100 damage a second, one award for 100 damage.
             shown += Run("click GodHeadRoomView/GetAward", "wait 2");
             Assert.Contains("OldGetAward  [Text \"经验x3600\\n\"]", Run("show GodHeadRoomAwardDialog"));
+            shown += Run("click GodHeadRoomAwardDialog/BtnGetAward", "wait 2");
+            Assert.Equal("3600", game.Server.Requests.Single(r => r.Act == "GodheadRoom.getAward").Fields["award"]);
+            Assert.DoesNotContain("GodHeadRoomAwardDialog", Run("show Canvas/DialogLayer"));
             Run("click GodHeadRoomView/ChangeGodHead", "wait 2");
             Assert.Contains("Txt_Name  [Text \"<color=#00ff00>Dawn</color>\"]", Run("show GodHeadRoomDialog"));
+            // Dawn leaves the gold room and goes into the exp room; each room has its boss once.
+            shown += Run("click GodHeadRoomDialogItem/Btn_Remove", "wait 2");
+            Assert.Contains("Txt_Room  [Text \"无\"]", Run("show GodHeadRoomDialog"));
+            shown += Run("click GodHeadRoomDialog/Btn_Close#1", "wait 1", "click GodHeadRoomView/ExpButton", "wait 3",
+                "click GodHeadRoomView/ChangeGodHead", "wait 2", "click GodHeadRoomDialogItem/Btn_Select", "wait 2");
+            Assert.Equal("1", game.Server.Requests.Single(r => r.Act == "GodheadRoom.addGodhead").Fields["roomId"]);
+            Assert.Contains("Txt_Room  [Text \"roomName1\"]", Run("show GodHeadRoomDialog"));
+            shown += Run("click GodHeadRoomDialog/Btn_Close#1", "wait 1", "click GodHeadRoomView/MaterialButton", "wait 3");
+            Assert.Contains("HpText  [Text \"不死之身\"]", Run("show Canvas - CombatHud/BossHpBar"));
             Assert.DoesNotContain("exception in the game", shown);
         }
         [Fact]
@@ -186,6 +205,10 @@ namespace Hunter.Tests
             Assert.Contains("txt_content  [Text \"change succ\"]", Run("show ConfirmDialog"));
             shown += Run("click ConfirmDialog/Button", "click SB_TopBar/eternal", "wait 2");
             Assert.Contains("Img_ArtifactName  [Text \"name_2001\"]", Run("show AttributeView/Img_ArtifactName"));
+            shown += Run("click AttributeView/Btn_Advance", "wait 2", "click ArtifactView/Btn_Advance", "wait 2");
+            Assert.Equal("eternal", game.Server.Requests.Single(r => r.Act == "User.artifactAdvance").Fields["type"]);
+            Assert.Contains("(10/100)", Run("show ArtifactView/Txt_Progress"));
+            shown += Run("click ArtifactView/Btn_Return", "wait 2");
             shown += Run("click SB_TopBar/mount", "wait 2");
             Assert.Contains("Img_ArtifactName  [Text \"name_3001\"]", Run("show AttributeView/Img_ArtifactName"));
             Assert.DoesNotContain("exception in the game", shown);
@@ -212,6 +235,11 @@ namespace Hunter.Tests
             shown += Run("click ConfirmDialog/Button", "click AttriBuyItemView/ReduceBtn", "click AttriBuyItemView/ReduceBtn", "click AttriBuyItemView/ReduceBtn", "click AttriBuyItemView/BuyBtn#1", "wait 2");
             var buy = game.Server.Requests.Single(r => r.Act == "Mall.directBuyItem").Fields;
             Assert.Equal("1", buy["num"]);
+            // The bought potion is a stack of its own: 3 are lacking now.
+            shown += Run("click GodHeadView/Btn_StarUp", "wait 2");
+            Assert.Contains("ItemBuyPriceText  [Text \"300\"]", Run("show AttriBuyItemView"));
+            // The starred god head's row reads its star-up stone.
+            shown += Run("click GodHeadView/Btn_Return", "wait 2");
             Assert.DoesNotContain("exception in the game", shown);
         }
 

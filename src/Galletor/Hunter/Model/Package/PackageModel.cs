@@ -103,8 +103,8 @@ namespace Galletor.Hunter.Model.Package
         #region 查询
 
         /// <summary>
-        /// How many of itemId the bag holds: the count of its first stack, or with all of every
-        /// stack added up (an item splits into stacks of at most max_lapnum).
+        /// How many of itemId the bag holds: every stack added up (an item splits into stacks of
+        /// at most max_lapnum), with all or without.
         /// </summary>
         public long GetItemNumById(int itemId, bool all = false)
         {
@@ -113,8 +113,6 @@ namespace Galletor.Hunter.Model.Package
             {
                 if (item.itemId != itemId)
                     continue;
-                if (!all)
-                    return item.num;
                 num += item.num;
             }
             return num;
