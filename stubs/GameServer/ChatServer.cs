@@ -192,7 +192,7 @@ namespace GameServer
         private void relay(string channel, int type, string fromId, string fromName, string content)
         {
             byte[] body = new WireWriter().Int(type).String(fromId).String(fromName)
-                .String(string.Empty).String(content).ToArray();
+                .String(channel).String(content).ToArray();
             List<Session> members;
             lock (mLock)
             {

@@ -155,6 +155,15 @@ namespace Hunter.Tests
             Assert.Contains("LeaderboardView", Run("show Canvas/SceneLayer"));
             Run("click SBar/TotalListBtn", "wait 2");
             Assert.Equal("0", game.Server.Requests.Single(r => r.Act == "Arena.rankList").Fields["page"]);
+            shown += Run("click SBar/RewardBtn", "wait 2");
+            var rewards = Run("show LeaderboardView/Tf_RewardList");
+            Assert.Contains("第4~5名", rewards);
+            Assert.Contains("第2001~5000名", rewards);
+            // The arena shop's goods at full price have no discount badge.
+            shown += Run("click LeaderboardView/ExchangeBtn", "wait 2");
+            var goods = Run("show ShopPanel/SpecialItemMask");
+            Assert.Contains("Gold pouch", goods);
+            Assert.DoesNotContain("/10 price", goods);
             Assert.DoesNotContain("exception in the game", shown);
         }
 
@@ -201,7 +210,7 @@ namespace Hunter.Tests
         [Fact]
         public void ChannelLinesReachTheChatViewAndAWhisperOnlyTheNamedUser()
         {
-            LogIn();
+            StartWithUser("Hunters");
             Run("click Btn_Index", "wait 2", "click CombatUIView/ChatBtn", "wait 2");
             var dan = Peer.Start("20002", "Dan");
             var eve = Peer.Start("20003", "Eve");
@@ -221,6 +230,13 @@ namespace Hunter.Tests
             Run("click Go_PrivateList/1", "wait 1");
             Assert.Contains("only for Bob", Run("show MainInterFaceView"));
             Assert.DoesNotContain(eve.Heard, l => l.Contains("only for Bob"));
+
+            // A line of the guild's channel shows on the league tab, not on the world one.
+            dan.Join("league_7");
+            Run("click MainInterFaceView/Btn_League", "wait 2");
+            dan.Say("league_7", "guild meets at dusk");
+            Assert.Contains("guild meets at dusk", Run("wait 2", "show MainInterFaceView"));
+            Assert.DoesNotContain("guild meets at dusk", Run("click MainInterFaceView/Btn_World", "wait 1", "show MainInterFaceView"));
         }
     }
 }
