@@ -90,7 +90,7 @@ namespace UnityEngine
             // One line a thing the prefab has, made in the file's order: "child/path" a child; "child/path = Component"
             // that child carries that component; "child/path/Component.field = value" a serialized value,
             // set before its Awake (for an object or an array, what is at the path(s) it names, by commas), or at
-            // once for the engine's own (GameObject.active, RectTransform.anchoredPosition = x, y);
+            // once for what is no MonoBehaviour (GameObject.active, RectTransform.anchoredPosition = x, y);
             // "button/path: method" (below) the button's click sends that method up to the view.
             var lines = File.ReadAllLines(prefabFile).Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")).ToArray();
             foreach (var line in lines.Where(l => !l.Contains(':')))
@@ -102,8 +102,9 @@ namespace UnityEngine
                 {
                     var at = slash > 0 ? go.transform.Find(path.Substring(0, slash)).gameObject : go;
                     var field = path.Substring(slash + 1).Split('.');
-                    if (EngineHost.GameType(field[0]) != null) at.prefabValues[path.Substring(slash + 1)] = line.Split('=')[1].Trim();
-                    else SetValue(field[0] == "GameObject" ? at : (object)at.GetComponent(ComponentType(field[0])), field[1], line.Split('=')[1].Trim());
+                    var type = field[0] == "GameObject" ? null : ComponentType(field[0]);
+                    if (typeof(MonoBehaviour).IsAssignableFrom(type)) at.prefabValues[path.Substring(slash + 1)] = line.Split('=')[1].Trim();
+                    else SetValue(type == null ? at : (object)at.GetComponent(type), field[1], line.Split('=')[1].Trim());
                 }
                 else go.transform.Find(path).gameObject.AddComponent(ComponentType(line.Split('=')[1].Trim()));
             }
