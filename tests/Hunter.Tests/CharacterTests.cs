@@ -129,7 +129,7 @@ namespace Hunter.Tests
             // Reborn: the screen moves on to stage 2, whose level the user has not reached.
             Run("click ReincarnBtn", "wait 2");
             Assert.Contains("Power  [Text \"2000\"]", Run("show ReincarnationView/Power"));
-            Assert.Contains("TipsText  [Text \"cgzs\"]", Run("show TipsDialog"));
+            Assert.Contains("TipsText  [Text \"Rebirth 1 done!", Run("show TipsDialog"));
             Assert.Equal(1, Sent("User.reincarnation"));
             Assert.Equal(2, Sent("User.getReincarnation"));
             Assert.Equal(1, Sent("User.addReincarnation"));
@@ -202,7 +202,7 @@ namespace Hunter.Tests
             shown += Run("click GodHeadRoomDialog/Btn_Close#1", "wait 1", "click GodHeadRoomView/ExpButton", "wait 3",
                 "click GodHeadRoomView/ChangeGodHead", "wait 2", "click GodHeadRoomDialogItem/Btn_Select", "wait 2");
             Assert.Equal("1", game.Server.Requests.Single(r => r.Act == "GodheadRoom.addGodhead").Fields["roomId"]);
-            Assert.Contains("Txt_Room  [Text \"roomName1\"]", Run("show GodHeadRoomDialog"));
+            Assert.Contains("Txt_Room  [Text \"Exp room\"]", Run("show GodHeadRoomDialog"));
             shown += Run("click GodHeadRoomDialog/Btn_Close#1", "wait 1", "click GodHeadRoomView/MaterialButton", "wait 3");
             Assert.Contains("HpText  [Text \"不死之身\"]", Run("show Canvas - CombatHud/BossHpBar"));
             Assert.DoesNotContain("exception in the game", shown);
