@@ -207,7 +207,13 @@ namespace Hunter.Tests
 
             var shown = Run("click AbattoirView/Btn_StartBattle", "wait 2");
             Assert.Contains("TipsText  [Text \"Tip: the match waits for a team of the same strength.\"]", Run("show AbattoirMatchDialog"));
-            shown += Run("click AbattoirMatchDialog/CancelBtn", "wait 1", "click MemberGrid/MemberDetail2/Btn_Kick", "wait 1", "click MemberGrid/MemberDetail2/Btn_InviteSociety", "wait 1");
+            shown += Run("click AbattoirMatchDialog/CancelBtn", "wait 1", "click AbattoirView/MemberGrid/MemberDetail2/HasMember/KickBtn", "wait 1");
+            // The emptied slot offers the invites, and nothing of the kicked member.
+            var slot = Run("show AbattoirView/MemberGrid/MemberDetail2");
+            Assert.Contains("Btn_InviteSociety  [Button]", slot);
+            Assert.DoesNotContain("Ann", slot);
+            Assert.DoesNotContain("KickBtn", slot);
+            shown += Run("click AbattoirView/MemberGrid/MemberDetail2/AddMember/Btn_InviteSociety", "wait 1");
             Assert.Equal(1, Sent("Abattoir.cancelMatch"));
             Assert.Equal("10002", game.Server.Requests.Single(r => r.Act == "Abattoir.kick").Fields["toId"]);
             Assert.Equal("0", game.Server.Requests.Single(r => r.Act == "Abattoir.teamCall").Fields["type"]);
