@@ -78,12 +78,14 @@ namespace Hunter.Tests
             Assert.DoesNotContain("SocietyListDialog", Run("show Canvas/DialogLayer"));
             Run("type SearchInput Wol", "click SocietyView/Btn_Search", "wait 2");
             Assert.Contains("[Wolves]", Run("show SearchGridList"));
+            // Each row shows the one button of its guild: apply (by approval), applied, join (open).
+            string Buttons() => string.Join(", ", Run("show SearchGridList").Split("  SocietyListDetail\n").Skip(1)
+                .Select(row => string.Join("+", new[] { "ApplyBtn  [Button]", "HasApplyBtn", "AddBtn  [Button]" }.Where(row.Contains))));
+            Assert.Equal("ApplyBtn  [Button], HasApplyBtn, AddBtn  [Button]", Buttons());
             Run("click SocietyListDetail/ApplyBtn", "wait 1", "click ItemTips/btns/useItem/ok_btn", "wait 2");
             Assert.Equal("8", game.Server.Requests.Single(r => r.Act == "Sociaty.apply").Fields["sociatyId"]);
             // Applied: the row shows so and offers no second application.
-            var row = Run("show SearchGridList/SocietyListDetail");
-            Assert.Contains("HasApplyBtn", row);
-            Assert.DoesNotContain("ApplyBtn  [Button]", row);
+            Assert.Equal("HasApplyBtn, HasApplyBtn, AddBtn  [Button]", Buttons());
         }
 
         [Fact]
