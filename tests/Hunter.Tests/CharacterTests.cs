@@ -37,6 +37,9 @@ namespace Hunter.Tests
             Assert.Equal("helmet", game.Server.Requests.Last(r => r.Act == "Equip.fitEquip").Fields["type"]);
             Assert.Contains("Item  [Image 1002]", Run("show AttributeView/helmet"));
             Assert.Contains("Add  [Image -]", Run("show AttributeView/weapon"));
+            Assert.Contains("Quality bonus", Run("click AttributeView/AdditionQualityBtn", "wait 1", "show AttriAdditionDialog"));
+            Run("click AttriAdditionDialog/BackMask", "wait 1");
+            Assert.DoesNotContain("AttriAdditionDialog", Run("show Canvas/DialogLayer"));
             Assert.DoesNotContain("exception in the game", shown);
         }
 

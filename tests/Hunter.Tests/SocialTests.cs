@@ -98,7 +98,10 @@ namespace Hunter.Tests
             Run("click Btn_Society", "wait 2");
             shown = Run("click SocietyView/Btn_Manor", "wait 2", "click ScrollGO/SocietyManorItem/MapBtn#1", "wait 2");
             Assert.Contains("Lv4 Amy", Run("show SocietyManorPanel/TeamListGO"));
-            shown += Run("click JoinBtn", "wait 2", "click CreateTeamBtn", "wait 1", "click AbattoirTeamCreateDialog/Btn_Create", "wait 2");
+            shown += Run("click JoinBtn", "wait 2", "click CreateTeamBtn", "wait 1", "click AbattoirTeamCreateDialog/BackMask", "wait 1");
+            Assert.DoesNotContain("AbattoirTeamCreateDialog", Run("show Canvas/DialogLayer"));
+            shown += Run("click CreateTeamBtn", "wait 1", "click AbattoirTeamCreateDialog/Btn_Create", "wait 2");
+            Assert.Equal(1, Sent("GulidFight.createTeam"));
             Assert.Equal("502", game.Server.Requests.Single(r => r.Act == "GulidFight.join").Fields["teamId"]);
             var team = Run("show SocietyManorPanel/MyTeamGO");
             Assert.Contains("\"Amy\"", team);
@@ -190,6 +193,8 @@ namespace Hunter.Tests
             Run("click OnGetBtn", "wait 2");
             Assert.Contains("MailNum  [Text \"0\"]", Run("show MailView"));
             Assert.Equal(1, Sent("Mail.getAllAward"));
+            Run("click MailView/BackMask", "wait 1");
+            Assert.DoesNotContain("MailView", Run("show Canvas/DialogLayer"));
         }
 
         /// <summary>Another user's chat client, T2PChat's own, on the stand-in's chat part.</summary>
