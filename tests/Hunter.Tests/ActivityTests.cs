@@ -76,8 +76,9 @@ namespace Hunter.Tests
         {
             LogIn();
             Run("click Btn_Activity", "wait 2", "click TabGrid/AtriReward", "wait 2");
+            Assert.Contains("\"Old soul rewards\"", Run("show PanelRoot/AtriReward/TitleText"));
             var list = Run("show AtriReward/Grid");
-            Assert.Contains("NameImg  [Text \"name_1\"]", list);
+            Assert.Contains("NameImg  [Text \"Old soul\"]", list);
             Assert.Contains("\"Not yet\"", list);
             Run("click AdvanDayDetail/AwardBtn#1", "wait 2");
             Assert.Equal("sid=1", Last("ArtifactReward.getAward").Fields);
@@ -88,7 +89,9 @@ namespace Hunter.Tests
             Assert.Contains("Raise your soul to level 1.", Run("show ArtifactReturn/RuleText"));
             Run("click ArtifactReturnDetail/AwardBtn#1", "wait 2", "click GetItemDialog/OKBtn");
             Assert.Equal("type=1", Last("User.getArtifactLvAward").Fields);
-            Assert.Contains("\"Claimed\"", Run("show ArtifactReturn/Grid"));
+            var returns = Run("show ArtifactReturn/Grid");
+            Assert.Contains("\"Claimed\"", returns);
+            Assert.Contains("AdvanceText  [Text \"Old soul Reach\"]", returns);
         }
 
         [Fact]

@@ -33,7 +33,9 @@ namespace Hunter.Tests
             Assert.Contains("Add  [Image -]", Run("show AttributeView/weapon"));
 
             // A helmet goes in the helmet slot.
-            shown += Run("click AttributeView/helmet", "wait 2", "click Tf_Grid/EquipmentDialogItem/Btn_Select#1", "wait 2");
+            shown += Run("click AttributeView/helmet", "wait 2");
+            Assert.Contains("Txt_TopName  [Text \"Helmet\"]", Run("show EquipmentDialog"));
+            shown += Run("click Tf_Grid/EquipmentDialogItem/Btn_Select#1", "wait 2");
             Assert.Equal("helmet", game.Server.Requests.Last(r => r.Act == "Equip.fitEquip").Fields["type"]);
             Assert.Contains("Item  [Image 1002]", Run("show AttributeView/helmet"));
             Assert.Contains("Add  [Image -]", Run("show AttributeView/weapon"));
@@ -225,13 +227,13 @@ namespace Hunter.Tests
             Assert.Equal("2", change["value"]);
             Assert.Contains("txt_content  [Text \"Switched.\"]", Run("show ConfirmDialog"));
             shown += Run("click ConfirmDialog/Button", "click SB_TopBar/eternal", "wait 2");
-            Assert.Contains("Img_ArtifactName  [Text \"name_2001\"]", Run("show AttributeView/Img_ArtifactName"));
+            Assert.Contains("Img_ArtifactName  [Text \"Dawn wings\"]", Run("show AttributeView/Img_ArtifactName"));
             shown += Run("click AttributeView/Btn_Advance", "wait 2", "click ArtifactView/Btn_Advance", "wait 2");
             Assert.Equal("eternal", game.Server.Requests.Single(r => r.Act == "User.artifactAdvance").Fields["type"]);
             Assert.Contains("(10/100)", Run("show ArtifactView/Txt_Progress"));
             shown += Run("click ArtifactView/Btn_Return", "wait 2");
             shown += Run("click SB_TopBar/mount", "wait 2");
-            Assert.Contains("Img_ArtifactName  [Text \"name_3001\"]", Run("show AttributeView/Img_ArtifactName"));
+            Assert.Contains("Img_ArtifactName  [Text \"Ember panther\"]", Run("show AttributeView/Img_ArtifactName"));
             Assert.DoesNotContain("exception in the game", shown);
         }
 

@@ -93,6 +93,7 @@ namespace Hunter.Tests
             var packs = Run("click Btn_Recharge", "wait 2", "show RechargeView/Grid");
             Assert.Contains("60 diamonds", packs);
             Assert.Contains("300 diamonds", packs);
+            Assert.Contains("A handful of diamonds (double on first top-up)", packs);
             int requests = game.Server.Requests.Count;
 
             Run("click RechargeDetail#1", "wait 0.5");

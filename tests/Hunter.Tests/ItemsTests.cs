@@ -44,6 +44,7 @@ namespace Hunter.Tests
             var tips = Run("show PropsView/WeaponTips");
             Assert.Contains("\"Iron sword\"", tips);
             Assert.Contains("\"+2\"", tips);
+            Assert.DoesNotContain("no_inset", tips);
             Run("click 100#1", "wait 1");
             Assert.Contains("\"Small exp potion\"", Run("show PropsView/ItemTips"));
         }

@@ -97,11 +97,12 @@ namespace Hunter.Tests
 
             Run("click Btn_Society", "wait 2");
             shown = Run("click SocietyView/Btn_Manor", "wait 2", "click ScrollGO/SocietyManorItem/MapBtn#1", "wait 2");
-            Assert.Contains("Lv4 Amy", Run("show SocietyManorPanel/TeamListGO"));
+            Assert.Contains("Vice leader Amy", Run("show SocietyManorPanel/TeamListGO"));
             shown += Run("click JoinBtn", "wait 2", "click CreateTeamBtn", "wait 1", "click AbattoirTeamCreateDialog/Btn_Create", "wait 2");
             Assert.Equal("502", game.Server.Requests.Single(r => r.Act == "GulidFight.join").Fields["teamId"]);
             var team = Run("show SocietyManorPanel/MyTeamGO");
             Assert.Contains("\"Amy\"", team);
+            Assert.Contains("OfficeText  [Text \"Leader\"]", team);
             shown += Run("click KickBtn", "wait 2");
             Assert.Equal("10002", game.Server.Requests.Single(r => r.Act == "GulidFight.kick").Fields["toId"]);
             Assert.DoesNotContain("\"Amy\"", Run("show SocietyManorPanel/MyTeamGO"));
@@ -142,6 +143,8 @@ namespace Hunter.Tests
             Run("click WorshipButton#1", "wait 2");
             Assert.Equal("10002", game.Server.Requests.Single(r => r.Act == "Ranking.worShipOpt").Fields["puid"]);
             Assert.Contains("WorshipButton  [Button not interactable]", Run("show RankListGrid/WorshipRankDetail#1"));
+            Run("click WorshipButton#2", "wait 2");
+            Assert.Contains("Worships today: <color=#57F10B>2</color>/10", Run("show WorshipView(Clone)/LastWorshipTimeText"));
             foreach (var tab in new[] { "BattleNumBtn", "LikewiseBtn", "EternalBtn", "MountBtn", "GodHoodBtn" })
                 Run("click WorshipView(Clone)/" + tab, "wait 2");
             Assert.Equal(new[] { "lv", "fight", "likewise", "eternal", "mount", "godhead" },
