@@ -76,6 +76,8 @@ namespace Hunter.Tests
             Assert.Equal(0, Sent("User.buySpoints"));
             shown += Run("click AffirmDialog/ItemTips/btns/useItem/ok_btn", "wait 2");
             Assert.Equal("1002", game.Server.Requests.Single(r => r.Act == "User.buySpoints").Fields["skillId"]);
+            Assert.Contains("LastPointText  [Text \"0 (", Run("show MartialDetail/LastPointText"));
+            Assert.Contains("Txt_Diamond  [Text \"80\"]", Run("show Canvas/HUDLayer"));
 
             shown += Run("click BringSkillList/0", "wait 1", "click MartialDetail/Btn_Exchange", "wait 1", "click MartialDetail/Btn_Unload", "wait 2");
             Assert.Equal("1003", game.Server.Requests.Single(r => r.Act == "Skill.unloadSkill").Fields["skillId"]); // slot 0 holds the skill the bought points raised
@@ -246,6 +248,8 @@ namespace Hunter.Tests
             shown += Run("click ConfirmDialog/Button", "click AttributeView/StarLevelUpButton", "wait 2", "click GodHeadView/Btn_StarUp", "wait 2");
             Assert.Equal(1, Sent("Godhead.starLevelUp"));
             Assert.Contains("Star0  [Image icon_star]", Run("show GodHeadView/GO_StarList"));
+            Assert.Contains("5/9", Run("show GodHeadView/Txt_Consume"));
+            Assert.Contains("0/200", Run("show GodHeadView/Txt_Progress"));
             // The second star wants 9 potions, the bag holds 5: 4 are offered at 100 diamonds, the player has 100.
             shown += Run("click GodHeadView/Btn_StarUp", "wait 2");
             Assert.Equal(1, Sent("Godhead.starLevelUp"));
