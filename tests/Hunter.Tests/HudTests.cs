@@ -12,7 +12,9 @@ namespace Hunter.Tests
         [Fact]
         public void MainScreenShowsTheUserOfTheReply()
         {
-            RestartWith(("acts/User.showUserInfo.json", "\"gold\": 1000", "\"gold\": 4321"), ("acts/User.showUserInfo.json", "\"diamond\": 100", "\"diamond\": 88"));
+            // At Lv15 the mount (3001) opens, and the bag holds its material; 7 stacks fill the bag's 6 slots.
+            RestartWith(UserAtLevel(15).Concat(new[] { ("acts/User.showUserInfo.json", "\"gold\": 1000", "\"gold\": 4321"), ("acts/User.showUserInfo.json", "\"diamond\": 100", "\"diamond\": 88"),
+                ("acts/Bag.main.json", "\"slot\": 36", "\"slot\": 6") }).ToArray());
             LogIn();
             var hud = Run("show Canvas/HUDLayer");
             Assert.Contains("Txt_PlayerName  [Text \"Bob\"]", hud);
@@ -22,6 +24,8 @@ namespace Hunter.Tests
             foreach (var button in new[] { "GO_Gift", "FirstRechargeBtn", "SpecialBtn", "LuckBtn", "TurnTableBtn", "GodheadRoomBtn", "RedBagButton", "Btn_MonthCard" })
                 Assert.DoesNotContain(button + "  [Button]", hud);
             Assert.Contains("Btn_Index  [Button]\n      newIcon", hud);
+            Assert.Contains("Btn_Package  [Button]\n      newIcon", hud);
+            Assert.Contains("Btn_Attribut  [Button]\n      newIcon", hud);
         }
 
         [Fact]

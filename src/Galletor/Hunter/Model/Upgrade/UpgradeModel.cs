@@ -69,9 +69,12 @@ namespace Galletor.Hunter.Model.Upgrade
                 Singleton<UserModel>.Instance.RequestUserInfo();
                 Singleton<PackageModel>.Instance.GetBag();
                 Singleton<GiftPackage.GiftPackageModel>.Instance.Init();
-                // The combat screen's buttons and the leaderboard's badge check are set on each entry to the game.
+                // The combat screen's buttons and the badge checks are set on each entry to the game.
                 Controller.Leaderboard.LeaderboardController.Instance.Init();
                 Controller.Adventure.AdventureController.Instance.Init();
+                Controller.Package.PackageController.Instance.Init();
+                Controller.Attribute.AttributeController.Instance.Init();
+                View.Task.TaskController.Instance.Init();
                 ShowIconTipsController.Instance.Init();
                 Controller.CombatUI.CombatUIController.Instance.Init();
             });
