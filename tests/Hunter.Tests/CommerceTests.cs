@@ -115,9 +115,13 @@ namespace Hunter.Tests
             var card = Run("wait 2", "show NewMonthCardDialog");
             Assert.Contains("MonthText  [Text \"Buy\"]", card);
             Assert.Contains("YearText  [Text \"Claim\"]", card);
-            Run("click NewMonthCardDialog/YearBtn", "wait 2");
-            Assert.Contains("MonthCardPanel", Run("show Canvas/SceneLayer"));
+            // Buy places one order (one unpaid answer); Claim starts none.
+            Run("click NewMonthCardDialog/MonthBtn", "wait 0.5");
+            Assert.Single(Run("show TopMsg").Split('\n'), line => line.Contains("The payment was not completed."));
+            Run("wait 2", "click NewMonthCardDialog/YearBtn", "wait 0.5");
             Assert.DoesNotContain("The payment was not completed.", Run("show TopMsg"));
+            Run("wait 1.5");
+            Assert.Contains("MonthCardPanel", Run("show Canvas/SceneLayer"));
             Run("click Btn_Index", "wait 2", "click Btn_MonthCard", "wait 2", "click LeftCard/ButtonInfo/BuyBtn", "wait 2");
             Assert.Equal("7", game.Server.Requests.Single(r => r.Act == "Recharge.getRechargeMonthAward").Fields["type"]);
             Assert.Contains("Claimed", Run("show DialogLayer"));

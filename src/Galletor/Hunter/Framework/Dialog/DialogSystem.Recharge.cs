@@ -38,8 +38,9 @@ namespace Galletor.Hunter.Framework.Dialog
         /// </summary>
         public void ShowGiftPackageDialog<T>(GiftPackageVODetail detail) where T : DialogBase
         {
-            T dialog = ShowNew<T>();
+            T dialog = MonoView.Create<T>().View;
             dialog.InitGiftPackage(detail);
+            Show(dialog);
         }
 
         public void ShowTurnTableDialog()
