@@ -402,16 +402,13 @@ namespace Galletor.Hunter.Controller.Attribute
         {
             // Every package change recomputes all four hints, because item counts decide artifact
             // and equipment suggestions.
-            PackageModel.Instance.PackageDataChanged -= NoticeBadges;
-            PackageModel.Instance.PackageDataChanged += NoticeBadges;
-        }
+            PackageModel.Instance.PackageDataChanged += ()=>{
 
-        private void NoticeBadges()
-        {
-            ShowIconTipsController.Instance.CallNotice(ShowIconTipsController.ButtonName.HUD_AttributeBtn.ToString(), ValidateShowHudAttri(null));
-            ShowIconTipsController.Instance.CallNotice(ShowIconTipsController.ButtonName.Attri_Eternal.ToString(), ValidateShowEternal(null));
-            ShowIconTipsController.Instance.CallNotice(ShowIconTipsController.ButtonName.Attri_Likewise.ToString(), ValidateShowLikewise(null));
-            ShowIconTipsController.Instance.CallNotice(ShowIconTipsController.ButtonName.Attri_Mount.ToString(), ValidateShowMount(null));
+                ShowIconTipsController.Instance.CallNotice(ShowIconTipsController.ButtonName.HUD_AttributeBtn.ToString(), ValidateShowHudAttri(null));
+                ShowIconTipsController.Instance.CallNotice(ShowIconTipsController.ButtonName.Attri_Eternal.ToString(), ValidateShowEternal(null));
+                ShowIconTipsController.Instance.CallNotice(ShowIconTipsController.ButtonName.Attri_Likewise.ToString(), ValidateShowLikewise(null));
+                ShowIconTipsController.Instance.CallNotice(ShowIconTipsController.ButtonName.Attri_Mount.ToString(), ValidateShowMount(null));
+            };
         }
 
         public bool ValidateShowHudAttri(JsonData jd)

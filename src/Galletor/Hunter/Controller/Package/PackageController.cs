@@ -489,15 +489,13 @@ namespace Galletor.Hunter.Controller.Package
     public void Init()
     {
       //背包
-      Singleton<PackageModel>.Instance.PackageDataChanged -= NoticeBadges;
-      Singleton<PackageModel>.Instance.PackageDataChanged += NoticeBadges;
-    }
+      Singleton<PackageModel>.Instance.PackageDataChanged += () =>
+      {
+        ShowIconTipsController.Instance.CallNotice(ShowIconTipsController.ButtonName.HUD_PackageBtn.ToString(), this.ValidateHudPackage(null));
+        ShowIconTipsController.Instance.CallNotice(ShowIconTipsController.ButtonName.Pack_String.ToString(), ForgeController.Instance.ValidateShowBuild(null));
+        ShowIconTipsController.Instance.CallNotice(ShowIconTipsController.ButtonName.Pack_Smelt.ToString(), this.ValidateShowSmelt(null));
+      };
 
-    private void NoticeBadges()
-    {
-      ShowIconTipsController.Instance.CallNotice(ShowIconTipsController.ButtonName.HUD_PackageBtn.ToString(), this.ValidateHudPackage(null));
-      ShowIconTipsController.Instance.CallNotice(ShowIconTipsController.ButtonName.Pack_String.ToString(), ForgeController.Instance.ValidateShowBuild(null));
-      ShowIconTipsController.Instance.CallNotice(ShowIconTipsController.ButtonName.Pack_Smelt.ToString(), this.ValidateShowSmelt(null));
     }
 
     public GameObject CreateUi(string prefabPath, GameObject parent)
