@@ -90,6 +90,9 @@ namespace Hunter.Tests
             var login = Run("show LoginView");
             foreach (var button in new[] { "QQBtn", "WXBtn", "GuestBtn" })
                 Assert.DoesNotContain(button, login);
+            var panel = Run("show LoginView/SeverPanel");
+            foreach (var control in new[] { "nameInput", "pwdInput", "ServerListBtn", "loginBtn" })
+                Assert.Contains(control, panel);
             Assert.True(Sent("Index.main") >= 1);
         }
 

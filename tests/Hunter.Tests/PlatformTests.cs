@@ -68,11 +68,9 @@ namespace Hunter.Tests
 
             Run("key Escape", "wait 1");
             Assert.DoesNotContain("NoticeDialog", Run("show Canvas/DialogLayer"));
-            Assert.Equal("LoginView/loginBtn", Focused());
-            Run("key DownArrow", "wait 0.2");
-            Assert.Equal("LoginView/FreeLoginButton", Focused());
-            Run("key UpArrow", "wait 0.2", "key UpArrow", "wait 0.2");
-            Assert.Equal("LoginView/ServerListBtn", Focused());
+            Assert.Equal("SeverPanel/loginBtn", Focused());
+            Run("key UpArrow", "wait 0.2");
+            Assert.Equal("SeverPanel/ServerListBtn", Focused());
 
             Run("key DownArrow", "wait 0.2", "key JoystickButton0", "wait 3");
             Assert.True(Sent("Index.main") >= 2);
@@ -143,6 +141,16 @@ namespace Hunter.Tests
             Run("click Btn_Recharge", "wait 2", "click RechargeDetail#1", "wait 2");
             Assert.Equal(1, Sent("Pay.createOrder"));
             Assert.Contains("购买失败！", Run("show Canvas"));
+        }
+
+        [Fact]
+        public void YybChannelShowsOnlyItsSignInButtonsBeforeTheSdkSignIn()
+        {
+            StartOn("ANDROID_YYB");
+            var login = Run("wait 2", "show LoginView");
+            Assert.Contains("QQBtn", login);
+            foreach (var control in new[] { "pwdInput", "loginBtn", "logoutBtn", "FreeLoginButton" })
+                Assert.DoesNotContain(control, login);
         }
 
         [Fact]
