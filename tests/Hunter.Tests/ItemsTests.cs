@@ -44,8 +44,13 @@ namespace Hunter.Tests
             var tips = Run("show PropsView/WeaponTips");
             Assert.Contains("\"Iron sword\"", tips);
             Assert.Contains("\"+2\"", tips);
-            Run("click 100#1", "wait 1");
+            // Each tips shows only its own panel.
+            var shown = Run("show PropsView");
+            Assert.DoesNotContain("ItemTips", shown);
+            Assert.DoesNotContain("GodHeadWeaponTips", shown);
+            Run("click PropsView/BackMask", "wait 1", "click 100#1", "wait 1");
             Assert.Contains("\"Small exp potion\"", Run("show PropsView/ItemTips"));
+            Assert.DoesNotContain("WeaponTips", Run("show PropsView"));
         }
 
         [Fact]
