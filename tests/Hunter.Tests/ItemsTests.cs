@@ -51,6 +51,8 @@ namespace Hunter.Tests
             Run("click PropsView/BackMask", "wait 1", "click 100#1", "wait 1");
             Assert.Contains("\"Small exp potion\"", Run("show PropsView/ItemTips"));
             Assert.DoesNotContain("WeaponTips", Run("show PropsView"));
+            // And only its own button group.
+            Assert.Equal(new[] { "alluseItem" }, Regex.Matches(Run("show ItemTips/btns"), @"^  (\w+)$", RegexOptions.Multiline).Select(m => m.Groups[1].Value));
         }
 
         [Fact]
