@@ -45,8 +45,15 @@ namespace Hunter.Tests
             Assert.Contains("\"Iron sword\"", tips);
             Assert.Contains("\"+2\"", tips);
             Assert.DoesNotContain("no_inset", tips);
-            Run("click 100#1", "wait 1");
+            // Each tips shows only its own panel.
+            var shown = Run("show PropsView");
+            Assert.DoesNotContain("ItemTips", shown);
+            Assert.DoesNotContain("GodHeadWeaponTips", shown);
+            Run("click PropsView/BackMask", "wait 1", "click 100#1", "wait 1");
             Assert.Contains("\"Small exp potion\"", Run("show PropsView/ItemTips"));
+            Assert.DoesNotContain("WeaponTips", Run("show PropsView"));
+            // And only its own button group.
+            Assert.Equal(new[] { "alluseItem" }, Regex.Matches(Run("show ItemTips/btns"), @"^  (\w+)$", RegexOptions.Multiline).Select(m => m.Groups[1].Value));
         }
 
         [Fact]
