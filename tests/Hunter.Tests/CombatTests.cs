@@ -161,7 +161,7 @@ namespace Hunter.Tests
             Assert.Contains("Txt_5  [Text \"Slime den\"]", Run("show SenceCopyTeamCreateDialog"));
             Run("click SenceCopyTeamCreateDialog/BackMask", "wait 1");
             Assert.DoesNotContain("SenceCopyTeamCreateDialog", Run("show Canvas/DialogLayer"));
-            Run("click SenceCopyView/Btn_CreateTeam", "wait 1", "type SenceCopyTeamCreateDialog/Input_Power 100", "click SenceCopyTeamCreateDialog/Btn_Create", "wait 1", "click SenceCopyView/Btn_Fight", "wait 4");
+            Run("click SenceCopyView/Btn_CreateTeam", "wait 1", "type SenceCopyTeamCreateDialog/Content/Input_Power 100", "click SenceCopyTeamCreateDialog/Content/Btn_Create", "wait 1", "click SenceCopyView/Btn_Fight", "wait 4");
             Assert.Equal("100", game.Server.Requests.Last(r => r.Act == "SenceCopy.create").Fields["fightVal"]);
             Assert.Equal(1, Sent("SenceCopy.fight"));
 

@@ -102,7 +102,7 @@ namespace Hunter.Tests
             Assert.Contains("Vice leader Amy", Run("show SocietyManorPanel/TeamListGO"));
             shown += Run("click JoinBtn", "wait 2", "click CreateTeamBtn", "wait 1", "click AbattoirTeamCreateDialog/BackMask", "wait 1");
             Assert.DoesNotContain("AbattoirTeamCreateDialog", Run("show Canvas/DialogLayer"));
-            shown += Run("click CreateTeamBtn", "wait 1", "click AbattoirTeamCreateDialog/Btn_Create", "wait 2");
+            shown += Run("click CreateTeamBtn", "wait 1", "click AbattoirTeamCreateDialog/Content/Btn_Create", "wait 2");
             Assert.Equal(1, Sent("GulidFight.createTeam"));
             Assert.Equal("502", game.Server.Requests.Single(r => r.Act == "GulidFight.join").Fields["teamId"]);
             var team = Run("show SocietyManorPanel/MyTeamGO");
