@@ -213,6 +213,9 @@ namespace Hunter.Tests
 
             var shown = Run("click AbattoirView/Btn_StartBattle", "wait 2");
             Assert.Contains("TipsText  [Text \"Tip: the match waits for a team of the same strength.\"]", Run("show AbattoirMatchDialog"));
+            // Only the leader's card carries the leader icon, and only the others a Kick.
+            Assert.DoesNotContain("KickBtn", Run("show AbattoirView/MemberGrid/MemberDetail1"));
+            Assert.DoesNotContain("LeaderIconGO", Run("show AbattoirView/MemberGrid/MemberDetail2"));
             shown += Run("click AbattoirMatchDialog/CancelBtn", "wait 1", "click AbattoirView/MemberGrid/MemberDetail2/HasMember/KickBtn", "wait 1");
             // The emptied slot offers the invites, and nothing of the kicked member.
             var slot = Run("show AbattoirView/MemberGrid/MemberDetail2");
