@@ -119,6 +119,9 @@ namespace Hunter.Tests
             // Buy places one order (one unpaid answer); Claim starts none.
             Run("click NewMonthCardDialog/MonthBtn", "wait 0.5");
             Assert.Single(Run("show TopMsg").Split('\n'), line => line.Contains("The payment was not completed."));
+            Run("click NewMonthCardDialog/BackMask", "wait 1");
+            Assert.DoesNotContain("NewMonthCardDialog", Run("show Canvas/DialogLayer"));
+            Galletor.Hunter.Model.GiftPackage.GiftPackageModel.Instance.ShowCurrentGiftPackage();
             Run("wait 2", "click NewMonthCardDialog/YearBtn", "wait 0.5");
             Assert.DoesNotContain("The payment was not completed.", Run("show TopMsg"));
             Run("wait 1.5");
