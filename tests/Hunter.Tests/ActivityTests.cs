@@ -158,6 +158,9 @@ namespace Hunter.Tests
             var rank = Run("show RankActiviDlg");
             Assert.Contains("Level race", rank);
             Assert.Contains("×10", rank);
+            Assert.Contains("Ranks 11 to 20", rank);
+            Run("click RankActiviDlg/BackMask", "wait 1");
+            Assert.DoesNotContain("RankActiviDlg", Run("show Canvas/DialogLayer"));
         }
 
         [Fact]

@@ -60,6 +60,8 @@ namespace Hunter.Tests
             Run("click TitleGrid/TitleDetail#3", "wait 1", "click TitleDialog/EquipButton", "wait 2");
             Assert.Equal("1", game.Server.Requests.Single(r => r.Act == "User.changeTitle").Fields["titleId"]);
             Assert.Contains("TitleButton  [Button]  [Image Newcomer,Newcomer]", Run("show AttributeView/TitleButton"));
+            Run("click AttributeView/TitleButton", "wait 2", "click TitleDialog/BackMask", "wait 1");
+            Assert.DoesNotContain("TitleDialog", Run("show Canvas/DialogLayer"));
         }
 
         [Fact]
