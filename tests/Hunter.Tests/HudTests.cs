@@ -55,6 +55,10 @@ namespace Hunter.Tests
             var scene = Run("show Canvas/SceneLayer");
             Assert.Contains("CombatUIView", scene);
             Assert.DoesNotContain("MartialView", scene);
+            // The combat screen's experience bonus list is left by its mask.
+            Assert.Contains("CombatExpDialog", Run("click CombatUIView/ExpBtn", "wait 1", "show Canvas/DialogLayer"));
+            Run("click CombatExpDialog/BackMask", "wait 1");
+            Assert.DoesNotContain("CombatExpDialog", Run("show Canvas/DialogLayer"));
             Assert.DoesNotContain("exception in the game", shown);
         }
 
