@@ -112,8 +112,7 @@ namespace Hunter.Tests
             Run("click Btn_Index", "wait 1", "click SpecialBtn", "wait 2", "click SpecialPackageDialog/mBuy", "wait 2");
             Assert.Contains("Bought.", Run("show ConfirmDialog"));
             Assert.Equal("id=1", Last("SpecialOfferCtrl.buy").Fields);
-            Run("click SpecialPackageDialog/BackMask", "wait 1");
-            Assert.DoesNotContain("SpecialPackageDialog", Run("show Canvas/DialogLayer"));
+            LeaveByMask("SpecialPackageDialog");
         }
 
         [Fact]
@@ -159,8 +158,7 @@ namespace Hunter.Tests
             Assert.Contains("Level race", rank);
             Assert.Contains("×10", rank);
             Assert.Contains("Ranks 11 to 20", rank);
-            Run("click RankActiviDlg/BackMask", "wait 1");
-            Assert.DoesNotContain("RankActiviDlg", Run("show Canvas/DialogLayer"));
+            LeaveByMask("RankActiviDlg");
         }
 
         [Fact]

@@ -40,8 +40,7 @@ namespace Hunter.Tests
             Assert.Contains("Item  [Image 1002]", Run("show AttributeView/helmet"));
             Assert.Contains("Add  [Image -]", Run("show AttributeView/weapon"));
             Assert.Contains("Quality bonus", Run("click AttributeView/AdditionQualityBtn", "wait 1", "show AttriAdditionDialog"));
-            Run("click AttriAdditionDialog/BackMask", "wait 1");
-            Assert.DoesNotContain("AttriAdditionDialog", Run("show Canvas/DialogLayer"));
+            LeaveByMask("AttriAdditionDialog");
             Assert.DoesNotContain("exception in the game", shown);
         }
 
@@ -60,8 +59,8 @@ namespace Hunter.Tests
             Run("click TitleGrid/TitleDetail#3", "wait 1", "click TitleDialog/EquipButton", "wait 2");
             Assert.Equal("1", game.Server.Requests.Single(r => r.Act == "User.changeTitle").Fields["titleId"]);
             Assert.Contains("TitleButton  [Button]  [Image Newcomer,Newcomer]", Run("show AttributeView/TitleButton"));
-            Run("click AttributeView/TitleButton", "wait 2", "click TitleDialog/BackMask", "wait 1");
-            Assert.DoesNotContain("TitleDialog", Run("show Canvas/DialogLayer"));
+            Run("click AttributeView/TitleButton", "wait 2");
+            LeaveByMask("TitleDialog");
         }
 
         [Fact]

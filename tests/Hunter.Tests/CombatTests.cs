@@ -159,8 +159,7 @@ namespace Hunter.Tests
 
             Run("click SenceCopyView/Btn_Quit", "wait 1", "click SenceCopyView/Btn_CreateTeam", "wait 1");
             Assert.Contains("Txt_5  [Text \"Slime den\"]", Run("show SenceCopyTeamCreateDialog"));
-            Run("click SenceCopyTeamCreateDialog/BackMask", "wait 1");
-            Assert.DoesNotContain("SenceCopyTeamCreateDialog", Run("show Canvas/DialogLayer"));
+            LeaveByMask("SenceCopyTeamCreateDialog");
             Run("click SenceCopyView/Btn_CreateTeam", "wait 1", "type SenceCopyTeamCreateDialog/Content/Input_Power 100", "click SenceCopyTeamCreateDialog/Content/Btn_Create", "wait 1", "click SenceCopyView/Btn_Fight", "wait 4");
             Assert.Equal("100", game.Server.Requests.Last(r => r.Act == "SenceCopy.create").Fields["fightVal"]);
             Assert.Equal(1, Sent("SenceCopy.fight"));
@@ -200,16 +199,14 @@ namespace Hunter.Tests
                 ("acts/Abattoir.startMatch.json", "\"fightId\": \"f_1\", \"isContinue\": false", ""),
                 ("acts/Abattoir.main.json", "\"rank\": 3}]", "\"rank\": 3}, {\"uid\": 10002, \"name\": \"Ann\", \"lv\": 32, \"viplv\": 1, \"fightVal\": 1500, \"score\": 300, \"rank\": 1}]"));
             Assert.Contains("name  [Text \"Gold pouch\"]", Run("show VipSenceDropDlg/ItemGrid"));
-            Run("click VipSenceDropDlg/BackMask", "wait 1");
-            Assert.DoesNotContain("VipSenceDropDlg", Run("show Canvas/DialogLayer"));
+            LeaveByMask("VipSenceDropDlg");
 
             Run("click SBar/Abattoir", "wait 2", "click AbattoirView/Btn_ScoreRank", "wait 1");
             var ranks = Run("show AbattoirRankDlg");
             Assert.Contains("NameText  [Text \"<color=#FF7800>Ann</color>\"]", ranks);
             Assert.Contains("NameText  [Text \"<color=#57F10B>Bob</color>\"]", ranks);
             Assert.Equal("20", game.Server.Requests.Last(r => r.Act == "Abattoir.getRankList").Fields["end"]);
-            Run("click AbattoirRankDlg/BackMask", "wait 1");
-            Assert.DoesNotContain("AbattoirRankDlg", Run("show Canvas/DialogLayer"));
+            LeaveByMask("AbattoirRankDlg");
 
             var shown = Run("click AbattoirView/Btn_StartBattle", "wait 2");
             Assert.Contains("TipsText  [Text \"Tip: the match waits for a team of the same strength.\"]", Run("show AbattoirMatchDialog"));

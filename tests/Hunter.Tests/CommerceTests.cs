@@ -119,8 +119,7 @@ namespace Hunter.Tests
             // Buy places one order (one unpaid answer); Claim starts none.
             Run("click NewMonthCardDialog/MonthBtn", "wait 0.5");
             Assert.Single(Run("show TopMsg").Split('\n'), line => line.Contains("The payment was not completed."));
-            Run("click NewMonthCardDialog/BackMask", "wait 1");
-            Assert.DoesNotContain("NewMonthCardDialog", Run("show Canvas/DialogLayer"));
+            LeaveByMask("NewMonthCardDialog");
             Galletor.Hunter.Model.GiftPackage.GiftPackageModel.Instance.ShowCurrentGiftPackage();
             Run("wait 2", "click NewMonthCardDialog/YearBtn", "wait 0.5");
             Assert.DoesNotContain("The payment was not completed.", Run("show TopMsg"));
@@ -142,8 +141,7 @@ namespace Hunter.Tests
             var gift = Run("click Btn_Index", "wait 2", "click FirstRechargeBtn", "wait 2", "show RechargePackageDialog");
             Assert.Contains("Iron sword", gift);
             Assert.Contains("×10", gift);
-            Run("click RechargePackageDialog/BackMask", "wait 1");
-            Assert.DoesNotContain("RechargePackageDialog", Run("show Canvas/DialogLayer"));
+            LeaveByMask("RechargePackageDialog");
             Run("click FirstRechargeBtn", "wait 2", "click GetPackageBtn", "wait 2");
             Assert.Equal(0, Sent("User.getFristRechargeGift"));
             Assert.Contains("RechargeView", Run("show Canvas/SceneLayer"));
@@ -183,8 +181,7 @@ namespace Hunter.Tests
             Run("click GetPackageBtn", "wait 0.5");
             Assert.Contains("The payment was not completed.", Run("show TopMsg"));
             Assert.Equal(100, UserModel.Instance.Diamond);
-            Run("click CommonPackageDialog/BackMask", "wait 1");
-            Assert.DoesNotContain("CommonPackageDialog", Run("show Canvas/DialogLayer"));
+            LeaveByMask("CommonPackageDialog");
         }
     }
 }

@@ -57,8 +57,7 @@ namespace Hunter.Tests
             Assert.DoesNotContain("MartialView", scene);
             // The combat screen's experience bonus list is left by its mask.
             Assert.Contains("CombatExpDialog", Run("click CombatUIView/ExpBtn", "wait 1", "show Canvas/DialogLayer"));
-            Run("click CombatExpDialog/BackMask", "wait 1");
-            Assert.DoesNotContain("CombatExpDialog", Run("show Canvas/DialogLayer"));
+            LeaveByMask("CombatExpDialog");
             Assert.DoesNotContain("exception in the game", shown);
         }
 

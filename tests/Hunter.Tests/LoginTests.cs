@@ -69,6 +69,14 @@ namespace Hunter.Tests
 
         protected int Sent(string act) => game.Server.Requests.Count(r => r.Act == act);
 
+        /// <summary>Clicks a dialog's mask and checks that the dialog has gone; what the click printed.</summary>
+        protected string LeaveByMask(string dialog)
+        {
+            string shown = Run("click " + dialog + "/BackMask", "wait 1");
+            Assert.DoesNotContain(dialog, Run("show Canvas/DialogLayer"));
+            return shown;
+        }
+
         protected void LogInToCreateNickname() => Run("wait 2", "type nameInput ann", "type pwdInput secret", "click loginBtn", "wait 3");
 
         protected void LogIn()

@@ -74,8 +74,7 @@ namespace Hunter.Tests
             StartWithUser(null);
             Run("click Btn_Society", "wait 2", "click SocietyView/Btn_SocietyList", "wait 2");
             Assert.Contains("Wolves", Run("show SocietyListDialog"));
-            Run("click SocietyListDialog/BackMask", "wait 1");
-            Assert.DoesNotContain("SocietyListDialog", Run("show Canvas/DialogLayer"));
+            LeaveByMask("SocietyListDialog");
             Run("type SearchInput Wol", "click SocietyView/Btn_Search", "wait 2");
             Assert.Contains("[Wolves]", Run("show SearchGridList"));
             // Each row shows the one button of its guild: apply (by approval), applied, join (open).
@@ -100,8 +99,8 @@ namespace Hunter.Tests
             Run("click Btn_Society", "wait 2");
             shown = Run("click SocietyView/Btn_Manor", "wait 2", "click ScrollGO/SocietyManorItem/MapBtn#1", "wait 2");
             Assert.Contains("Vice leader Amy", Run("show SocietyManorPanel/TeamListGO"));
-            shown += Run("click JoinBtn", "wait 2", "click CreateTeamBtn", "wait 1", "click AbattoirTeamCreateDialog/BackMask", "wait 1");
-            Assert.DoesNotContain("AbattoirTeamCreateDialog", Run("show Canvas/DialogLayer"));
+            shown += Run("click JoinBtn", "wait 2", "click CreateTeamBtn", "wait 1");
+            shown += LeaveByMask("AbattoirTeamCreateDialog");
             shown += Run("click CreateTeamBtn", "wait 1", "click AbattoirTeamCreateDialog/Content/Btn_Create", "wait 2");
             Assert.Equal(1, Sent("GulidFight.createTeam"));
             Assert.Equal("502", game.Server.Requests.Single(r => r.Act == "GulidFight.join").Fields["teamId"]);
@@ -198,8 +197,7 @@ namespace Hunter.Tests
             Run("click OnGetBtn", "wait 2");
             Assert.Contains("MailNum  [Text \"0\"]", Run("show MailView"));
             Assert.Equal(1, Sent("Mail.getAllAward"));
-            Run("click MailView/BackMask", "wait 1");
-            Assert.DoesNotContain("MailView", Run("show Canvas/DialogLayer"));
+            LeaveByMask("MailView");
         }
 
         /// <summary>Another user's chat client, T2PChat's own, on the stand-in's chat part.</summary>
