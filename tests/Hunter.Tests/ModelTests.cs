@@ -16,8 +16,8 @@ namespace Hunter.Tests
         [Fact]
         public void PackageChangeSpendsUpdatesAndAddsStacks()
         {
-            var bag = PackageModel.Instance;
-            bag.ModifyPackage(new PackageChangeVO { delItems = bag.BagItems.ToArray() });
+            // A bag of its own: the game's bag keeps the handlers that earlier game tests' controllers set on it.
+            var bag = new PackageModel();
             bag.AddPackageItems(new[] { Stack(1, 100, 5), Stack(2, 200, 3), Stack(3, 300, 1) });
             int changed = 0;
             System.Action onChanged = () => changed++;
