@@ -201,39 +201,47 @@ namespace Hunter.Tests
             Assert.Contains("name  [Text \"Gold pouch\"]", Run("show VipSenceDropDlg/ItemGrid"));
             LeaveByMask("VipSenceDropDlg");
 
-            Run("click SBar/Abattoir", "wait 2", "click AbattoirView/Btn_ScoreRank", "wait 1");
+            Run("click SBar/Abattoir", "wait 2", "click AddMember/Btn_ScoreRank", "wait 1");
             var ranks = Run("show AbattoirRankDlg");
             Assert.Contains("NameText  [Text \"<color=#FF7800>Ann</color>\"]", ranks);
             Assert.Contains("NameText  [Text \"<color=#57F10B>Bob</color>\"]", ranks);
             Assert.Equal("20", game.Server.Requests.Last(r => r.Act == "Abattoir.getRankList").Fields["end"]);
             LeaveByMask("AbattoirRankDlg");
 
-            var shown = Run("click AbattoirView/Btn_StartBattle", "wait 2");
+            var shown = Run("click BtnList/Btn_StartBattle", "wait 2");
             Assert.Contains("TipsText  [Text \"Tip: the match waits for a team of the same strength.\"]", Run("show AbattoirMatchDialog"));
             // Only the leader's card carries the leader icon, and only the others a Kick.
-            Assert.DoesNotContain("KickBtn", Run("show AbattoirView/MemberGrid/MemberDetail1"));
-            Assert.DoesNotContain("LeaderIconGO", Run("show AbattoirView/MemberGrid/MemberDetail2"));
-            shown += Run("click AbattoirMatchDialog/CancelBtn", "wait 1", "click AbattoirView/MemberGrid/MemberDetail2/HasMember/KickBtn", "wait 1");
+            Assert.DoesNotContain("KickBtn", Run("show MemberGrid/MemberDetail1"));
+            Assert.DoesNotContain("LeaderIconGO", Run("show MemberGrid/MemberDetail2"));
+            shown += Run("click AbattoirMatchDialog/CancelBtn", "wait 1", "click MemberGrid/MemberDetail2/HasMember/KickBtn", "wait 1");
             // The emptied slot offers the invites, and nothing of the kicked member.
-            var slot = Run("show AbattoirView/MemberGrid/MemberDetail2");
+            var slot = Run("show MemberGrid/MemberDetail2");
             Assert.Contains("Btn_InviteSociety  [Button]", slot);
             Assert.DoesNotContain("Ann", slot);
             Assert.DoesNotContain("KickBtn", slot);
-            shown += Run("click AbattoirView/MemberGrid/MemberDetail2/AddMember/Btn_InviteSociety", "wait 1");
+            shown += Run("click MemberGrid/MemberDetail2/AddMember/Btn_InviteSociety", "wait 1");
             Assert.Equal(1, Sent("Abattoir.cancelMatch"));
             Assert.Equal("10002", game.Server.Requests.Single(r => r.Act == "Abattoir.kick").Fields["toId"]);
             Assert.Equal("0", game.Server.Requests.Single(r => r.Act == "Abattoir.teamCall").Fields["type"]);
-            shown += Run("click AbattoirView/Btn_ExitTeam", "wait 1", "click AbattoirView/Btn_CreateTeam", "wait 1");
-            Assert.Contains("Txt_Name  [Text \"Cid\"]", Run("show AbattoirView/TeamListGrid"));
+            // Leaving hides the team page with its cards and invites; a team made again shows them.
+            shown += Run("click BtnList/Btn_ExitTeam", "wait 1");
+            var main = Run("show AbattoirView");
+            Assert.Contains("Btn_SignUp  [Button]", main);
+            Assert.DoesNotContain("MemberDetail", main);
+            shown += Run("click Main/Btn_SignUp", "wait 1", "click Team/Btn_CreateTeam", "wait 1", "click AbattoirTeamCreateDialog/Content/Btn_Create", "wait 2");
+            Assert.Equal(1, Sent("Abattoir.createTeam"));
+            Assert.Contains("NameText  [Text \"Bob\"]", Run("show MemberGrid/MemberDetail1"));
+            shown += Run("click BtnList/Btn_ExitTeam", "wait 1", "click Main/Btn_SignUp", "wait 1");
+            Assert.Contains("Txt_Name  [Text \"Cid\"]", Run("show Team/TeamListGrid"));
             shown += Run("click TeamListGrid/SenceCopyTeamItem#1", "wait 2");
             Assert.Equal("78", game.Server.Requests.Single(r => r.Act == "Abattoir.join").Fields["teamId"]);
-            Assert.Contains("NameText  [Text \"Ann\"]", Run("show AbattoirView/MemberGrid/MemberDetail1"));
+            Assert.Contains("NameText  [Text \"Ann\"]", Run("show MemberGrid/MemberDetail1"));
             Assert.DoesNotContain("exception in the game", shown);
         }
         [Fact]
         public void AFoundAbattoirMatchShowsBothTeamsThenPlaysTheirFight()
         {
-            StartAt(new[] { "click Btn_Adventure", "wait 2", "click SBar/Abattoir", "wait 2", "click AbattoirView/Btn_StartBattle", "wait 1" });
+            StartAt(new[] { "click Btn_Adventure", "wait 2", "click SBar/Abattoir", "wait 2", "click BtnList/Btn_StartBattle", "wait 1" });
             Assert.Contains("NameText  [Text \"Ann\"]", Run("show AbattoirBattleDlg/TopGrid"));
             Assert.Contains("NameText  [Text \"Dan\"]", Run("show AbattoirBattleDlg/BottomGrid"));
             var frames = Watch(6);

@@ -89,7 +89,7 @@ namespace Hunter.Tests
     public class LoginTests : GameTest
     {
         [Fact]
-        public void StartShowsTheLoginScreenWithTheVersionAndTheIndexServer()
+        public void StartShowsTheLoginScreenWithTheVersionAndTheIndexServerAndTheGuestLoginAsksFirst()
         {
             Run("wait 2");
             Assert.Contains("\"S1 Local One\"", Run("show LoginView/serverText"));
@@ -102,6 +102,14 @@ namespace Hunter.Tests
             foreach (var control in new[] { "nameInput", "pwdInput", "ServerListBtn", "loginBtn" })
                 Assert.Contains(control, panel);
             Assert.True(Sent("Index.main") >= 1);
+
+            // The guest login logs in with the device's tourist account once it is confirmed.
+            Assert.Contains("Text  [Text \"Guest login\"]", Run("show LoginView/FreeLoginButton"));
+            Run("click FreeLoginButton", "wait 1", "click AffirmDialog/ItemTips/btns/useItem/cancel_btn", "wait 1");
+            Assert.Equal(0, Sent("Index.login"));
+            Run("click FreeLoginButton", "wait 1", "click AffirmDialog/ItemTips/btns/useItem/ok_btn", "wait 3");
+            Assert.StartsWith("tourist", game.Server.Requests.Single(r => r.Act == "Index.login").Fields["pname"]);
+            Assert.Contains("CreateNickView", Run("show Canvas/SceneLayer"));
         }
 
         [Fact]

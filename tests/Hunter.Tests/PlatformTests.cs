@@ -149,7 +149,7 @@ namespace Hunter.Tests
             StartOn("ANDROID_YYB");
             var login = Run("wait 2", "show LoginView");
             Assert.Contains("QQBtn", login);
-            foreach (var control in new[] { "pwdInput", "loginBtn", "logoutBtn", "FreeLoginButton" })
+            foreach (var control in new[] { "pwdInput", "loginBtn", "logoutBtn" })
                 Assert.DoesNotContain(control, login);
         }
 

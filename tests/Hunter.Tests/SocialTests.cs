@@ -34,6 +34,8 @@ namespace Hunter.Tests
             var list = Run("show ApplyListView/Grid");
             Assert.Contains("\"Dan\"", list);
             Assert.Contains("\"Eve\"", list);
+            shown += LeaveByMask("ApplyListView");
+            shown += Run("click SocietyInfoPanel/Btn_ApplySociety", "wait 2");
 
             shown += Run("click ApplyDetail(Clone)/AgreeBtn#1", "wait 2");
             Assert.Equal("10005", game.Server.Requests.Single(r => r.Act == "Sociaty.agree").Fields["applyId"]);
@@ -144,10 +146,12 @@ namespace Hunter.Tests
             LogIn();
             Run("click Btn_Index", "wait 2", "click CombatUIView/AllRanking", "wait 2");
             Assert.Contains("<color=#FFD700>R1 Lv33</color> Amy", Run("show WorshipView(Clone)/RankListGrid"));
-            Run("click WorshipButton#1", "wait 2");
+            Run("click WorshipRankDetail/WorshipBtn#1", "wait 2");
             Assert.Equal("10002", game.Server.Requests.Single(r => r.Act == "Ranking.worShipOpt").Fields["puid"]);
-            Assert.Contains("WorshipButton  [Button not interactable]", Run("show RankListGrid/WorshipRankDetail#1"));
-            Run("click WorshipButton#2", "wait 2");
+            var row = Run("show RankListGrid/WorshipRankDetail#1");
+            Assert.Contains("WorshipBtn  [Button not interactable]", row);
+            Assert.Contains("Image  [Text \"Worship\"]", row);
+            Run("click WorshipRankDetail/WorshipBtn#2", "wait 2");
             Assert.Contains("Worships today: <color=#57F10B>2</color>/10", Run("show WorshipView(Clone)/LastWorshipTimeText"));
             foreach (var tab in new[] { "BattleNumBtn", "LikewiseBtn", "EternalBtn", "MountBtn", "GodHoodBtn" })
                 Run("click WorshipView(Clone)/" + tab, "wait 2");
