@@ -43,8 +43,15 @@ namespace Hunter.Tests
             shown += Run("click ApplyDetail(Clone)/RejectBtn", "wait 2");
             Assert.Equal("10006", game.Server.Requests.Single(r => r.Act == "Sociaty.refuse").Fields["applyId"]);
 
-            shown += Run("click ApplyOpenBtn", "wait 2", "click RecruitBtn", "wait 1", "type InputDialog/Info/InputField Come hunt", "click Info/btns/useItem/ok_btn", "wait 2");
-            Assert.Equal("0", game.Server.Requests.Single(r => r.Act == "Sociaty.updateNeedApply").Fields["needApply"]);
+            // The labelled toggle shows only the guild's setting, and each click sends and shows the other.
+            string Labels() => string.Join("+", new[] { "\"On\"", "\"Off\"" }.Where(Run("show Btn_ApplyOpen").Contains));
+            Assert.Equal("\"On\"", Labels());
+            shown += Run("click Btn_ApplyOpen", "wait 2");
+            Assert.Equal("\"Off\"", Labels());
+            shown += Run("click Btn_ApplyOpen", "wait 2");
+            Assert.Equal("\"On\"", Labels());
+            Assert.Equal(new[] { "0", "1" }, game.Server.Requests.Where(r => r.Act == "Sociaty.updateNeedApply").Select(r => r.Fields["needApply"]));
+            shown += Run("click recruit_Btn", "wait 1", "type InputDialog/Info/InputField Come hunt", "click Info/btns/useItem/ok_btn", "wait 2");
             var recruit = game.Server.Requests.Single(r => r.Act == "Sociaty.recruit").Fields["message"];
             Assert.Contains("\"SocietyName\":\"Hunters\"", recruit);
             Assert.Contains("\"Content\":\"Come hunt\"", recruit);
