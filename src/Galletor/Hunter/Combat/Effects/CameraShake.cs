@@ -56,7 +56,7 @@ namespace Galletor.Hunter.Combat.Effects
 
         private static Keyframe[] getCritical()
         {
-            var criticalKeys = new Keyframe[10];
+            var criticalKeys = new Keyframe[6];
             criticalKeys[0] = new Keyframe(0f, 0f);
             criticalKeys[1] = new Keyframe(0.057f, 0.248f);
             criticalKeys[2] = new Keyframe(0.14f, -0.331f);
