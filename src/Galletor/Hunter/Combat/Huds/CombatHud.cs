@@ -370,6 +370,7 @@ namespace Galletor.Hunter.Combat.Huds
 				if (mAllBarClear)
 				{
 					mAllBarClear = false;
+					hasBarClear = false;
 					return;
 				}
           		// Type2 below 3 means a bar found by the unit's id; 3 and above hide the shared
