@@ -39,6 +39,7 @@ namespace Galletor.Hunter.Combat.Huds
 		private void clear()
 		{
 			DisplayUtils.DestoryAllChildren(this.transform);
+			this.mIcons.Clear();
 		}
 
 		private void hook(Unit unit)
