@@ -22,6 +22,7 @@ namespace Galletor.Hunter.Combat
 
 		protected void OnEnable()
 		{
+			int loopId = this.mFetchLoopId;
 			WWWForm wwwform = new WWWForm();
 			wwwform.AddField("pvc", UpgradeConfig.AppVersion);
 			HttpRequest arg = new HttpRequest(Galletor.Hunter.Framework.Config.Config.HTTPROOT + "?act=Fight.fight")
@@ -32,6 +33,10 @@ namespace Galletor.Hunter.Combat
 				Form = wwwform,
 				Callback = delegate(GameResponse response)
 				{
+					if (loopId != this.mFetchLoopId)
+					{
+						return;
+					}
 					// Status 1 or an empty payload means no battle is available yet, so the
 					// request is retried after 2 seconds instead of playing anything.
 					bool flag = response.Status == 1 || response.Data == null;
@@ -39,7 +44,10 @@ namespace Galletor.Hunter.Combat
 					{
 						M6Main.Instance.DelayExecute(2f, delegate()
 						{
-							this.OnEnable();
+							if (loopId == this.mFetchLoopId)
+							{
+								this.OnEnable();
+							}
 						});
 					}
 					else
@@ -91,8 +99,9 @@ namespace Galletor.Hunter.Combat
 
 		protected void OnDisable()
 		{
-			// Stops playback and so breaks the fetch-play loop, but a DelayExecute retry already
-			// scheduled on M6Main still runs later.
+			// Stops playback and so breaks the fetch-play loop; a DelayExecute retry or request
+			// reply already pending still arrives later but no longer continues this loop.
+			this.mFetchLoopId++;
 			base.StopAllCoroutines();
 		}
 
@@ -140,6 +149,8 @@ namespace Galletor.Hunter.Combat
 		}
 
 		private CombatLogPlayer mPlayer;
+
+		private int mFetchLoopId;
 
 		private int playlogIndex = 1;
 
