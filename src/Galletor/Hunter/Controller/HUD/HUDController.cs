@@ -669,10 +669,10 @@ namespace Galletor.Hunter.Controller.HUD
                 }
                 //每日福利
                 int[] day_present = ret.data["ArtifactReward"].GetType<int[]>();
-                // A daily reward shows the icon through CheckToGift(true) but leaves showGiftIcon
-                // as it was. The icon only appears if showGiftIcon was already true.
+                // A daily reward sets showGiftIcon and shows the icon through CheckToGift(true).
                 if (day_present != null && day_present.Length > 0)
                 {
+                    showGiftIcon = true;
                     CheckToGift(true);
                     return;
                 }
