@@ -241,10 +241,10 @@ namespace Galletor.Hunter.Controller.Login {
             // same account.
             if (string.IsNullOrEmpty(SystemSettingModel.Instance.lastTouristId))
             {
-                // Both parts come from the local millisecond clock, e.g. 1700000000000 gives
-                // "tourist1700000000000".
+                // The id comes from the local millisecond clock, e.g. 1700000000000 gives
+                // "tourist1700000000000"; the password is random.
                 string tourist = "tourist" + TimeManager.NowLocalMs;
-                string pwd = "touristpwd" + TimeManager.NowLocalMs;
+                string pwd = Guid.NewGuid().ToString("N");
                 SystemSettingModel.Instance.lastTouristId = tourist;
                 SystemSettingModel.Instance.lastTouristPwd = pwd;
                 // Flushes the new credentials at once so the account survives a crash or kill.
