@@ -289,9 +289,9 @@ namespace Galletor.Hunter.Controller.Martial
             recoverTime--;
             if (recoverTime <= 0)
             {
-                // The timer stops one point short of maxPoint, and the point is never incremented
-                // in that branch. For example, with max 10 and 9 points held, it stops and shows
-                // the full text with pointNum still 9.
+                // The timer stops once the last point up to maxPoint has been added. For example,
+                // with max 10 and 9 points held, it adds the tenth point, stops and shows the
+                // full text.
                 if (pointNum < maxPoint - 1)
                 {
                     if (pointNum == 0)
@@ -305,6 +305,11 @@ namespace Galletor.Hunter.Controller.Martial
                 }
                 else
                 {
+                    if (pointNum < maxPoint)
+                    {
+                        pointNum++;
+                        MartialController.Instance.skill_point++;
+                    }
                     t.Stop();
                     LastPointText.text = pointNum + LanguageSystem.Instance.getText("MartialDetail", "dsym");
                     LastPointText.color = Color.green;
@@ -445,7 +450,7 @@ namespace Galletor.Hunter.Controller.Martial
                 string[] itmeid = ChooseSkillVo.item_num.Split('_');
                 long itmemax;
                 //判断是否拥有升级物品
-                if (PackageModel.Instance.GetItemByItemId(int.Parse(itmeid[0])) != null)
+                if (!string.IsNullOrEmpty(ChooseSkillVo.item_num) && PackageModel.Instance.GetItemByItemId(int.Parse(itmeid[0])) != null)
                 {
                     itmemax = PackageModel.Instance.GetItemNumById(int.Parse(itmeid[0]), true);
                 }
@@ -456,6 +461,7 @@ namespace Galletor.Hunter.Controller.Martial
                 //如果有下一级
                 if (ChooseSkillVo.next_id != 0)
                 {
+                    UseInfo.gameObject.SetActive(true);
                     if (!string.IsNullOrEmpty(ChooseSkillVo.item_num) && ChooseSkillVo.item_num != "0")
                     {
                         Strone.gameObject.SetActive(true);
@@ -681,8 +687,12 @@ namespace Galletor.Hunter.Controller.Martial
                 SkillVO skillInfo = StaticHttpData.Instance.GetSkill(skillID);
                 //将新的武艺带到武艺装备界面
                 SetSkill();
+                // SetSkill fills the slots in order and selects slot 0; the slot the new skill
+                // landed in is selected instead.
+                int mountIndex = Math.Max(skilla.IndexOf(skillID), 0);
                 //将新的战技带到装备状态界面
-                MartialStatePanel(skillInfo, chooseBringSkill, 0, false);
+                MartialStatePanel(skillInfo, mountIndex, 0, false);
+                BringSkillList.transform.GetChild(mountIndex).Find("choose").gameObject.SetActive(true);
                 // The newly mounted skill leaves the pool only after the panels are redrawn. The
                 // pool grid itself is not rebuilt in this callback.
                 noEquipSkillsList.Remove(skillID);//从集合中移除现在穿戴的技能
