@@ -43,6 +43,8 @@ namespace Galletor.Hunter.Controller.Martial
             // Completes any running tween on the inner image before its sprite and material are
             // replaced, so a leftover tween cannot overwrite the new look.
             DOTween.Complete(imageImg);
+            imageImg.material = null;
+            GetComponent<Image>().material = null;
 
             ItemState = state;
             if (Bring != 0)
@@ -58,8 +60,8 @@ namespace Galletor.Hunter.Controller.Martial
                 //名字和等级设置不可见
                 transform.Find("Name").gameObject.SetActive(false);
                 transform.Find("Level").gameObject.SetActive(false);
-                // The empty slot keeps only the base frame and a plus icon. The grey material and
-                // effect component from an earlier skill are not reset here.
+                // The empty slot keeps only the base frame and a plus icon. The effect component
+                // from an earlier skill is not reset here.
                 GetComponent<Image>().overrideSprite = ResourcesUtil.Load( "icon/0", typeof(Sprite) ) as Sprite;
                 transform.Find("Image").GetComponent<Image>().overrideSprite = ResourcesUtil.LoadSprite("icon/plus");
                 transform.Find("Image").GetComponent<Image>().SetNativeSize();
@@ -267,6 +269,7 @@ namespace Galletor.Hunter.Controller.Martial
             }
             else
             {
+                transform.Find("Name").gameObject.SetActive(true);
                 transform.Find("Name").GetComponent<Text>().text = SkillInfo.GetName;
                 transform.Find("Name").GetComponent<Text>().color = MartialController.skillQuality[SkillInfo.GetQuality];
                 if(IsOther==false)
