@@ -49,6 +49,7 @@ namespace Galletor.Hunter.Controller.Martial
             {
                 //将战斗状态图片显示关闭，防止部分空白格出现贴图异常
                 transform.Find("Image").GetComponent<Image>().material = null;
+                transform.Find("Image").GetComponent<Image>().color = Color.white;
                 Sprite SkillImg = ResourcesUtil.Load("icon/Skills/" + SkillInfo.GetIcon, typeof(Sprite)) as Sprite;
                 transform.Find("Image").GetComponent<Image>().overrideSprite = SkillImg;
                 transform.Find("Image").GetComponent<Image>().SetNativeSize();
@@ -57,9 +58,9 @@ namespace Galletor.Hunter.Controller.Martial
                 transform.Find("Name").gameObject.SetActive(false);
                 transform.Find("Level").GetComponent<Text>().text = string.Format("{0}级", SkillInfo.level);
                 GetComponent<Image>().overrideSprite = ResourcesUtil.Load("icon/0", typeof(Sprite)) as Sprite;
-                // The empty-state greying uses the opposite comparison to ShowSkill: it greys when
-                // the user level is above unlock.
-                if (UserModel.Instance.Level > SkillInfo.unlock)
+                // The empty-state greying uses the same comparison as ShowSkill: it greys when
+                // the user level is below unlock.
+                if (UserModel.Instance.Level < SkillInfo.unlock)
                 {
                     Material GreyMaterial = Resources.Load<Material>("Materials/Grey Material");
                     transform.Find("Image").GetComponent<Image>().material = GreyMaterial;
