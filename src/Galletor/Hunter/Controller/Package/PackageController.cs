@@ -341,11 +341,16 @@ namespace Galletor.Hunter.Controller.Package
         }
         else
         {
-          // For a larger num the local entry is removed only when the whole stack was used;
-          // partial use leaves the count unchanged.
+          // For a larger num the local entry is removed when the whole stack was used;
+          // partial use reduces the count by num.
           if (ItemInfo.num == num)
           {
             Singleton<PackageModel>.Instance.DelPackageItem(ItemInfo, true);
+          }
+          else if (num > 1 && ItemInfo.num > num)
+          {
+            ItemInfo.num -= num;
+            Singleton<PackageModel>.Instance.ModifyPackageItem(ItemInfo, true);
           }
         }
 
