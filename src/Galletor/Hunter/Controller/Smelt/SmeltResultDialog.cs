@@ -109,10 +109,12 @@ namespace Galletor.Hunter.Controller.Smelt
             if (!Brocast)
             {
                 // With broadcasting off, at most seven items (Num 0 to 6) are shown. After that it
-                // returns without clearing the queue or resetting Num.
+                // clears the queue, resets Num and returns.
                 if (Num > 6)
                 {
                     Debug.Log("为什么还不结束呢为什么还不结束呢");
+                    GetItem.Clear();
+                    Num = 0;
                     return;
                 }
                 CreateLabel(string.Format(Singleton<LanguageSystem>.Instance.getText("common", "getitems"), GetItem[Num].ItemVO.name, GetItem[Num].num), ItemQuality[GetItem[Num].ItemVO.quality]);
