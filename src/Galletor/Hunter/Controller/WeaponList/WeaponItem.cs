@@ -130,8 +130,10 @@ namespace Galletor.Hunter.Controller.WeaponList
                     }
                 }
                 // Levels strictly between 0 and the cap show "+level". At or above the cap the
-                // diamond marker is shown instead. Level 0 shows neither. Neither marker is hidden
-                // again here, so a reused tile can keep the one it showed before.
+                // diamond marker is shown instead. Level 0 shows neither. Both markers are hidden
+                // first, so a reused tile never keeps the one it showed before.
+                transform.Find("WeaponBack/Streng").gameObject.SetActive(false);
+                transform.Find("WeaponBack/Diamond").gameObject.SetActive(false);
                 if (WeaponInfo.level < ForgeController.Instance.nMaxLev && WeaponInfo.level > 0)
                 {
                     transform.Find("WeaponBack/Streng").gameObject.SetActive(true);
