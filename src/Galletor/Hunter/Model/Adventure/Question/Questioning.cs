@@ -25,9 +25,8 @@ namespace Galletor.Hunter.Model.Adventure.Question
                 long now = TimeManager.NowServerMs;
                 int i = CurSeq;// seq是从1开始～total 做入参才-1
                 var result = this.Questions[i];
-                // The loop condition never changes inside the loop, so while it holds, this never
-                // exits.
-                while (now < result.start * 500L)
+                // Until the current question starts, the previous one is shown, if it was received.
+                if (now < result.start * 1000L && this.Questions[i - 1] != null && this.Questions[i - 1].answers != null)
                     result = this.Questions[i - 1];
                 return result;
             }
