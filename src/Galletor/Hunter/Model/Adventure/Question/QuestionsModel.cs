@@ -83,7 +83,8 @@ namespace Galletor.Hunter.Model.Adventure.Question
             {
                 int now = TimeManager.NowServer;
                 // Half-open window: open from st inclusive up to et exclusive, in server seconds.
-                // Throws if the main data has not arrived yet.
+                // Closed while the main data has not arrived yet.
+                if (_questionsVO == null) return false;
                 return _questionsVO.st <= now && _questionsVO.et > now;
             }
         }
