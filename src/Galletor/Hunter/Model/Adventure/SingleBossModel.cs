@@ -102,7 +102,7 @@ namespace Galletor.Hunter.Model.Adventure
                     return;
                 }
             }
-            else if (Singleton<StaticHttpData>.Instance.GetConstantByKey("single_boss_special_diamond") >= Singleton<UserModel>.Instance.Diamond)
+            else if (Singleton<StaticHttpData>.Instance.GetConstantByKey("single_boss_special_diamond") > Singleton<UserModel>.Instance.Diamond)
             {
                 DialogSystem.Instance.ShowConfirmDialog(Singleton<LanguageSystem>.Instance.getText("common", "no diamond"), null, null);
                 return;
