@@ -288,6 +288,7 @@ namespace Galletor.Hunter.Model.GiftPackage
 			}
 			if (!(CanShow ())) {
 				Debug.Log ("弹窗时间规则不满足");
+				return null;
 			}
 			if(!AllTextureDownloadFuccess){
 				Debug.Log ("图片还未下载完成");
