@@ -177,9 +177,17 @@ namespace Galletor.Hunter.Model.Upgrade.Utils
                 else if (SFile.check_file_exsit(fileName))
                 {
                     // A file present in the cache is parsed the same way as a bundled resource.
-                    string content = SFile.file_get_contents(fileName, string.Empty);
-                    if (!initLocalJsonData(ekey, content))
+                    try
                     {
+                        string content = SFile.file_get_contents(fileName, string.Empty);
+                        if (!initLocalJsonData(ekey, content))
+                        {
+                            loadflag = true;
+                        }
+                    }
+                    catch (Exception e)
+                    {
+                        MLogger.LogError("Static Data cache unreadable:" + fileName + " " + e.Message);
                         loadflag = true;
                     }
                 }
