@@ -13,12 +13,25 @@ namespace Galletor.Hunter.Model.Upgrade.Utils
 		/// </summary>
 		public static bool compare(string compared,string comparer){
 			bool AisBbB=true;
-			int comparedValue=getIntFromVerison(compared);
-			int comparerValue = getIntFromVerison(comparer);
+			long comparedValue=getLongFromVersion(compared);
+			long comparerValue = getLongFromVersion(comparer);
 			if (comparedValue<comparerValue) AisBbB=false;
 
 			return AisBbB;
 
+		}
+
+		private static long getLongFromVersion(string value){
+			if (string.IsNullOrEmpty(value))
+				return 0;
+			long result=0;
+			string[] ss=value.Split('.');
+			long[] weights={1000000,10000,100,1};
+			for (int i = 0; i < ss.Length; i++) {
+				long weight = i < weights.Length ? weights[i] : 0;
+				result+= (long)Convert.ToInt32(ss[i]) * weight;
+			}
+			return result;
 		}
 		/// <summary>
 		/// Packs up to four dot-separated parts into one int. For example, "1.2.3" gives 1*1000000
