@@ -148,6 +148,18 @@ namespace Galletor.Hunter.Model.VO
                 form.AddField("userName", userName);
             }
         }
+        private static string JsonEsc(string s)
+        {
+            if (s == null) return string.Empty;
+            var sb = new System.Text.StringBuilder(s.Length);
+            foreach (char c in s)
+            {
+                if (c == '"' || c == '\\') sb.Append('\\').Append(c);
+                else if (c < ' ') sb.Append("\\u").Append(((int)c).ToString("x4"));
+                else sb.Append(c);
+            }
+            return sb.ToString();
+        }
         /// <summary>
         /// Hand-built JSON. The "sign" key carries PSign, not the sign field. IsBind and ptime are
         /// sent as quoted strings.
@@ -156,15 +168,15 @@ namespace Galletor.Hunter.Model.VO
         {
             get
             {
-                return "{\"puid\":\"" + puid +
-                                   "\",\"Puname\":\"" + Puname +
-                                   "\",\"gname\":\"" + gname +
-                                   "\",\"access_token\":\"" + access_token +
-                                   "\" ,\"sign\":\"" + PSign + //UnitTest中的PSign需要SDK赋值
+                return "{\"puid\":\"" + JsonEsc(puid) +
+                                   "\",\"Puname\":\"" + JsonEsc(Puname) +
+                                   "\",\"gname\":\"" + JsonEsc(gname) +
+                                   "\",\"access_token\":\"" + JsonEsc(access_token) +
+                                   "\" ,\"sign\":\"" + JsonEsc(PSign) + //UnitTest中的PSign需要SDK赋值
                                    "\",\"ptime\": \"" + ptime +
-                                   "\",\"PWSign\":\"" + PWSign + //UnitTest中的PSign需要SDK赋值
+                                   "\",\"PWSign\":\"" + JsonEsc(PWSign) + //UnitTest中的PSign需要SDK赋值
                                    "\",\"IsBind\":\"" + IsBind +
-                                   "\",\"guid\":\"" + guid +
+                                   "\",\"guid\":\"" + JsonEsc(guid) +
                                    "\"}";
             }
         }
