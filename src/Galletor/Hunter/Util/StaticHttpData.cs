@@ -939,11 +939,10 @@ namespace Galletor.Hunter.Util
         return false;
       }).ToList();
       // Only entries with discount 10 and type 1 for the item are considered. More than one match
-      // is logged and the first is used. Zero matches is logged, and then _ret[0] throws
-      // ArgumentOutOfRange.
+      // is logged and the first is used. Zero matches is logged and returns null.
       if (_ret.Count != 1)
         Debug.LogError("ret is error");
-      return _ret[0];
+      return _ret.Count > 0 ? _ret[0] : null;
     }
     public ShopItemVo GetAutoBuyItemByItemId(int itemId)
     {
