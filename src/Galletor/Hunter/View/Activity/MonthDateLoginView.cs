@@ -145,6 +145,10 @@ namespace Galletor.Hunter.View.Activity
             {
                 // Status 0 (not yet available) only opens an item tooltip.
                 case 0:
+                    if (string.IsNullOrEmpty(tempAward.item))
+                    {
+                        break;
+                    }
                     PackageInfoVO Item =new PackageInfoVO();
                     Item.itemId = int.Parse(itemnum[0]);
                     Item.num = int.Parse(itemnum[1]);
@@ -248,8 +252,13 @@ namespace Galletor.Hunter.View.Activity
                 getForm,
                 ret =>
                 {
-                    // This callback does not check ret.code before reading data and marking the
+                    // This callback checks ret.code before reading data and marking the
                     // day claimed.
+                    if (ret.code != 0)
+                    {
+                        Galletor.Framework.Log.MLogger.Log(ret.msg);
+                        return;
+                    }
                     if (ret.data["award"] != null)
                     {
                         DialogSystem.Instance.ShowGetItemDialog(ret.data["award"], Singleton<LanguageSystem>.Instance.getText("MonthDateLoginView", "lqcg"), Singleton<LanguageSystem>.Instance.getText("MonthDateLoginView", "hdl"), null);
@@ -275,6 +284,7 @@ namespace Galletor.Hunter.View.Activity
                     }
                     else
                     {
+                        EventTriggerListener.Get(current).onClick = null;
                         SetSingleIcon(ClickDate);
                     }
                 }, ignoreError: true);
