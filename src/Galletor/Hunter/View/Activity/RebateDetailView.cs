@@ -121,15 +121,15 @@ namespace Galletor.Hunter.View.Activity
 					break;
 				case 3:
 					ItemIcon.GetComponent<Image>().overrideSprite = ResourcesUtil.Load("icon/Purple", typeof (Sprite)) as Sprite;
-					itemBg.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f));
+					if (itemBg != null) itemBg.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f));
 					break;
 				case 4:
 					ItemIcon.GetComponent<Image>().overrideSprite = ResourcesUtil.Load("icon/Yellow", typeof (Sprite)) as Sprite;
-					itemBg.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f));
+					if (itemBg != null) itemBg.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f));
 					break;
 				case 5:
 					ItemIcon.GetComponent<Image>().overrideSprite = ResourcesUtil.Load("icon/Red", typeof (Sprite)) as Sprite;
-					itemBg.SetConfig(Resources.Load<Texture2D>("VFX/Textures/hsfix"), 4, 4, new Vector3(2.0f, 2.0f, 2.0f));
+					if (itemBg != null) itemBg.SetConfig(Resources.Load<Texture2D>("VFX/Textures/hsfix"), 4, 4, new Vector3(2.0f, 2.0f, 2.0f));
 					break;
 				default:
 					break;
@@ -201,6 +201,7 @@ namespace Galletor.Hunter.View.Activity
 				_rewardBtn.interactable = true;
 				_rewardBtn.transform.Find("Image").GetComponent<MyText>().text = LanguageSystem.Instance.getText("button", "GetAward-2");
 				_rewardBtn.transform.Find("Image").GetComponent<MyText>().SetGrey(false);
+				_rewardBtn.onClick.RemoveListener(RewardItem);
 				_rewardBtn.onClick.AddListener(RewardItem);
 			}
 		}
