@@ -65,11 +65,14 @@ namespace Galletor.Hunter.View.Adventure
 
             Btn_Fight.onClick.AddListener(() =>
             {
-                // The flag is set before the dialog. EndlessFight, SetEndlessFightBtnImg and
-                // MopUpBtn all read it, so auto-fight and the sweep block apply from this click
-                // on.
-                _model.continueEndlessFight = true;
-                DialogSystem.Instance.CombatJumpDialog(Singleton<LanguageSystem>.Instance.getText("EndlessView", "endless"), () => { EndlessFight(); });
+                // The flag is set once the dialog is confirmed, and EndlessFight clears it when
+                // special combat cannot start. EndlessFight, SetEndlessFightBtnImg and MopUpBtn all
+                // read it, so auto-fight and the sweep block apply from then on.
+                DialogSystem.Instance.CombatJumpDialog(Singleton<LanguageSystem>.Instance.getText("EndlessView", "endless"), () =>
+                {
+                    _model.continueEndlessFight = true;
+                    EndlessFight();
+                });
                 SetEndlessInfo();
             });
             Btn_Reset.onClick.AddListener(EndlessReset);
@@ -194,10 +197,13 @@ namespace Galletor.Hunter.View.Adventure
 
         void EndlessFight(bool ishide = false)
         {
-            // Nothing happens, not even the button change, when combat cannot start a special
-            // fight.
+            // When combat cannot start a special fight, nothing starts and auto-fight stops; the
+            // button is left as it was.
             if (!CombatUIController.Instance.CanCombatSpecial)
+            {
+                _model.continueEndlessFight = false;
                 return;
+            }
 			AnalySDKManager.TrackEvent(AnalySdkKey.AdventureDetail_Endless,AnalySdkValue.AdventureDetail_Endless_FightClick);
 
             Btn_Fight.transform.Find("start").gameObject.SetActive(false);
