@@ -45,7 +45,12 @@ namespace Galletor.Hunter.View.Adventure
 
             // Every model change redraws the whole view, so UpdateView must stay cheap and must
             // cope with any state the model can hold.
-            _model.ChangedEvent += () => { UpdateView(); };
+            _model.ChangedEvent += UpdateView;
+        }
+
+        void OnDestroy()
+        {
+            _model.ChangedEvent -= UpdateView;
         }
 
         public void UpdateView()
