@@ -64,6 +64,10 @@ namespace Galletor.Hunter.View.Adventure.SenceCopy
             }
             else
             {
+                DropBtn.enabled = true;
+                DropBtn.GetComponent<Image>().material = null;
+                DropBtn.transform.Find("Image").GetComponent<MyText>().SetGrey(false);
+
                 Img_Bg.material = null;
                 Txt_Title.text = config.name;
             }
