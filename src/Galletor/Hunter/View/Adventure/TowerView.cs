@@ -238,9 +238,9 @@ namespace Galletor.Hunter.View.Adventure{
             string info = string.Empty;
             info += string.Format(LanguageSystem.Instance.getText("TowerView", "jy"), _towerVO.TowerConfig.exp);
             info += string.Format(LanguageSystem.Instance.getText("TowerView", "jb"), _towerVO.TowerConfig.gold);
-            // Splits the whole item string on '_' only, so just the first entry's id is used; the
-            // third part is shown as level, otherwise the second as count.
-            string[] items = _towerVO.TowerConfig.item.Split('_');
+            // Only the first ';' entry is shown; its third part is shown as level, otherwise the
+            // second as count.
+            string[] items = _towerVO.TowerConfig.item.Split(';')[0].Split('_');
             ItemVO item = StaticHttpData.Instance.GetItem(int.Parse(items[0]));
             if (items.Length == 3)
                 info += string.Format(LanguageSystem.Instance.getText("TowerView", "hdwp"), qualityColor[item.quality], item.name, items[2]); //等级
