@@ -194,6 +194,7 @@ namespace Galletor.Hunter.View.Adventure
             if (_model.IsKilled)
             {
                 show = false;
+                _isUpdateTime = false;
                 openTimeStr = LanguageSystem.Instance.getReplaceTxt("WorldBossView", "start_time", next.start_time);//下次Boss开启时间...
                 Img_Death.gameObject.SetActive(true);
             }
