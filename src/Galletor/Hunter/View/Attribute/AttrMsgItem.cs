@@ -148,8 +148,9 @@ namespace Galletor.Hunter.View.Attribute
                 Txt_Content.gameObject.SetActive (false);
                 Btn_Voice.gameObject.SetActive (true);
                 JsonData voiceData = JsonParse.decode (ChatUserData.Content);
-                // The voice entry is destroyed when the Address field casts to false.
-                if (!(bool)voiceData ["Address"]) {
+                // The voice entry is destroyed when the Address field is false or an empty string.
+                JsonData address = voiceData ["Address"];
+                if (address.IsBoolean ? !(bool)address : string.IsNullOrEmpty (address.GetType<string> ())) {
                     Destroy (gameObject);
                     return;
                 }
