@@ -46,7 +46,7 @@ namespace Galletor.Hunter.View.Attribute
             callback = ShowUserInfo;
         }
 
-        void FixedUpdate()
+        void Update()
         {
             if (Input.GetMouseButtonUp(0))
             {
