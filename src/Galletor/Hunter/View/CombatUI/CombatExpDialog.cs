@@ -91,9 +91,9 @@ namespace Galletor.Hunter.View.CombatUI
             for (int i = 0; i < skilllist.Count; i++)
             {
                 NumText.text += skilllist[i]["exp"];
-                // Remaining time is expire minus elapsed. When that would go negative it falls
-                // back to the raw expire, for example expire 10 and elapsed 15 shows 10 again.
-                var time = skilllist[i]["expire"].GetType<int>() - _lastTime >= 0? skilllist[i]["expire"].GetType<int>() - _lastTime : skilllist[i]["expire"].GetType<int>();
+                // Remaining time is expire minus elapsed. When that would go negative it stays
+                // at zero, for example expire 10 and elapsed 15 shows 0.
+                var time = skilllist[i]["expire"].GetType<int>() - _lastTime >= 0? skilllist[i]["expire"].GetType<int>() - _lastTime : 0;
 
                 if (time > 0)
                 {
