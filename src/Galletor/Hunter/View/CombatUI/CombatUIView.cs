@@ -217,6 +217,7 @@ namespace Galletor.Hunter.View.CombatUI
                             StartCoroutine(flicker());
                         }
                     }
+                    HUDController.Instance.View.SpecialBtn.gameObject.SetActive(false);
                 }
                 else
                 {
