@@ -38,6 +38,19 @@ namespace DG.Tweening
             return n;
         }
 
+        /// <summary>Kills every live tween of this target (completing it first when complete is true); gives how many there were.</summary>
+        public static int Kill(object targetOrId, bool complete = false)
+        {
+            int n = 0;
+            foreach (var t in tweens.ToArray())
+            {
+                if (targetOrId == null || !ReferenceEquals(t.target, targetOrId) || !t.Active) continue;
+                t.Kill(complete);
+                n++;
+            }
+            return n;
+        }
+
         /// <summary>
         /// The hidden "[DOTween]" object, made on first use and kept across scene loads. If it was
         /// destroyed (the world was torn down), the tweens it was stepping go with it.

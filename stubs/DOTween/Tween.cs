@@ -23,7 +23,7 @@ namespace DG.Tweening
     {
         const double Epsilon = 1e-6;
 
-        internal readonly object target;
+        internal object target;
         internal readonly float duration;
         internal float delay;
         internal int loops = 1;                 // -1: forever
@@ -154,6 +154,13 @@ namespace DG.Tweening
         {
             if (curve != null && curve.length > 0) t.easeCurve = curve;
             else { t.easeCurve = null; t.ease = Ease.Linear; }
+            return t;
+        }
+
+        /// <summary>What DOTween.Kill and DOTween.Complete find the tween by.</summary>
+        public static T SetTarget<T>(this T t, object target) where T : Tween
+        {
+            t.target = target;
             return t;
         }
 

@@ -33,9 +33,10 @@ namespace Galletor.Hunter.View.Common
         public void SetValue(long ivalue, bool effect = true, PivotType type = PivotType.Left) 
         {
             _type = type;
+            DOTween.Kill(this);
             // Only an equal digit count animates, because the existing digit objects are reused in
             // place; any change in length rebuilds them all.
-            if (effect && ivalue.ToString().Length == _intValue.ToString().Length)
+            if (effect && _numTran != null && ivalue.ToString().Length == _intValue.ToString().Length)
             {
                 _effectValue = _intValue;
                 // Tweens over one second from the old value to the new, e.g. 120 to 450 shows
@@ -44,7 +45,7 @@ namespace Galletor.Hunter.View.Common
                 {
                     _effectValue = x;
                     SetEqualLengthIntValue(_effectValue.ToString()); 
-                }, ivalue, 1f);
+                }, ivalue, 1f).SetTarget(this);
             }
             else
             {
