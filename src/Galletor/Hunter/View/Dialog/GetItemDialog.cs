@@ -108,35 +108,35 @@ namespace Galletor.Hunter.View.Dialog
             // Clearing first keeps icons from an earlier Init from adding up and from counting
             // toward the ten-slot cap.
             RemoveAllChild(ItemListPanel);
-            if (Award["gold"] != null)
+            if (!isGetItem && Award["gold"] != null)
             {
                 gold = (int)Award["gold"];
                 GameObject gameObject = CreateUi("GUI/Dialog/GetItemIcon", ItemListPanel);
                 gameObject.transform.Find("Image").GetComponent<Image>().overrideSprite =  ResourcesUtil.Load("icon/common/icon_gold_60x60", typeof(Sprite)) as Sprite;
                 gameObject.transform.Find("Text").GetComponent<Text>().text = string.Format("×{0}", gold);
             }
-            if (Award["diamond"] != null)
+            if (!isGetItem && Award["diamond"] != null)
             {
                 diamond = (int)Award["diamond"];
                 GameObject gameObject2 = CreateUi("GUI/Dialog/GetItemIcon", ItemListPanel);
                 gameObject2.transform.Find("Image").GetComponent<Image>().overrideSprite =  ResourcesUtil.Load("icon/common/icon_diamond_60x60", typeof(Sprite)) as Sprite;
                 gameObject2.transform.Find("Text").GetComponent<Text>().text = string.Format("×{0}", diamond);
             }
-            if (Award["exp"] != null)
+            if (!isGetItem && Award["exp"] != null)
             {
                 exp = (long)Award["exp"];
                 GameObject gameObject3 = CreateUi("GUI/Dialog/GetItemIcon", ItemListPanel);
                 gameObject3.transform.Find("Image").GetComponent<Image>().overrideSprite =  ResourcesUtil.Load("icon/common/icon_EXP_60x60", typeof(Sprite)) as Sprite;
                 gameObject3.transform.Find("Text").GetComponent<Text>().text = string.Format("×{0}", exp);
             }
-            if (Award["prestige"] != null)
+            if (!isGetItem && Award["prestige"] != null)
             {
                 prestige = (int)Award["prestige"];
                 GameObject gameObject4 = CreateUi("GUI/Dialog/GetItemIcon", ItemListPanel);
                 gameObject4.transform.Find("Image").GetComponent<Image>().overrideSprite =  ResourcesUtil.Load("icon/common/icon_credit_60x60", typeof(Sprite)) as Sprite;
                 gameObject4.transform.Find("Text").GetComponent<Text>().text = string.Format("×{0}", prestige);
             }
-            if (Award["smelting"] != null)
+            if (!isGetItem && Award["smelting"] != null)
             {
                 smelt = (int)Award["smelting"];
                 GameObject gameObject5 = CreateUi("GUI/Dialog/GetItemIcon", ItemListPanel);
@@ -144,8 +144,8 @@ namespace Galletor.Hunter.View.Dialog
                 gameObject5.transform.Find("Text").GetComponent<Text>().text = string.Format("×{0}", smelt);
             }
             // With isGetItem the whole JSON is read as the item array, so the currency keys above
-            // are looked up on an array node as well.
-            if (Award["items"] != null || isGetItem)
+            // are not looked up.
+            if (isGetItem || Award["items"] != null)
             {
                 if (!isGetItem)
                 {
