@@ -48,9 +48,10 @@ namespace Galletor.Hunter.View.Dialog
         {
             mSenceVO = senceVO;
             TitleText.text = senceVO.name;
-            // Listeners are added, not replaced, so calling Init twice makes one click send two
-            // requests.
+            // Any listener from an earlier Init is removed first, so one click sends one request.
+            NormalButton.onClick.RemoveListener(ChangeScene);
             NormalButton.onClick.AddListener(ChangeScene);
+            BossButton.onClick.RemoveListener(ChooseBossBtn);
             BossButton.onClick.AddListener(ChooseBossBtn);
 
             NpcVO npcvo = StaticHttpData.Instance.GetNpc(senceVO.npc_id);
