@@ -182,7 +182,7 @@ namespace Galletor.Hunter.View.Forge
 
                 (PackageModel.Instance).ModifyPackage(packVO);
 
-                ForgeController.Instance.InitWeaponList(choose);
+                ForgeController.Instance.InitWeaponList(_chooseItem);
 
                 // 卸下宝石
                 ShowIconTipsController.Instance.CallNotice(ShowIconTipsController.ButtonName.Pack_string_Mosaic.ToString(), ForgeController.Instance.ValidateShowBulidMosaicBtn(null));
