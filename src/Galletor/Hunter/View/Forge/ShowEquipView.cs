@@ -215,6 +215,7 @@ namespace Galletor.Hunter.View.Forge
 			PackageInfoVO item = new PackageInfoVO();
 			item.itemId = Info.itemId;
 			item.num = num;
+			IconGO.gameObject.GetComponent<Button>().onClick.RemoveAllListeners();
 			IconGO.gameObject.GetComponent<Button>().onClick.AddListener(()=>{
 				DialogSystem.Instance.ShowItemTipsDialog(item, null,PropsController.PropsButton.NullBtn, null,0);
 			});
