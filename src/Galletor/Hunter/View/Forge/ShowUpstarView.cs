@@ -478,9 +478,9 @@ namespace Galletor.Hunter.View.Forge
                 {
                     kk.transform.GetChild(attributeIndex).gameObject.SetActive(true);
                     kk.transform.GetChild(attributeIndex).Find("Title").GetComponent<Text>().text = LanguageSystem.Instance.getText("common", "armor") + string.Format(@"（+{0}）", _chooseItem.attribute.armor.num) + Quality[_chooseItem.attribute.armor.quality];
-                    // From armor onward the index is not advanced, so armor, hit, dodge, crit and
-                    // uncrit all write into the same child. The last present one wins.
+                    // Each present attribute takes the next child in turn.
                     kk.transform.GetChild(attributeIndex).name = "armor";
+                    attributeIndex++;
                 }
 
                 if (_chooseItem.attribute.hit != null)
@@ -488,6 +488,7 @@ namespace Galletor.Hunter.View.Forge
                     kk.transform.GetChild(attributeIndex).gameObject.SetActive(true);
                     kk.transform.GetChild(attributeIndex).Find("Title").GetComponent<Text>().text = LanguageSystem.Instance.getText("common", "hit") + string.Format(@"（+{0}）", _chooseItem.attribute.hit.num) + Quality[_chooseItem.attribute.hit.quality];
                     kk.transform.GetChild(attributeIndex).name = "hit";
+                    attributeIndex++;
                 }
 
                 if (_chooseItem.attribute.dodge != null)
@@ -495,6 +496,7 @@ namespace Galletor.Hunter.View.Forge
                     kk.transform.GetChild(attributeIndex).gameObject.SetActive(true);
                     kk.transform.GetChild(attributeIndex).Find("Title").GetComponent<Text>().text = LanguageSystem.Instance.getText("common", "dodge") + string.Format(@"（+{0}）", _chooseItem.attribute.dodge.num) + Quality[_chooseItem.attribute.dodge.quality];
                     kk.transform.GetChild(attributeIndex).name = "dodge";
+                    attributeIndex++;
                 }
 
                 if (_chooseItem.attribute.crit != null)
@@ -502,6 +504,7 @@ namespace Galletor.Hunter.View.Forge
                     kk.transform.GetChild(attributeIndex).gameObject.SetActive(true);
                     kk.transform.GetChild(attributeIndex).Find("Title").GetComponent<Text>().text = LanguageSystem.Instance.getText("common", "crit") + string.Format(@"（+{0}）", _chooseItem.attribute.crit.num) + Quality[_chooseItem.attribute.crit.quality];
                     kk.transform.GetChild(attributeIndex).name = "crit";
+                    attributeIndex++;
                 }
 
                 if (_chooseItem.attribute.uncrit != null)
@@ -529,7 +532,7 @@ namespace Galletor.Hunter.View.Forge
         void ClickAdvanceBtn(GameObject o)
         {
             // A click while the forge effect is still playing is ignored, with no sound or dialog.
-            if (ForgeController.Instance.isShowEffect)
+            if (ForgeController.Instance.isShowEffect || itemAd == null)
             {
                 return;
             }
