@@ -106,6 +106,7 @@ namespace Galletor.Hunter.View.Forge
             oldquality = new List<int>();
             if (beforeAttr.attribute != null)
             {
+                kk.gameObject.SetActive(true);
                 if (beforeAttr.attribute.hp != null)
                 {
                     // Each present stat takes the next kk child. The child is renamed to the stat
@@ -942,7 +943,7 @@ namespace Galletor.Hunter.View.Forge
                 }
             }
 
-            if (_chooseItem == null)
+            if (_chooseItem == null || _randomInfo == null)
             {
                 return;
             }
