@@ -49,7 +49,11 @@ namespace Galletor.Hunter.View.Login
             base.OnStart();
             // The 3D camera is found again here instead of using _ui3dCamera and is enabled so the
             // role preview shows up.
-            FindObjectOfType<UI3DCamera>().GetComponent<Camera>().enabled = true;
+            UI3DCamera startCamera = FindObjectOfType<UI3DCamera>();
+            if (startCamera)
+            {
+                startCamera.GetComponent<Camera>().enabled = true;
+            }
             AnalySDKManager.TrackEventOnceTime(AnalySdkKey.UserState, AnalySdkValue.UserState_CreatRoleShow);
         }
 
