@@ -130,6 +130,8 @@ namespace Galletor.Hunter.View.MainInterFace
 			//在不同的频道显示不同的聊天记录
 			if (message.Channel != _curChannel)
 				return;
+			if (message.Channel == ChatChannel.Whisper && _curChoosePri != null && message.SenderId != UserModel.Instance.Uid && message.SenderId != _curChoosePri[0])
+				return;
 			AppedOneMsg(message);
 		}
 
@@ -212,9 +214,10 @@ namespace Galletor.Hunter.View.MainInterFace
 
 			// Menus are closed and button states refreshed before this check, so re-selecting the
 			// current channel still updates the panel. The rebuild is skipped unless the
-			// loudspeaker is on. Loudspeaker and world share ChatChannel.World, so with _isHorn
+			// loudspeaker is on or the channel is whisper, whose partner may have changed.
+			// Loudspeaker and world share ChatChannel.World, so with _isHorn
 			// set the world history is rebuilt even on the same channel.
-			if (_curChannel == channel && !IsHorn)
+			if (_curChannel == channel && !IsHorn && channel != ChatChannel.Whisper)
 				return;
 
 			_curChannel = channel;
@@ -316,7 +319,7 @@ namespace Galletor.Hunter.View.MainInterFace
 					maxWidth = 440;
 					GameObject _btnApplySocietyBtn = item.transform.Find("Btns/ApplySocietyBtn").gameObject;
 					_btnApplySocietyBtn.SetActive(true);
-					NormalChatData chatUserData = JsonMapper.ToObject<NormalChatData>(message.Content);
+					NormalChatData chatUserData = chatData;
 					_btnApplySocietyBtn.GetComponent<Button>().onClick.AddListener(() =>
 					{
 						SocietyController.Instance.ApplySocietyInChat(chatUserData.SocietyID, chatUserData.SocietyName);
@@ -327,7 +330,7 @@ namespace Galletor.Hunter.View.MainInterFace
 					maxWidth = 440;
 					GameObject _btnApplyTeamBtn = item.transform.Find("Btns/ApplySocietyBtn").gameObject;
 					_btnApplyTeamBtn.SetActive(true);
-					NormalChatData chatUserData = JsonMapper.ToObject<NormalChatData>(message.Content);
+					NormalChatData chatUserData = chatData;
 					_btnApplyTeamBtn.GetComponent<Button>().onClick.AddListener(() =>
 					{
 						CombatUIController.Instance.ApplyTeam(chatUserData);
@@ -338,7 +341,7 @@ namespace Galletor.Hunter.View.MainInterFace
 					maxWidth = 440;
 					GameObject inviteBtn = item.transform.Find("Btns/ApplySocietyBtn").gameObject;
 					inviteBtn.SetActive(true);
-					var json = LitJson.JsonParse.decode(message.Content);
+					var json = LitJson.JsonParse.decode(message.Content.StartsWith("~") ? message.Content.Substring(1) : message.Content);
 					// teamId and isLock are read once here and captured, so each click uses the
 					// values from this message.
 					int teamId = int.Parse(json["TeamId"].ToString());
@@ -477,8 +480,9 @@ namespace Galletor.Hunter.View.MainInterFace
 
 		private void SetPriUserList()
 		{
-			Go_PrivateList.transform.DestoryAllChildren();
-			Go_PrivateList.gameObject.SetActive(true);
+			GameObject priList = _isVoicePanel ? Go_PrivateList2 : Go_PrivateList;
+			priList.transform.DestoryAllChildren();
+			priList.gameObject.SetActive(true);
 
 			List<string[]> plist = MainInterfaceController.Instance.PrivateChatUserList;
 			// An empty list still shows the empty menu.
@@ -488,7 +492,7 @@ namespace Galletor.Hunter.View.MainInterFace
 			int i = 0;
 			foreach (string[] item in plist)
 			{
-				GameObject name = DisplayUtils.CreateUiToParent("GUI/MainInterface/PrivateName", Go_PrivateList.transform);
+				GameObject name = DisplayUtils.CreateUiToParent("GUI/MainInterface/PrivateName", priList.transform);
 				name.transform.GetChild(0).GetComponent<Text>().text = item[1];
 				if (item[2] == "1")
 				{
