@@ -155,9 +155,8 @@ namespace Galletor.Hunter.View.Martial
             {
                 result += LanguageSystem.Instance.getText("common", "uncrit") + "+" + _acupointInfo.uncrit + "\n";
             }
-            // If every stat is zero or below, result is empty and Substring(0, -1) throws
-            // ArgumentOutOfRangeException.
-            return result.Substring(0,result.Length - 1);
+            // If every stat is zero or below, result is empty and is returned as it is.
+            return result.Length > 0 ? result.Substring(0,result.Length - 1) : result;
         }
     }
 }
