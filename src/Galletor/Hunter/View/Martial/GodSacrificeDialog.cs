@@ -145,11 +145,12 @@ namespace Galletor.Hunter.View.Martial
             }
             else
             {
-                icon.Init(_chooseList[i], (info, obj2) =>
+                var chosen = _chooseList[i];
+                icon.Init(chosen, (info, obj2) =>
                 {
-                    // The slot index is captured when the grid is built, so after an earlier item
-                    // is removed, this may point at a different item or past the end of the list.
-                    _chooseList.Remove(_chooseList[i]);
+                    // The chosen item is captured when the grid is built, so removing it stays
+                    // correct after other items are removed.
+                    _chooseList.Remove(chosen);
                     ChangeExp();
                     SetItemClick(obj2);
                 });
@@ -218,10 +219,12 @@ namespace Galletor.Hunter.View.Martial
                 {
                     _chooseList.Add(choose);
                     ChangeExp();
+                    SetAllGrid();
                 }, choose =>
                 {
                     _chooseList.Remove(choose);
                     ChangeExp();
+                    SetAllGrid();
                 });
             else
                 SetAllGrid();
