@@ -197,8 +197,8 @@ namespace Galletor.Hunter.View.Martial
             int nextAcupoint = StaticHttpData.Instance.GetAcupointBySid(_nextAcupoint).next_id;
             int newAcupoint_MeridianId = nextAcupoint / 1000;
             // A higher sid / 1000 means the next point lies in a later meridian, so the panel
-            // moves on to it; when next_id is 0 the quotient is 0, the else branch runs, and
-            // Find("0") must not return null.
+            // moves on to it; when next_id is 0 the quotient is 0, the else branch runs, no
+            // point is marked and the upgrade button is hidden.
             if (newAcupoint_MeridianId > _nextAcupoint / 1000) // 用于判断(下一个穴点)得到的前置ID所属的经脉和(当前穴点)的经脉Id是否一样，从而确定是否需要刷新经脉
             {
                 _nextAcupoint = nextAcupoint;
@@ -211,7 +211,10 @@ namespace Galletor.Hunter.View.Martial
             {
                 _nextAcupoint = nextAcupoint;
 
-                RegulatingPont.transform.Find(_nextAcupoint.ToString()).GetComponent<AcupointView>().SetState(2);
+                if (_nextAcupoint != 0)
+                    RegulatingPont.transform.Find(_nextAcupoint.ToString()).GetComponent<AcupointView>().SetState(2);
+                else
+                    LevelUpBtn.gameObject.SetActive(false);
 
             }
 
