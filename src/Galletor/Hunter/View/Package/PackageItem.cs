@@ -156,7 +156,7 @@ namespace Galletor.Hunter.View.Package
                     mNum.text = string.Format(LanguageSystem.Instance.getText("common", "turn"), ItemInfo.ItemVO.reincarnation);
                 }
                 // Red when the item's level is above the player's level, green otherwise.
-                if (ItemInfo.level > UserModel.Instance.Level)
+                if (ItemInfo.ItemVO.level > UserModel.Instance.Level)
                 {
                     mNum.color = new Color(0.9f, 0.08f, 0f);
                 }
@@ -325,9 +325,9 @@ namespace Galletor.Hunter.View.Package
                     PackageController.Instance.OnSmeltingBtn();
                     break;
             }
-            // This subscribes on every button click, so each click adds another InitPackage
-            // handler until PackageView.OnHide removes it. Because -= removes only one copy per
-            // call, several clicks in one visit can leave handlers behind.
+            // This subscribes on every button click, keeping a single InitPackage handler until
+            // PackageView.OnHide removes it.
+            PackageModel.Instance.PackageDataChanged -= PackageController.Instance.InitPackage;
             PackageModel.Instance.PackageDataChanged += PackageController.Instance.InitPackage;
         }
 
