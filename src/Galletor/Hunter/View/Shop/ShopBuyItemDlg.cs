@@ -156,17 +156,19 @@ namespace Galletor.Hunter.View.Shop
 					break;
 				case (int)EquipQualityType.Rare:
                     ItemIcon.GetComponent<Image>().overrideSprite = ResourcesUtil.Load("icon/Purple", typeof(Sprite)) as Sprite;
-                    // Rare, Epic and Legendary all call uv here, which is read before the null
-                    // check above.
-                    uv.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 14, true);
+                    // Rare, Epic and Legendary apply the effect only when the icon has uv.
+                    if (uv != null)
+                        uv.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 14, true);
 					break;
 				case (int)EquipQualityType.Epic:
                     ItemIcon.GetComponent<Image>().overrideSprite = ResourcesUtil.Load("icon/Yellow", typeof(Sprite)) as Sprite;
-                    uv.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 14, true);
+                    if (uv != null)
+                        uv.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 14, true);
 					break;
 				case (int)EquipQualityType.Legendary:
                     ItemIcon.GetComponent<Image>().overrideSprite = ResourcesUtil.Load("icon/Red", typeof(Sprite)) as Sprite;
-                    uv.SetConfig(Resources.Load<Texture2D>("VFX/Textures/hsfix"), 4, 4, new Vector3(2, 2, 2), 16, 14, true);
+                    if (uv != null)
+                        uv.SetConfig(Resources.Load<Texture2D>("VFX/Textures/hsfix"), 4, 4, new Vector3(2, 2, 2), 16, 14, true);
 					break;
 			}
 
@@ -188,8 +190,9 @@ namespace Galletor.Hunter.View.Shop
 			ReduceBtn.onClick.AddListener(ReduceBtnClick);
 			AddBtn.onClick.RemoveAllListeners();
 			AddBtn.onClick.AddListener(AddBtnClick);
-			// Unlike the other buttons, earlier listeners are not removed here, so each Init adds
-			// another BuyBtnClick.
+			// As with the other buttons, earlier listeners are removed so only one BuyBtnClick
+			// stays registered.
+			BuyBtn.onClick.RemoveAllListeners();
 			BuyBtn.onClick.AddListener(BuyBtnClick);
 			RechargeBtn.onClick.RemoveAllListeners();
 			RechargeBtn.onClick.AddListener(() =>
