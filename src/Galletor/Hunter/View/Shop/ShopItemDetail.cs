@@ -256,11 +256,12 @@ namespace Galletor.Hunter.View.Shop
         }
 
         /// <summary>
-        /// Listeners are added, not replaced, so calling this repeatedly on one cell stacks
-        /// ItemClick handlers.
+        /// Listeners are replaced, so calling this repeatedly on one cell keeps a single
+        /// ItemClick handler.
         /// </summary>
         public void SetSellout()
         {
+            transform.GetComponent<Button>().onClick.RemoveAllListeners();
             if (info.bought == 1)
             {
                 SaleIcon.SetActive(true);
@@ -268,6 +269,8 @@ namespace Galletor.Hunter.View.Shop
             }
             else
             {
+                SaleIcon.SetActive(false);
+                transform.GetComponent<Button>().interactable = true;
                 transform.GetComponent<Button>().onClick.AddListener(ItemClick);
             }
         }
