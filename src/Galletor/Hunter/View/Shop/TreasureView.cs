@@ -206,6 +206,7 @@ namespace Galletor.Hunter.View.Shop
                 {
                     _cdTime = (int) ret.data["cd_time"];
                     Setprice();
+                    SetCountDownText();
                 }
                 BazaarViewController.Instance.View.OnRefreshOfSeverData();
 
