@@ -41,6 +41,7 @@ namespace Galletor.Hunter.View.Society
 				this.gameObject.SetActive(false);
 				return;
 			}
+			this.gameObject.SetActive(true);
 			mTitleText.text = mSenceVO.name;
 			// Equal to StatgId means the city is being fought for now. Greater means not yet
 			// owned, and smaller means owned.
