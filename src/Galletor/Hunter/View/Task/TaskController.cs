@@ -357,7 +357,7 @@ namespace Galletor.Hunter.View.Task
 							if (maxAwardId == (int)dict.Value["idList"] [i]) {
 								if (i < dict.Value["idList"].Count - 1) {
 									nTaskId = (int)dict.Value["idList"] [i + 1];
-									status = 2;
+									status = maxAwardId < maxCompletedId ? 2 : 1;
 								} else {
 									nTaskId = (int)dict.Value ["idList"] [i];
 									status = 3;
