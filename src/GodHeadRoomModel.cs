@@ -200,7 +200,7 @@ public class GodHeadRoomModel
         {
             // Only damage that fell short of a whole item is carried. Once an item drops, the
             // leftover remainder is dropped, not kept.
-            preAttack += cur;
+            preAttack = cur;
         }
     }
 
@@ -509,7 +509,8 @@ public class GodHeadRoomModel
 
             Unit unit = CreatGodHead(mRoomVO.godheadIDs[i], i);
             mGodHeadList.Add(unit);
-            GodHeadRoomUnit ghUint = unit.GetComponent<GodHeadRoomUnit>() ?? unit.gameObject.AddComponent<GodHeadRoomUnit>();
+            GodHeadRoomUnit ghUint = unit.GetComponent<GodHeadRoomUnit>();
+            ghUint = ghUint ? ghUint : unit.gameObject.AddComponent<GodHeadRoomUnit>();
 
             ghUint.Init(unit);
             // The configured speed is a percentage; GodHeadRoomUnit attacks once every 1/speedRate
