@@ -42,6 +42,7 @@ public class GuideController : MonoBehaviour
         {
             return false;
         }
+        button.onClick.RemoveListener(OnButtonClick);
         button.onClick.AddListener(OnButtonClick);
         return true;
     }
@@ -66,6 +67,11 @@ public class GuideController : MonoBehaviour
         if (prefab != null)
         {
             GameObject.Destroy(prefab);
+        }
+        UnityEngine.UI.Button button = gameObject.GetComponent<UnityEngine.UI.Button>();
+        if (button != null)
+        {
+            button.onClick.RemoveListener(OnButtonClick);
         }
         // Removes only this component; the host GameObject stays.
         GameObject.Destroy(this);
