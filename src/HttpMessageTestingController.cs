@@ -121,6 +121,7 @@ public class HttpMessageTestingController : GameBase
         // Interval between new accounts: timesForSecond 5 gives 0.2 s, so five tasks start each
         // second.
         float delay = 1F / HttpMessageTestingUI.Instance.timesForSecond;
+        CancelInvoke("Add");
         InvokeRepeating("Add", 0F, delay);
     }
     /// <summary>
@@ -365,6 +366,10 @@ public class HttpMessageTestingController : GameBase
                     if (Puinfo == null)
                     {
                         HttpMessageTestingUI.Instance.PutMessage(tt.name + "=" + "尚未收到登录反馈");
+                        HttpMessageTestingUI.Instance.MessFail();
+                        HttpMessageTestingUI.Instance.QuitLogin();
+                        loginFail = true;
+                        return;
                     }
                     form.AddField("platUid", Puinfo.platUid);
                     form.AddField("puid", Puinfo.puid);
