@@ -223,8 +223,8 @@ public abstract class LanvavoSdkImpl
         {
             _PayEvent.payContent = rechargeVO.product_name;
             // The price string is parsed as yuan and reported in cents: "6.5" becomes 650.
-            // float.Parse throws on a non-number and uses the current culture.
-            _PayEvent.payMoney = Utils.GetInt(float.Parse(rechargeVO.rmb) * 100);
+            // float.Parse throws on a non-number.
+            _PayEvent.payMoney = Utils.GetInt(float.Parse(rechargeVO.rmb, System.Globalization.CultureInfo.InvariantCulture) * 100);
             _PayEvent.payType = UpgradeConfig.PlatFormName;
             Hashtable _customProperties = new Hashtable();
             _customProperties.Add("id", rechargeVO.id.ToString());

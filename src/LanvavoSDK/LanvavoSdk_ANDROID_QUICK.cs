@@ -182,9 +182,9 @@ namespace LanvavoSDK {
 
                 info_order.goodsID = info.id.ToString();
                 info_order.goodsName = info.product_name;
-                // double.Parse uses the current culture and throws on an empty or non-numeric rmb.
+                // double.Parse uses the invariant culture and throws on an empty or non-numeric rmb.
                 // For example, "6" becomes 6.0.
-                info_order.amount = double.Parse(info.rmb);
+                info_order.amount = double.Parse(info.rmb, System.Globalization.CultureInfo.InvariantCulture);
                 // count is the diamond amount and price is fixed at 1, so count acts as the
                 // quantity of unit-priced items.
                 info_order.count = info.diamond;
