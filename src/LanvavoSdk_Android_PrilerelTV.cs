@@ -53,6 +53,7 @@ public class LanvavoSdk_Android_PrilerelTV : LanvavoSdkImpl {
             var sendString = MiniJSON.jsonEncode(table);
             mAndroidJavaObject.Call("OnPayment", sendString);
         }
+#if UNITY_EDITOR
         #region 签名测试
         Dictionary<string, string> dd = new Dictionary<string, string>();
         dd.Add("app_id", "11228");
@@ -73,6 +74,7 @@ public class LanvavoSdk_Android_PrilerelTV : LanvavoSdkImpl {
         var sign = CreateMD5Hash(string2Sign).ToUpper();
         Debug.LogError(sign);
         #endregion
+#endif
     }
     /// <summary>
     /// Builds the "key=value&amp;key=value" source string, with keys sorted by ordinal comparison
