@@ -129,10 +129,12 @@ namespace T2PChat {
         // the next one after t=15.
         if (this.IsLogin && Time.realtimeSinceStartup - this.mLastHeartbeatTime > this.mConfig.HeartbeatInterval)
         {
-            // Above 1 means at least two heartbeats went unanswered. Connect is called instead of
-            // sending a third, and it resets the counter.
+            // Above 1 means at least two heartbeats went unanswered. Only the socket is closed,
+            // so Connect builds a new one and logs in again, and the new login rejoins the
+            // channels; Connect resets the counter.
             if (mHeartbeatRequestCounter > 1)
             {
+                this.mPacketProcessor.Disconnect();
                 this.Connect();
             }
             else
