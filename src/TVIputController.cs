@@ -282,7 +282,7 @@ public class TVIputController
                 {
                     GoToNode(to, to.GetNode(keyCode), keyCode);
                 }
-                else if (value == null && to.GetAnyNode() != null)
+                else if (value == null && to.GetAnyNode() != null && to.GetAnyNode() != from)
                 {
                     Model.OutToScrollRest();
                     GoToNode(to, to.GetAnyNode(), keyCode);
@@ -425,11 +425,11 @@ public class TVIputController
                 var tempSelectableTv = scrollRect[i].GetComponent<SelectableTV>();
                 // A scroll rect without a SelectableTV gets one added here, so every visible list
                 // counts as a single focus target on the outer level.
-                tempSelectableTv = tempSelectableTv ?? scrollRect[i].gameObject.AddComponent<SelectableTV>();
+                tempSelectableTv = tempSelectableTv ? tempSelectableTv : scrollRect[i].gameObject.AddComponent<SelectableTV>();
                 selectables.Add(tempSelectableTv);
             }
 
-            isActives[i] = scrollRect[i].gameObject.activeInHierarchy;
+            isActives[i] = scrollRect[i].gameObject.activeSelf;
             // Each scroll rect is switched off for a moment so that the GetComponentsInChildren
             // call below, which skips inactive objects, leaves out the controls inside lists. A
             // list is reached only through its own SelectableTV entry.
@@ -443,7 +443,8 @@ public class TVIputController
         // object, so Back keeps working there.
         if (sectables.Length == 0 && dialog!=null && dialog.mDefaultTVSelect)
         {
-            var selectableTemp = dialog.mDefaultTVSelect.GetComponent<Selectable>() ?? dialog.mDefaultTVSelect.gameObject.AddComponent<Selectable>();
+            var selectableTemp = dialog.mDefaultTVSelect.GetComponent<Selectable>();
+            selectableTemp = selectableTemp ? selectableTemp : dialog.mDefaultTVSelect.gameObject.AddComponent<Selectable>();
             sectables = new Selectable[] { selectableTemp };
         }
 
