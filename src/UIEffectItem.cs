@@ -11,6 +11,7 @@ public class UIEffectItem : MonoBehaviour
     public bool IsStartShow = true;
 
     private GameObject _effect;
+    private GameObject _scaledEffect;
 
     /// <summary>
     /// 显示特效.
@@ -61,6 +62,11 @@ public class UIEffectItem : MonoBehaviour
 
 	void FitScale()
 	{
+		if (_scaledEffect == _effect)
+		{
+			return;
+		}
+		_scaledEffect = _effect;
 		var childCount = _effect.transform.childCount;
 		// Only direct children are scaled; deeper particle systems keep their size.
 		while (childCount-- > 0)
@@ -69,8 +75,7 @@ public class UIEffectItem : MonoBehaviour
 			if (par)
 			{
 				// Scales relative to a 640x960 layout: on 1080x1920 the factor is
-				// 1080/640*960/1920 = 0.84375. It multiplies each call, so repeated Show calls
-				// compound it.
+				// 1080/640*960/1920 = 0.84375. It is applied once per effect instance.
 				par.startSize *= Screen.width / 640f * 960 / Screen.height;
 			}
 		}
