@@ -101,7 +101,7 @@ public class UIUVEffectItem : MonoBehaviour
             // One frame's size: a 512x256 sheet with 4 columns and 2 rows gives a 128x128 image.
             _effect.GetComponent<RectTransform>().sizeDelta = new Vector2(Texture_Res.width / Column, Texture_Res.height / Row);
             _uvAnim = _effect.AddComponent<UVAnimation>();
-            _uvAnim.SetConfig(Row, Column, ChildCount, FrameRate, IsStartShow);
+            _uvAnim.SetConfig(Row, Column, ChildCount, FrameRate, true);
             // The effect never takes pointer events, so clicks pass through to the UI underneath.
             _effect.AddComponent<CanvasGroup>().blocksRaycasts = false;
         }
