@@ -12,6 +12,11 @@ public class UnitHeadPoint : MonoBehaviour
 
 	public Text mSkillText;
 
+	private bool mSkillTextSaved;
+	private Vector2 mSkillTextPos;
+	private Vector3 mSkillTextScale;
+	private Color mSkillTextColor;
+
 	/// <summary>
 	/// Plays a 0.7 s rise and fade, then puts back the saved position, scale and colour.
 	/// </summary>
@@ -19,13 +24,24 @@ public class UnitHeadPoint : MonoBehaviour
 		mSkillText.gameObject.SetActive (true);
 		mSkillText.text = text;
 
-		var v2 = mSkillText.rectTransform.anchoredPosition;
-		var v3 = mSkillText.transform.localScale;
+		mSkillText.rectTransform.DOKill ();
+		mSkillText.DOKill ();
+		if (!mSkillTextSaved) {
+			mSkillTextPos = mSkillText.rectTransform.anchoredPosition;
+			mSkillTextScale = mSkillText.transform.localScale;
+			mSkillTextColor = mSkillText.color;
+			mSkillTextSaved = true;
+		}
+		var v2 = mSkillTextPos;
+		var v3 = mSkillTextScale;
+		mSkillText.rectTransform.anchoredPosition = v2;
+		mSkillText.transform.localScale = v3;
+		mSkillText.color = mSkillTextColor;
 
 		mSkillText.transform.DOScale (1.3f, 0.2f);
 		mSkillText.rectTransform.DOAnchorPosY (90.0f, 0.7f);
 		var color = mSkillText.color;
-		// A second call during the fade saves values that are mid-tween and puts those back.
+		// The resting values are saved once, so a second call during the fade puts those back.
 		mSkillText.DOColor (new Color (color.r, color.g, color.b, 0f), 0.5f).SetDelay (0.5f).OnComplete (() => {
 
 			mSkillText.rectTransform.anchoredPosition = v2;

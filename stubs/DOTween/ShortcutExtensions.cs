@@ -99,6 +99,14 @@ namespace DG.Tweening
             }, endValue, duration, LerpFloat);
         }
 
+        // Any target
+
+        /// <summary>Kills the tweens started on this component (completing them first when complete is true).</summary>
+        public static int DOKill(this Component target, bool complete = false)
+        {
+            return DOTween.Kill(target, complete);
+        }
+
         // Helpers
 
         static Tweener Make<T>(UnityEngine.Object target, DOGetter<T> getter, DOSetter<T> setter, T endValue, float duration,
