@@ -229,15 +229,18 @@ namespace Galletor.Hunter.View.Activity
 				break;
 			case 3:
 				this.ItemIcon.GetComponent<Image>().overrideSprite = (ResourcesUtil.Load("icon/Purple", typeof(Sprite)) as Sprite);
-				com.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 14, true, false, null);
+				if (com != null)
+					com.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 14, true, false, null);
 				break;
 			case 4:
 				this.ItemIcon.GetComponent<Image>().overrideSprite = (ResourcesUtil.Load("icon/Yellow", typeof(Sprite)) as Sprite);
-				com.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 14, true, false, null);
+				if (com != null)
+					com.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 14, true, false, null);
 				break;
 			case 5:
 				this.ItemIcon.GetComponent<Image>().overrideSprite = (ResourcesUtil.Load("icon/Red", typeof(Sprite)) as Sprite);
-				com.SetConfig(Resources.Load<Texture2D>("VFX/Textures/hsfix"), 4, 4, new Vector3(2f, 2f, 2f), 16, 14, true, false, null);
+				if (com != null)
+					com.SetConfig(Resources.Load<Texture2D>("VFX/Textures/hsfix"), 4, 4, new Vector3(2f, 2f, 2f), 16, 14, true, false, null);
 				break;
 			}
 			string DescText = info.desc;
@@ -325,15 +328,18 @@ namespace Galletor.Hunter.View.Activity
 					break;
 				case 3:
 					ItemIconAtla.GetComponent<Image>().overrideSprite = (ResourcesUtil.Load("icon/Purple", typeof(Sprite)) as Sprite);
-					com.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 14, true, false, null);
+					if (com != null)
+						com.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 14, true, false, null);
 					break;
 				case 4:
 					ItemIconAtla.GetComponent<Image>().overrideSprite = (ResourcesUtil.Load("icon/Yellow", typeof(Sprite)) as Sprite);
-					com.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 14, true, false, null);
+					if (com != null)
+						com.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 14, true, false, null);
 					break;
 				case 5:
 					ItemIconAtla.GetComponent<Image>().overrideSprite = (ResourcesUtil.Load("icon/Red", typeof(Sprite)) as Sprite);
-					com.SetConfig(Resources.Load<Texture2D>("VFX/Textures/hsfix"), 4, 4, new Vector3(2f, 2f, 2f), 16, 14, true, false, null);
+					if (com != null)
+						com.SetConfig(Resources.Load<Texture2D>("VFX/Textures/hsfix"), 4, 4, new Vector3(2f, 2f, 2f), 16, 14, true, false, null);
 					break;
 				}
 				ItemIconAtla.GetComponent<Button>().onClick.RemoveAllListeners();

@@ -151,15 +151,18 @@ namespace Galletor.Hunter.View.Activity
                     break;
                 case 3:
                     ItemIcon.GetComponent<Image>().overrideSprite = ResourcesUtil.Load("icon/" + "Purple", typeof(Sprite)) as Sprite;
-                    effect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new UnityEngine.Vector3(1.2f, 1.2f, 1.2f), 16, 14, true);
+                    if (effect != null)
+                        effect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new UnityEngine.Vector3(1.2f, 1.2f, 1.2f), 16, 14, true);
                     break;
                 case 4:
                     ItemIcon.GetComponent<Image>().overrideSprite = ResourcesUtil.Load("icon/" + "Yellow", typeof(Sprite)) as Sprite;
-                    effect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new UnityEngine.Vector3(1.2f, 1.2f, 1.2f), 16, 14, true);
+                    if (effect != null)
+                        effect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new UnityEngine.Vector3(1.2f, 1.2f, 1.2f), 16, 14, true);
                     break;
                 case 5:
                     ItemIcon.GetComponent<Image>().overrideSprite = ResourcesUtil.Load("icon/" + "Red", typeof(Sprite)) as Sprite;
-                    effect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/hsfix"), 4, 4, new UnityEngine.Vector3(2, 2, 2), 16, 14, true);
+                    if (effect != null)
+                        effect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/hsfix"), 4, 4, new UnityEngine.Vector3(2, 2, 2), 16, 14, true);
                     break;
             }
 

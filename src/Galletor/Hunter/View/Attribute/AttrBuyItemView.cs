@@ -114,13 +114,14 @@ namespace Galletor.Hunter.View.Attribute
                     break;
                 case 3:
                     ItemIcon.GetComponent<Image>().overrideSprite = ResourcesUtil.Load("icon/Purple", typeof(Sprite)) as Sprite;
-                 // Only qualities 3 and 4 set an animated frame effect, and they expect a
-                 // UIUVEffectItem on the icon.
-                 vfx.SetConfig (Resources.Load<Texture2D> ("VFX/Textures/zsfix"), 4, 4, new Vector3 (1.2f, 1.2f, 1.2f), 16, 14, true);
+                 // Only qualities 3 and 4 set an animated frame effect.
+                 if (vfx != null)
+                     vfx.SetConfig (Resources.Load<Texture2D> ("VFX/Textures/zsfix"), 4, 4, new Vector3 (1.2f, 1.2f, 1.2f), 16, 14, true);
                     break;
                 case 4:
                     ItemIcon.GetComponent<Image>().overrideSprite = ResourcesUtil.Load("icon/Yellow", typeof(Sprite)) as Sprite;
-                 vfx.SetConfig (Resources.Load<Texture2D> ("VFX/Textures/csfix"), 4, 4, new Vector3 (1.2f, 1.2f, 1.2f), 16, 14, true);
+                 if (vfx != null)
+                     vfx.SetConfig (Resources.Load<Texture2D> ("VFX/Textures/csfix"), 4, 4, new Vector3 (1.2f, 1.2f, 1.2f), 16, 14, true);
                     break;   
                 default:
                     break;             

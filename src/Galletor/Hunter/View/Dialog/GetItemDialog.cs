@@ -194,17 +194,18 @@ namespace Galletor.Hunter.View.Dialog
                             break;
                         case 3:
                             gameObject6.GetComponent<Image>().overrideSprite =  ResourcesUtil.Load("icon/Purple", typeof(Sprite)) as Sprite;
-                            // Qualities 3 to 5 call SetConfig without the null check used above,
-                            // so the icon prefab must carry a UIUVEffectItem for these qualities.
-                            component2.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3(0.77f, 0.77f, 0.77f));
+                            if (component2 != null)
+                                component2.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3(0.77f, 0.77f, 0.77f));
                             break;
                         case 4:
                             gameObject6.GetComponent<Image>().overrideSprite =  ResourcesUtil.Load("icon/Yellow", typeof(Sprite)) as Sprite;
-                            component2.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3(0.77f, 0.77f, 0.77f));
+                            if (component2 != null)
+                                component2.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3(0.77f, 0.77f, 0.77f));
                             break;
                         case 5:
                             gameObject6.GetComponent<Image>().overrideSprite =  ResourcesUtil.Load("icon/Red", typeof(Sprite)) as Sprite;
-                            component2.SetConfig(Resources.Load<Texture2D>("VFX/Textures/hsfix"), 4, 4, new Vector3(2f, 2f, 2f));
+                            if (component2 != null)
+                                component2.SetConfig(Resources.Load<Texture2D>("VFX/Textures/hsfix"), 4, 4, new Vector3(2f, 2f, 2f));
                             break;
                     }
                     // Quality indexes QualityColor directly, so every item quality must be a valid
@@ -277,15 +278,18 @@ namespace Galletor.Hunter.View.Dialog
                         break;
                     case 3:
                         gameObject.GetComponent<Image>().overrideSprite = ResourcesUtil.Load("icon/Purple", typeof(Sprite)) as Sprite;
-                        component2.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3(0.77f, 0.77f, 0.77f));
+                        if (component2 != null)
+                            component2.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3(0.77f, 0.77f, 0.77f));
                         break;
                     case 4:
                         gameObject.GetComponent<Image>().overrideSprite =  ResourcesUtil.Load("icon/Yellow", typeof(Sprite)) as Sprite;
-                        component2.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3(0.77f, 0.77f, 0.77f));
+                        if (component2 != null)
+                            component2.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3(0.77f, 0.77f, 0.77f));
                         break;
                     case 5:
                         gameObject.GetComponent<Image>().overrideSprite =  ResourcesUtil.Load("icon/Red", typeof(Sprite)) as Sprite;
-                        component2.SetConfig(Resources.Load<Texture2D>("VFX/Textures/hsfix"), 4, 4, new Vector3(2f, 2f, 2f));
+                        if (component2 != null)
+                            component2.SetConfig(Resources.Load<Texture2D>("VFX/Textures/hsfix"), 4, 4, new Vector3(2f, 2f, 2f));
                         break;
                 }
                 gameObject.transform.Find("Text").GetComponent<Text>().color = GodHeadController.QualityColor[ItemList[i].ItemVO.quality];

@@ -73,19 +73,20 @@ namespace Galletor.Hunter.View.Dialog
                     break;
                 case 3:
                     ItemGO.GetComponent<Image>().overrideSprite =  ResourcesUtil.Load("icon/Purple", typeof(Sprite)) as Sprite;
-                    // Qualities 3 to 5 need a UIUVEffectItem on ItemGO, as SetConfig is called
-                    // without a null check.
-                    component2.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3(0.77f, 0.77f, 0.77f));
+                    if (component2 != null)
+                        component2.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3(0.77f, 0.77f, 0.77f));
                     break;
                 case 4:
                     ItemGO.GetComponent<Image>().overrideSprite =  ResourcesUtil.Load("icon/Yellow", typeof(Sprite)) as Sprite;
-                    component2.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3(0.77f, 0.77f, 0.77f));
+                    if (component2 != null)
+                        component2.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3(0.77f, 0.77f, 0.77f));
                     break;
                 case 5:
                     ItemGO.GetComponent<Image>().overrideSprite =  ResourcesUtil.Load("icon/Red", typeof(Sprite)) as Sprite;
                     // Red items here use an effect scale of 1.28, smaller than the 2 used in the
                     // reward dialog.
-                    component2.SetConfig(Resources.Load<Texture2D>("VFX/Textures/hsfix"), 4, 4, new Vector3(1.28f, 1.28f, 1.28f));
+                    if (component2 != null)
+                        component2.SetConfig(Resources.Load<Texture2D>("VFX/Textures/hsfix"), 4, 4, new Vector3(1.28f, 1.28f, 1.28f));
                     break;
             }
             // Quality must be a valid index into QualityColor.

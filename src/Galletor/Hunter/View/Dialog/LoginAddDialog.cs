@@ -116,26 +116,27 @@ namespace Galletor.Hunter.View.Dialog {
 							break;
 						case 3:
 							g.GetComponent<Image> ().overrideSprite = ResourcesUtil.Load ("icon/Purple", typeof (Sprite)) as Sprite;
-							// Qualities 3–5 call iUV without a null check, so the icon prefab must
-							// carry a UIUVEffectItem for these.
-							iUV.SetConfig (	Resources.Load<Texture2D> ("VFX/Textures/zsfix"),
-								4, 4, new Vector3 (0.77f, 0.77f, 0.77f),
-								16, 14,
-								true, false);
+							if (iUV != null)
+								iUV.SetConfig (	Resources.Load<Texture2D> ("VFX/Textures/zsfix"),
+									4, 4, new Vector3 (0.77f, 0.77f, 0.77f),
+									16, 14,
+									true, false);
 							break;
 						case 4:
 							g.GetComponent<Image> ().overrideSprite = ResourcesUtil.Load ("icon/Yellow", typeof (Sprite)) as Sprite;
-							iUV.SetConfig (	Resources.Load<Texture2D> ("VFX/Textures/csfix"),
-								4, 4, new Vector3 (0.77f, 0.77f, 0.77f),
-								16, 14,
-								true, false);
+							if (iUV != null)
+								iUV.SetConfig (	Resources.Load<Texture2D> ("VFX/Textures/csfix"),
+									4, 4, new Vector3 (0.77f, 0.77f, 0.77f),
+									16, 14,
+									true, false);
 							break;
 						case 5:
 							g.GetComponent<Image> ().overrideSprite = ResourcesUtil.Load ("icon/Red", typeof (Sprite)) as Sprite;
-							iUV.SetConfig (	Resources.Load<Texture2D> ("VFX/Textures/hsfix"),
-								4, 4, new Vector3 (1.28f, 1.28f, 1.28f),
-								16, 14,
-								true, false);
+							if (iUV != null)
+								iUV.SetConfig (	Resources.Load<Texture2D> ("VFX/Textures/hsfix"),
+									4, 4, new Vector3 (1.28f, 1.28f, 1.28f),
+									16, 14,
+									true, false);
 							break;
 					}
 				}

@@ -57,19 +57,22 @@ namespace Galletor.Hunter.View.Package
                     break;
                 case 3://Purple
                     image.overrideSprite = ResourcesUtil.LoadSprite("icon/Purple");
-                    effect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"),
-                     4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 16, true, false);
+                    if (effect != null)
+                        effect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"),
+                         4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 16, true, false);
                     break;
                 case 4://Yellow
                     image.overrideSprite = ResourcesUtil.LoadSprite("icon/Yellow");
-                    effect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"),
-                     4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 16, true, false);
+                    if (effect != null)
+                        effect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"),
+                         4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 16, true, false);
                     break;
                 case 5://Red
                     image.overrideSprite = ResourcesUtil.LoadSprite("icon/Red");
                     // Red uses a larger effect scale (2) than purple and yellow (1.2).
-                    effect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/hsfix"),
-                     4, 4, new Vector3(2, 2, 2), 16, 16, true, false);
+                    if (effect != null)
+                        effect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/hsfix"),
+                         4, 4, new Vector3(2, 2, 2), 16, 16, true, false);
                     break;
             }
         }

@@ -170,22 +170,23 @@ namespace Galletor.Hunter.View.Smelt
                 case 3:
                     transform.GetComponent<Image>().overrideSprite =
                         ResourcesUtil.Load("icon/Purple", typeof(Sprite)) as Sprite;
-                    // Qualities 3 to 5 call mtf without a null check, so the slot needs
-                    // UIUVEffectItem for them.
-                    mtf.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4,
-                        new Vector3(1.2f, 1.2f, 1.2f), 16, 16, true, false);
+                    if (mtf != null)
+                        mtf.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4,
+                            new Vector3(1.2f, 1.2f, 1.2f), 16, 16, true, false);
                     break;
                 case 4:
                     transform.GetComponent<Image>().overrideSprite =
                         ResourcesUtil.Load("icon/Yellow", typeof(Sprite)) as Sprite;
-                    mtf.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4,
-                        new Vector3(1.2f, 1.2f, 1.2f), 16, 16, true, false);
+                    if (mtf != null)
+                        mtf.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4,
+                            new Vector3(1.2f, 1.2f, 1.2f), 16, 16, true, false);
                     break;
                 case 5:
                     transform.GetComponent<Image>().overrideSprite =
                         ResourcesUtil.Load("icon/Red", typeof(Sprite)) as Sprite;
-                    mtf.SetConfig(Resources.Load<Texture2D>("VFX/Textures/hsfix"), 4, 4,
-                        new Vector3(2, 2, 2), 16, 14, true, false);
+                    if (mtf != null)
+                        mtf.SetConfig(Resources.Load<Texture2D>("VFX/Textures/hsfix"), 4, 4,
+                            new Vector3(2, 2, 2), 16, 14, true, false);
                     break;
             }
             // Previous choice is passed along so the controller can swap it out before Choose is
