@@ -50,7 +50,7 @@ namespace Galletor.Hunter.View.Activity
 
         private void SetGrid()
         {
-            // This appends rows without clearing Grid first.
+            DisplayUtils.DestoryAllChildren(Grid.transform);
             foreach (JsonData json in ArtifactList)
             {
                 // Combines type and level into one id, e.g. type 3, level 12 gives 3012; this

@@ -56,6 +56,8 @@ namespace Galletor.Hunter.View.Activity
 		{
 			notEndGO.SetActive(true);
 			EndGO.SetActive(false);
+			DisplayUtils.DestoryAllChildren(TopGrid.transform);
+			DisplayUtils.DestoryAllChildren(BottonGrid.transform);
 			int allNum = 0;
 			for (int i = 0; i < diamonds.Length; i++)
 			{
