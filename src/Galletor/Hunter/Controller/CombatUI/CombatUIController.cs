@@ -374,7 +374,8 @@ namespace Galletor.Hunter.Controller.CombatUI
             Show();//此处处理底下control了
             // The 3D UI camera is turned off while the combat screen is up and turned back on in
             // hideCombat.
-            GameObject.FindObjectOfType<UI3DCamera>().GetComponent<Camera>().enabled = false;
+            UI3DCamera ui3dCamera = GameObject.FindObjectOfType<UI3DCamera>();
+            if (ui3dCamera) ui3dCamera.GetComponent<Camera>().enabled = false;
             if (log == null)
             {
                 // With no log, the normal battle stream runs only in Normal mode.
@@ -420,7 +421,8 @@ namespace Galletor.Hunter.Controller.CombatUI
 
                 UserModel.Instance.userVOChanged -= RefreshTeamBtn;
                 Hide();
-                GameObject.FindObjectOfType<UI3DCamera>().GetComponent<Camera>().enabled = true;
+                UI3DCamera ui3dCamera = GameObject.FindObjectOfType<UI3DCamera>();
+                if (ui3dCamera) ui3dCamera.GetComponent<Camera>().enabled = true;
             }
         }
 
