@@ -72,6 +72,8 @@ namespace Hunter.Tests
             Assert.Equal("3001", mount["skillId"]);
             Assert.Equal("11", mount["index"]);
             Assert.Contains("Image  [Image 3001]", Run("show MartialDetail/BringSkillList/1"));
+            Assert.Contains("\n  choose\n", Run("show MartialDetail/BringSkillList/1"));
+            Assert.DoesNotContain("\n  choose\n", Run("show MartialDetail/BringSkillList/0"));
 
             shown += Run("click BringSkillList/0", "wait 1", "click MartialDetail/martialState/martialUpBtn", "wait 3");
             Assert.Equal("1001", game.Server.Requests.Single(r => r.Act == "Skill.levelUp").Fields["skillId"]);
@@ -160,6 +162,13 @@ namespace Hunter.Tests
             Run("click RegulatingDetail/LevelUpBtn", "wait 2");
             Assert.Contains("txt_content  [Text \"Not enough gold. Buy some now?\"]", Run("show AffirmDialog"));
             Assert.Equal(1, Sent("Acupoint.charge"));
+
+            // Once the last point is open, there is nothing left to charge.
+            StartAtLevel(30, ("acts/Acupoint.main.json", "\"sids\": []", "\"sids\": [1001, 1002]"));
+            var shown = Run("click Btn_Martial", "wait 2", "click MartialView/RegulatingBtn", "wait 2", "click RegulatingDetail/LevelUpBtn", "wait 6");
+            Assert.Equal("2001", game.Server.Requests.Single(r => r.Act == "Acupoint.charge").Fields["sid"]);
+            Assert.DoesNotContain("LevelUpBtn", Run("show RegulatingDetail"));
+            Assert.DoesNotContain("exception in the game", shown);
         }
 
         [Fact]
@@ -177,7 +186,9 @@ namespace Hunter.Tests
             Assert.Equal(0, Sent("Equip.sacrifice"));
 
             // Each shard is worth 1000: three of them fill the stone's 100.
-            var shown = Run("click GodSacrifactDialog/FullButton", "wait 1", "click ConfirmDialog/Button", "wait 1", "click GodSacrifactDialog/SacrificeButton", "wait 2");
+            var shown = Run("click GodSacrifactDialog/FullButton", "wait 1", "click ConfirmDialog/Button", "wait 1");
+            Assert.Contains("Icon  [Image 32003]", Run("show GodSacrifactDialog/ItemGrid/Item1"));
+            shown += Run("click GodSacrifactDialog/SacrificeButton", "wait 2");
             var sacrifice = game.Server.Requests.Single(r => r.Act == "Equip.sacrifice").Fields;
             Assert.Equal("1", sacrifice["id"]);
             Assert.Equal("701", sacrifice["userItemIds"]);

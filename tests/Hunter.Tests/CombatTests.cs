@@ -81,6 +81,13 @@ namespace Hunter.Tests
             Run("click SingleBossView/Btn_Conjure", "wait 1");
             Assert.Contains("Not enough diamonds.", Run("show Canvas/DialogLayer"));
             Assert.Equal(0, Sent("SingleBoss.conjure"));
+
+            // Exactly the special summon's 50 diamonds are enough for it.
+            var vip1With50 = new[] { "acts/User.main.json", "acts/User.showUserInfo.json" }
+                .SelectMany(f => new[] { (f, "\"diamond\": 100,", "\"diamond\": 50,"), (f, "\"viplv\": 0", "\"viplv\": 1") }).ToArray();
+            StartWith(vip1With50);
+            Run("click SingleBossView/Btn_LegendConjure", "wait 1", "click AffirmDialog/ItemTips/btns/useItem/ok_btn", "wait 2");
+            Assert.Equal("true", game.Server.Requests.Single(r => r.Act == "SingleBoss.conjure").Fields["type"]);
         }
 
         [Fact]
@@ -200,6 +207,8 @@ namespace Hunter.Tests
                 ("acts/Abattoir.main.json", "\"rank\": 3}]", "\"rank\": 3}, {\"uid\": 10002, \"name\": \"Ann\", \"lv\": 32, \"viplv\": 1, \"fightVal\": 1500, \"score\": 300, \"rank\": 1}]"));
             Assert.Contains("name  [Text \"Gold pouch\"]", Run("show VipSenceDropDlg/ItemGrid"));
             LeaveByMask("VipSenceDropDlg");
+            // A one-digit VIP level is drawn at once.
+            Assert.Contains("  VipLvISV\n    unitPrefab\n    1\n", Run("show VipSenceItem#2"));
 
             Run("click SBar/Abattoir", "wait 2", "click AddMember/Btn_ScoreRank", "wait 1");
             var ranks = Run("show AbattoirRankDlg");

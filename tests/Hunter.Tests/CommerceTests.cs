@@ -76,7 +76,9 @@ namespace Hunter.Tests
             Assert.Contains("Not enough draws left today.", Run("show DialogLayer"));
             Assert.Equal(0, Sent("Chest.goldDraw"));
 
-            Run("click RightOneBtn", "wait 2");
+            // The free draw's hour of cooldown starts at the draw, however long the screen stood open.
+            Run("wait 10", "click RightOneBtn", "wait 2");
+            Assert.Matches("RightLastText  \\[Text \"00:59:5[789]", Run("show TreasureView/RightLastText"));
             Assert.Equal("0", game.Server.Requests.Single(r => r.Act == "Chest.diamondDrawOne").Fields["isDiamond"]);
             Assert.Contains("Gold pouch", Run("show ShopChestAwardDialog"));
 

@@ -51,6 +51,12 @@ namespace Hunter.Tests
             Load(server, () => DataUpdateUtil.Instance.IsInit);
             Assert.Equal(2, server.Count("StaticData.getChangedData"));
             Assert.Equal(1, server.Count("StaticData.getConf"));
+            // A cached copy that no longer parses is downloaded again.
+            Galletor.Hunter.Framework.Util.SFile.file_write_contents("LOCAL_DATA_NPC_" + version + ".txt", "[{\"npc_id\":");
+            DataUpdateUtil.Instance.IsInit = false;
+            Load(server, () => DataUpdateUtil.Instance.IsInit);
+            Assert.True(DataUpdateUtil.Instance.IsInit);
+            Assert.Equal(2, server.Count("StaticData.getConf"));
         }
 
         [Fact]

@@ -198,6 +198,8 @@ namespace Hunter.Tests
             Assert.Equal("7", game.Server.Requests.Single(r => r.Act == "Recharge.getRechargeMonthAward").Fields["type"]);
             Run("click ConfirmDialog/Button", "wait 1", "click BazaarView/HeavenTreasureBtn", "wait 2");
             Assert.Equal(7, Run("show DestinyChestView/Grid").Split("ItemIcon").Length - 1);
+            Run("click BazaarView/WeekGiftBtn", "wait 2", "click BazaarView/HeavenTreasureBtn", "wait 2");
+            Assert.Equal(7, Run("show DestinyChestView/Grid").Split("ItemIcon").Length - 1);
             Run("click BottomBtn/UseOneBtn", "wait 1");
             Assert.Contains("Not enough fate coins.", Run("show DialogLayer"));
             Assert.Equal(0, Sent("DestinyChest.draw"));

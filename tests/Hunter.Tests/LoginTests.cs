@@ -108,7 +108,10 @@ namespace Hunter.Tests
             Run("click FreeLoginButton", "wait 1", "click AffirmDialog/ItemTips/btns/useItem/cancel_btn", "wait 1");
             Assert.Equal(0, Sent("Index.login"));
             Run("click FreeLoginButton", "wait 1", "click AffirmDialog/ItemTips/btns/useItem/ok_btn", "wait 3");
-            Assert.StartsWith("tourist", game.Server.Requests.Single(r => r.Act == "Index.login").Fields["pname"]);
+            var tourist = game.Server.Requests.Single(r => r.Act == "Index.login").Fields;
+            Assert.StartsWith("tourist", tourist["pname"]);
+            // The password is not to be guessed from the account's name.
+            Assert.DoesNotContain(tourist["pname"].Substring("tourist".Length), tourist["password"]);
             Assert.Contains("CreateNickView", Run("show Canvas/SceneLayer"));
         }
 
