@@ -54,25 +54,21 @@ namespace Galletor.Hunter.View.Dialog
 			this.taskVo = Singleton<StaticHttpData>.Instance.GetQuest(ID);
 			// Clamps progress so the display never shows more than the target, for example 12 of
 			// 10 becomes 10/10.
-			bool flag = num > this.taskVo.value;
-			if (flag)
+			if (num > this.taskVo.value)
 			{
 				num = this.taskVo.value;
 			}
-			bool flag2 = status == 1;
-			if (flag2)
+			if (status == 1)
 			{
 				this.MainTaskInfo.color = Color.white;
 				// For these quest types no progress count is shown, only the name.
-				bool flag3 = this.taskVo.type == 7 || this.taskVo.type == 8 || this.taskVo.type == 24 || this.taskVo.type == 25;
-				if (flag3)
+				if (this.taskVo.type == 7 || this.taskVo.type == 8 || this.taskVo.type == 24 || this.taskVo.type == 25)
 				{
 					this.MainTaskInfo.text = "<color=white>" + this.taskVo.name + "</color>";
 				}
 				else
 				{
-					bool flag4 = this.taskVo.type == 15;
-					if (flag4)
+					if (this.taskVo.type == 15)
 					{
 						// For type 15 progress is the player's level, not num.
 						this.MainTaskInfo.text = "<color=white>" + this.taskVo.name + "</color>" + string.Format(Singleton<LanguageSystem>.Instance.getText("fight", "main task progress"), Singleton<UserModel>.Instance.Level, this.taskVo.value);
@@ -85,19 +81,16 @@ namespace Galletor.Hunter.View.Dialog
 			}
 			else
 			{
-				bool flag5 = status == 2;
-				if (flag5)
+				if (status == 2)
 				{
 					this.MainTaskInfo.color = Color.green;
-					bool flag6 = this.taskVo.type == 7 || this.taskVo.type == 8;
-					if (flag6)
+					if (this.taskVo.type == 7 || this.taskVo.type == 8)
 					{
 						this.MainTaskInfo.text = this.taskVo.name;
 					}
 					else
 					{
-						bool flag7 = this.taskVo.type == 15;
-						if (flag7)
+						if (this.taskVo.type == 15)
 						{
 							this.MainTaskInfo.text = string.Concat(new object[]
 							{
@@ -125,30 +118,25 @@ namespace Galletor.Hunter.View.Dialog
 				}
 			}
 			// A single space counts as having no item rewards.
-			bool flag8 = !string.IsNullOrEmpty(this.taskVo.item) && this.taskVo.item != " ";
-			if (flag8)
+			if (!string.IsNullOrEmpty(this.taskVo.item) && this.taskVo.item != " ")
 			{
 				// SetItemGrid clears the grid first, so it has to run before gold, diamond and exp
 				// icons are added, or it would remove them.
 				this.SetItemGrid(this.taskVo.item, this.ItemGrid.transform);
 			}
-			bool flag9 = this.taskVo.gold != 0;
-			if (flag9)
+			if (this.taskVo.gold != 0)
 			{
 				this.disPlayGoldItem(this.taskVo.gold, this.ItemGrid.transform);
 			}
-			bool flag10 = this.taskVo.diamond != 0;
-			if (flag10)
+			if (this.taskVo.diamond != 0)
 			{
 				this.disPlayDiamondItem(this.taskVo.diamond, this.ItemGrid.transform);
 			}
-			bool flag11 = this.taskVo.exp != 0;
-			if (flag11)
+			if (this.taskVo.exp != 0)
 			{
 				this.disPlayExpItem(this.taskVo.exp, this.ItemGrid.transform);
 			}
-			bool flag12 = status == 2;
-			if (flag12)
+			if (status == 2)
 			{
 				this.GetMainTaskeBtn.GetComponent<Image>().overrideSprite = ((ResourcesUtil.Load("icon/Task/按钮-红", typeof(Sprite)) as Sprite));
 				this.GetMainTaskeBtn.transform.Find("Image").GetComponent<MyText>().bluetored();
@@ -162,13 +150,11 @@ namespace Galletor.Hunter.View.Dialog
 			}
 			else
 			{
-				bool flag13 = status == 1;
-				if (flag13)
+				if (status == 1)
 				{
 					// Type 15 cannot be reached by opening a screen, so the button is shown as a
 					// close button; TowardView case 15 only closes the dialog.
-					bool flag14 = this.taskVo.type == 15;
-					if (flag14)
+					if (this.taskVo.type == 15)
 					{
 						this.GetMainTaskeBtn.GetComponent<Image>().overrideSprite = ((ResourcesUtil.Load("icon/Task/按钮-红", typeof(Sprite)) as Sprite));
 						this.GetMainTaskeBtn.transform.Find("Image").GetComponent<MyText>().bluetored();
@@ -195,8 +181,7 @@ namespace Galletor.Hunter.View.Dialog
 		/// </summary>
 		public void TowardView(int type)
 		{
-			bool flag = this._back != null;
-			if (flag)
+			if (this._back != null)
 			{
 				// A supplied callback takes over navigation completely, so the type switch is
 				// skipped.
@@ -215,8 +200,7 @@ namespace Galletor.Hunter.View.Dialog
 					});
 					// Split always returns at least one element, so this check is always true; the
 					// whole parameter is sent as sid and must parse as one integer.
-					bool flag6 = array.Length > 0;
-					if (flag6)
+					if (array.Length > 0)
 					{
 						WWWForm wwwform = new WWWForm();
 						wwwform.AddField("sid", this.taskVo.parameter);
@@ -225,8 +209,7 @@ namespace Galletor.Hunter.View.Dialog
 							CombatLog log = ret.data.GetType<CombatLog>();
 							// Shows the towards text only when the battle currently playing is a
 							// different stage from the quest's stage.
-							bool flag7 = CombatLogPlayer.Instance.CurrentLog.stageId != int.Parse(this.taskVo.parameter);
-							if (flag7)
+							if (CombatLogPlayer.Instance.CurrentLog.stageId != int.Parse(this.taskVo.parameter))
 							{
 								CombatUIController.Instance.SetTowardsText();
 							}
@@ -265,8 +248,7 @@ namespace Galletor.Hunter.View.Dialog
 					UnlockSystemVO unlockSystem = Singleton<StaticHttpData>.Instance.GetUnlockSystem(ModuleEnum.GodHead);
 					// The same lock check is repeated for cases 9 to 11: below the unlock level a
 					// tip naming the system and its level is shown instead.
-					bool flag8 = Singleton<UserModel>.Instance.Level < unlockSystem.unlock_lv;
-					if (flag8)
+					if (Singleton<UserModel>.Instance.Level < unlockSystem.unlock_lv)
 					{
 						DialogSystem.Instance.ShowConfirmDialog(Singleton<LanguageSystem>.Instance.getReplaceTxt("common", "lock system tips", new object[]
 						{
@@ -284,8 +266,7 @@ namespace Galletor.Hunter.View.Dialog
 				case 9:
 				{
 					UnlockSystemVO unlockSystem2 = Singleton<StaticHttpData>.Instance.GetUnlockSystem(ModuleEnum.Mount);
-					bool flag9 = Singleton<UserModel>.Instance.Level < unlockSystem2.unlock_lv;
-					if (flag9)
+					if (Singleton<UserModel>.Instance.Level < unlockSystem2.unlock_lv)
 					{
 						DialogSystem.Instance.ShowConfirmDialog(Singleton<LanguageSystem>.Instance.getReplaceTxt("common", "lock system tips", new object[]
 						{
@@ -303,8 +284,7 @@ namespace Galletor.Hunter.View.Dialog
 				case 10:
 				{
 					UnlockSystemVO unlockSystem3 = Singleton<StaticHttpData>.Instance.GetUnlockSystem(ModuleEnum.Likewise);
-					bool flag10 = Singleton<UserModel>.Instance.Level < unlockSystem3.unlock_lv;
-					if (flag10)
+					if (Singleton<UserModel>.Instance.Level < unlockSystem3.unlock_lv)
 					{
 						DialogSystem.Instance.ShowConfirmDialog(Singleton<LanguageSystem>.Instance.getReplaceTxt("common", "lock system tips", new object[]
 						{
@@ -322,8 +302,7 @@ namespace Galletor.Hunter.View.Dialog
 				case 11:
 				{
 					UnlockSystemVO unlockSystem4 = Singleton<StaticHttpData>.Instance.GetUnlockSystem(ModuleEnum.Understand);
-					bool flag11 = Singleton<UserModel>.Instance.Level < unlockSystem4.unlock_lv;
-					if (flag11)
+					if (Singleton<UserModel>.Instance.Level < unlockSystem4.unlock_lv)
 					{
 						DialogSystem.Instance.ShowConfirmDialog(Singleton<LanguageSystem>.Instance.getReplaceTxt("common", "lock system tips", new object[]
 						{
@@ -421,8 +400,7 @@ namespace Galletor.Hunter.View.Dialog
 		/// </summary>
 		private void ChooseBossBtn(string name)
 		{
-			bool flag = !CombatUIController.Instance.CanCombatSpecial;
-			if (!flag)
+			if (CombatUIController.Instance.CanCombatSpecial)
 			{
 				CombatUIController.Instance.CloseTaskBtn();
 				// The parameter must be an integer, otherwise int.Parse throws.
@@ -431,8 +409,7 @@ namespace Galletor.Hunter.View.Dialog
 				wwwform.AddField("bossId", num);
 				HTTP.JsonAct("?act=Fight.fightBoss", wwwform, delegate(GameResponse ret)
 				{
-					bool mShowCombatLog = M6Main.Instance.mShowCombatLog;
-					if (mShowCombatLog)
+					if (M6Main.Instance.mShowCombatLog)
 					{
 						Debug.Log("FIGHT_FIGHTBOSS！ " + ret.Data.ToJson());
 					}
@@ -448,8 +425,7 @@ namespace Galletor.Hunter.View.Dialog
 		/// </summary>
 		private void GetPackage()
 		{
-			bool flag = this._back != null;
-			if (flag)
+			if (this._back != null)
 			{
 				this._back();
 				this.close();
@@ -462,8 +438,7 @@ namespace Galletor.Hunter.View.Dialog
 				{
 					DialogSystem.Instance.ShowGetItemDialog(ret.data["award"], Singleton<LanguageSystem>.Instance.getText("dialog", "award"), Singleton<LanguageSystem>.Instance.getText("common", "get item"), null, false, false, true, string.Empty);
 					// packageChange may be absent, in which case the package stays as it is.
-					bool flag2 = ret.data["packageChange"] != null;
-					if (flag2)
+					if (ret.data["packageChange"] != null)
 					{
 						PackageChangeVO data = ret.data["packageChange"].GetType<PackageChangeVO>();
 						Singleton<PackageModel>.Instance.ModifyPackage(data);
@@ -513,8 +488,7 @@ namespace Galletor.Hunter.View.Dialog
 			});
 			for (int i = 0; i < array.Length; i++)
 			{
-				bool flag = string.IsNullOrEmpty(array[i]);
-				if (!flag)
+				if (!string.IsNullOrEmpty(array[i]))
 				{
 					string[] array2 = array[i].Split(new char[]
 					{
