@@ -39,8 +39,7 @@ namespace Galletor.Hunter.Combat
 					}
 					// Status 1 or an empty payload means no battle is available yet, so the
 					// request is retried after 2 seconds instead of playing anything.
-					bool flag = response.Status == 1 || response.Data == null;
-					if (flag)
+					if (response.Status == 1 || response.Data == null)
 					{
 						M6Main.Instance.DelayExecute(2f, delegate()
 						{
@@ -80,8 +79,7 @@ namespace Galletor.Hunter.Combat
 				Form = wwwform,
 				Callback = delegate(GameResponse response)
 				{
-					bool flag = response.Status == 1 || response.Data == null;
-					if (flag)
+					if (response.Status == 1 || response.Data == null)
 					{
 						M6Main.Instance.DelayExecute(2f, delegate()
 						{
@@ -126,8 +124,7 @@ namespace Galletor.Hunter.Combat
 				// A malformed log is only logged, so one bad payload does not end the loop.
 				Debug.LogWarning("Invalid combat log -> " + text);
 			}
-			bool flag = log == null;
-			if (flag)
+			if (log == null)
 			{
 				// Waits 3 seconds so an unreadable log does not make the caller request again at
 				// once.
@@ -140,8 +137,7 @@ namespace Galletor.Hunter.Combat
 				CombatUIController.Instance.CurCombatType = global::Galletor.Hunter.Controller.CombatUI.CombatType.Normal;
 				yield return base.StartCoroutine(this.mPlayer.Play(log));
 			}
-			bool flag2 = callback != null;
-			if (flag2)
+			if (callback != null)
 			{
 				callback();
 			}
