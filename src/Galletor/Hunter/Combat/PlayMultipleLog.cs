@@ -24,11 +24,9 @@ namespace Galletor.Hunter.Combat
 				TextAsset logAsset = Resources.Load<TextAsset>("Configs/FakedCombatLog" + this.Index);
 				// A missing asset marks the end of the sequence; when even index 0 is missing
 				// there is nothing to play and the loop stops.
-				bool flag = logAsset == null || logAsset.text == null;
-				if (flag)
+				if (logAsset == null || logAsset.text == null)
 				{
-					bool flag2 = this.Index == 0;
-					if (flag2)
+					if (this.Index == 0)
 					{
 						break;
 					}
