@@ -111,37 +111,37 @@ namespace Galletor.Hunter.View.Dialog
             if (!isGetItem && Award["gold"] != null)
             {
                 gold = (int)Award["gold"];
-                GameObject gameObject = CreateUi("GUI/Dialog/GetItemIcon", ItemListPanel);
-                gameObject.transform.Find("Image").GetComponent<Image>().overrideSprite =  ResourcesUtil.Load("icon/common/icon_gold_60x60", typeof(Sprite)) as Sprite;
-                gameObject.transform.Find("Text").GetComponent<Text>().text = string.Format("×{0}", gold);
+                GameObject goldIcon = CreateUi("GUI/Dialog/GetItemIcon", ItemListPanel);
+                goldIcon.transform.Find("Image").GetComponent<Image>().overrideSprite =  ResourcesUtil.Load("icon/common/icon_gold_60x60", typeof(Sprite)) as Sprite;
+                goldIcon.transform.Find("Text").GetComponent<Text>().text = string.Format("×{0}", gold);
             }
             if (!isGetItem && Award["diamond"] != null)
             {
                 diamond = (int)Award["diamond"];
-                GameObject gameObject2 = CreateUi("GUI/Dialog/GetItemIcon", ItemListPanel);
-                gameObject2.transform.Find("Image").GetComponent<Image>().overrideSprite =  ResourcesUtil.Load("icon/common/icon_diamond_60x60", typeof(Sprite)) as Sprite;
-                gameObject2.transform.Find("Text").GetComponent<Text>().text = string.Format("×{0}", diamond);
+                GameObject diamondIcon = CreateUi("GUI/Dialog/GetItemIcon", ItemListPanel);
+                diamondIcon.transform.Find("Image").GetComponent<Image>().overrideSprite =  ResourcesUtil.Load("icon/common/icon_diamond_60x60", typeof(Sprite)) as Sprite;
+                diamondIcon.transform.Find("Text").GetComponent<Text>().text = string.Format("×{0}", diamond);
             }
             if (!isGetItem && Award["exp"] != null)
             {
                 exp = (long)Award["exp"];
-                GameObject gameObject3 = CreateUi("GUI/Dialog/GetItemIcon", ItemListPanel);
-                gameObject3.transform.Find("Image").GetComponent<Image>().overrideSprite =  ResourcesUtil.Load("icon/common/icon_EXP_60x60", typeof(Sprite)) as Sprite;
-                gameObject3.transform.Find("Text").GetComponent<Text>().text = string.Format("×{0}", exp);
+                GameObject expIcon = CreateUi("GUI/Dialog/GetItemIcon", ItemListPanel);
+                expIcon.transform.Find("Image").GetComponent<Image>().overrideSprite =  ResourcesUtil.Load("icon/common/icon_EXP_60x60", typeof(Sprite)) as Sprite;
+                expIcon.transform.Find("Text").GetComponent<Text>().text = string.Format("×{0}", exp);
             }
             if (!isGetItem && Award["prestige"] != null)
             {
                 prestige = (int)Award["prestige"];
-                GameObject gameObject4 = CreateUi("GUI/Dialog/GetItemIcon", ItemListPanel);
-                gameObject4.transform.Find("Image").GetComponent<Image>().overrideSprite =  ResourcesUtil.Load("icon/common/icon_credit_60x60", typeof(Sprite)) as Sprite;
-                gameObject4.transform.Find("Text").GetComponent<Text>().text = string.Format("×{0}", prestige);
+                GameObject prestigeIcon = CreateUi("GUI/Dialog/GetItemIcon", ItemListPanel);
+                prestigeIcon.transform.Find("Image").GetComponent<Image>().overrideSprite =  ResourcesUtil.Load("icon/common/icon_credit_60x60", typeof(Sprite)) as Sprite;
+                prestigeIcon.transform.Find("Text").GetComponent<Text>().text = string.Format("×{0}", prestige);
             }
             if (!isGetItem && Award["smelting"] != null)
             {
                 smelt = (int)Award["smelting"];
-                GameObject gameObject5 = CreateUi("GUI/Dialog/GetItemIcon", ItemListPanel);
-                gameObject5.transform.Find("Image").GetComponent<Image>().overrideSprite =  ResourcesUtil.Load("icon/common/icon-熔炼值-60x60", typeof(Sprite)) as Sprite;
-                gameObject5.transform.Find("Text").GetComponent<Text>().text = string.Format("×{0}", smelt);
+                GameObject smeltIcon = CreateUi("GUI/Dialog/GetItemIcon", ItemListPanel);
+                smeltIcon.transform.Find("Image").GetComponent<Image>().overrideSprite =  ResourcesUtil.Load("icon/common/icon-熔炼值-60x60", typeof(Sprite)) as Sprite;
+                smeltIcon.transform.Find("Text").GetComponent<Text>().text = string.Format("×{0}", smelt);
             }
             // With isGetItem the whole JSON is read as the item array, so the currency keys above
             // are not looked up.
@@ -166,8 +166,8 @@ namespace Galletor.Hunter.View.Dialog
                     {
                         break;
                     }
-                    GameObject gameObject6 = CreateUi("GUI/Dialog/GetItemIcon", ItemListPanel);
-                    Image component = gameObject6.transform.Find("Image").GetComponent<Image>();
+                    GameObject itemIcon = CreateUi("GUI/Dialog/GetItemIcon", ItemListPanel);
+                    Image component = itemIcon.transform.Find("Image").GetComponent<Image>();
                     if (ItemList[i].ItemVO.icon == "0")
                     {
                         component.overrideSprite =  ResourcesUtil.Load("icon/item_1", typeof(Sprite)) as Sprite;
@@ -176,65 +176,65 @@ namespace Galletor.Hunter.View.Dialog
                     {
                         component.overrideSprite =  ResourcesUtil.Load("icon/" + ItemList[i].ItemVO.icon, typeof(Sprite)) as Sprite;
                     }
-                    UIUVEffectItem component2 = gameObject6.GetComponent<UIUVEffectItem>();
+                    UIUVEffectItem effect = itemIcon.GetComponent<UIUVEffectItem>();
                     // The frame is reset to a plain sprite and any earlier effect is destroyed
                     // first, so a reused icon never keeps the frame or effect of another quality.
-                    gameObject6.GetComponent<Image>().overrideSprite =  ResourcesUtil.Load("icon/0", typeof(Sprite)) as Sprite;
-                    if (component2 != null)
+                    itemIcon.GetComponent<Image>().overrideSprite =  ResourcesUtil.Load("icon/0", typeof(Sprite)) as Sprite;
+                    if (effect != null)
                     {
-                        component2.DestoryEffect();
+                        effect.DestoryEffect();
                     }
                     switch (ItemList[i].ItemVO.quality)
                     {
                         case 1:
-                            gameObject6.GetComponent<Image>().overrideSprite =  ResourcesUtil.Load("icon/Green", typeof(Sprite)) as Sprite;
+                            itemIcon.GetComponent<Image>().overrideSprite =  ResourcesUtil.Load("icon/Green", typeof(Sprite)) as Sprite;
                             break;
                         case 2:
-                            gameObject6.GetComponent<Image>().overrideSprite =  ResourcesUtil.Load("icon/Blue", typeof(Sprite)) as Sprite;
+                            itemIcon.GetComponent<Image>().overrideSprite =  ResourcesUtil.Load("icon/Blue", typeof(Sprite)) as Sprite;
                             break;
                         case 3:
-                            gameObject6.GetComponent<Image>().overrideSprite =  ResourcesUtil.Load("icon/Purple", typeof(Sprite)) as Sprite;
-                            if (component2 != null)
-                                component2.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3(0.77f, 0.77f, 0.77f));
+                            itemIcon.GetComponent<Image>().overrideSprite =  ResourcesUtil.Load("icon/Purple", typeof(Sprite)) as Sprite;
+                            if (effect != null)
+                                effect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3(0.77f, 0.77f, 0.77f));
                             break;
                         case 4:
-                            gameObject6.GetComponent<Image>().overrideSprite =  ResourcesUtil.Load("icon/Yellow", typeof(Sprite)) as Sprite;
-                            if (component2 != null)
-                                component2.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3(0.77f, 0.77f, 0.77f));
+                            itemIcon.GetComponent<Image>().overrideSprite =  ResourcesUtil.Load("icon/Yellow", typeof(Sprite)) as Sprite;
+                            if (effect != null)
+                                effect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3(0.77f, 0.77f, 0.77f));
                             break;
                         case 5:
-                            gameObject6.GetComponent<Image>().overrideSprite =  ResourcesUtil.Load("icon/Red", typeof(Sprite)) as Sprite;
-                            if (component2 != null)
-                                component2.SetConfig(Resources.Load<Texture2D>("VFX/Textures/hsfix"), 4, 4, new Vector3(2f, 2f, 2f));
+                            itemIcon.GetComponent<Image>().overrideSprite =  ResourcesUtil.Load("icon/Red", typeof(Sprite)) as Sprite;
+                            if (effect != null)
+                                effect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/hsfix"), 4, 4, new Vector3(2f, 2f, 2f));
                             break;
                     }
                     // Quality indexes QualityColor directly, so every item quality must be a valid
                     // index into that table, including qualities outside 1 to 5 that get no frame.
-                    gameObject6.transform.Find("Text").GetComponent<Text>().color = GodHeadController.QualityColor[ItemList[i].ItemVO.quality];
+                    itemIcon.transform.Find("Text").GetComponent<Text>().color = GodHeadController.QualityColor[ItemList[i].ItemVO.quality];
                     // Level wins over count: a levelled item shows its level even when num is
                     // above 1, and an item with level 0 and num 1 hides the label entirely.
                     if (ItemList[i].level > 0)
                     {
-                        gameObject6.transform.Find("Text").GetComponent<Text>().text = string.Format("{0}级", ItemList[i].level);
+                        itemIcon.transform.Find("Text").GetComponent<Text>().text = string.Format("{0}级", ItemList[i].level);
                     }
                     else if (ItemList[i].num > 1L)
                     {
-                        gameObject6.transform.Find("Text").GetComponent<Text>().text = string.Format("×{0}", ItemList[i].num);
+                        itemIcon.transform.Find("Text").GetComponent<Text>().text = string.Format("×{0}", ItemList[i].num);
                     }
                     else
                     {
-                        gameObject6.transform.Find("Text").gameObject.SetActive(false);
+                        itemIcon.transform.Find("Text").gameObject.SetActive(false);
                     }
                     // The name line shows only when the award holds exactly one item and that item
                     // has one of two specific type and sub_type pairs.
                     if (ItemList.Count == 1 && ((ItemList[i].ItemVO.type == 6 && ItemList[i].ItemVO.sub_type == 1) || (ItemList[i].ItemVO.type == 1 && ItemList[i].ItemVO.sub_type == 5)))
                     {
-                        gameObject6.transform.Find("Name").gameObject.SetActive(true);
-                        gameObject6.transform.Find("Name").GetComponent<Text>().text = ItemList[i].ItemVO.name;
+                        itemIcon.transform.Find("Name").gameObject.SetActive(true);
+                        itemIcon.transform.Find("Name").GetComponent<Text>().text = ItemList[i].ItemVO.name;
                     }
                     else
                     {
-                        gameObject6.transform.Find("Name").gameObject.SetActive(false);
+                        itemIcon.transform.Find("Name").gameObject.SetActive(false);
                     }
                 }
             }
@@ -262,11 +262,11 @@ namespace Galletor.Hunter.View.Dialog
                 {
                     component.overrideSprite =  ResourcesUtil.Load("icon/" + ItemList[i].ItemVO.icon, typeof(Sprite)) as Sprite;
                 }
-                UIUVEffectItem component2 = gameObject.GetComponent<UIUVEffectItem>();
+                UIUVEffectItem effect = gameObject.GetComponent<UIUVEffectItem>();
                 gameObject.GetComponent<Image>().overrideSprite =  ResourcesUtil.Load("icon/0", typeof(Sprite)) as Sprite;
-                if (component2 != null)
+                if (effect != null)
                 {
-                    component2.DestoryEffect();
+                    effect.DestoryEffect();
                 }
                 switch (ItemList[i].ItemVO.quality)
                 {
@@ -278,18 +278,18 @@ namespace Galletor.Hunter.View.Dialog
                         break;
                     case 3:
                         gameObject.GetComponent<Image>().overrideSprite = ResourcesUtil.Load("icon/Purple", typeof(Sprite)) as Sprite;
-                        if (component2 != null)
-                            component2.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3(0.77f, 0.77f, 0.77f));
+                        if (effect != null)
+                            effect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3(0.77f, 0.77f, 0.77f));
                         break;
                     case 4:
                         gameObject.GetComponent<Image>().overrideSprite =  ResourcesUtil.Load("icon/Yellow", typeof(Sprite)) as Sprite;
-                        if (component2 != null)
-                            component2.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3(0.77f, 0.77f, 0.77f));
+                        if (effect != null)
+                            effect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3(0.77f, 0.77f, 0.77f));
                         break;
                     case 5:
                         gameObject.GetComponent<Image>().overrideSprite =  ResourcesUtil.Load("icon/Red", typeof(Sprite)) as Sprite;
-                        if (component2 != null)
-                            component2.SetConfig(Resources.Load<Texture2D>("VFX/Textures/hsfix"), 4, 4, new Vector3(2f, 2f, 2f));
+                        if (effect != null)
+                            effect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/hsfix"), 4, 4, new Vector3(2f, 2f, 2f));
                         break;
                 }
                 gameObject.transform.Find("Text").GetComponent<Text>().color = GodHeadController.QualityColor[ItemList[i].ItemVO.quality];
