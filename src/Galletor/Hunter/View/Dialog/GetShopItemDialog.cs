@@ -53,13 +53,13 @@ namespace Galletor.Hunter.View.Dialog
             {
                 component.overrideSprite =  ResourcesUtil.Load("icon/" + ItemVo.icon, typeof(Sprite)) as Sprite;
             }
-            UIUVEffectItem component2 = ItemGO.GetComponent<UIUVEffectItem>();
+            UIUVEffectItem effect = ItemGO.GetComponent<UIUVEffectItem>();
             // The frame is reset and any previous effect removed before the quality frame is
             // applied.
             ItemGO.GetComponent<Image>().overrideSprite =  ResourcesUtil.Load("icon/0", typeof(Sprite)) as Sprite;
-            if (component2 != null)
+            if (effect != null)
             {
-                component2.DestoryEffect();
+                effect.DestoryEffect();
             }
             switch (ItemVo.quality)
             {
@@ -73,20 +73,20 @@ namespace Galletor.Hunter.View.Dialog
                     break;
                 case 3:
                     ItemGO.GetComponent<Image>().overrideSprite =  ResourcesUtil.Load("icon/Purple", typeof(Sprite)) as Sprite;
-                    if (component2 != null)
-                        component2.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3(0.77f, 0.77f, 0.77f));
+                    if (effect != null)
+                        effect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3(0.77f, 0.77f, 0.77f));
                     break;
                 case 4:
                     ItemGO.GetComponent<Image>().overrideSprite =  ResourcesUtil.Load("icon/Yellow", typeof(Sprite)) as Sprite;
-                    if (component2 != null)
-                        component2.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3(0.77f, 0.77f, 0.77f));
+                    if (effect != null)
+                        effect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3(0.77f, 0.77f, 0.77f));
                     break;
                 case 5:
                     ItemGO.GetComponent<Image>().overrideSprite =  ResourcesUtil.Load("icon/Red", typeof(Sprite)) as Sprite;
                     // Red items here use an effect scale of 1.28, smaller than the 2 used in the
                     // reward dialog.
-                    if (component2 != null)
-                        component2.SetConfig(Resources.Load<Texture2D>("VFX/Textures/hsfix"), 4, 4, new Vector3(1.28f, 1.28f, 1.28f));
+                    if (effect != null)
+                        effect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/hsfix"), 4, 4, new Vector3(1.28f, 1.28f, 1.28f));
                     break;
             }
             // Quality must be a valid index into QualityColor.
