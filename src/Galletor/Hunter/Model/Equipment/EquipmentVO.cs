@@ -155,42 +155,42 @@ namespace Galletor.Hunter.Model.Equipment
 			{
 				if (attribute != null)
 				{
-					int num = 0;
+					int hp = 0;
 					if (attribute.hp != null)
 					{
-						num = attribute.hp.num;
+						hp = attribute.hp.num;
 					}
-					int num2 = 0;
+					int attack = 0;
 					if (attribute.attack != null)
 					{
-						num2 = attribute.attack.num;
+						attack = attribute.attack.num;
 					}
-					int num3 = 0;
+					int armor = 0;
 					if (attribute.armor != null)
 					{
-						num3 = attribute.armor.num;
+						armor = attribute.armor.num;
 					}
-					int num4 = 0;
+					int hit = 0;
 					if (attribute.hit != null)
 					{
-						num4 = attribute.hit.num;
+						hit = attribute.hit.num;
 					}
-					int num5 = 0;
+					int dodge = 0;
 					if (attribute.dodge != null)
 					{
-						num5 = attribute.dodge.num;
+						dodge = attribute.dodge.num;
 					}
-					int num6 = 0;
+					int crit = 0;
 					if (attribute.crit != null)
 					{
-						num6 = attribute.crit.num;
+						crit = attribute.crit.num;
 					}
-					int num7 = 0;
+					int uncrit = 0;
 					if (attribute.uncrit != null)
 					{
-						num7 = attribute.uncrit.num;
+						uncrit = attribute.uncrit.num;
 					}
-					return num * 0.3 + num2 * 3.5 + num3 * 5 + num4 + num5 * 8 + num6 * 8 + num7;
+					return hp * 0.3 + attack * 3.5 + armor * 5 + hit + dodge * 8 + crit * 8 + uncrit;
 				}
 				return 0;
 			}
