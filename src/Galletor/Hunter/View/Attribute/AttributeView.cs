@@ -627,10 +627,10 @@ namespace Galletor.Hunter.View.Attribute
         private void EquipBestAttri(EquipmentPart part)
         {
             EquipmentVO commend = this._equipmentModel.CommendEquipmentsByPart(part);
-            EquipmentVO vo2 = this._equipmentModel.EquipmentByPart(part);
+            EquipmentVO worn = this._equipmentModel.EquipmentByPart(part);
             // A part is skipped when nothing is recommended for it or the recommended item is
             // already worn, so a full run only sends requests for parts that really change.
-            if ((commend != null) && ((vo2 == null) || (commend.UserItemId != vo2.UserItemId)))
+            if ((commend != null) && ((worn == null) || (commend.UserItemId != worn.UserItemId)))
             {
                 //只请求一次
                 this._equipmentModel.EquipFixup(part, commend.ItemId, commend.UserItemId, ()=>SetEquipBestAttri());
@@ -926,24 +926,24 @@ namespace Galletor.Hunter.View.Attribute
             // The change is the new total minus the last shown total. For example, going from 5030
             // to 5100 gives +70 and shows the Plus sprite. The popup and the new baseline apply
             // only when the viewed user is the logged-in user.
-            int num2 = (this._data.user.MilitaryPower + (this._data.equip.reforgeNum * 10)) - i;
-            this.Isv_power.SetValue(this._data.user.MilitaryPower + (this._data.equip.reforgeNum * 10), (num2 != 0)
+            int powerChange = (this._data.user.MilitaryPower + (this._data.equip.reforgeNum * 10)) - i;
+            this.Isv_power.SetValue(this._data.user.MilitaryPower + (this._data.equip.reforgeNum * 10), (powerChange != 0)
                 && (this._data.user.uid == Singleton<UserModel>.Instance.Uid), ImgStrView.PivotType.Middle);
-            if (num2 != 0 && this._data.user.uid == Singleton<UserModel>.Instance.Uid)
+            if (powerChange != 0 && this._data.user.uid == Singleton<UserModel>.Instance.Uid)
             {
                 this._typeNum[0] = this._data.user.MilitaryPower + (this._data.equip.reforgeNum * 10);
                 this.PlusNumGO.gameObject.SetActive(true);
-                if (num2 > 0)
+                if (powerChange > 0)
                 {
                     this.PlusNumGO.transform.Find("Front/Plus").gameObject.SetActive(true);
                     this.PlusNumGO.transform.Find("Front/Reduce").gameObject.SetActive(false);
                 }
-                else if (num2 < 0)
+                else if (powerChange < 0)
                 {
                     this.PlusNumGO.transform.Find("Front/Plus").gameObject.SetActive(false);
                     this.PlusNumGO.transform.Find("Front/Reduce").gameObject.SetActive(true);
                 }
-                this.Isv_addPower.SetValue(Math.Abs(num2));
+                this.Isv_addPower.SetValue(Math.Abs(powerChange));
                 // Hides the popup after one second. Unlike SetArtifactPower, there is no counter
                 // here, so an earlier timer can hide a later popup.
                 M6Main.Instance.DelayExecute(1f, delegate
@@ -989,14 +989,14 @@ namespace Galletor.Hunter.View.Attribute
             int num;
             Vector3 point;
             Quaternion rotate;
-            int num2 = 0;
+            int browsedVsOwned = 0;
             bool isComplete = false;
             bool show;
             int maxId;
             string artifactStr;
-            // num is the browsed id, and maxId is the highest id the user owns. num2 is 1 when the
-            // browsed id is below the owned maximum and 2 when it is above, and 2 greys out the
-            // rank display. isComplete means the browsed id is the one already in use.
+            // num is the browsed id, and maxId is the highest id the user owns. browsedVsOwned is
+            // 1 when the browsed id is below the owned maximum and 2 when it is above, and 2 greys
+            // out the rank display. isComplete means the browsed id is the one already in use.
             switch (this._type)
             {
                 case ArtifactType.eternal:
@@ -1012,11 +1012,11 @@ namespace Galletor.Hunter.View.Attribute
                     maxId = this._data.user.eternal;
                     if (num < this._data.user.eternal)
                     {
-                        num2 = 1;
+                        browsedVsOwned = 1;
                     }
                     else if (num > this._data.user.eternal)
                     {
-                        num2 = 2;
+                        browsedVsOwned = 2;
                     }
                     break;
 
@@ -1033,11 +1033,11 @@ namespace Galletor.Hunter.View.Attribute
                     maxId = this._data.user.mount;
                     if (num < this._data.user.mount)
                     {
-                        num2 = 1;
+                        browsedVsOwned = 1;
                     }
                     else if (num > this._data.user.mount)
                     {
-                        num2 = 2;
+                        browsedVsOwned = 2;
                     }
                     break;
 
@@ -1054,11 +1054,11 @@ namespace Galletor.Hunter.View.Attribute
                     maxId = this._data.user.likewise;
                     if (num < this._data.user.likewise)
                     {
-                        num2 = 1;
+                        browsedVsOwned = 1;
                     }
                     else if (num > this._data.user.likewise)
                     {
-                        num2 = 2;
+                        browsedVsOwned = 2;
                     }
                     break;
             }
@@ -1095,7 +1095,7 @@ namespace Galletor.Hunter.View.Attribute
             Img_ArtifactName.text = Singleton<LanguageSystem>.Instance.getText("button", name);
             UVI_ArtifactAdvanceLevel.SetCur(curArtifact.level);
             CheckLRBtn();
-            if (num2 == 2)
+            if (browsedVsOwned == 2)
             {
                 UVI_ArtifactAdvanceLevel.GetComponent<RawImage>().material = mat;
             }
@@ -1346,14 +1346,14 @@ namespace Galletor.Hunter.View.Attribute
         private void ClickSkill(int skillid)
         {
             SkillVO vo = Singleton<StaticHttpData>.Instance.GetSkill(skillid);
-            SkillVO vo2 = Singleton<StaticHttpData>.Instance.GetSkill(vo.next_id);
+            SkillVO nextSkillVO = Singleton<StaticHttpData>.Instance.GetSkill(vo.next_id);
             string msg = string.Empty;
             msg = msg + string.Format("<color=#E30BFD>{0}</color>", vo.GetName);
             msg += "  <color=#57F10B> " + vo.level + "级</color>\n";
             msg += Singleton<LanguageSystem>.Instance.getText("AttributeView", "jnsm") + vo.GetDesc;
-            if (vo2 != null)
+            if (nextSkillVO != null)
             {
-                msg += Singleton<LanguageSystem>.Instance.getText("AttributeView", "xjxg") + vo2.GetDesc;
+                msg += Singleton<LanguageSystem>.Instance.getText("AttributeView", "xjxg") + nextSkillVO.GetDesc;
             }
             DialogSystem.Instance.ShowTipsDialog(msg, 500, null);
         }
@@ -1446,26 +1446,26 @@ namespace Galletor.Hunter.View.Attribute
         private void SetArtifactPower(ArtifactVO curArtifact)
         {
             int num = _typeNum[(int)this._type];
-            int num2 = curArtifact.MilitaryPower - num;
-            this.Isv_power.SetValue(curArtifact.MilitaryPower, (num2 != 0), ImgStrView.PivotType.Middle);
-            if (num2 != 0)
+            int powerChange = curArtifact.MilitaryPower - num;
+            this.Isv_power.SetValue(curArtifact.MilitaryPower, (powerChange != 0), ImgStrView.PivotType.Middle);
+            if (powerChange != 0)
             {
                 this._typeNum[(int)this._type] = curArtifact.MilitaryPower;
                 // delayTime counts popups still on screen, so when changes come quickly the popup
                 // is hidden only by the last pending one-second timer.
                 this.delayTime++;
                 this.PlusNumGO.gameObject.SetActive(true);
-                if (num2 > 0)
+                if (powerChange > 0)
                 {
                     this.PlusNumGO.transform.Find("Front/Plus").gameObject.SetActive(true);
                     this.PlusNumGO.transform.Find("Front/Reduce").gameObject.SetActive(false);
                 }
-                else if (num2 < 0)
+                else if (powerChange < 0)
                 {
                     this.PlusNumGO.transform.Find("Front/Plus").gameObject.SetActive(false);
                     this.PlusNumGO.transform.Find("Front/Reduce").gameObject.SetActive(true);
                 }
-                this.Isv_addPower.SetValue(Math.Abs(num2));
+                this.Isv_addPower.SetValue(Math.Abs(powerChange));
                 M6Main.Instance.DelayExecute(1f, delegate
                 {
                     this.delayTime--;
@@ -2166,23 +2166,23 @@ namespace Galletor.Hunter.View.Attribute
         private void SetGodHeadPower()
         {
             int num = _typeNum[(int)this._type];
-            int num2 = this._godHeadInfo.Power - num;
-            this.Isv_power.SetValue(this._godHeadInfo.Power, (num2 != 0), ImgStrView.PivotType.Middle);
-            if (num2 != 0)
+            int powerChange = this._godHeadInfo.Power - num;
+            this.Isv_power.SetValue(this._godHeadInfo.Power, (powerChange != 0), ImgStrView.PivotType.Middle);
+            if (powerChange != 0)
             {
                 this._typeNum[(int)this._type] = this._godHeadInfo.Power;
                 this.PlusNumGO.gameObject.SetActive(true);
-                if (num2 > 0)
+                if (powerChange > 0)
                 {
                     this.PlusNumGO.transform.Find("Front/Plus").gameObject.SetActive(true);
                     this.PlusNumGO.transform.Find("Front/Reduce").gameObject.SetActive(false);
                 }
-                else if (num2 < 0)
+                else if (powerChange < 0)
                 {
                     this.PlusNumGO.transform.Find("Front/Plus").gameObject.SetActive(false);
                     this.PlusNumGO.transform.Find("Front/Reduce").gameObject.SetActive(true);
                 }
-                this.Isv_addPower.SetValue(Math.Abs(num2));
+                this.Isv_addPower.SetValue(Math.Abs(powerChange));
                 M6Main.Instance.DelayExecute(1f, delegate
                 {
                     this.PlusNumGO.gameObject.SetActive(false);
