@@ -396,21 +396,21 @@ namespace Galletor.Hunter.Controller.Martial
             }
             if (!isUp)
             {
-                string list0;
+                string color;
                 // The required level shows red when there is no next level or the next level needs
                 // more than the current player level, and lime otherwise. The skill-point cost
                 // uses the same red/lime test against pointNum.
                 if (ChooseSkillVo.next_id == 0 || StaticHttpData.Instance.GetSkill(ChooseSkillVo.next_id).unlock > UserModel.Instance.Level)
                 {
-                    list0 = "red";
+                    color = "red";
                 }
                 else
                 {
-                    list0 = "lime";
+                    color = "lime";
                 }
                 if (ChooseSkillVo.next_id != 0)
                 {
-                    othertextstr += LanguageSystem.Instance.getText("MartialDetail", "xydj") + list0 + LanguageSystem.Instance.getText("MartialDetail", "xydjj") + StaticHttpData.Instance.GetSkill(ChooseSkillVo.next_id).unlock + LanguageSystem.Instance.getText("MartialDetail", "ji");
+                    othertextstr += LanguageSystem.Instance.getText("MartialDetail", "xydj") + color + LanguageSystem.Instance.getText("MartialDetail", "xydjj") + StaticHttpData.Instance.GetSkill(ChooseSkillVo.next_id).unlock + LanguageSystem.Instance.getText("MartialDetail", "ji");
                 }
                 else
                 {
@@ -418,17 +418,17 @@ namespace Galletor.Hunter.Controller.Martial
                 }
                 if (ChooseSkillVo.levelup_misc > pointNum)
                 {
-                    list0 = "red";
+                    color = "red";
                 }
                 else
                 {
-                    list0 = "lime";
+                    color = "lime";
                 }
                 if (ChooseSkillVo.next_id != 0)
                 {
                     // The point cost is shown only when a next level exists. At max level it shows
                     // "0".
-                    point.text = "<color=" + list0 + ">" + ChooseSkillVo.levelup_misc.ToString() + "</color>";
+                    point.text = "<color=" + color + ">" + ChooseSkillVo.levelup_misc.ToString() + "</color>";
                 }
                 else
                 {
