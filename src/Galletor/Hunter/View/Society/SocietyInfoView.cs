@@ -271,10 +271,10 @@ namespace Galletor.Hunter.View.Society{
 			DialogSystem.Instance.ShowInputDialog(content,Singleton<LanguageSystem>.Instance.getText("SmeltResultDialog","zm"),40,(string msg)=>{
 				// An empty message sends the default recruit text built above; the input is capped
 				// at 40.
-				string str1 =  msg == string.Empty?content:msg;
-				str1 = MsgJsonData.GetJsonString(str1);
+				string message =  msg == string.Empty?content:msg;
+				message = MsgJsonData.GetJsonString(message);
 				WWWForm wf = new WWWForm();
-				wf.AddField("message",str1);
+				wf.AddField("message",message);
 				HTTP.JsonAct("?act=Sociaty.recruit",wf,(ret)=>{
 					DialogSystem.Instance.ShowConfirmDialog( Singleton<LanguageSystem>.Instance.getReplaceTxt("SocietyInfoView","start_recruit"));
 				});
