@@ -146,13 +146,13 @@ namespace Galletor.Hunter.View.Martial
             else
             {
                 var chosen = _chooseList[i];
-                icon.Init(chosen, (info, obj2) =>
+                icon.Init(chosen, (info, slot) =>
                 {
                     // The chosen item is captured when the grid is built, so removing it stays
                     // correct after other items are removed.
                     _chooseList.Remove(chosen);
                     ChangeExp();
-                    SetItemClick(obj2);
+                    SetItemClick(slot);
                 });
             }
 
@@ -195,11 +195,11 @@ namespace Galletor.Hunter.View.Martial
                 {
                     _chooseList.Add(choose);
                     ChangeExp();
-                    ItemGrid.transform.GetChild((int)obj).GetComponent<ItemIconView>().Init(choose, (info, obj2) =>
+                    ItemGrid.transform.GetChild((int)obj).GetComponent<ItemIconView>().Init(choose, (info, slot) =>
                     {
                         _chooseList.Remove(choose);
                         ChangeExp();
-                        SetItemClick(obj2);
+                        SetItemClick(slot);
                     });
                 });
 
