@@ -57,11 +57,11 @@ namespace Galletor.Hunter.View.Society
             var path = ResourceManager.GetPath(false, true, "Common/icon-yijisha");
             transform.Find("Mask/MoveGo/Img/KilledImage").GetComponent<Image>().sprite = ResourcesUtil.LoadSprite(path);
 
-            var go1 = transform.Find("Mask/MoveGo/Text").gameObject;
-            go1.GetComponent<Text>().text = LanguageSystem.Instance.getText("SocietyInfo", "SenceGetItem");
+            var rewardsText = transform.Find("Mask/MoveGo/Text").gameObject;
+            rewardsText.GetComponent<Text>().text = LanguageSystem.Instance.getText("SocietyInfo", "SenceGetItem");
 
-            var go2 = transform.Find("Mask/MoveGo/Info/NotpassText").gameObject;
-            go2.GetComponent<Text>().text = LanguageSystem.Instance.getText("SocietyInfo", "noPass");
+            var notPassText = transform.Find("Mask/MoveGo/Info/NotpassText").gameObject;
+            notPassText.GetComponent<Text>().text = LanguageSystem.Instance.getText("SocietyInfo", "noPass");
 
             // 增加属性提示
             transform.Find("Mask/MoveGo/BuffText/Text").GetComponent<Text>().text = LanguageSystem.Instance.getText("SocietyInfo", "SenceTips");
