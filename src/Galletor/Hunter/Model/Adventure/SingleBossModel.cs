@@ -94,9 +94,9 @@ namespace Galletor.Hunter.Model.Adventure
                 // Normal summon cost grows with Number and is capped; for example, base 20 plus 3
                 // times 10 gives 50, cut down to the max if that is lower. The player needs at
                 // least this many diamonds.
-                var vo1 = Singleton<StaticHttpData>.Instance.GetConstantByKey("single_boss_refresh_diamond") + Number * Singleton<StaticHttpData>.Instance.GetConstantByKey("single_boss_refresh_add_diamond") < Singleton<StaticHttpData>.Instance.GetConstantByKey("single_boss_refresh_diamond_max")
+                var cost = Singleton<StaticHttpData>.Instance.GetConstantByKey("single_boss_refresh_diamond") + Number * Singleton<StaticHttpData>.Instance.GetConstantByKey("single_boss_refresh_add_diamond") < Singleton<StaticHttpData>.Instance.GetConstantByKey("single_boss_refresh_diamond_max")
                     ? Singleton<StaticHttpData>.Instance.GetConstantByKey("single_boss_refresh_diamond") + Number * Singleton<StaticHttpData>.Instance.GetConstantByKey("single_boss_refresh_add_diamond") : Singleton<StaticHttpData>.Instance.GetConstantByKey("single_boss_refresh_diamond_max");
-                if (vo1 > Singleton<UserModel>.Instance.Diamond)
+                if (cost > Singleton<UserModel>.Instance.Diamond)
                 {
                     DialogSystem.Instance.ShowConfirmDialog(Singleton<LanguageSystem>.Instance.getText("common", "no diamond"), null, null);
                     return;
