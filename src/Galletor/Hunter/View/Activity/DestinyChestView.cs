@@ -75,10 +75,7 @@ namespace Galletor.Hunter.View.Activity
         /// </summary>
         private void InitView()
         {
-            foreach (Transform child in Grid.transform)
-            {
-                Destroy(child.gameObject);
-            }
+            DisplayUtils.DestoryAllChildren(Grid.transform);
             for (var i=0;i<5;i++)
             {
                 var item = _chestList[i].item;
