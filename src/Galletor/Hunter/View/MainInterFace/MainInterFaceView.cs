@@ -319,10 +319,9 @@ namespace Galletor.Hunter.View.MainInterFace
 					maxWidth = 440;
 					GameObject _btnApplySocietyBtn = item.transform.Find("Btns/ApplySocietyBtn").gameObject;
 					_btnApplySocietyBtn.SetActive(true);
-					NormalChatData chatUserData = chatData;
 					_btnApplySocietyBtn.GetComponent<Button>().onClick.AddListener(() =>
 					{
-						SocietyController.Instance.ApplySocietyInChat(chatUserData.SocietyID, chatUserData.SocietyName);
+						SocietyController.Instance.ApplySocietyInChat(chatData.SocietyID, chatData.SocietyName);
 					});
 				}
 				else if (message.Type == ChatMessageType.FormTeam)
@@ -330,10 +329,9 @@ namespace Galletor.Hunter.View.MainInterFace
 					maxWidth = 440;
 					GameObject _btnApplyTeamBtn = item.transform.Find("Btns/ApplySocietyBtn").gameObject;
 					_btnApplyTeamBtn.SetActive(true);
-					NormalChatData chatUserData = chatData;
 					_btnApplyTeamBtn.GetComponent<Button>().onClick.AddListener(() =>
 					{
-						CombatUIController.Instance.ApplyTeam(chatUserData);
+						CombatUIController.Instance.ApplyTeam(chatData);
 					});
 				}
 				else if (message.Type == ChatMessageType.SenceCopyInvite)
