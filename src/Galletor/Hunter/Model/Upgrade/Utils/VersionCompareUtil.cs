@@ -39,25 +39,7 @@ namespace Galletor.Hunter.Model.Upgrade.Utils
 		/// part that is not a number makes Convert.ToInt32 throw.
 		/// </summary>
 		public static int getIntFromVerison(string value){
-			if (string.IsNullOrEmpty(value))
-				return 0;
-			int result=0;
-			string[] ss=value.Split('.');
-			for (int i = 0, count = ss.Length; i < count; i++) {
-
-				int weight=0;
-				if(i==0){
-					weight=1000000;
-				}else if(i==1){
-					weight=10000;
-				}else if(i==2){
-					weight=100;
-				}else if(i==3){
-					weight=1;
-				}
-				result+= Convert.ToInt32(ss[i]) * weight;
-			}
-			return result;
+			return (int)getLongFromVersion(value);
 		}
 	}
 }
