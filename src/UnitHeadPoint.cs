@@ -32,10 +32,8 @@ public class UnitHeadPoint : MonoBehaviour
 			mSkillTextColor = mSkillText.color;
 			mSkillTextSaved = true;
 		}
-		var v2 = mSkillTextPos;
-		var v3 = mSkillTextScale;
-		mSkillText.rectTransform.anchoredPosition = v2;
-		mSkillText.transform.localScale = v3;
+		mSkillText.rectTransform.anchoredPosition = mSkillTextPos;
+		mSkillText.transform.localScale = mSkillTextScale;
 		mSkillText.color = mSkillTextColor;
 
 		mSkillText.transform.DOScale (1.3f, 0.2f);
@@ -44,10 +42,10 @@ public class UnitHeadPoint : MonoBehaviour
 		// The resting values are saved once, so a second call during the fade puts those back.
 		mSkillText.DOColor (new Color (color.r, color.g, color.b, 0f), 0.5f).SetDelay (0.5f).OnComplete (() => {
 
-			mSkillText.rectTransform.anchoredPosition = v2;
+			mSkillText.rectTransform.anchoredPosition = mSkillTextPos;
 			mSkillText.gameObject.SetActive(false);
 			mSkillText.color = color;
-			mSkillText.transform.localScale=v3;
+			mSkillText.transform.localScale=mSkillTextScale;
 		});
 	}
 }
