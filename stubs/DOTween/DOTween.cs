@@ -29,9 +29,9 @@ namespace DG.Tweening
         public static int Complete(object targetOrId)
         {
             int n = 0;
-            foreach (var t in tweens.ToArray())
+            foreach (var t in LiveOf(targetOrId))
             {
-                if (targetOrId == null || !ReferenceEquals(t.target, targetOrId) || !t.Active || t.Completed) continue;
+                if (t.Completed) continue;
                 t.Complete();
                 if (t.Completed) n++;
             }
@@ -42,13 +42,19 @@ namespace DG.Tweening
         public static int Kill(object targetOrId, bool complete = false)
         {
             int n = 0;
-            foreach (var t in tweens.ToArray())
+            foreach (var t in LiveOf(targetOrId))
             {
-                if (targetOrId == null || !ReferenceEquals(t.target, targetOrId) || !t.Active) continue;
+                if (!t.Active) continue;
                 t.Kill(complete);
                 n++;
             }
             return n;
+        }
+
+        /// <summary>The live tweens of this target, as they stand now (none for a null target).</summary>
+        static List<Tween> LiveOf(object targetOrId)
+        {
+            return targetOrId == null ? new List<Tween>() : tweens.FindAll(t => ReferenceEquals(t.target, targetOrId) && t.Active);
         }
 
         /// <summary>
