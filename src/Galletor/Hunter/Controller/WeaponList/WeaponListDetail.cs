@@ -108,8 +108,9 @@ namespace Galletor.Hunter.Controller.WeaponList
                 turn.text = string.Format(Singleton<LanguageSystem>.Instance.getText("common", "turn"), WeaponInfo.ItemVO.reincarnation);
             }
 
-            // Streng and Diamond are switched off first, then at most one is switched on. Below nMaxLev the entry
-            // shows "+N" for levels of 1 or more. At or above nMaxLev it shows the diamond.
+            // Streng and Diamond are switched off first, then at most one is switched on. Below
+            // nMaxLev the entry shows "+N" for levels of 1 or more. At or above nMaxLev it shows
+            // the diamond.
             transform.Find("WeaponBack/Streng").gameObject.SetActive(false);
             transform.Find("WeaponBack/Diamond").gameObject.SetActive(false);
             if (WeaponInfo.level < ForgeController.Instance.nMaxLev && WeaponInfo.level > 0)
