@@ -81,6 +81,9 @@ namespace Hunter.Tests
             Run("click SingleBossView/Btn_Conjure", "wait 1");
             Assert.Contains("Not enough diamonds.", Run("show Canvas/DialogLayer"));
             Assert.Equal(0, Sent("SingleBoss.conjure"));
+            // Another tab does not make the boss's model again behind its own panel.
+            Assert.Contains("LevelLimitText", Run("click SBar/Tower", "wait 2", "show TowerView"));
+            Assert.DoesNotContain(SceneView.All(), n => n.Path.Contains("SingleBossView/_ui3dCamera/BossParent/"));
 
             // Exactly the special summon's 50 diamonds are enough for it.
             var vip1With50 = new[] { "acts/User.main.json", "acts/User.showUserInfo.json" }

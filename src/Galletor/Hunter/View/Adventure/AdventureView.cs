@@ -122,15 +122,12 @@ namespace Galletor.Hunter.View.Adventure
 				QuestionsView.UpdateView();
 				break;
 			case ModuleEnum.Tower:
-				// Tower, Endless, SenceCopy and SingleBoss all refresh SingleBossView; Abattoir
-				// and VipSence have no case, so nothing is refreshed for them here.
-				SingleBossView.UpdateView();
+				// SenceCopy, Abattoir and VipSence have no case: the controller fills their panels
+				// before the view is shown, so nothing is refreshed for them here.
+				TowerView.UpdateView();
 				break;
 			case ModuleEnum.Endless:
-				SingleBossView.UpdateView();
-				break;
-			case ModuleEnum.SenceCopy:
-				SingleBossView.UpdateView();
+				EndlessView.UpdateView();
 				break;
 			case ModuleEnum.SingleBoss:
 				SingleBossView.UpdateView();

@@ -87,7 +87,7 @@ namespace Galletor.Hunter.View.Adventure
             UpdateView(active);
         }
 
-        void UpdateView(bool active = true)
+        public void UpdateView(bool active = true)
         {
             if (_endlessVO == null)
             {
