@@ -109,8 +109,8 @@ namespace Hunter.Tests
             shown = Run("click SocietyView/Btn_Manor", "wait 2", "click ScrollGO/SocietyManorItem/MapBtn#1", "wait 2");
             Assert.Contains("Vice leader Amy", Run("show SocietyManorPanel/TeamListGO"));
             shown += Run("click JoinBtn", "wait 2", "click CreateTeamBtn", "wait 1");
-            shown += LeaveByMask("AbattoirTeamCreateDialog");
-            shown += Run("click CreateTeamBtn", "wait 1", "click AbattoirTeamCreateDialog/Content/Btn_Create", "wait 2");
+            shown += LeaveByMask("ManorTeamCreateDialog");
+            shown += Run("click CreateTeamBtn", "wait 1", "click ManorTeamCreateDialog/Content/Btn_Create", "wait 2");
             Assert.Equal(1, Sent("GulidFight.createTeam"));
             Assert.Equal("502", game.Server.Requests.Single(r => r.Act == "GulidFight.join").Fields["teamId"]);
             var team = Run("show SocietyManorPanel/MyTeamGO");

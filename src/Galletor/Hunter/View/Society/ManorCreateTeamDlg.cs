@@ -31,10 +31,10 @@ namespace Galletor.Hunter.View.Society{
 		}
 
 		/// <summary>
-		/// Builds and returns an AbattoirCreateTeamDlg through MonoView, not this class.
+		/// Builds and returns the dialog through MonoView.
 		/// </summary>
-		public static AbattoirCreateTeamDlg Create(){
-			var request = MonoView.Create<AbattoirCreateTeamDlg>();
+		public static ManorCreateTeamDlg Create(){
+			var request = MonoView.Create<ManorCreateTeamDlg>();
 			var view = request.View;
 			return view;
 		}

@@ -104,7 +104,7 @@ namespace Galletor.Hunter.View.Society
         }
         private void CreateTeamClick()
         {
-            AbattoirCreateTeamDlg dlg = ManorCreateTeamDlg.Create();
+            ManorCreateTeamDlg dlg = ManorCreateTeamDlg.Create();
             dlg.Btn_Create.onClick.AddListener(() =>
             {
                 string strpower = dlg.Input_Power.text.Trim();
