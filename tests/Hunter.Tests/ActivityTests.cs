@@ -164,12 +164,17 @@ namespace Hunter.Tests
         [Fact]
         public void TasksAreListedAndClaimedAndTheMainTaskLeadsToItsStage()
         {
+            string replies = CopyReplies();
+            RestartOn(replies);
             LogIn();
             Run("click Btn_Index", "wait 1", "click CombatUIView/TaskBtn", "wait 2");
             var tasks = Run("show TaskView/taskGrid");
             Assert.Contains("TaskName  [Text \"Log in\"]", tasks);
             Run("click TaskList/TaskBtn", "wait 2");
             Assert.Equal("id=2 type=2 subtype=2", Last("Assignment.drawAward").Fields);
+            // Opened again, the claimed daily chain keeps its row.
+            Replace(replies, "acts/Assignment.getassignmentList.json", "\"maxAwardId\": 0, \"idList\": [2]", "\"maxAwardId\": 2, \"idList\": [2]");
+            Assert.Contains("TaskName  [Text \"Log in\"]", Run("click Btn_Index", "wait 1", "click CombatUIView/TaskBtn", "wait 2", "show TaskView/taskGrid"));
 
             Run("click Btn_Index", "wait 1", "click CombatUIView/MainTask", "wait 2");
             Assert.Contains("First steps", Run("show TaskDetail/MainTaskInfo"));

@@ -296,16 +296,16 @@ namespace Galletor.Hunter.View.Task
 						nTaskId = (int)dict.Value ["idList"] [0];
 						status = 2;
 					}
-					// Daily chains only move past maxAwardId while it is strictly below
-					// maxCompletedId. When the two are equal and nonzero, nTaskId stays 0 and the
-					// chain gets no row. Example: idList [201,202,203], completed 203, awarded 202
-					// gives row 203 with status 2; awarded 203 is the last id and gives status 3.
-					if (maxAwardId != 0 && maxAwardId < maxCompletedId) {
+					// Daily chains move past maxAwardId as achievements do. Example: idList
+					// [201,202,203], completed 203, awarded 202 gives row 203 with status 2;
+					// completed and awarded 202 gives row 203 with status 1; awarded 203 is the
+					// last id and gives status 3.
+					if (maxAwardId != 0 && maxAwardId <= maxCompletedId) {
 						for (int i = 0; i < dict.Value["idList"].Count; i++) {
 							if (maxAwardId == (int)dict.Value["idList"] [i]) {
 								if (i < dict.Value["idList"].Count - 1) {
 									nTaskId = (int)dict.Value["idList"] [i + 1];
-									status = 2;
+									status = maxAwardId < maxCompletedId ? 2 : 1;
 								} else {
 									nTaskId = (int)dict.Value ["idList"] [i];
 									status = 3;
