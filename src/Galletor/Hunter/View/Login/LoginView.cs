@@ -188,6 +188,7 @@ namespace Galletor.Hunter.View.Login
         {
             base.OnDestroy();
             mModel.CurrentServerChanged -= update;
+            EventManager.Instance.RemoveListening(EventKey.OnPlatLoginServiceSuccessEvent, OnPlatLoginServiceSuccess);
         }
 
         protected override void OnDisable()
