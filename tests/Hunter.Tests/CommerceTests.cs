@@ -184,6 +184,10 @@ namespace Hunter.Tests
             Assert.Contains("The payment was not completed.", Run("show TopMsg"));
             Assert.Equal(100, UserModel.Instance.Diamond);
             LeaveByMask("CommonPackageDialog");
+            // A pack with no picture goes to payment the same way.
+            Galletor.Hunter.Framework.Dialog.DialogSystem.Instance.ShowGiftPackageDialog<Galletor.Hunter.View.Dialog.CommonPackageDialog>(new GiftPackageVO { rechargeId = 2, buttonTxt = "Buy" }.detail);
+            Assert.DoesNotContain("exception in the game", Run("wait 1", "click GetPackageBtn", "wait 0.5"));
+            Assert.Contains("The payment was not completed.", Run("show TopMsg"));
         }
     }
 }

@@ -70,14 +70,14 @@ namespace Galletor.Hunter.View.Dialog
 		}
 
         /// <summary>
-        /// A detail with no image path is never stored, yet its buttonTxt and name are still read
-        /// below, so the caller must pass a non-null detail.
+        /// The detail is stored whether or not it has an image path; its buttonTxt and name are
+        /// read below, so the caller must pass a non-null detail.
         /// </summary>
         public override void InitGiftPackage(GiftPackageVODetail giftPackageVODetail)
         {
+			mGiftPackageVODetail = giftPackageVODetail;
 			if (giftPackageVODetail != null && giftPackageVODetail.imagePath != null)
 			{
-				mGiftPackageVODetail = giftPackageVODetail;
 				CDNDownloadController.Instance.SetupGiftTexture(giftPackageVODetail.imagePath, bg);
 			}
 
