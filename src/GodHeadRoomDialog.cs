@@ -21,22 +21,21 @@ public class GodHeadRoomDialog : DialogBase
 
     public void SetData()
     {
-        // Rows are built right after the request, so they use whatever mGodHeadVOs holds at that
-        // moment; if the callback has not run yet, the first call builds no rows.
+        // Rows are built when the owned list arrives.
         AttributeController.Instance.RequestOwnGodHeadInfo((List<GodHeadVO> list) =>
         {
             mGodHeadVOs = list;
-        });
 
-        // Each call adds new rows to the grid without removing the earlier ones.
-        if (mGodHeadVOs != null)
-        {
-            for (int i = 0; i < mGodHeadVOs.Count; ++i)
+            // Each call adds new rows to the grid without removing the earlier ones.
+            if (mGodHeadVOs != null)
             {
-                GodHeadRoomDialogItem item = CreateItem();
-                item.Init(mGodHeadVOs[i]);
+                for (int i = 0; i < mGodHeadVOs.Count; ++i)
+                {
+                    GodHeadRoomDialogItem item = CreateItem();
+                    item.Init(mGodHeadVOs[i]);
+                }
             }
-        }
+        });
     }
     
     protected override void OnStart()
