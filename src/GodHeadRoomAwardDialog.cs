@@ -85,8 +85,8 @@ public class GodHeadRoomAwardDialog : DialogBase
         NewAward.text = string.Empty;
         //结算奖励
         List<long> tList = GodHeadRoomController.Instance.Model.GetSimpleList();
-        // Exp room rewards are labelled 金币 and other rooms 经验, as written.
-        string tAwardTxt = GodHeadRoomController.Instance.mCurrentRoomID == GodHeadRoomController.RoomID.Exp ? "金币" : "经验";
+        // Exp room rewards are labelled 经验 and other rooms 金币.
+        string tAwardTxt = GodHeadRoomController.Instance.mCurrentRoomID == GodHeadRoomController.RoomID.Exp ? "经验" : "金币";
         long tSum = tList.Sum();
         // The currency line appears only when the sum is positive; item lines follow either way.
         if (tSum > 0)

@@ -209,7 +209,7 @@ namespace Hunter.Tests
             Assert.Contains("CurrentAttackValue", Run("show GodHeadRoomView"));
             // An hour at most (godhead_maxtime) of 100 damage a second, one award for 100 damage.
             shown += Run("click GodHeadRoomView/GetAward", "wait 2");
-            Assert.Contains("OldGetAward  [Text \"经验x3600\\n\"]", Run("show GodHeadRoomAwardDialog"));
+            Assert.Contains("OldGetAward  [Text \"金币x3600\\n\"]", Run("show GodHeadRoomAwardDialog"));
             shown += Run("click GodHeadRoomAwardDialog/BtnGetAward", "wait 2");
             Assert.Equal("3600", game.Server.Requests.Single(r => r.Act == "GodheadRoom.getAward").Fields["award"]);
             Assert.DoesNotContain("GodHeadRoomAwardDialog", Run("show Canvas/DialogLayer"));
