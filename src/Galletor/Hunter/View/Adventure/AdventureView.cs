@@ -121,15 +121,10 @@ namespace Galletor.Hunter.View.Adventure
 			case ModuleEnum.Questions:
 				QuestionsView.UpdateView();
 				break;
-			case ModuleEnum.Tower:
-				// SenceCopy, Abattoir and VipSence have no case: the controller fills their panels
-				// before the view is shown, so nothing is refreshed for them here.
-				TowerView.UpdateView();
-				break;
-			case ModuleEnum.Endless:
-				EndlessView.UpdateView();
-				break;
 			case ModuleEnum.SingleBoss:
+				// Tower, Endless, SenceCopy, Abattoir and VipSence have no case: the controller
+				// fills their panels before the view is shown, so nothing is refreshed for them
+				// here.
 				SingleBossView.UpdateView();
 				break;
 			}

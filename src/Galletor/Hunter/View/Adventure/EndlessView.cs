@@ -87,7 +87,7 @@ namespace Galletor.Hunter.View.Adventure
             UpdateView(active);
         }
 
-        public void UpdateView(bool active = true)
+        void UpdateView(bool active = true)
         {
             if (_endlessVO == null)
             {

@@ -86,7 +86,7 @@ namespace Galletor.Hunter.View.Adventure{
                 DialogSystem.Instance.ShowConfirmDialog(LanguageSystem.Instance.getText("common", "level not enough"));
             }
         }
-        public void UpdateView()
+        void UpdateView()
         {
             if (_towerVO == null)
             {
